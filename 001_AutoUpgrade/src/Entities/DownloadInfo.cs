@@ -1,0 +1,9 @@
+using System;
+
+namespace AutoUpgrade.Entities
+{
+    public class DownloadInfo
+    {
+        public String TargetFilePath { get; set; }
+    }
+}

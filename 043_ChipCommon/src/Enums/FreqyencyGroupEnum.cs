@@ -1,0 +1,46 @@
+namespace ChipCommon.Enums
+{
+    using System.ComponentModel;
+
+    /// <summary>
+    /// 参数集Enum
+    /// </summary>
+    public enum FreqyencyGroupEnum
+    {
+        #region 全局参数
+
+        /// <summary>
+        /// 全局参数
+        /// </summary>
+        [Description("全局参数")]
+        Global,
+        #endregion
+
+        #region 行译码
+
+        /// <summary>
+        /// 行译码
+        /// </summary>
+        [Description("行译码")]
+        RowDecoding,
+        #endregion
+
+        #region 性能
+
+        /// <summary>
+        /// 性能
+        /// </summary>
+        [Description("性能参数")]
+        PerformanceParam,
+        #endregion
+
+        #region 译码性能
+
+        /// <summary>
+        /// 译码性能
+        /// </summary>
+        [Description("译码参数")]
+        DecodePerformanceParam
+        #endregion
+    }
+}

@@ -1,0 +1,89 @@
+namespace ChipCommon.Enums
+{
+    /// <summary>
+    /// 接收卡参数Enum
+    /// </summary>
+    public enum ReceiverParamEnum
+    {
+        #region 默认值
+
+        /// <summary>
+        /// 默认值
+        /// </summary>
+        All,
+        #endregion
+
+        #region Dclk时钟
+
+        /// <summary>
+        /// Dclk时钟
+        /// </summary>
+        DclkClock,
+        #endregion
+
+        #region Dclk相位
+
+        /// <summary>
+        /// Dclk相位
+        /// </summary>
+        DclkPhase,
+        #endregion
+
+        #region Dclk占空比
+
+        /// <summary>
+        /// Dclk占空比
+        /// </summary>
+        DclkDcuty,
+        #endregion
+
+        #region Dclk驱动模式
+
+        /// <summary>
+        /// Dclk驱动模式
+        /// </summary>
+        DrivedDclkMode,
+
+        #endregion
+
+        #region 插黑时间
+
+        /// <summary>
+        /// 插黑时间
+        /// </summary>
+        BlankTime,
+        #endregion
+
+        #region 换行末尾用时
+        /// <summary>
+        /// 换行末尾用时
+        /// </summary>
+        RowCtrlEnd,
+
+        #endregion
+
+        #region 换行开始用时
+
+        /// <summary>
+        /// 换行开始用时
+        /// </summary>
+        RowChangeTime,
+        #endregion
+
+        #region 插黑开始时间
+
+        /// <summary>
+        /// 插黑开始时间
+        /// </summary>
+        BalnkStartTime,
+        #endregion
+
+        #region 亮度利用率
+
+        /// <summary>
+        /// 亮度利用率
+        /// </summary>
+        BrightEfficiency,
+        #endregion
+    }
+}

@@ -1,0 +1,46 @@
+namespace ChipCommon.Enums
+{
+    using System.ComponentModel;
+
+    /// <summary>
+    /// 打开状态
+    /// </summary>
+    public enum TransferState
+    {
+        /// <summary>
+        /// 新增
+        /// </summary>
+        [Description("新增")]
+        Add,
+
+        /// <summary>
+        /// 编辑
+        /// </summary>
+        [Description("编辑")]
+        Edit,
+
+        /// <summary>
+        /// 刷新
+        /// </summary>
+        [Description("刷新")]
+        Refresh,
+
+        /// <summary>
+        /// 数据同步
+        /// </summary>
+        [Description("数据同步")]
+        DataSync,
+
+        /// <summary>
+        /// 数据更新
+        /// </summary>
+        [Description("数据更新")]
+        Update,
+
+        /// <summary>
+        /// LCT数据更新
+        /// </summary>
+        [Description("LCT数据更新")]
+        LCTDataUpdate
+    }
+}

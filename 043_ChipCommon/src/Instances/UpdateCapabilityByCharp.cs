@@ -1,0 +1,8 @@
+using ChipCommon.Interfaces;
+
+namespace ChipCommon.Instances
+{
+    public partial class UpdateCapabilityByCharp : IUpdateCapability
+    {
+    }
+}

@@ -1,0 +1,43 @@
+namespace ChipCommon.Interfaces
+{
+    /// <summary>
+    /// 参数标志类型
+    /// </summary>
+    public enum RGBType
+    {
+        /// <summary>
+        /// R
+        /// </summary>
+        R = 0x0,
+
+        /// <summary>
+        /// G
+        /// </summary>
+        G = 0x1,
+
+        /// <summary>
+        /// B
+        /// </summary>
+        B = 0x2,
+
+        /// <summary>
+        /// V
+        /// </summary>
+        V = 0x3,
+
+        /// <summary>
+        /// 所有
+        /// </summary>
+        All = 0x4,
+
+        /// <summary>
+        /// 无
+        /// </summary>
+        None = 0x5,
+
+        /// <summary>
+        /// Takes the next value after None, so it equals 6 and is distinct from All.
+        /// </summary>
+        RGB,
+    }
+}

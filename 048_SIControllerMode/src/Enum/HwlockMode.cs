@@ -1,0 +1,23 @@
+using System;
+
+namespace SI.ControllerMode.Enum
+{
+    /// <summary>
+    /// Hardware lock operations; the names match HTTP verbs.
+    /// </summary>
+    public enum HwlockMode
+    {
+        /// <summary>
+        /// 空闲 等待
+        /// </summary>
+        GET,
+        /// <summary>
+        /// 占用
+        /// </summary>
+        PUT,
+        /// <summary>
+        /// 删除
+        /// </summary>
+        DELETE
+    }
+}
