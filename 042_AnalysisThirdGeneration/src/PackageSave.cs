@@ -11,7 +11,7 @@ namespace AnalysisThirdGeneration
         private string saveFilePath = "temp.txt";
         public PackageSave(string savename) 
         {
-            saveFilePath = savename;
+            if (!string.IsNullOrEmpty(savename)) saveFilePath = savename;
         }
 
         public void Save(List<PackageDescription> packages)

@@ -26,7 +26,6 @@ namespace AnalysisThirdGeneration
                 dir = args[1];
             }
 
-            // With one argument dir stays empty, and opening the report file fails.
             DoPrase(src, dir);
         }
 

@@ -11,13 +11,13 @@ namespace AnalysisThirdGeneration
     /// </summary>
     class ThirdGeneration
     {
-        private Dictionary<string, string> SenderDescription = new Dictionary<string, string>();
+        private Dictionary<string, string> SenderDescription = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string SenderName = "protocol\\sender.txt";
-        private Dictionary<string, string> ScannerDescription = new Dictionary<string, string>();
+        private Dictionary<string, string> ScannerDescription = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string ScannerName = "protocol\\scanner.txt";
-        private Dictionary<string, string> FuntionDescription = new Dictionary<string, string>();
+        private Dictionary<string, string> FuntionDescription = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string FunctionName = "protocol\\function.txt";
-        private Dictionary<string, string> DistributeDescription = new Dictionary<string, string>();
+        private Dictionary<string, string> DistributeDescription = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string DistributeName = "protocol\\distribute.txt";
         
         public ThirdGeneration()
@@ -52,8 +52,6 @@ namespace AnalysisThirdGeneration
 
                             if (dconfig.ContainsKey(valuesitems[0].ToLower()))
                             {
-                                // Keys are lower-cased, but addresses are built in upper case, so
-                                // only keys with no letters can match.
                                 dconfig[valuesitems[0].ToLower()] = valuesitems[1];
                             }
                             else
