@@ -63,7 +63,7 @@ namespace Chip_C8485_Pro.SupportFrequency
     [ChipPlugin("C8485", "1", true, "1.0.0.1", "222222"
         , MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent"
         , AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY2"
-        , UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCSharp"
+        , UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp"
         , VsFreqVersion = FreVerionEnum.FieldFreV3)]
     public class Chip_C8485 : ChipAbstract<Chip_C8485_Capability>,
        ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface

@@ -37,7 +37,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
     /// 0525697:复位功能修改
     /// 0534856:支持新点灯模式
     /// </remarks>
-    [ChipPlugin("SM16380SH_ND", "1", true, "1.0.0.1", "222222", MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent", AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY2", UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCSharp", VsFreqVersion = FreVerionEnum.Ver_2_1)]
+    [ChipPlugin("SM16380SH_ND", "1", true, "1.0.0.1", "222222", MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent", AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY2", UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp", VsFreqVersion = FreVerionEnum.Ver_2_1)]
     public class Chip_SM16380SH_ND : ChipAbstract2<Chip_SM16380SH_ND_Capability>, ICommunication2,IConvertChipReadDataFromScanBoard,ICommonCbbInterface
     {
         #region Private Properties

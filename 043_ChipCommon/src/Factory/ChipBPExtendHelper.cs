@@ -2,7 +2,6 @@ using ChipCommon.Attributes;
 using ChipCommon.Interfaces;
 using Common.Log;
 using Common.Public.Enums;
-using Common.Public.ResetVersions;
 using Nova.DMLayer.Object;
 using Nova.ProductPlatform.Common.Helper;
 using Nova.SampleFrameWork.Utilities.Helper;

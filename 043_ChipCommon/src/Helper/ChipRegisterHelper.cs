@@ -4,7 +4,6 @@ using ChipCommon.Model;
 using Common.Public.Enums;
 using FourthGenProtocolLib;
 using Nova.DMLayer.Object.Cabinet;
-using Nova.DMLayer.Object.LedConfig;
 using Nova.DMLayer.Object.RegValue;
 
 using Nova.DMLayer.Object.ScanBoard;
@@ -24,7 +23,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using ThirdGenProtocolLib;
-using ChipCommon.Services;
 
 namespace ChipCommon.Helper
 {
@@ -1192,8 +1190,8 @@ namespace ChipCommon.Helper
         /// <param name="registerCount"></param>
         public static void AnalysisChipRelatedDataToRegister(CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, List<RegisterModel> register, int registerCount)
         {
-            // This mirrors the offsets of RegisterTo02Address. The temp buffer is reused, so for
-            // the 6-byte reads bytes 6 and 7 still hold what the previous copy left there.
+            // This mirrors the offsets of RegisterTo02Address. The 6-byte reads start from a
+            // cleared buffer, so their V bytes are 0.
             byte[] table = readScanBoardParam.Address200Data;
             var temp = new byte[8];
             if (registerCount >= 1)
@@ -1218,11 +1216,13 @@ namespace ChipCommon.Helper
             }
             if (registerCount >= 5)
             {
+                temp = new byte[8];
                 Array.Copy(table, 0x158, temp, 0, 6);
                 ReadScanBoardParamHelper.BytesToRegister(temp, register[0].Registers[4]);
             }
             if (registerCount >= 6)
             {
+                temp = new byte[8];
                 Array.Copy(table, 0x15e, temp, 0, 6);
                 ReadScanBoardParamHelper.BytesToRegister(temp, register[0].Registers[5]);
             }

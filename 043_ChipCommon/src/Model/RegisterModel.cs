@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Commom.Helper;
 using Nova.SampleFrameWork.Common;
-using Nova.SampleFrameWork.Common.Helper;
 using Nova.DMLayer.Common;
 using Common.Controls;
 

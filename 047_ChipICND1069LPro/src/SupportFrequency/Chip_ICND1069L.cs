@@ -179,7 +179,7 @@ namespace Chip_ICND1069L_Pro.SupportFrequency
     [ChipPlugin("ICND1069L", "1", true, "1.0.0.1", "222222",
         MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent",
         AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY2",
-        UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCSharp", VsFreqVersion = FreVerionEnum.ModeSwitch)]
+        UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp", VsFreqVersion = FreVerionEnum.ModeSwitch)]
     public class Chip_ICND1069L : Nova.PDLayer.Plugins.ChipCommon.Abstracts.ChipAbstract2<Chip_ICND1069L_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
 

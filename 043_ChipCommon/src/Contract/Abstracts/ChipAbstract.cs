@@ -1,0 +1,394 @@
+using ChipCommon;
+using ChipCommon.Attributes;
+using ChipCommon.Enums;
+using ChipCommon.Helper;
+using ChipCommon.Interfaces;
+using ChipCommon.Model;
+using Common.SmartSetting.CommonData;
+using Newtonsoft.Json;
+using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.Cabinet;
+using Nova.DMLayer.Object.ScanBoard;
+using Nova.ProductPlatform.Common.Helper;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
+{
+    /// <summary>
+    /// The base of a driver-chip plug-in: its frame-rate presets (FrequencyDefaults), one register
+    /// set per preset (Register) and one capability object per preset (CardParam, of type T),
+    /// kept in step by InitParam and the Add/Edit/Copy/RemoveItem operations. SelectIndex is the
+    /// preset in use. A plug-in overrides the hooks it needs; the defaults do nothing or report
+    /// "not supported".
+    /// </summary>
+    public abstract class ChipAbstract<T> : IChipCommon, IReplace02Address, IUpdateCapability, IConvertChipReadDataFromScanBoard
+        where T : class, ICapabilityBase, new()
+    {
+        [JsonIgnore]
+        public UserControl MainWindow { get; set; }
+
+        [JsonIgnore]
+        public UserControl AddFrequency { get; set; }
+
+        public ChipPluginAttribute ChipPlugin { get; set; }
+
+        public List<AddFrequencyModel> FrequencyDefaults { get; set; } = new List<AddFrequencyModel>();
+
+        public List<RegisterModel> Register { get; set; } = new List<RegisterModel>();
+
+        public List<List<CodeRegister>> CodeRegister { get; set; } = new List<List<CodeRegister>>();
+
+        public List<object> CodeChipList { get; set; } = new List<object>();
+
+        public int SelectIndex { get; set; }
+
+        /// <summary>
+        /// The frame-rate version as a number (1, 2, 2.1, 3, 3.1): saved with the chip and read back
+        /// by the loader to choose the plug-in type.
+        /// </summary>
+        public virtual float VsFreqVersion => 1f;
+
+        public string ModeName { get; set; }
+
+        public object BPDataGroupExtendV3 { get; set; }
+
+        public List<object> BPDataGroupExtend { get; set; }
+
+        /// <summary>
+        /// The capability (timing page) of each preset, built by InitParam; not saved.
+        /// </summary>
+        [JsonIgnore]
+        public List<T> CardParam { get; set; } = new List<T>();
+
+        /// <summary>
+        /// The number of preset black fields of the chip.
+        /// </summary>
+        public virtual int Blackfield { get; set; }
+
+        #region presets
+
+        /// <summary>
+        /// Builds the capability objects of the presets. A chip without presets gets one of 60 Hz
+        /// with the chip's default registers; a preset without registers gets the defaults too.
+        /// </summary>
+        public virtual void InitParam(TransferState transferState)
+        {
+            if (FrequencyDefaults.Count == 0)
+            {
+                FrequencyDefaults.Add(new AddFrequencyModel { FixedValue = 60 });
+            }
+            while (Register.Count < FrequencyDefaults.Count)
+            {
+                Register.Add(GetDefaultRegister());
+            }
+            if (SelectIndex < 0 || SelectIndex >= FrequencyDefaults.Count)
+            {
+                SelectIndex = 0;
+            }
+            CardParam = new List<T>();
+            for (int i = 0; i < FrequencyDefaults.Count; i++)
+            {
+                CardParam.Add(CreateCapability(i));
+            }
+        }
+
+        public virtual void AfterInitParam()
+        {
+            if (SelectIndex >= 0 && SelectIndex < CardParam.Count)
+            {
+                CardParam[SelectIndex].UpdateReceiverCardToUIParam();
+            }
+        }
+
+        /// <summary>
+        /// Adds a preset with the chip's default registers and selects it.
+        /// </summary>
+        public virtual void AddItem(AddFrequencyModel addFrequencyModel)
+        {
+            AddPreset(addFrequencyModel, GetDefaultRegister());
+        }
+
+        /// <summary>
+        /// Adds a preset with a copy of the selected preset's registers and selects it.
+        /// </summary>
+        public virtual void CopyItem(AddFrequencyModel addFrequencyModel)
+        {
+            var source = Register.ElementAtOrDefault(SelectIndex);
+            var registers = source?.Registers == null ? new List<Register>()
+                : JsonHelper.FromJson<List<Register>>(JsonHelper.ToJson(source.Registers));
+            AddPreset(addFrequencyModel, new RegisterModel { Registers = registers });
+        }
+
+        /// <summary>
+        /// Gives the selected preset a new frame rate and recomputes its capability.
+        /// </summary>
+        public virtual void EditItem(AddFrequencyModel addFrequencyModel)
+        {
+            if (SelectIndex < 0 || SelectIndex >= FrequencyDefaults.Count)
+            {
+                return;
+            }
+            FrequencyDefaults[SelectIndex] = addFrequencyModel;
+            if (SelectIndex < CardParam.Count)
+            {
+                CardParam[SelectIndex] = CreateCapability(SelectIndex);
+            }
+        }
+
+        public virtual void EditFrequency(AddFrequencyModel addFrequencyModel)
+        {
+            EditItem(addFrequencyModel);
+        }
+
+        /// <summary>
+        /// Removes a preset with its registers and capability; the selection stays on a preset.
+        /// </summary>
+        public virtual void RemoveItem(int index)
+        {
+            if (index < 0 || index >= FrequencyDefaults.Count)
+            {
+                return;
+            }
+            FrequencyDefaults.RemoveAt(index);
+            if (index < Register.Count)
+            {
+                Register.RemoveAt(index);
+            }
+            if (index < CardParam.Count)
+            {
+                CardParam[index].ClearReference();
+                CardParam.RemoveAt(index);
+            }
+            if (SelectIndex >= FrequencyDefaults.Count)
+            {
+                SelectIndex = FrequencyDefaults.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// The registers a new preset starts from.
+        /// </summary>
+        public virtual RegisterModel GetDefaultRegister()
+        {
+            return new RegisterModel { Registers = new List<Register>() };
+        }
+
+        private void AddPreset(AddFrequencyModel addFrequencyModel, RegisterModel registers)
+        {
+            FrequencyDefaults.Add(addFrequencyModel);
+            Register.Add(registers);
+            SelectIndex = FrequencyDefaults.Count - 1;
+            CardParam.Add(CreateCapability(SelectIndex));
+        }
+
+        private T CreateCapability(int index)
+        {
+            var capability = new T();
+            capability.Init(this, Register[index].Registers, FrequencyDefaults[index]);
+            return capability;
+        }
+
+        #endregion
+
+        #region receiving card
+
+        /// <summary>
+        /// Writes a preset's registers (the selected one by default) into the card's chip registers.
+        /// </summary>
+        public virtual void SaveRegisterDataToReceiver(ReceiverCard receiverCard, int selectIndex = -1)
+        {
+            int index = selectIndex < 0 ? SelectIndex : selectIndex;
+            var registers = Register.ElementAtOrDefault(index)?.Registers;
+            if (receiverCard == null || registers == null)
+            {
+                return;
+            }
+            var groups = receiverCard.ConstData.ChipRegisterGroups;
+            for (int i = 0; i < registers.Count && i < groups.Length; i++)
+            {
+                groups[i].Red = registers[i].R;
+                groups[i].Green = registers[i].G;
+                groups[i].Blue = registers[i].B;
+                groups[i].VRed = registers[i].V;
+            }
+        }
+
+        /// <summary>
+        /// Takes the chip's data from parameters read back from a card.
+        /// </summary>
+        public virtual void AnalysisChipRelatedData(CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, ref ReceiverCard card)
+        {
+        }
+
+        /// <summary>
+        /// Patches the chip's bytes into the card's 02 parameter block.
+        /// </summary>
+        public virtual void IReplace02Address(ref byte[] data, bool isSmartMode = false)
+        {
+        }
+
+        /// <summary>
+        /// Patches the chip's bytes into the card's 1K cbb block.
+        /// </summary>
+        public virtual void IReplacecbbAddress(byte[] data, bool isSmartMode = false)
+        {
+        }
+
+        /// <summary>
+        /// Patches the chip's bytes into the cbb block sent for bad-point detection.
+        /// </summary>
+        public virtual void IReplacecbbbadAddress(byte[] data, bool isSmartMode = false)
+        {
+        }
+
+        /// <summary>
+        /// The packets that send the selected preset's registers to the cards.
+        /// </summary>
+        public virtual List<TSource> GetPackages<TSource>()
+        {
+            var registers = Register.ElementAtOrDefault(SelectIndex)?.Registers;
+            if (registers == null)
+            {
+                return new List<TSource>();
+            }
+            return ChipRegisterHelper.GetSpecialNormalGroupPackages(registers, this).OfType<TSource>().ToList();
+        }
+
+        /// <summary>
+        /// The packets sent when the cards enter point-by-point distribution.
+        /// </summary>
+        public virtual List<TSource> GetPackagesEnterDistributePoint<TSource>()
+        {
+            return GetPackages<TSource>();
+        }
+
+        public virtual void GetChannelColorSettingDataPackage(byte value)
+        {
+        }
+
+        /// <summary>
+        /// Recomputes the capability of the selected preset: param is the ReceiverCard and, when
+        /// given, the frame rate (float) to compute at.
+        /// </summary>
+        public virtual object UpdateCapability<TChip>(params object[] param)
+        {
+            float vsfreq = param?.Length > 1 && param[1] is float rate ? rate : -1f;
+            CardParam.ElementAtOrDefault(SelectIndex)?.UpdateCapability(vsfreq);
+            return null;
+        }
+
+        public virtual void NotifyUpdateCapability(Register register)
+        {
+            CardParam.ElementAtOrDefault(SelectIndex)?.UpdateCapability();
+        }
+
+        /// <summary>
+        /// Copies one parameter of the selected preset to every preset.
+        /// </summary>
+        public virtual void SynAllFreParam(ReceiverParamEnum paramEnum)
+        {
+        }
+
+        public virtual void UpdateGrainSync()
+        {
+        }
+
+        #endregion
+
+        #region smart setting
+
+        public virtual bool IsSupportScanType(AutoSetStepParam param)
+        {
+            return false;
+        }
+
+        public virtual bool FilledModuleInfoToScanBoardProperty()
+        {
+            return false;
+        }
+
+        public virtual bool UpdateScanBoardParamAfterScanSetting(AutoSetStepParam param)
+        {
+            return false;
+        }
+
+        public virtual bool UpdateScanBoardParamAfterDistributionFinish(AutoSetStepParam param)
+        {
+            return false;
+        }
+
+        public virtual void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
+        {
+        }
+
+        public virtual bool GetAutoStepRGBShowHeight(out int height)
+        {
+            height = 0;
+            return false;
+        }
+
+        #endregion
+
+        #region NCP
+
+        public Dictionary<string, object> GetCurrentModelNCPParam()
+        {
+            return GetCurrentModelNCPParam(SelectIndex);
+        }
+
+        /// <summary>
+        /// A preset's parameters for the NCP file: its frame rate and its registers.
+        /// </summary>
+        public virtual Dictionary<string, object> GetCurrentModelNCPParam(int index)
+        {
+            return new Dictionary<string, object>
+            {
+                { "Frequency", FrequencyDefaults.ElementAtOrDefault(index) },
+                { "Registers", Register.ElementAtOrDefault(index)?.Registers }
+            };
+        }
+
+        #endregion
+
+        #region references
+
+        public void ClearReference()
+        {
+            ClearCardParamReferences();
+            ClearRegisterVMReferences();
+            ClearReferences();
+        }
+
+        public void ClearCapabilityBase()
+        {
+            ClearCardParamReferences();
+        }
+
+        protected virtual void ClearCardParamReferences()
+        {
+            foreach (var capability in CardParam)
+            {
+                capability.ClearReference();
+            }
+            CardParam.Clear();
+        }
+
+        protected virtual void ClearRegisterVMReferences()
+        {
+            foreach (var register in Register)
+            {
+                register.ClearReference();
+            }
+        }
+
+        protected virtual void ClearReferences()
+        {
+            MainWindow = null;
+            AddFrequency = null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,67 @@
+using System.ComponentModel;
+
+namespace Common.Public.Enums
+{
+    /// <summary>
+    /// The frame-rate (field-frequency) version a chip plug-in is made for. The loader asks for the
+    /// five versions Frequent_5120 (V1.0), V2 (V2.0), Frequent_3580 (V2.1), Frequent_7680 (V3.0) and
+    /// JumpLine (V3.1); a plug-in's [ChipPlugin] VsFreqVersion must be one of them, under its own
+    /// name if it has one (the aliases below), and agree with its VsFreqVersion float.
+    /// </summary>
+    public enum FreVerionEnum
+    {
+        /// <summary>
+        /// No version chosen: the loader takes any plug-in type.
+        /// </summary>
+        [Description("NotActive")]
+        NotActive = 0,
+
+        [Description("V1.0")]
+        Frequent_5120 = 1,
+
+        [Description("V2.0")]
+        V2 = 2,
+
+        [Description("V2.1")]
+        Frequent_3580 = 3,
+
+        [Description("V3.0")]
+        Frequent_7680 = 4,
+
+        [Description("V3.1")]
+        JumpLine = 5,
+
+        /// <summary>
+        /// Wildcard of the parallel data-group extension loader: any plug-in type.
+        /// </summary>
+        [Description("MAX")]
+        MAX = 255,
+
+        // The same versions under the names the loader and the plug-ins give them.
+        VS1 = Frequent_5120,
+        Old = Frequent_5120,
+        V3 = Frequent_7680,
+
+        Version1 = Frequent_5120,
+        FieldFreV3 = V2,
+        R2_1 = V2,
+        CP_NZSY2 = V2,
+        VsFrequency3 = V2,
+        Version2_1 = V2,
+        NEW_2_1 = V2,
+        Vs_2_0 = V2,
+        FrequencyVersion2_0 = V2,
+        VS2021V2 = V2,
+        Fre2_1 = V2,
+        HadCompress = V2,
+        FreVerionNewGray2_2 = V2,
+        HighFlash = V2,
+        Ver_2_1 = V2,
+        ModeSwitch = V2,
+        FVersion30 = Frequent_7680,
+        ProMode = JumpLine,
+        FreVerionEnum_3_1 = JumpLine,
+        新场频3_1 = JumpLine,
+        Frequancy20 = JumpLine,
+    }
+}

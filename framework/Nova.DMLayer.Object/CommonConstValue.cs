@@ -1,0 +1,33 @@
+using Nova.DMLayer.Object.ScanBoard;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows;
+
+namespace Nova.DMLayer.Object
+{
+    /// <summary>
+    /// The program's shared state: the receiving card being edited and the chip plug-in assemblies
+    /// already loaded, keyed by file path.
+    /// </summary>
+    public class CommonConstValue
+    {
+        public static CommonConstValue Instance { get; } = new CommonConstValue();
+
+        /// <summary>
+        /// Plug-in assemblies loaded from their bytes, by the path they were read from.
+        /// </summary>
+        public static Dictionary<string, Assembly> loadedAssemblies = new Dictionary<string, Assembly>();
+
+        /// <summary>
+        /// The receiving card whose parameters the chip pages show and edit.
+        /// </summary>
+        public ReceiverCard ReceiverCardInstance { get; set; } = new ReceiverCard();
+
+        /// <summary>
+        /// A chip saved in the old single-chip format, kept until it is moved into the chip list.
+        /// </summary>
+        public object IChip { get; set; }
+
+        public Visibility IsShowVirtualRColunm { get; set; } = Visibility.Collapsed;
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace Nova.DMLayer.Object
+{
+    /// <summary>
+    /// A receiving-card program's description (its JSON file): the functions it supports and the
+    /// chips it supports, with their frame-rate versions.
+    /// </summary>
+    public class ScanCardIni
+    {
+        public List<Function> functions { get; set; }
+
+        public List<IniChipInfo> ChipSupports { get; set; }
+    }
+}

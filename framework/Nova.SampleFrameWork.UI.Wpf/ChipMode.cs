@@ -1,0 +1,10 @@
+namespace Nova.SampleFrameWork.UI.Wpf
+{
+    /// <summary>
+    /// The working mode a chip parameter belongs to.
+    /// </summary>
+    public enum ChipMode
+    {
+        点亮
+    }
+}

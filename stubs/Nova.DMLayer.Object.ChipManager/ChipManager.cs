@@ -1,0 +1,20 @@
+// Stand-in for the chip-script engine: the program runs a chip's JavaScript functions (ChipJs\<chip>.js)
+// for chips whose plug-in computes nothing in C#. No chip script and no script engine ship with
+// this tree, so every call finds no script and returns null.
+using Nova.DMLayer.Common;
+
+namespace Nova.DMLayer.Object.ChipManager
+{
+    public class ChipManager
+    {
+        public static ChipManager Instance { get; } = new ChipManager();
+
+        /// <summary>
+        /// Calls a function of the chip's script with the arguments; null when the chip has no script.
+        /// </summary>
+        public object CallToJs(ModuleChipType chipType, string functionName, params object[] args)
+        {
+            return null;
+        }
+    }
+}
