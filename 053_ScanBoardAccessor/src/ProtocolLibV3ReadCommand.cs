@@ -381,7 +381,7 @@ namespace ScanBoardAccessor
             bool isConflict;
             bool isDecode;
             bool isExistDecode;
-            isChipExists = ChipFactoryHelper.IsChipExists(new ModuleChipType((int)_receiverCardReadParam.DriverChipID), false);
+            isChipExists = ChipFactoryHelper.IsChipExists((string)new ModuleChipType((int)_receiverCardReadParam.DriverChipID), false);
             isConflict = !ChipFactoryHelper.IsChipExists((int)_receiverCardReadParam.DriverChipID, _receiverCardReadParam.DriverTypePro);
             isDecode = Enum.IsDefined(typeof(ModuleDecodeType), ((int)_receiverCardReadParam.DecodeType));
             isExistDecode = ChipCommon.Model.ArrayChipMarker.Instance.GetAllDecodeChipInfo().Exists(p => p.DecodeTypePro == _receiverCardReadParam.DecodeTypePro && p.ChipCode == _receiverCardReadParam.DecodeType);
@@ -631,7 +631,7 @@ namespace ScanBoardAccessor
                 bool isConflict;
                 bool isDecode;
                 bool isExistDecode;
-                isChipExists = ChipFactoryHelper.IsChipExists(new ModuleChipType((int)_receiverCardReadParam.DriverChipID), false);
+                isChipExists = ChipFactoryHelper.IsChipExists((string)new ModuleChipType((int)_receiverCardReadParam.DriverChipID), false);
                 // The chip and type-pro conflict check applies only to file imports; a live read
                 // checks the chip id alone.
                 isConflict = (rcfgxFileReadParam.IsRcfgxFile && !ChipFactoryHelper.IsChipExists((int)_receiverCardReadParam.DriverChipID, _receiverCardReadParam.DriverTypePro));

@@ -698,17 +698,20 @@ namespace ChipCommon.Factory
             IEnumerable<string> allGenericTypename =
                 FileHelper.GetAllFilePath(path).Where(x => x.EndsWith(".dll"));
             var item = allGenericTypename.ToList()[ReturnNewVersionIndex(allGenericTypename.ToArray())];
-            // The assembly must already be in the cache, because this method reads it by key
-            // without loading it. Calling it before any loader for the same chip throws
-            // KeyNotFoundException.
-            Assembly assembly = CommonConstValue.loadedAssemblies[item];
-            // An assembly without this attribute throws at the [0] index. The null check only
-            // covers an attribute whose name string is empty.
-            GetIsSupportFrequencyAttribte attribute = assembly.GetCustomAttributes(typeof(ChipCommon.Attributes.GetIsSupportFrequencyAttribte), false)[0] as GetIsSupportFrequencyAttribte;
+            // The assembly comes from the cache, and is loaded into it when no loader has read
+            // this chip yet.
+            if (!CommonConstValue.loadedAssemblies.TryGetValue(item, out Assembly assembly))
+            {
+                assembly = Assembly.Load(File.ReadAllBytes(item));
+                CommonConstValue.loadedAssemblies[item] = assembly;
+            }
+            // An assembly without this attribute, or with an empty name, uses the name-based
+            // checker.
+            GetIsSupportFrequencyAttribte attribute = assembly.GetCustomAttributes(typeof(ChipCommon.Attributes.GetIsSupportFrequencyAttribte), false).FirstOrDefault() as GetIsSupportFrequencyAttribte;
             if (attribute == null || string.IsNullOrEmpty(attribute.GetIsSupportFrequencyFullName))
             {
                 // With no custom checker named, the name-based checker in ChipCommon.dll decides.
-                IGetIsSupportFrequency getIsSupportFrequency = Assembly.LoadFile(ConstValue.BasePath + "\\ChipCommon.dll").CreateInstance("ChipCommon.Instances.GetIsSupportFrequencyByName") as IGetIsSupportFrequency;
+                IGetIsSupportFrequency getIsSupportFrequency = typeof(ConstValue).Assembly.CreateInstance("ChipCommon.Instances.GetIsSupportFrequencyByName") as IGetIsSupportFrequency;
                 return getIsSupportFrequency.GetIsSupportFrequency(chipType);
             }
             else
@@ -920,9 +923,7 @@ namespace ChipCommon.Factory
             {
                 if (null == chipOld) return;
 
-                // Only properties whose first custom attribute is named DataTypeAttribute are
-                // copied. A property whose first attribute is something else is skipped even if it
-                // also has DataTypeAttribute.
+                // Only properties with a custom attribute named DataTypeAttribute are copied.
                 var propertys = chipOld.GetType().GetProperties()
                     .Where(x =>
                     {
@@ -932,7 +933,6 @@ namespace ChipCommon.Factory
                             Attribute attr = (Attribute)inObj;
                             if (attr.GetType().Name == "DataTypeAttribute")
                                 return true;
-                            return false;
                         }
 
                         return false;

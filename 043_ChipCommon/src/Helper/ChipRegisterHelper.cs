@@ -134,7 +134,7 @@ namespace ChipCommon.Helper
             }
 
             var regValueTemp = new byte[regValue.Length];
-            if (addrOffset >= 0xf5) //addrOffset地址245往后的就是扇区1的寄存器，长度为6
+            if (addrOffset > 0xf5) //addrOffset地址245往后的就是扇区1的寄存器，长度为6
             {
                 regValueTemp = new byte[6];
             }

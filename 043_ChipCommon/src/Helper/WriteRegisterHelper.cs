@@ -50,7 +50,7 @@ namespace ChipCommon.Helper
         /// <param name="endBit"></param>
         /// <param name="value"></param>
         /// <returns></returns>
-        public static RegValueGroup[] WriteReceiverRegister(ReceiverCard receiverCard, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
+        public static RegValueGroup[] WriteReceiverRegister(this ReceiverCard receiverCard, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
         {
             // Returns null when the card is null or index is past the last group; callers must
             // treat null as "nothing written".
@@ -105,7 +105,7 @@ namespace ChipCommon.Helper
         /// <param name="endBit"></param>
         /// <param name="value"></param>
         /// <returns></returns>
-        public static List<Register> WriteRegister(List<Register> registers, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
+        public static List<Register> WriteRegister(this List<Register> registers, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
         {
             // Same checks as the card version: null list or index out of range returns null, and
             // the list is not touched.
@@ -150,7 +150,7 @@ namespace ChipCommon.Helper
         /// <param name="receiver"></param>
         /// <param name="ChipRegister"></param>
         /// <returns></returns>
-        public static void ConvertByteArraysToRegValueGroups(RegValueGroup[] receiver, List<byte[]> ChipRegister)
+        public static void ConvertByteArraysToRegValueGroups(this RegValueGroup[] receiver, List<byte[]> ChipRegister)
         {
             // Each byte array needs at least 8 bytes, and receiver needs at least as many groups
             // as ChipRegister has entries, or indexing throws.
@@ -257,7 +257,7 @@ namespace ChipCommon.Helper
         /// <param name="startBit"></param>
         /// <param name="endBit"></param>
         /// <param name="value"></param>
-        public static void SetSync(RegValueGroup[] receiver, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
+        public static void SetSync(this RegValueGroup[] receiver, RGBType rGBType, ushort index, byte startBit, byte endBit, uint value)
         {
             // No bounds check: a null array or an index out of range throws. Unlike WriteRegister,
             // RGBType values not listed here change nothing.
@@ -295,7 +295,7 @@ namespace ChipCommon.Helper
         /// </summary>
         /// <param name="regValueGroups"></param>
         /// <returns></returns>
-        public static RegValueGroup[] CopyRegValueGroup(RegValueGroup[] regValueGroups)
+        public static RegValueGroup[] CopyRegValueGroup(this RegValueGroup[] regValueGroups)
         {
             // Clones each group so edits to the copy do not reach the card's registers; a null
             // element throws.
@@ -313,7 +313,7 @@ namespace ChipCommon.Helper
         /// <param name="regValueGroups"></param>
         /// <param name="length"></param>
         /// <returns></returns>
-        public static RegValueGroup[] CopyRegValueGroup(RegValueGroup[] regValueGroups, int length)
+        public static RegValueGroup[] CopyRegValueGroup(this RegValueGroup[] regValueGroups, int length)
         {
             // length must not exceed the source length, or indexing throws; length 0 gives an
             // empty array.

@@ -365,7 +365,7 @@ namespace ScanBoardAccessor.Opration
                 // to the chip's latest frequency version.
                 if (!ChipFactoryHelper.IsSupportFreVersion((string)driverChipType, receiverCard.FreqVersion.Value))
                 {
-                    receiverCard.FreqVersion = ChipFactoryHelper.GetLastFrequencyVersion((string)driverChipType);
+                    receiverCard.FreqVersion = ChipFactoryHelper.GetLastFrequencyVersion(driverChipType);
                 }
 
                 bool isSupportDev = false;
