@@ -28,6 +28,16 @@ namespace Nova.DMLayer.Object
         /// </summary>
         public object IChip { get; set; }
 
-        public Visibility IsShowVirtualRColunm { get; set; } = Visibility.Collapsed;
+        /// <summary>
+        /// Whether the chip pages show the virtual-red column. Kept as a number, so that this class
+        /// loads where WPF is absent (Mono).
+        /// </summary>
+        public Visibility IsShowVirtualRColunm
+        {
+            get { return (Visibility)_isShowVirtualRColunm; }
+            set { _isShowVirtualRColunm = (int)value; }
+        }
+
+        private int _isShowVirtualRColunm = 2;
     }
 }
