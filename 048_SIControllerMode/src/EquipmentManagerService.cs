@@ -852,7 +852,7 @@ namespace SI.ControllerMode
             foreach (XxControllerInfo xxController in _xxControllerInfoTable.Values)
             {
                 //获得已授权的设备的列表
-                if (XxControllerModelIds.IsControllerCx(xxController.ControllerInfo.ModelID))
+                if (XxControllerModelIds.IsControllerCx(xxController.ModelId))
                 {
                     continue;
                 }

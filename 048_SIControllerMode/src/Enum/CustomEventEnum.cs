@@ -17,6 +17,7 @@ namespace SI.ControllerMode.Enum
         ControllerInfoScanCompleted = 5,
 
         DiscoverNewController = 6,
-        MarsControllerInfoScanCompleted = 7
+        MarsControllerInfoScanCompleted = 7,
+        OnMarsControllerScanCompleted = MarsControllerInfoScanCompleted
     }
 }

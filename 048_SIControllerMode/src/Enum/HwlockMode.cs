@@ -18,6 +18,11 @@ namespace SI.ControllerMode.Enum
         /// <summary>
         /// 删除
         /// </summary>
-        DELETE
+        DELETE,
+
+        // The names callers use. The verbs stay declared first, so ToString() gives the verb.
+        Get = GET,
+        Lock = PUT,
+        UnLock = DELETE
     }
 }

@@ -260,9 +260,7 @@ namespace SI.ControllerMode.NetWork
         // 判断联网方式
         public static string Fun_IsNetworkAlive()
         {
-            // This value is zero, so the test (flag & 0) == 0 always holds and the LAN text is set
-            // whenever the call succeeds, unless a later check overwrites it.
-            var network_alive_lan = 0x00000000; // 内网
+            var network_alive_lan = 0x00000001; // 内网
             var network_alive_wan = 0x00000002; // 外网
             var network_alive_aol = 0x00000004; // 拨号连接的网
 

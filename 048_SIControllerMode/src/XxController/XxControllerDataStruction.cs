@@ -330,9 +330,8 @@ namespace SI.ControllerMode.XxController
                     break;
                 }
             }
-            // True only means both lists were non-empty, not that a match was found; callers must
-            // still null-check both outputs.
-            return true;
+            // True only when the id was found in both lists.
+            return cabinetBaseinfo != null && cabinetInfo != null;
         }
 
         /// <summary>

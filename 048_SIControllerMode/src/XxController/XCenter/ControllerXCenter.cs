@@ -1,7 +1,7 @@
 using Frame.Utilities.Helper;
 using Newtonsoft.Json;
 
-namespace SI.ControllerMode.XxController.XCenter.SI.ControllerMode.XxController.XCenter
+namespace SI.ControllerMode.XxController.XCenter
 {
     /// <summary>
     /// Ports are strings here, while XxDeviceInfo holds the API port as an int.
