@@ -23,25 +23,24 @@ namespace Common.Controls
         #region Attributes
 
         /// <summary>
-        /// Registered as "MaxDefaultFaultValue", not under the field's name, so bindings and XAML
-        /// must use the registered name. It is the outer ceiling for the max fault field.
+        /// The outer ceiling for the max fault field.
         /// </summary>
-        public static readonly DependencyProperty MaxFaultDefaultValueProperty = DependencyProperty.Register("MaxDefaultFaultValue", typeof(decimal), typeof(NovaFiveLevelThreshold), new PropertyMetadata((decimal)int.MaxValue));
+        public static readonly DependencyProperty MaxDefaultFaultValueProperty = DependencyProperty.Register("MaxDefaultFaultValue", typeof(decimal), typeof(NovaFiveLevelThreshold), new PropertyMetadata((decimal)int.MaxValue));
         [Bindable(true)]
         [Category("NovaAttributes")]
         public decimal MaxDefaultFaultValue
         {
-            get { return (Decimal)GetValue(MaxFaultDefaultValueProperty); }
-            set { SetValue(MaxFaultDefaultValueProperty, value); }
+            get { return (Decimal)GetValue(MaxDefaultFaultValueProperty); }
+            set { SetValue(MaxDefaultFaultValueProperty, value); }
         }
 
-        public static readonly DependencyProperty MinFaultDefaultValueProperty = DependencyProperty.Register("MinDefaultFaultValue", typeof(decimal), typeof(NovaFiveLevelThreshold), new PropertyMetadata((decimal)int.MinValue));
+        public static readonly DependencyProperty MinDefaultFaultValueProperty = DependencyProperty.Register("MinDefaultFaultValue", typeof(decimal), typeof(NovaFiveLevelThreshold), new PropertyMetadata((decimal)int.MinValue));
         [Bindable(true)]
         [Category("NovaAttributes")]
         public decimal MinDefaultFaultValue
         {
-            get { return (Decimal)GetValue(MinFaultDefaultValueProperty); }
-            set { SetValue(MinFaultDefaultValueProperty, value); }
+            get { return (Decimal)GetValue(MinDefaultFaultValueProperty); }
+            set { SetValue(MinDefaultFaultValueProperty, value); }
         }
 
         /// <summary>

@@ -329,8 +329,8 @@ namespace Common.Controls
 
         public int TxtWidth
         {
-            get { return (int)GetValue(txtWidthProperty); }
-            set { SetValue(txtWidthProperty, value); }
+            get { return (int)GetValue(TxtWidthProperty); }
+            set { SetValue(TxtWidthProperty, value); }
         }
 
         public string Title
@@ -472,14 +472,14 @@ namespace Common.Controls
         [Category("NovaAttributes")]
         public int PointLength
         {
-            get { return (int)GetValue(PointLenthProperty); }
-            set { SetValue(PointLenthProperty, value); }
+            get { return (int)GetValue(PointLengthProperty); }
+            set { SetValue(PointLengthProperty, value); }
         }
 
         public System.Windows.Visibility IsShowInching
         {
-            get { return (Visibility)GetValue(IsShowAddProperty); }
-            set { SetValue(IsShowAddProperty, value); }
+            get { return (Visibility)GetValue(IsShowInchingProperty); }
+            set { SetValue(IsShowInchingProperty, value); }
         }
 
 
@@ -677,7 +677,7 @@ namespace Common.Controls
         }
         private static void MinValueCheckProperty(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            NovaNumberField novaNumberField = d as NovaNumberField;
+            MaxValueCheckProperty(d, e);
         }
 
         private bool _isSanitizing = false;
@@ -819,10 +819,12 @@ namespace Common.Controls
                 // "reduceButton" for them to step the value.
                 if (item.Name == "addButton")
                 {
+                    item.Click -= Child_Click;
                     item.Click += Child_Click;
                 }
                 else if (item.Name == "reduceButton")
                 {
+                    item.Click -= Child_Click1;
                     item.Click += Child_Click1;
                 }
             }
@@ -912,11 +914,11 @@ namespace Common.Controls
         public static readonly DependencyProperty ToolTipTextProperty = DependencyProperty.Register("ToolTipText", typeof(string), typeof(NovaNumberField));
 
 
-        public static readonly DependencyProperty txtWidthProperty = DependencyProperty.Register("txtWidth", typeof(int), typeof(NovaNumberField));
+        public static readonly DependencyProperty TxtWidthProperty = DependencyProperty.Register("TxtWidth", typeof(int), typeof(NovaNumberField));
         public static readonly DependencyProperty NumTypeProperty = DependencyProperty.Register("NumType", typeof(EnumNumberTypes), typeof(NovaNumberField));
         public static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register("MaxValue", typeof(decimal), typeof(NovaNumberField), new FrameworkPropertyMetadata(MaxValueCheckProperty));
         public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal), typeof(NovaNumberField), new FrameworkPropertyMetadata(MinValueCheckProperty));
-        public static readonly DependencyProperty PointLenthProperty = DependencyProperty.Register("PointLenth", typeof(int), typeof(NovaNumberField));
+        public static readonly DependencyProperty PointLengthProperty = DependencyProperty.Register("PointLength", typeof(int), typeof(NovaNumberField));
         public static readonly DependencyProperty NumberLengthProperty = DependencyProperty.Register("NumberLength", typeof(int), typeof(NovaNumberField));
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(decimal), typeof(NovaNumberField), new FrameworkPropertyMetadata(MetaDataValueChanged));
         public static readonly DependencyProperty ValueModifyRangeProperty = DependencyProperty.Register("ValueModifyRange", typeof(decimal), typeof(NovaNumberField), new PropertyMetadata(decimal.One));
@@ -928,8 +930,8 @@ namespace Common.Controls
         {
         }));
         public static readonly DependencyProperty UnitProperty = DependencyProperty.Register("Unit", typeof(string), typeof(NovaNumberField));
-        public static readonly DependencyProperty IsShowAddProperty = DependencyProperty.Register(
-            "IsShowAdd", typeof(Visibility), typeof(NovaNumberField));
+        public static readonly DependencyProperty IsShowInchingProperty = DependencyProperty.Register(
+            "IsShowInching", typeof(Visibility), typeof(NovaNumberField));
         #region 键盘波轮数值设置
         /// <summary>
         /// Steps only when a full step still fits. With MaxValue 10 and step 1, 9 becomes 10, but

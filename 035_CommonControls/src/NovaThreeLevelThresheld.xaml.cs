@@ -13,13 +13,13 @@ namespace Common.Controls
 		[System.ComponentModel.Category("NovaAttributes")]
 		public decimal MaxDefaultFaultValue
 		{
-			get { return (decimal)GetValue(MaxFaultDefaultValueProperty); }
-			set { SetValue(MaxFaultDefaultValueProperty, value); }
+			get { return (decimal)GetValue(MaxDefaultFaultValueProperty); }
+			set { SetValue(MaxDefaultFaultValueProperty, value); }
 		}
 		/// <summary>
 		/// The int limits act as an open bound; cast to decimal they fit within the decimal range.
 		/// </summary>
-		public static readonly DependencyProperty MaxFaultDefaultValueProperty = DependencyProperty.Register(nameof(MaxDefaultFaultValue), typeof(decimal), typeof(NovaThreeLevelThresheld), new PropertyMetadata((decimal)int.MaxValue));
+		public static readonly DependencyProperty MaxDefaultFaultValueProperty = DependencyProperty.Register(nameof(MaxDefaultFaultValue), typeof(decimal), typeof(NovaThreeLevelThresheld), new PropertyMetadata((decimal)int.MaxValue));
 
 		/// <summary>
 		/// 下限最小默认值
@@ -28,10 +28,10 @@ namespace Common.Controls
 		[System.ComponentModel.Category("NovaAttributes")]
 		public decimal MinDefaultFaultValue
 		{
-			get { return (decimal)GetValue(MinFaultDefaultValueProperty); }
-			set { SetValue(MinFaultDefaultValueProperty, value); }
+			get { return (decimal)GetValue(MinDefaultFaultValueProperty); }
+			set { SetValue(MinDefaultFaultValueProperty, value); }
 		}
-		public static readonly DependencyProperty MinFaultDefaultValueProperty = DependencyProperty.Register(nameof(MinDefaultFaultValue), typeof(decimal), typeof(NovaThreeLevelThresheld), new PropertyMetadata((decimal)int.MinValue));
+		public static readonly DependencyProperty MinDefaultFaultValueProperty = DependencyProperty.Register(nameof(MinDefaultFaultValue), typeof(decimal), typeof(NovaThreeLevelThresheld), new PropertyMetadata((decimal)int.MinValue));
 		
 		/// <summary>
 		/// 最小上限值

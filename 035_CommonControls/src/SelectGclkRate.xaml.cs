@@ -1,7 +1,6 @@
 using Common.Log;
 using Controls;
 using Controls.MessageBox;
-using Nova.DMLayer.Object;
 using Nova.SampleFrameWork.Utilities;
 using System;
 using System.Collections.Generic;
@@ -65,7 +64,7 @@ namespace Common.Controls
                 }
                 
             }
-            if (manfacutreDataGrid is { SelectedItems: null })
+            if (manfacutreDataGrid is { SelectedItems: { Count: 0 } })
             {
                 NovaMessageBox.ShowError(LangStrResource.ModeBase.GetLangStrEx("请选择一个Gclk频率", "Cabinet_NoSelectManufacture"));
             }

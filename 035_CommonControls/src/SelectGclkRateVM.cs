@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight;
-using Nova.DMLayer.Object;
 using Nova.SampleFrameWork.Utilities;
 using System;
 using System.Collections.Generic;

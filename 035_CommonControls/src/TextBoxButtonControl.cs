@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
+using Nova.SampleFrameWork.UI.Wpf.Controls;
 
 namespace Common.Controls
 {

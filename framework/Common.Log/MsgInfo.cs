@@ -1,0 +1,10 @@
+namespace Common.Log
+{
+    /// <summary>
+    /// One entry of the program's log.
+    /// </summary>
+    public class MsgInfo
+    {
+        public string Content { get; set; }
+    }
+}
