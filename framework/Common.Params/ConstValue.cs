@@ -17,5 +17,11 @@ namespace Common.Params
         /// The settings read from ConstPathValue.APPLICATION_CONFIG_FILE; null until they are loaded.
         /// </summary>
         public static ToolConfig ProgramConfig;
+
+        /// <summary>
+        /// The most characters a number field takes: the default range (-99999 to 999999) with
+        /// its eight decimals, e.g. "999999.12345678".
+        /// </summary>
+        public const int MaxLengthControls = 15;
     }
 }
