@@ -146,11 +146,11 @@ namespace ScanBoardConfig
                 return;
             }
 
-            // Timeout is 3000 ms when length/256*200 is under 3000, else length/256*50. E.g. 1024
-            // bytes gives 800 → 3000 ms, 16384 bytes gives 12800 → 3200 ms.
-            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.TimingParam, param.Length_0x03000000, "0x0300_0000", param.Length_0x03000000 / 256 * 200 < 3000 ? 3000 : param.Length_0x03000000 / 256 * 50));
-            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.DisplayParam, param.Length_0x04000000, "0x0400_0000", param.Length_0x04000000 / 256 * 200 < 3000 ? 3000 : param.Length_0x04000000 / 256 * 50));
-            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.CABCParam, param.Length_0x03004000, "0x0300_4000", param.Length_0x03004000 / 256 * 200 < 3000 ? 3000 : param.Length_0x03004000 / 256 * 50));
+            // Timeout is 200 ms per 256 bytes, at least 3000 ms. E.g. 1024 bytes gives 3000 ms,
+            // 16384 bytes gives 12800 ms.
+            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.TimingParam, param.Length_0x03000000, "0x0300_0000", param.Length_0x03000000 / 256 * 200 < 3000 ? 3000 : param.Length_0x03000000 / 256 * 200));
+            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.DisplayParam, param.Length_0x04000000, "0x0400_0000", param.Length_0x04000000 / 256 * 200 < 3000 ? 3000 : param.Length_0x04000000 / 256 * 200));
+            readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.CABCParam, param.Length_0x03004000, "0x0300_4000", param.Length_0x03004000 / 256 * 200 < 3000 ? 3000 : param.Length_0x03004000 / 256 * 200));
 
             readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.DeviceModelAddr, (int)AddressCommandLengthType.DeviceModelLength, "0x0500_0000", 30000));
             readDataStructList.Add(new ReadDataStruct((uint)AddressCommandType.MapParam, (int)AddressCommandLengthType.MapParamLength, "0x0600_0000", 30000));

@@ -1,0 +1,4 @@
+namespace Nova.Message.Common
+{
+    public delegate void BeginPackageRequestEventHandler(object sender, BeginPackageRequestEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Nova.Message.Common
+{
+    public delegate void CompletePackageRequestEventHandler(object sender, CompletePackageRequestEventArgs e);
+}

@@ -1,0 +1,11 @@
+namespace SyveTra.GigabitSystem.Common
+{
+    /// <summary>
+    /// Kind of device a package or a setting is for.
+    /// </summary>
+    public enum DeviceTypes
+    {
+        Sender,
+        Receiver,
+    }
+}

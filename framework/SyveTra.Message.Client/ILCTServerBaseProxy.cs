@@ -1,0 +1,15 @@
+using Nova.Message.Common;
+
+namespace SyveTra.Message.Client
+{
+    /// <summary>
+    /// Client of the LCT server, the service that owns the links to the controllers. A request
+    /// is handed over and answered later: the service raises the request's CompleteRequest
+    /// handler with its results set.
+    /// </summary>
+    public interface ILCTServerBaseProxy
+    {
+        /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
+        bool SendRequestReadData(PackageRequestReadData request);
+    }
+}

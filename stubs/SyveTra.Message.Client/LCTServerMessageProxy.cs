@@ -1,0 +1,79 @@
+// Stand-in for the client of the LCT server, the Windows service that owns the links to the
+// controllers and carries the program's requests to the cards. Here each request is answered
+// from the stand-in device (Stubs.Device.DeviceStore) on a pool thread, as the service answers
+// later on its own thread. The link name of a request is not checked: every link reaches the
+// one store.
+using System;
+using System.Threading;
+using Nova.IO.Port;
+using Nova.Message.Common;
+using Stubs.Device;
+
+namespace SyveTra.Message.Client
+{
+    public class LCTServerMessageProxy : ILCTServerBaseProxy
+    {
+        private readonly DeviceStore _store;
+
+        public LCTServerMessageProxy()
+            : this(DeviceStore.Instance)
+        {
+        }
+
+        public LCTServerMessageProxy(DeviceStore store)
+        {
+            _store = store;
+        }
+
+        public bool SendRequestReadData(PackageRequestReadData request)
+        {
+            if (request == null)
+            {
+                return false;
+            }
+            return Answer(request, kind =>
+            {
+                request.Data = _store.Read(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr,
+                    request.Address, request.DataLength);
+                return request.Data != null;
+            });
+        }
+
+        /// <summary>
+        /// Raises the request's begin handler, lets access do the work on the store for the kind
+        /// of card the request addresses, then completes the request: Successful when a card
+        /// answered, Timeout when none did (or the device-type byte names no kind).
+        /// </summary>
+        protected bool Answer(PackageBase request, Func<DeviceKind, bool> access)
+        {
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                request.BeginRequest?.Invoke(this, new BeginPackageRequestEventArgs(request));
+                DeviceKind kind;
+                bool answered = TryGetKind(request.DeviceType, out kind) && access(kind);
+                request.PackResult = answered ? PackageResults.Successful : PackageResults.Timeout;
+                request.CommResult = CommResults.Successful;
+                request.AckCode = NovaDataProtocol_ACK.ACK_OK;
+                request.CompleteRequest?.Invoke(this, new CompletePackageRequestEventArgs(request));
+            });
+            return true;
+        }
+
+        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card.</summary>
+        protected static bool TryGetKind(byte deviceType, out DeviceKind kind)
+        {
+            switch (deviceType)
+            {
+                case 0:
+                    kind = DeviceKind.SendingCard;
+                    return true;
+                case 1:
+                    kind = DeviceKind.ReceivingCard;
+                    return true;
+                default:
+                    kind = DeviceKind.ReceivingCard;
+                    return false;
+            }
+        }
+    }
+}
