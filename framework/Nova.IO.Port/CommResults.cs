@@ -1,14 +1,17 @@
 namespace Nova.IO.Port
 {
     /// <summary>
-    /// How the link to the controller carried a request. Callers name the one success under
-    /// several names; they are one value.
+    /// How a communication with the controller through a port ended.
     /// </summary>
     public enum CommResults
     {
-        Successful = 0,
-        Success = Successful,
-        OK = Successful,
-        SUCCESS = Successful,
+        Success,
+        Successful = Success,
+        SUCCESS = Success,
+        OK = Success,
+        /// <summary>The port is held by another program.</summary>
+        PortIsOccupy,
+        /// <summary>Nothing answered on the port.</summary>
+        NoAnswer
     }
 }
