@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -23,11 +24,11 @@ namespace LCT.DataManager.XcenterBusiness
         /// <summary>
         /// Xcenter地址
         /// </summary>
-        private readonly string BASEURL = "localhost";
+        private readonly string BASEURL = ConfigurationManager.AppSettings["XcenterHost"] ?? "localhost";
         /// <summary>
         /// Xcenter端口
         /// </summary>
-        private readonly string PORT = "19180";
+        private readonly string PORT = ConfigurationManager.AppSettings["XcenterPort"] ?? "19180";
         /// <summary>
         /// 绑定
         /// </summary>
@@ -167,7 +168,7 @@ namespace LCT.DataManager.XcenterBusiness
                 // The Data payload is re-serialized to text and parsed again into the concrete
                 // type, so Data must be present or ToString throws and the catch returns false.
                 screensInfo = JsonConvert.DeserializeObject<XcenterScreenList>(xcenterResult.Data.ToString());
-                SystemLogCtrl.Error($"XcenterAccessInterface >> GetXcenterScreensInfo >> screensInfo：{screensInfo}");
+                SystemLogCtrl.Error($"XcenterAccessInterface >> GetXcenterScreensInfo >> screensInfo：{JsonConvert.SerializeObject(screensInfo)}");
                 return true;
 
             }
