@@ -223,7 +223,7 @@ namespace AutoUpgrade.Utils
                     Process[] processes = Process.GetProcesses();
                     foreach (Process proc in processes)
                     {
-                        if (exitProcesses.Exists(p => p.ToUpper() == proc.ProcessName.ToUpper()))
+                        if (id.ToUpper() == proc.ProcessName.ToUpper())
                         {
                             proc.Kill();
                             Delay(200, 10);

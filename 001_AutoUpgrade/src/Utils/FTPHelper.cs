@@ -511,9 +511,10 @@ namespace AutoUpgrade.Utils
                 {
                     using (StreamReader streamReader = new StreamReader(webResponse.GetResponseStream()))
                     {
-                        string str = streamReader.ReadLine().Split(new char[] { '/' }).Last<string>();
+                        string str = streamReader.ReadLine();
                         while (str != null)
                         {
+                            str = str.Split(new char[] { '/' }).Last<string>();
                             if (str.ToLower().IndexOf(mask) >= 0)
                             {
                                 strings.Add(str);

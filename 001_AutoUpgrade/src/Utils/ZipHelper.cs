@@ -22,7 +22,7 @@ namespace AutoUpgrade.Utils
                     using (ZipOutputStream zipOut = new ZipOutputStream(ms))
                     {
                         if(!string.IsNullOrEmpty(pwd))
-                            zipOut.Password = pwd;
+                            zipOut.Password = MD5Encrypt(pwd);
                         if (level > 0)
                             zipOut.SetLevel(level);
                         foreach (var kv in data)
@@ -47,9 +47,9 @@ namespace AutoUpgrade.Utils
         {
             ZipInputStream s = new ZipInputStream(File.OpenRead(fileToUnZip));
             ZipEntry entry;
+            unZipDestination += "/";
             while ((entry = s.GetNextEntry()) != null)
             {
-                unZipDestination += "/";
                 if (!IsInsideDirectory(unZipDestination, unZipDestination + entry.Name))
                 {
                     logger.Error("跳过条目: " + entry.Name);
@@ -151,9 +151,9 @@ namespace AutoUpgrade.Utils
         {
             ZipInputStream s = new ZipInputStream(fileStream);
             ZipEntry entry;
+            unZipDestination += "/";
             while ((entry = s.GetNextEntry()) != null)
             {
-                unZipDestination += "/";
                 if (!IsInsideDirectory(unZipDestination, unZipDestination + entry.Name))
                 {
                     logger.Error("跳过条目: " + entry.Name);
@@ -215,8 +215,9 @@ namespace AutoUpgrade.Utils
             {
                 lock (locker)
                 {
-                    using (ZipOutputStream s = new ZipOutputStream(File.OpenWrite(zipfile)))
+                    using (ZipOutputStream s = new ZipOutputStream(File.Create(zipfile)))
                     {
+                        s.NameTransform = null;//条目名保持原样(如 \Bin\SoftFileList.xml), 升级时按此名查找
                         if (pwd != "")
                             s.Password = MD5Encrypt(pwd);
 
@@ -241,7 +242,7 @@ namespace AutoUpgrade.Utils
         }
         public static void ZipFiles(string zipfile, string[] filenames, string password = "")
         {
-            ZipOutputStream s = new ZipOutputStream(File.OpenWrite(zipfile));
+            ZipOutputStream s = new ZipOutputStream(File.Create(zipfile));
             if(password!="")
             {
                 s.Password = MD5Encrypt(password);

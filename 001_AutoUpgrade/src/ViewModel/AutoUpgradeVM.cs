@@ -329,7 +329,7 @@ namespace AutoUpgrade.ViewModel
             }
 
             _icAndCommonFileInfos = tempICCommonUIInfos;
-            _icUIInfos = tempICUIInfos;
+            ICUIInfos = tempICUIInfos;
         }
 
 
@@ -634,7 +634,7 @@ namespace AutoUpgrade.ViewModel
                     if (UpdateSoftInfo == null)
                     {
                         //没有更新
-                        NoNewVesionVisible = Visibility.Hidden;
+                        NoNewVesionVisible = Visibility.Visible;
                         return;
 
                     }
@@ -1559,7 +1559,6 @@ namespace AutoUpgrade.ViewModel
         {
             downloadResult = false;
             int fileIndex = index;
-            string downdir = downloadDir;
             downloadFiles.Clear();
             FTPHelper.Instance.FTPURI = ConstValue.FTP_URI;
             if (FTPHelper.Instance.CheckFTP())
@@ -1567,6 +1566,7 @@ namespace AutoUpgrade.ViewModel
                 //---------------3、ftp连接成功 开始下载
                 foreach (var packageFile in diff)
                 {
+                    string downdir = downloadDir;
                     if (packageFile.FilePath.TrimStart('\\').IndexOf('\\') > 0)
                     {
                         downdir = downloadDir + @"\" + packageFile.FilePath.TrimStart('\\').Substring(0, packageFile.FilePath.TrimStart('\\').LastIndexOf('\\'));

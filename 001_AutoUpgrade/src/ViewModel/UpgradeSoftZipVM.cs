@@ -374,7 +374,7 @@ namespace AutoUpgrade.ViewModel
                         continue;
                     }
 
-                    CurFileIndex = (++bkIndex + 1) * 100.0 / totalCount;
+                    CurFileIndex = (++bkIndex) * 100.0 / totalCount;
 
                     CommonMethod.Delay(20, 10);
                 }

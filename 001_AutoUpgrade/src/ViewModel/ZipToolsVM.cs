@@ -197,14 +197,14 @@ namespace AutoUpgrade.ViewModel
                     zipFileInfos.Add(@"\Bin\SoftFileList.xml", cypher);
                     Message = LanguageHelper.GetLanguageResource("Processing", "正在处理:") + @"/Bin/SoftFileList.xml";
                     ProcessValue = 98;
-
-                    // All collected entries are written into the single archive named above.
-                    ZipHelper.ZipFiles(fileFullName, zipFileInfos, "", 0);
-                    ProcessValue = 100;
-                    zipFileInfos.Clear();
-                    CommonMethod.Delay(100, 10);
-                    pfilelist.Clear();
                 }
+
+                // All collected entries are written into the single archive named above.
+                ZipHelper.ZipFiles(fileFullName, zipFileInfos, "", 0);
+                ProcessValue = 100;
+                zipFileInfos.Clear();
+                CommonMethod.Delay(100, 10);
+                pfilelist.Clear();
  
                 CustomerMessageBox.ShowDialog(LanguageHelper.GetLanguageResource("FilePackComp", "文件打包完成!"));
                 this.GridEnable = true;

@@ -1,0 +1,7 @@
+namespace AutoUpgrade.Controls
+{
+    /// <summary>
+    /// 刷新本地固件列表
+    /// </summary>
+    public delegate void RefreshLocalDataGrid();
+}
