@@ -259,8 +259,10 @@ namespace EmbeddedHardwareRobotics.Tests
         /// </summary>
         public sealed class FtpServer : IDisposable
         {
-            public string Root { get; } = Path.Combine(Path.GetTempPath(), "AutoUpgradeFtp", Guid.NewGuid().ToString("N"));
+            private readonly string home = Path.Combine(Path.GetTempPath(), "AutoUpgradeFtp", Guid.NewGuid().ToString("N"));
             private readonly Process process;
+
+            public string Root => Path.Combine(home, "root");
 
             public FtpServer()
             {
@@ -278,8 +280,8 @@ namespace EmbeddedHardwareRobotics.Tests
                     + "Handler.authorizer = DummyAuthorizer()\n"
                     + "Handler.authorizer.add_user('ftp_user', 'FTP_PASSWORD_PLACEHOLDER', sys.argv[3], perm='elradfmw')\n"
                     + "FTPServer((sys.argv[1], int(sys.argv[2])), Handler).serve_forever()\n";
-                File.WriteAllText(Path.Combine(Root, "..", "ftpserver.py"), script);
-                process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"\"{Path.Combine(Root, "..", "ftpserver.py")}\" {address[0]} {address[1]} \"{Root}\"")
+                File.WriteAllText(Path.Combine(home, "ftpserver.py"), script);
+                process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"\"{Path.Combine(home, "ftpserver.py")}\" {address[0]} {address[1]} \"{Root}\"")
                 {
                     UseShellExecute = false,
                     RedirectStandardError = true,
@@ -305,7 +307,7 @@ namespace EmbeddedHardwareRobotics.Tests
             {
                 process.Kill();
                 process.WaitForExit();
-                Directory.Delete(Root, true);
+                Directory.Delete(home, true);
             }
         }
     }

@@ -3,12 +3,12 @@ using System;
 namespace AutoUpgrade.Entities
 {
     /// <summary>
-    /// 升级类型: started by the host at its start-up, or asked for by the user
+    /// 升级类型: asked for by the user, or started by the host at its start-up
     /// </summary>
     public enum UpgradeEnum
     {
-        Stratup,
-        Manual
+        Manual,
+        Stratup
     }
 
     /// <summary>
