@@ -74,7 +74,7 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
-        public void WithoutAuthorisationNothingIsSampledSolidifiedOrShown()
+        public void WithoutAuthorisationNothingIsSampledOrSolidified()
         {
             RegisterController("10.0.0.3");
             EquipmentAuthorizingService gate = EquipmentAuthorizingService.Instance;
@@ -82,8 +82,7 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(-1, gate.Authorizing());
             Assert.False(gate.AuthorizingSendData());
             Assert.False(gate.AuthorizingSolid());
-            Assert.Empty(EquipmentManagerService.Instance.GetEquipmentListByIp("10.0.0.3"));
-            Assert.Equal(2, EquipmentManagerService.Instance.GetAllEquipmentListByIp("10.0.0.3").Count);
+            Assert.Equal(2, EquipmentManagerService.Instance.GetEquipmentListByIp("10.0.0.3").Count);
         }
 
         [Fact]

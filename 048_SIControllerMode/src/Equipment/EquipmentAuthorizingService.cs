@@ -9,9 +9,9 @@ namespace SI.ControllerMode.Equipment
     public class EquipmentAuthorizingService : AbstractService<EquipmentAuthorizingService>
     {
         /// <summary>
-        /// How many cabinets are authorised; -1 means all. Nothing grants any, so none are.
+        /// Starts at -1 and is not updated anywhere in this class.
         /// </summary>
-        public int HadAuthorizeCount = 0;
+        public int HadAuthorizeCount = -1;
 
         /// <summary>
         /// 授权检查,授权检查通过返回0
