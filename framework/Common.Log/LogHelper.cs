@@ -4,32 +4,25 @@ using System.IO;
 namespace Common.Log
 {
     /// <summary>
-    /// The program's log: one line per entry, appended to Log\yyyyMMdd.log in the program folder.
+    /// The program's log: Log\yyyy-MM-dd.log in the program folder, one line an entry.
     /// </summary>
     public static class LogHelper
     {
-        private static readonly object _lock = new object();
+        private static readonly object _sync = new object();
 
-        public static void WriteLog(MsgInfo msgInfo)
+        public static void WriteLog(MsgInfo msg)
         {
-            if (msgInfo == null)
-            {
-                return;
-            }
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+            string line = $"{DateTime.Now:HH:mm:ss.fff} [{msg.ErrLevel}] {msg.Caption} {msg.Content}{Environment.NewLine}";
             try
             {
-                string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-                lock (_lock)
+                lock (_sync)
                 {
                     Directory.CreateDirectory(folder);
-                    File.AppendAllText(Path.Combine(folder, DateTime.Now.ToString("yyyyMMdd") + ".log"),
-                        $"{DateTime.Now:HH:mm:ss.fff} [{msgInfo.ErrLevel}] {msgInfo.Caption} {msgInfo.Content}{Environment.NewLine}");
+                    File.AppendAllText(Path.Combine(folder, $"{DateTime.Now:yyyy-MM-dd}.log"), line);
                 }
             }
             catch (IOException)
-            {
-            }
-            catch (UnauthorizedAccessException)
             {
             }
         }

@@ -1,7 +1,7 @@
 namespace Common.Log
 {
     /// <summary>
-    /// One log entry: a caption, its text and its level.
+    /// One entry of the program's log: a caption, its text and its level.
     /// </summary>
     public class MsgInfo
     {

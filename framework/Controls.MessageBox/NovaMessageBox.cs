@@ -3,10 +3,15 @@ using System.Windows;
 namespace Controls.MessageBox
 {
     /// <summary>
-    /// The program's message boxes (WPF).
+    /// The program's message boxes.
     /// </summary>
     public static class NovaMessageBox
     {
+        public static void ShowError(string message)
+        {
+            System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         /// <summary>
         /// Asks with the given buttons; true when the user answers OK or Yes.
         /// </summary>
@@ -19,11 +24,6 @@ namespace Controls.MessageBox
         public static void Show(string message, NovaMessageBoxImage image)
         {
             System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, ToImage(image));
-        }
-
-        public static void ShowError(string message)
-        {
-            Show(message, NovaMessageBoxImage.Error);
         }
 
         private static MessageBoxImage ToImage(NovaMessageBoxImage image)
