@@ -199,19 +199,19 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public virtual void SaveRegisterDataToReceiver(ReceiverCard receiverCard, int selectIndex = -1)
         {
+            SyncRegisterDataToReceiver(receiverCard, selectIndex);
+        }
+
+        /// <summary>
+        /// Copies a preset's registers (the selected one by default) into the card's chip registers,
+        /// as far as both go.
+        /// </summary>
+        public void SyncRegisterDataToReceiver(ReceiverCard receiverCard, int selectIndex = -1)
+        {
             int index = selectIndex < 0 ? SelectIndex : selectIndex;
-            var registers = Register.ElementAtOrDefault(index)?.Registers;
-            if (receiverCard == null || registers == null)
+            if (receiverCard != null)
             {
-                return;
-            }
-            var groups = receiverCard.ConstData.ChipRegisterGroups;
-            for (int i = 0; i < registers.Count && i < groups.Length; i++)
-            {
-                groups[i].Red = registers[i].R;
-                groups[i].Green = registers[i].G;
-                groups[i].Blue = registers[i].B;
-                groups[i].VRed = registers[i].V;
+                Chip_CapabilityBase.CopyRegisters(Register.ElementAtOrDefault(index)?.Registers, receiverCard.ConstData);
             }
         }
 
@@ -299,24 +299,27 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
 
         #region smart setting
 
+        // The smart-setting steps: a plug-in runs the base step first and adds its own; the base
+        // accepts every step.
+
         public virtual bool IsSupportScanType(AutoSetStepParam param)
         {
-            return false;
+            return true;
         }
 
         public virtual bool FilledModuleInfoToScanBoardProperty()
         {
-            return false;
+            return true;
         }
 
         public virtual bool UpdateScanBoardParamAfterScanSetting(AutoSetStepParam param)
         {
-            return false;
+            return true;
         }
 
         public virtual bool UpdateScanBoardParamAfterDistributionFinish(AutoSetStepParam param)
         {
-            return false;
+            return true;
         }
 
         public virtual void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)

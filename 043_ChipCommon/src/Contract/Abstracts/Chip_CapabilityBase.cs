@@ -145,6 +145,45 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
             return HeadToArray(index);
         }
 
+        /// <summary>
+        /// Copies the preset's registers into the card's chip registers, for the calculation that
+        /// reads them there.
+        /// </summary>
+        public void SyncRegisterData()
+        {
+            if (_receiverCard != null)
+            {
+                CopyRegisters(Registers, _receiverCard.ConstData);
+            }
+        }
+
+        /// <summary>
+        /// Copies the preset's registers into the given card data.
+        /// </summary>
+        public void SyncRegisterDataToReceiverCard(ReceiverCardConstData constData, int index)
+        {
+            CopyRegisters(Registers, constData);
+        }
+
+        /// <summary>
+        /// Copies registers into a card's chip register groups (R, G, B, V), as far as both go.
+        /// </summary>
+        internal static void CopyRegisters(List<Register> registers, ReceiverCardConstData constData)
+        {
+            var groups = constData?.ChipRegisterGroups;
+            if (registers == null || groups == null)
+            {
+                return;
+            }
+            for (int i = 0; i < registers.Count && i < groups.Length; i++)
+            {
+                groups[i].Red = registers[i].R;
+                groups[i].Green = registers[i].G;
+                groups[i].Blue = registers[i].B;
+                groups[i].VRed = registers[i].V;
+            }
+        }
+
         public virtual void ClearReference()
         {
             Registers = null;
