@@ -95,14 +95,14 @@ namespace LCTServerProvider
             linkColumn.DataPropertyName = "Reconnect";
             linkColumn.Name = "Reconnect";
             linkColumn.HeaderText = _listHeadNames[5];
+            // Added before its Text is set: Mono's DataGridViewLinkColumn.Text repaints the grid it is in.
+            this.dataGridView_ConnectInfo.Columns.Add(linkColumn);
             linkColumn.Text = _listHeadNames[5];
             linkColumn.LinkBehavior = System.Windows.Forms.LinkBehavior.HoverUnderline;
             linkColumn.TrackVisitedState = true;
             linkColumn.UseColumnTextForLinkValue = true;
             linkColumn.MinimumWidth = 50;
             linkColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-
-            this.dataGridView_ConnectInfo.Columns.Add(linkColumn);
 
             this.dataGridView_ConnectInfo.ReadOnly = true;
 
