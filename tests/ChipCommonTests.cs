@@ -28,6 +28,7 @@ namespace EmbeddedHardwareRobotics.Tests
     /// The loader's jobs on a plug-in it finds in its folders: this test assembly, installed as the
     /// driver chip Chip_TEST (a 2.x and a 3.1 type) and as the decode chip TEST.
     /// </summary>
+    [Collection("Device")]
     public class ChipCommonTests : IDisposable
     {
         private readonly string _chipDir = ConstValue.ChipDllPath + @"\Chip_TEST_Dic";

@@ -23,12 +23,12 @@ namespace Nova.PDLayer.Plugins.ChipCommon.CommonUI
             panel.Children.Add(_presets);
             panel.Children.Add(_registerPanel);
             this.Content = panel;
-            this.FindControl = (group, name) => LogicalTreeHelper.FindLogicalNode(this, name) as Control;
+            this.FindControl = (group, name) => LogicalTreeHelper.FindLogicalNode(this, name) as System.Windows.Controls.Control;
             this.DataContextChanged += (s, e) => ShowChip(e.NewValue as IChipCommon);
             _presets.SelectionChanged += (s, e) => SelectPreset(this.DataContext as IChipCommon, _presets.SelectedIndex);
         }
 
-        public Func<FreqyencyGroupEnum, string, Control> FindControl { get; set; }
+        public Func<FreqyencyGroupEnum, string, System.Windows.Controls.Control> FindControl { get; set; }
 
         private void ShowChip(IChipCommon chip)
         {

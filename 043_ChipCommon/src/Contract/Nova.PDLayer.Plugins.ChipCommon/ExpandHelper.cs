@@ -18,7 +18,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon
         /// <summary>
         /// The control, or null when no page is shown or it has no such control.
         /// </summary>
-        public static Control FindFrequencyControl(string controlName, FreqyencyGroupEnum group)
+        public static System.Windows.Controls.Control FindFrequencyControl(string controlName, FreqyencyGroupEnum group)
         {
             return FrequencyPage?.FindControl?.Invoke(group, controlName);
         }
