@@ -1038,13 +1038,9 @@ namespace SyveTra.GigabitSystem.UI
 
                     VersionItem itemTemp = item;
                     string smallBuessNode = GetCardLocationString(itemTemp.SendName, itemTemp.NetName, itemTemp.ScannerName);
-                    // The break ends the loop after the first item that adds a new location. Items
-                    // after it in this batch are neither counted nor placed, so counts here depend
-                    // on how many items the reader sends per batch.
                     if (!TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strScanerCard].Nodes[_strScanerCardMcu].Nodes[key].Nodes.ContainsKey(smallBuessNode))
                     {
                         TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strScanerCard].Nodes[_strScanerCardMcu].Nodes[key].Nodes.Add(smallBuessNode, smallBuessNode);
-                        break;
                     }
 
                 }
@@ -1139,7 +1135,6 @@ namespace SyveTra.GigabitSystem.UI
                     if (!TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strSender3D].Nodes[_strSender3DMcu].Nodes[key].Nodes.ContainsKey(smallBuessNode))
                     {
                         TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strSender3D].Nodes[_strSender3DMcu].Nodes[key].Nodes.Add(smallBuessNode, smallBuessNode);
-                        break;
                     }
                 }
             }
@@ -1181,7 +1176,6 @@ namespace SyveTra.GigabitSystem.UI
                     if (!TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strSender3D].Nodes[_strSender3DFPGA].Nodes[key].Nodes.ContainsKey(smallBuessNode))
                     {
                         TreeView_HWVersionInfo.Nodes[_strHwInfo].Nodes[_strSender3D].Nodes[_strSender3DFPGA].Nodes[key].Nodes.Add(smallBuessNode, smallBuessNode);
-                        break;
                     }
                 }
             }
@@ -1403,7 +1397,7 @@ namespace SyveTra.GigabitSystem.UI
         {
             return BuildMessage(_strSenderCard + (senderIndex + 1).ToString()
                                 + " " + _strPortNum + (portIndex + 1).ToString()
-                                + " " + _strScanerCard + (connectIndex + 1).ToString(), _strReadSender3DMCUEdit, isSuccess ? _strSucceed : _strFailed);
+                                + " " + _strSender3D + (connectIndex + 1).ToString(), _strReadSender3DMCUEdit, isSuccess ? _strSucceed : _strFailed);
         }
         /// <summary>
         /// 创建读取3D发射器FPGA回复提示信息
@@ -1417,7 +1411,7 @@ namespace SyveTra.GigabitSystem.UI
         {
             return BuildMessage(_strSenderCard + (senderIndex + 1).ToString()
                                 + " " + _strPortNum + (portIndex + 1).ToString()
-                                + " " + _strScanerCard + (connectIndex + 1).ToString(), _strReadSender3DFPGAEdit, isSuccess ? _strSucceed : _strFailed);
+                                + " " + _strSender3D + (connectIndex + 1).ToString(), _strReadSender3DFPGAEdit, isSuccess ? _strSucceed : _strFailed);
         }
 
         private string returnModuleMCUMessage(int senderIndex, int portIndex, int connectIndex, bool isSuccess)

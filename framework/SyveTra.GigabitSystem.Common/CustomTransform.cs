@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+
 namespace SyveTra.GigabitSystem.Common
 {
     /// <summary>
@@ -21,6 +24,32 @@ namespace SyveTra.GigabitSystem.Common
                 crc += array[offset + i];
             }
             return crc;
+        }
+
+        /// <summary>
+        /// The text of key (looked up in lower case) in a language table that
+        /// MultiLanguageUtils.ReadLanguageResource filled; false when there is no table or no such key.
+        /// </summary>
+        public static bool GetLanguageString(string key, Hashtable langTable, out string text)
+        {
+            object value = langTable == null ? null : langTable[key.ToLower()];
+            text = value as string ?? "";
+            return value != null;
+        }
+
+        /// <summary>
+        /// Output ports of a sending-card model. The tree holds no model table, so every model
+        /// counts as having 16 ports (as the link-service stand-in's sending card has).
+        /// </summary>
+        public static int GetPortNumber(int moduleId)
+        {
+            return 16;
+        }
+
+        /// <summary>True for the TU models (their names begin with TU).</summary>
+        public static bool IsTUDevice(NSCardType cardType)
+        {
+            return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
         }
     }
 }

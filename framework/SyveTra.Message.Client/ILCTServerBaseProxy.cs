@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Nova.Message.Common;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -11,5 +13,8 @@ namespace SyveTra.Message.Client
     {
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
+
+        /// <summary>The controllers the service is linked to, by link (port) name.</summary>
+        Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
 }

@@ -4,7 +4,7 @@ namespace SyveTra.Message.Server
 {
     /// <summary>
     /// What the service knows of the controllers on one port: the sending cards' model (ModuleID),
-    /// how many answered, and how the last connection ended.
+    /// how many answered, how the last connection ended, and the name the user gave the sending card.
     /// </summary>
     public class EquipmentInfo
     {
@@ -13,5 +13,7 @@ namespace SyveTra.Message.Server
         public int EquipTypeCount { get; set; }
 
         public CommResults CommResult { get; set; }
+
+        public string SenderName { get; set; }
     }
 }

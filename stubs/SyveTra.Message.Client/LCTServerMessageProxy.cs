@@ -4,10 +4,12 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
 using Stubs.Device;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -24,6 +26,9 @@ namespace SyveTra.Message.Client
         {
             _store = store;
         }
+
+        /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
+        public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
         public bool SendRequestReadData(PackageRequestReadData request)
         {
