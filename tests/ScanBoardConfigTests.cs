@@ -29,6 +29,8 @@ namespace EmbeddedHardwareRobotics.Tests
 
             public Dictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
 
+            public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
+
             public bool SendRequestReadData(PackageRequestReadData request)
             {
                 Sent.Add(request);

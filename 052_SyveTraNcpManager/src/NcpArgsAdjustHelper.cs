@@ -2,7 +2,6 @@ using SyveTra.GigabitSystem.Common;
 using SyveTra.GigabitSystem.Log;
 using SyveTra.Message.Client;
 using Nova.Equipment.Protocol;
-using RSG;
 using System;
 using System.Collections.Generic;
 

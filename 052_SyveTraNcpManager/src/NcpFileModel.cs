@@ -430,7 +430,12 @@ namespace SyveTra.Ncp.Manager
 			/// <summary>
 			/// Mode选线发送
 			/// </summary>
-			ModeSend = 2
+			ModeSend = 2,
+
+			/// <summary>
+			/// The NCP file send, under the name the firmware update reads
+			/// </summary>
+			Update = NCPBinSend
 		}
 		#endregion
 	}

@@ -17,7 +17,7 @@ using SyveTra.GigabitSystem.HWConfigAccessor;
 using SyveTra.GigabitSystem.SystemConfig;
 using Nova.Lct.Framework.Common;
 using Nova.Windows.Forms;
-using NcpFileModel;
+using static SyveTra.Ncp.Manager.NcpFileModel;
 using ScanBoardPosition = SyveTra.GigabitSystem.Common.ScanBoardPosition;
 using DataPackage = SyveTra.GigabitSystem.HardwareUpdate.DataPackage;
 using SelectIndexEventArgs = SyveTra.GigabitSystem.HardwareUpdate.SelectIndexEventArgs;
@@ -899,6 +899,7 @@ namespace SyveTra.Ncp.Manager
         private bool SendModeFile(string modeBinFilePaht, int index, ScanBoardPosition curScanBdPosListForNCP)
         {
             byte[] array = CommonHelper.ReadBinFormFile(modeBinFilePaht);
+            this.curScanBdPosListForNCP = curScanBdPosListForNCP;
             SystemLogCtrl.Info(string.Format("【多模式】ChangeModelForeach：【{0}】 多模式发送 ", index));
             bool sendResult = false;
             Task.Factory.StartNew(() =>
@@ -935,6 +936,7 @@ namespace SyveTra.Ncp.Manager
         /// </summary>
         private bool SendFactorySolidify(ScanBoardPosition curScanBdPosListForNCP)
         {
+            this.curScanBdPosListForNCP = curScanBdPosListForNCP;
             bool sendResult = false;
             Task.Factory.StartNew(() =>
             {
@@ -965,13 +967,13 @@ namespace SyveTra.Ncp.Manager
         }
 
         /// <summary>
-        /// Unlike the other send methods, nothing here waits on lockerUpdate. sendResult is read
-        /// before the task finishes, so the return value is normally false. A list with more than
-        /// one entry turns on the free-card check for the rest of this helper's life.
+        /// Same pattern as SendModeFile, with the parameter list. A list with more than one entry
+        /// turns on the free-card check for the rest of this helper's life.
         /// </summary>
         private bool SendArgsAdjustPara(int index, List<NcpArgsAdjustModel> argsAdjustInfoList, ScanBoardPosition curScanBdPosListForNCP)
         {
             SystemLogCtrl.Info(string.Format("【参数调整下发】SendArgsAdjustToScannerForeach：【{0}】参数调整下发", index));
+            this.curScanBdPosListForNCP = curScanBdPosListForNCP;
             if (argsAdjustInfoList != null && argsAdjustInfoList.Count > 1)
             {
                 ArgsAdjustNeedCheckFree = true;
@@ -995,8 +997,10 @@ namespace SyveTra.Ncp.Manager
             {
                 sendResult = res.Result;
                 CloseProcessForm();
+                lockerUpdate.Set();
             });
             ProcessFrmShow(ShowType.Show, SendingScannerParams);
+            lockerUpdate.WaitOne();
             if (!sendResult)
             {
                 return false;
@@ -1189,7 +1193,7 @@ namespace SyveTra.Ncp.Manager
                 // 1000 is passed through to the request together with the other fixed arguments.
                 var request = new Nova.Message.Common.PackageRequestReadData(portName, (byte)254, (byte)boardPosition.SenderIndex, 1, (byte)boardPosition.PortIndex
                         , (ushort)boardPosition.ScanBdIndex, (ushort)512, 0, 0, 1000, "", 512, null, RecvCallback);
-                _serverProxy.SendRequestReadData(request);
+                serverProxy.SendRequestReadData(request);
                 // The read result is taken from WaitOne. The res set inside the callback is not
                 // used here. A reply that fails the checks still releases the wait, so data can be
                 // null when FromArray is called.

@@ -29,5 +29,26 @@ namespace Nova.Equipment.Protocol.TGProtocol
         public const uint Sender3D_FPGAProgramInfoAddr = 0x02100300;
 
         public const uint Scanner_ModuleMcuInfoAddr = 0x02100400;
+
+        /// <summary>
+        /// The receiving card's cabinet area, where a cabinet (NCP) bin is written from its first
+        /// byte on: the cabinet information (its first byte 0x5A marks a card set up from an NCP
+        /// package), then the cabinet ID.
+        /// </summary>
+        public const uint NcpCabinetInfoAddr = 0x02200000;
+
+        public const int NcpCabinetInfoOccupancy = 256;
+
+        public const uint NcpCabinetIDAddr = 0x02200100;
+
+        public const int ScannerCabinetIDOccupancy = 16;
+
+        /// <summary>Where an update writes the receiving card's MCU and FPGA programs.</summary>
+        public const uint Scanner_McuProgramAddr = 0x10000000;
+
+        public const uint Scanner_FPGAProgramAddr = 0x11000000;
+
+        /// <summary>Writing 0x01 here makes the receiving card load its programs and parameters again.</summary>
+        public const uint Scanner_ReloadAddr = 0x01000012;
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace SyveTra.GigabitSystem.Common
 {
@@ -50,6 +53,27 @@ namespace SyveTra.GigabitSystem.Common
         public static bool IsTUDevice(NSCardType cardType)
         {
             return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// Waits milliseconds, handling the window messages every interval milliseconds so the
+        /// windows stay alive meanwhile.
+        /// </summary>
+        public static void Delay(int milliseconds, int interval)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                Thread.Sleep(interval);
+            }
+        }
+
+        /// <summary>The text of key in a language table (as GetLanguageString finds it), or defaultText when there is none.</summary>
+        public static string GetLanguageStringDefault(string key, Hashtable langTable, string defaultText)
+        {
+            string text;
+            return GetLanguageString(key, langTable, out text) && text.Length > 0 ? text : defaultText;
         }
     }
 }

@@ -7,5 +7,7 @@ namespace SyveTra.GigabitSystem.Common
     {
         Sender,
         Receiver,
+        /// <summary>The receiving card, as the scan-board code names it.</summary>
+        ScanBoard = Receiver,
     }
 }

@@ -14,6 +14,9 @@ namespace SyveTra.Message.Client
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
 
+        /// <summary>Hands a write of data over; false when it could not be sent.</summary>
+        bool SendRequestWriteData(PackageRequestWriteData request);
+
         /// <summary>The controllers the service is linked to, by link (port) name.</summary>
         Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }

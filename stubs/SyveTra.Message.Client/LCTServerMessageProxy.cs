@@ -44,6 +44,12 @@ namespace SyveTra.Message.Client
             });
         }
 
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            return request != null && Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr,
+                request.ScanBoardAddr, request.Address, request.Data) > 0);
+        }
+
         /// <summary>
         /// Raises the request's begin handler, lets access do the work on the store for the kind
         /// of card the request addresses, then completes the request: Successful when a card
