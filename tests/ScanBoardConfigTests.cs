@@ -8,6 +8,7 @@ using ScanBoardConfig;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.Message.Client;
+using SyveTra.Message.Server;
 using Xunit;
 
 namespace EmbeddedHardwareRobotics.Tests
@@ -32,6 +33,10 @@ namespace EmbeddedHardwareRobotics.Tests
                 Sent.Add(request);
                 return _proxy.SendRequestReadData(request);
             }
+
+            public IDictionary<string, EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+
+            public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
         }
 
         private static readonly ScannerAddr Card = new ScannerAddr { PortName = "COM1", SenderIndex = 1, PortIndex = 2, ScanIndex = 3 };

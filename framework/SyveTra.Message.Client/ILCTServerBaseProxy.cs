@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Nova.Message.Common;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -9,7 +11,13 @@ namespace SyveTra.Message.Client
     /// </summary>
     public interface ILCTServerBaseProxy
     {
+        /// <summary>What the service knows of each link (port name): the sending cards' model and count.</summary>
+        IDictionary<string, EquipmentInfo> EquipmentTable { get; }
+
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
+
+        /// <summary>Hands a write over; false when it could not be sent (then no completion comes).</summary>
+        bool SendRequestWriteData(PackageRequestWriteData request);
     }
 }

@@ -4,10 +4,12 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
 using Stubs.Device;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -23,6 +25,21 @@ namespace SyveTra.Message.Client
         public LCTServerMessageProxy(DeviceStore store)
         {
             _store = store;
+        }
+
+        /// <summary>What the service announced of each link; empty until the host fills it (the stand-in announces nothing).</summary>
+        public IDictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
+
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            if (request == null)
+            {
+                return false;
+            }
+            byte[] data = new byte[request.DataLength];
+            Array.Copy(request.Data, data, data.Length);
+            return Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr,
+                request.Address, data) > 0);
         }
 
         public bool SendRequestReadData(PackageRequestReadData request)

@@ -43,8 +43,8 @@ namespace ScreenLineManager.ReadWrite
                                     List<ILEDDisplayInfo> ledDisplayList,
                                     List<SenderRedundancyInfo> senderReduInfoList)
         {
-            // Backup settings are sent first; SendRedu returns with the backup flag set, so the
-            // screen-info callback alone can trigger the flash save.
+            // Backup settings are sent first; with backup pairs to save, the flash save waits for
+            // that save's callback too.
             SendRedu(senderReduInfoList, hwCardType);
             //先发送当前屏幕配置信息
             ScreenInfoAccessor screenInfoAccessor = new ScreenInfoAccessor(_serverProxy, hwCardType, _selectedPortName);
@@ -72,9 +72,10 @@ namespace ScreenLineManager.ReadWrite
                 // same port.
                 CustomTransform.Delay(100, 1);
             }
-            // Set unconditionally, so the screen-info callback never waits on the backup callback
-            // once this method has returned.
-            _isReduInfoComplete = true;
+            else
+            {
+                _isReduInfoComplete = true;
+            }
         }
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace ScreenLineManager.ReadWrite
             int loadFirstIndex, loadSecIndex;
             if (_screenVerifiy.GetLoadingOver(
                 oldDisplayList, SenderPortLoadArea, senderProp,
-                LoadInfo, out loadFirstIndex, out loadSecIndex) != ScreenState.OK)
+                LoadInfo, out loadFirstIndex, out loadSecIndex) != OverLoadState.Nomal)
             {
                 firstIndex = loadFirstIndex;
                 secIndex = loadSecIndex;

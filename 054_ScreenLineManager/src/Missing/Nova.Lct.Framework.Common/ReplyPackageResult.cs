@@ -1,0 +1,8 @@
+namespace Nova.Lct.Framework.Common
+{
+    public enum ReplyPackageResult
+    {
+        Success,
+        Fail,
+    }
+}

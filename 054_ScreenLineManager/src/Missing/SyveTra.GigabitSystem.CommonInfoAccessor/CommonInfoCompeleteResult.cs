@@ -1,0 +1,8 @@
+namespace SyveTra.GigabitSystem.CommonInfoAccessor
+{
+    public enum CommonInfoCompeleteResult
+    {
+        OK,
+        Fail,
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyveTra.GigabitSystem.HWConfigAccessor
+{
+    public enum WriteConfigRes
+    {
+        Success,
+        Fail,
+    }
+}

@@ -1,0 +1,9 @@
+namespace HardwareFunctionManager.Mode
+{
+    /// <summary>Functions a scan board reports, by their bit in its function list.</summary>
+    public enum ScanFunction
+    {
+        /// <summary>10-bit HDR gamma correction on the scan board.</summary>
+        ScanHDR10BitGamma,
+    }
+}

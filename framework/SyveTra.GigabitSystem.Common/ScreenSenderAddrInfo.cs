@@ -1,0 +1,8 @@
+namespace SyveTra.GigabitSystem.Common
+{
+    /// <summary>A sending card a screen uses (equal when the index is).</summary>
+    public struct ScreenSenderAddrInfo
+    {
+        public byte SenderIndex { get; set; }
+    }
+}
