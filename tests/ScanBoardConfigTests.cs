@@ -8,7 +8,6 @@ using ScanBoardConfig;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.Message.Client;
-using SyveTra.Message.Server;
 using Xunit;
 
 namespace EmbeddedHardwareRobotics.Tests
@@ -28,13 +27,13 @@ namespace EmbeddedHardwareRobotics.Tests
             public readonly List<PackageRequestReadData> Sent = new List<PackageRequestReadData>();
             private readonly LCTServerMessageProxy _proxy = new LCTServerMessageProxy();
 
+            public Dictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+
             public bool SendRequestReadData(PackageRequestReadData request)
             {
                 Sent.Add(request);
                 return _proxy.SendRequestReadData(request);
             }
-
-            public IDictionary<string, EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
 
             public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
         }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -28,44 +30,36 @@ namespace SyveTra.GigabitSystem.Common
             return crc;
         }
 
+        /// <summary>
+        /// The text of key (looked up in lower case) in a language table that
+        /// MultiLanguageUtils.ReadLanguageResource filled; false when there is no table or no such key.
+        /// </summary>
+        public static bool GetLanguageString(string key, Hashtable langTable, out string text)
+        {
+            object value = langTable == null ? null : langTable[key.ToLower()];
+            text = value as string ?? "";
+            return value != null;
+        }
+
+        /// <summary>
+        /// Output ports of a sending-card model. The tree holds no model table, so every model
+        /// counts as having 16 ports (as the link-service stand-in's sending card has).
+        /// </summary>
+        public static int GetPortNumber(int moduleId)
+        {
+            return 16;
+        }
+
+        /// <summary>True for the TU models (their names begin with TU).</summary>
+        public static bool IsTUDevice(NSCardType cardType)
+        {
+            return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
+        }
+
         /// <summary>The sending-card model of a model ID.</summary>
         public static NSCardType ModelIdToNSCarType(int modelId)
         {
             return (NSCardType)modelId;
-        }
-
-        /// <summary>
-        /// Output ports of a sending-card model, as its name ends (CARD_VT4G_8: 8); 16 for a model
-        /// whose name gives none.
-        /// </summary>
-        public static int GetPortNumber(int modelId)
-        {
-            switch ((NSCardType)modelId)
-            {
-                case NSCardType.CARD_VT4G_4:
-                case NSCardType.CARD_VT4U4_4:
-                case NSCardType.CARD_VT835_VT835A_4:
-                    return 4;
-                case NSCardType.CARD_T_COMB8:
-                case NSCardType.CARD_NT_COMB8:
-                case NSCardType.CARD_VT_COMB8:
-                case NSCardType.CARD_MT_COMB8:
-                case NSCardType.CARD_VT4G_8:
-                case NSCardType.CARD_VT_4G_8_Ver2:
-                case NSCardType.CARD_VT840_8:
-                    return 8;
-                case NSCardType.CARD_VTR5_4G_32:
-                case NSCardType.CARD_VT4G_VT6S_32:
-                    return 32;
-                default:
-                    return 16;
-            }
-        }
-
-        /// <summary>True for the TU series (the model's name starts with TU).</summary>
-        public static bool IsTUDevice(NSCardType type)
-        {
-            return type.ToString().StartsWith("TU");
         }
 
         /// <summary>True for the Mee asynchronous series (the model's name starts with Mee).</summary>

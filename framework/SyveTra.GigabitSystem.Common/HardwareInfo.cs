@@ -1,52 +1,33 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
+using Frame.Utilities.Helper;
 using FrameWork.GlobalCommon.CommonApplication;
 
 namespace SyveTra.GigabitSystem.Common
 {
     /// <summary>
-    /// A hardware model that answers asynchronously: one entry of the table
-    /// ApplicationConstants.AsynDeviceFilePath (Config/AsynDevice.xml).
+    /// A sending-card model that plays on its own (asynchronous): one entry of
+    /// Config/AsynDevice.xml (ApplicationConstants.AsynDeviceFilePath).
     /// </summary>
     public class HardwareInfo
     {
-        private static HardwareInfoTable _hardwareInfoList;
-
         public ushort ModuleID { get; set; }
 
-        /// <summary>The table, read once; empty when the file is missing or unreadable.</summary>
-        public static HardwareInfoTable HardwareInfoList
+        /// <summary>The asynchronous models the program knows, read once from Config/AsynDevice.xml.</summary>
+        public static class HardwareInfoList
         {
-            get
-            {
-                if (_hardwareInfoList == null)
-                {
-                    var table = new HardwareInfoTable();
-                    try
-                    {
-                        using (var stream = File.OpenRead(ApplicationConstants.AsynDeviceFilePath))
-                        {
-                            table.AddRange((List<HardwareInfo>)new XmlSerializer(typeof(List<HardwareInfo>)).Deserialize(stream));
-                        }
-                    }
-                    catch (IOException)
-                    {
-                    }
-                    catch (System.InvalidOperationException)
-                    {
-                    }
-                    _hardwareInfoList = table;
-                }
-                return _hardwareInfoList;
-            }
-        }
+            private static readonly List<HardwareInfo> Models = Load();
 
-        public class HardwareInfoTable : List<HardwareInfo>
-        {
-            public bool IsAsynchronous(int moduleId)
+            /// <summary>True for an asynchronous model: no single card of it can be addressed.</summary>
+            public static bool IsAsynchronous(int moduleId)
             {
-                return Exists(h => h.ModuleID == moduleId);
+                return Models.Exists(m => m.ModuleID == moduleId);
+            }
+
+            private static List<HardwareInfo> Load()
+            {
+                List<HardwareInfo> models = new List<HardwareInfo>();
+                XmlHelper.DeSerializeData(ApplicationConstants.AsynDeviceFilePath, ref models);
+                return models;
             }
         }
     }

@@ -11,11 +11,11 @@ namespace SyveTra.Message.Client
     /// </summary>
     public interface ILCTServerBaseProxy
     {
-        /// <summary>What the service knows of each link (port name): the sending cards' model and count.</summary>
-        IDictionary<string, EquipmentInfo> EquipmentTable { get; }
-
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
+
+        /// <summary>The controllers the service is linked to, by link (port) name.</summary>
+        Dictionary<string, EquipmentInfo> EquipmentTable { get; }
 
         /// <summary>Hands a write over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestWriteData(PackageRequestWriteData request);

@@ -27,8 +27,8 @@ namespace SyveTra.Message.Client
             _store = store;
         }
 
-        /// <summary>What the service announced of each link; empty until the host fills it (the stand-in announces nothing).</summary>
-        public IDictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
+        /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
+        public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
         public bool SendRequestWriteData(PackageRequestWriteData request)
         {
