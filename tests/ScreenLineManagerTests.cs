@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Nova.Message.Common;
 using ScreenLineManager;
 using ScreenLineManager.Mode;
 using ScreenLineManager.ReadWrite;
@@ -26,6 +27,31 @@ namespace EmbeddedHardwareRobotics.Tests
         private const int Model = 25137;
 
         private readonly LCTServerMessageProxy _proxy = new LCTServerMessageProxy();
+
+        /// <summary>Answers the first write (the backup save) half a second late, as a slow card would.</summary>
+        private class SlowFirstWriteProxy : ILCTServerBaseProxy
+        {
+            private readonly LCTServerMessageProxy _proxy;
+            private int _writes;
+
+            public SlowFirstWriteProxy(LCTServerMessageProxy proxy)
+            {
+                _proxy = proxy;
+            }
+
+            public Dictionary<string, EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+
+            public bool SendRequestReadData(PackageRequestReadData request) => _proxy.SendRequestReadData(request);
+
+            public bool SendRequestWriteData(PackageRequestWriteData request)
+            {
+                if (Interlocked.Increment(ref _writes) == 1)
+                {
+                    Thread.Sleep(500);
+                }
+                return _proxy.SendRequestWriteData(request);
+            }
+        }
 
         public ScreenLineManagerTests()
         {
@@ -73,14 +99,15 @@ namespace EmbeddedHardwareRobotics.Tests
             var results = new List<CompeleteResult>();
             var done = new ManualResetEvent(false);
             var pair = new SenderRedundancyInfo { MasterPortIndex = 0, SlavePortIndex = 1 };
-            new ScreenSave(_proxy, Link, (s, e) => { lock (results) results.Add(e.Result); done.Set(); })
+            new ScreenSave(new SlowFirstWriteProxy(_proxy), Link, (s, e) => { lock (results) results.Add(e.Result); done.Set(); })
                 .SaveToHardware((NSCardType)Model, new GraphicsDVIPortInfo { GraphicsWidth = 1920, GraphicsHeight = 1080 },
                     new List<ILEDDisplayInfo> { Screen("A", Board(0, 0, 0)) }, new List<SenderRedundancyInfo> { pair });
 
             Assert.True(done.WaitOne(15000));
             Assert.Equal("A", Stored(_proxy).Single().UUID);
             Assert.Equal(1, new ReduManager().GetSenderReduInfoList(_proxy, Link).Single().SlavePortIndex);
-            Thread.Sleep(300);
+            // The flash save waits for the slower backup save and runs once.
+            Thread.Sleep(1000);
             Assert.Equal(CompeleteResult.OK, results.Single());
 
             // No sending card takes the save: the callback reports Fail.

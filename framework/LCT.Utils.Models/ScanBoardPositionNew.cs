@@ -1,6 +1,9 @@
 namespace LCT.Utils.Models
 {
-    /// <summary>Where a card is reached: link, sending card, output port and place on the port.</summary>
+    /// <summary>
+    /// Where a receiving card is: the link (communication port), the sending card, its output
+    /// port and the card's index on that port.
+    /// </summary>
     public class ScanBoardPositionNew
     {
         public string SelectedPortName { get; set; }

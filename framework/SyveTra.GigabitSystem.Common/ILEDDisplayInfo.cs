@@ -9,6 +9,9 @@ namespace SyveTra.GigabitSystem.Common
     /// </summary>
     public interface ILEDDisplayInfo
     {
+        /// <summary>The first receiving card of the screen; false when it has none.</summary>
+        bool GetFirstScanBoardInList(out ScanBoardRegionInfo firstScanBoard);
+
         /// <summary>The screen's identity, kept across configurations.</summary>
         string UUID { get; set; }
 

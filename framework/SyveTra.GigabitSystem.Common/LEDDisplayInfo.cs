@@ -20,6 +20,12 @@ namespace SyveTra.GigabitSystem.Common
         [XmlElement("ScanBoard")]
         public List<ScanBoardRegionInfo> ScanBoards { get; set; } = new List<ScanBoardRegionInfo>();
 
+        public bool GetFirstScanBoardInList(out ScanBoardRegionInfo firstScanBoard)
+        {
+            firstScanBoard = ScanBoards.FirstOrDefault();
+            return firstScanBoard != null;
+        }
+
         public Point GetScreenPosition()
         {
             return new Point(X, Y);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BaseDataManager.DataManager;
+using LCT.DataManager.TGDataManager;
 using LCT.Utils.Models;
 using SendCardManager;
 using SyveTra.GigabitSystem.Common;
@@ -24,7 +25,7 @@ namespace BaseDataManager
         /// <summary>True when a scan board answers behind some output port of some sending card.</summary>
         public bool ReadSenderLink()
         {
-            return ReadScanBoard(SystemAddress.SENDER_BROADCAST_ADDRESS, 0xFF, 0xFFFF) != null;
+            return ReadScanBoard(SystemAddress.SENDER_BROADCAST_ADDRESS, SystemAddress.PORT_BROADCAST_ADDRESS, SystemAddress.SCANBOARD_BROADCAST_ADDRESS) != null;
         }
 
         /// <summary>The first scan board on sending card 0 that answers, port by port; false when none does.</summary>
@@ -34,7 +35,7 @@ namespace BaseDataManager
             int modelId = _serverProxy.EquipmentTable.TryGetValue(_portName, out equipment) ? equipment.ModuleID : 0;
             for (int port = 0; port < CustomTransform.GetPortNumber(modelId); port++)
             {
-                if (ReadScanBoard(0, (byte)port, 0) != null)
+                if (ReadScanBoard(0, port, 0) != null)
                 {
                     position = new ScanBoardPositionNew { SelectedPortName = _portName, PortIndex = port };
                     return true;
@@ -55,7 +56,7 @@ namespace BaseDataManager
         {
             byte[] list = isDefault
                 ? new byte[SenderAccess.FunctionListLength]
-                : ReadScanBoard((byte)position.SenderIndex, (byte)position.PortIndex, (ushort)position.ScanBdIndex);
+                : ReadScanBoard(position.SenderIndex, position.PortIndex, position.ScanBdIndex);
             Fill(ComPortData.Instance.ScanBoardInfo.ScanFunctionDic, list);
         }
 
@@ -67,10 +68,11 @@ namespace BaseDataManager
             Fill(ComPortData.Instance.ScanBoardInfo.SenderInfo.SenderFunctionDic, list);
         }
 
-        private byte[] ReadScanBoard(byte sender, byte port, ushort card)
+        private byte[] ReadScanBoard(int sender, int port, int card)
         {
-            return SenderAccess.Read(_serverProxy, _portName, sender, SenderAccess.FunctionList,
-                SenderAccess.FunctionListLength, SenderAccess.ScanBoard, port, card);
+            var position = new ScanBoardPositionNew { SelectedPortName = _portName, SenderIndex = sender, PortIndex = port, ScanBdIndex = card };
+            return MarsDataSend.ReceiveCommandByScanner(_serverProxy, position, SenderAccess.FunctionList, "ReadScanBoardFunction",
+                SenderAccess.FunctionListLength);
         }
 
         /// <summary>Sets each function from its bit of the list; nothing when there is no list.</summary>

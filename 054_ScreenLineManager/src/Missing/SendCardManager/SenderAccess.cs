@@ -56,17 +56,13 @@ namespace SendCardManager
         /// <summary>Stored screen configuration: its length (4 bytes), then the configuration as the file holds it.</summary>
         internal const uint ScreenInfo = 0x03100000;
 
-        /// <summary>Device type of a scan board (receiving card) in a request; 0 is a sending card.</summary>
-        internal const byte ScanBoard = 1;
-
         private const int Timeout = 3000;
 
-        /// <summary>Reads length bytes at address; null when no card answered.</summary>
-        internal static byte[] Read(ILCTServerBaseProxy proxy, string portName, byte sender, uint address, int length,
-            byte deviceType = 0, byte port = 0, ushort card = 0)
+        /// <summary>Reads length bytes at address of the sending card sender; null when it did not answer.</summary>
+        internal static byte[] Read(ILCTServerBaseProxy proxy, string portName, byte sender, uint address, int length)
         {
             var done = new ManualResetEvent(false);
-            var request = new PackageRequestReadData(portName, 254, sender, deviceType, port, card, (ushort)(address >> 16),
+            var request = new PackageRequestReadData(portName, 254, sender, 0, 0, 0, (ushort)(address >> 16),
                 (ushort)address, PackageBase.DoNothingWhenTimeoutOrError, Timeout, "Read", length, null, (s, e) => done.Set());
             bool answered = proxy.SendRequestReadData(request) && done.WaitOne(Timeout)
                 && request.PackResult == PackageResults.Successful;
