@@ -416,7 +416,7 @@ namespace SI.ControllerNetworkLayer
                                           infoHeader[0x06].ToString("x") + "." + infoHeader[0x07].ToString("x");
                     }
                     //a.2 硬件版本
-                    var hwversionStr = System.Text.Encoding.ASCII.GetString(infoHeader.Skip(8).ToArray()).Trim().Replace("\0", "");
+                    var hwversionStr = infoHeader == null ? "" : System.Text.Encoding.ASCII.GetString(infoHeader.Skip(8).ToArray()).Trim().Replace("\0", "");
                     // The module id is little-endian; for example, bytes 0x01, 0x02 give 0x0201.
                     var moduleID = (ushort)((data[0]) | (data[1] << 8));
                     var cardName = NormalSingleton<ScanBoardProgramVersionReader>.Instance.GetScanBoardNameByModuleID(moduleID, hwversionStr);

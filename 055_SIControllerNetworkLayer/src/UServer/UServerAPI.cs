@@ -23,7 +23,7 @@ namespace SI.ControllerNetworkLayer.UServer
             try
             {
                 //构造发现协议// 设置发现端口
-                string url = "http://127.0.0.1:19999/unico/v1/ucenter/device-list?clientType=10";
+                string url = CoreHelper.RestHelper.GetUServerBaseUrl("/unico/v1/ucenter/device-list?clientType=10");
                 HttpClient.HttpResult httpRequest = HttpRequestAccesser.HttpRequestNew_Userver(url, "", "GET", "application/json", null, 500, "");
 
                 // A null result also counts as failure here, because a null code is not equal to

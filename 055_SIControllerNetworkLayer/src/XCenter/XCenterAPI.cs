@@ -231,7 +231,7 @@ namespace SI.ControllerNetworkLayer.XCenter
             {
                 // Uses the cached lock state from the controller info manager. If this machine is
                 // not the lock holder the call is refused locally, without reaching the device.
-                var xxControllerInfo = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(info.Ip);
+                var xxControllerInfo = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(info.Ip);
                 if (xxControllerInfo == null)
                 {
                     LogHelper.WriteLog(new MsgInfo{ Content = "刷新接收卡状态异常controllerInfo == null" } );
@@ -253,10 +253,10 @@ namespace SI.ControllerNetworkLayer.XCenter
 
                 var url = RestHelper.GetXCenterBaseUrl("");
                 var client = new RestClient(url);
-                // The op value is substituted into the {op} segment of the query string.
-                var requestPost = new RestRequest("/api/v1/device/cabinet/state?op={op}", Method.POST);
+                // The op value goes into the query string as op.
+                var requestPost = new RestRequest("/api/v1/device/cabinet/state", Method.POST);
                 SetHeader(info, requestPost);
-                requestPost.AddUrlSegment("op", op);
+                requestPost.AddQueryParameter("op", op.ToString());
                 var responsePost = client.Execute(requestPost);
                 // Success needs both HTTP 200 and an application-level success reported by
                 // ProcessResponse in the body.
@@ -288,7 +288,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         {
             try
             {
-                var xxControllerInfo = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(info.Ip);
+                var xxControllerInfo = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(info.Ip);
                 if (xxControllerInfo == null)
                 {
                     return false;
@@ -700,7 +700,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         {
             try
             {
-                var info = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
+                var info = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
                 if (info == null)
                 {
                     return false;
@@ -742,7 +742,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         {
             try
             {
-                var info = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
+                var info = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
                 if (info == null)
                 {
                     return "";
@@ -803,7 +803,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         {
             try
             {
-                var info = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
+                var info = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
                 if (info == null)
                 {
                     return false;
@@ -839,7 +839,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         {
             try
             {
-                var info = NormalSingleton<XxControllerInfoManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
+                var info = NormalSingleton<EquipmentManagerService>.Instance.GetControllerInfo(deviceInfo.Ip);
                 if (info == null)
                 {
                     return "";
@@ -982,7 +982,7 @@ namespace SI.ControllerNetworkLayer.XCenter
                 var responsePost = HttpRequestAccesser.HttpRequestWithHeader(requestUri, paramStr, "PUT", "application/json", 600000, GetHeder(deviceInfo));
                 if (responsePost.code != 0)
                 {
-                    DefaultLogger.Instance.Log(Tag, $"PutSolid ProcessResponse failed StatusCode={responsePost.code}");
+                    DefaultLogger.Instance.Log(Tag, $"PutReboot ProcessResponse failed StatusCode={responsePost.code}");
                     return false;
                 }
 
@@ -1039,12 +1039,12 @@ namespace SI.ControllerNetworkLayer.XCenter
                 var client = new RestClient(url);
                 // Firmware upload can take minutes, so the client timeout is 600000 ms.
                 client.Timeout = 600000;
-                var requestPost = new RestRequest("/api/v1/device/cabinet/rvupdate?id={id}&moduleID={moduleID}&token={token}", Method.PUT);
+                var requestPost = new RestRequest("/api/v1/device/cabinet/rvupdate", Method.PUT);
                 // Ids are joined with commas into the id query segment, for example [3,7] becomes
                 // "3,7".
                 var ids = string.Join(",", idList);
-                requestPost.AddUrlSegment("id", ids);
-                requestPost.AddUrlSegment("moduleID", moduleID);
+                requestPost.AddQueryParameter("id", ids);
+                requestPost.AddQueryParameter("moduleID", moduleID.ToString());
                 // The firmware file is sent as a raw octet-stream body, not JSON.
                 requestPost.AddParameter("application/octet-stream", (object)fileBytes, ParameterType.RequestBody);
                 SetHeader(deviceInfo, requestPost);

@@ -524,8 +524,7 @@ namespace SI.ControllerNetworkLayer.XCenter
         /// <returns></returns>
         public bool MxPutData(string ip, string jsonStr, string url)
         {
-            // The target is always the first selected device, not the ip parameter; the call fails
-            // when nothing is selected.
+            // The call fails when nothing is selected.
             if (NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList.Count == 0)
             {
                 return false;
@@ -535,8 +534,8 @@ namespace SI.ControllerNetworkLayer.XCenter
                 return false;
             }
 
-            // FirstOrDefault may give null when the selected device is not in the cache.
-            return NormalSingleton<XCenterAPI>.Instance.MxPUT(ControllerXCenters.FirstOrDefault(r => r.Ip.Equals(NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList[0].IpAddress)), jsonStr, url);
+            // FirstOrDefault may give null when the device is not in the cache.
+            return NormalSingleton<XCenterAPI>.Instance.MxPUT(ControllerXCenters.FirstOrDefault(r => r.Ip.Equals(ip)), jsonStr, url);
         }
 
 

@@ -1,0 +1,10 @@
+namespace Common.Log
+{
+    /// <summary>
+    /// The log a LogHelper entry goes to.
+    /// </summary>
+    public enum PathEnum
+    {
+        Json
+    }
+}
