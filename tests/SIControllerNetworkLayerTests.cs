@@ -98,19 +98,18 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(0, hw.SetHwLock(Ip, HwlockMode.UnLock).Locked);
         }
 
-        /// <summary>No cabinet is licensed (EquipmentAuthorizingService), so none can be addressed.</summary>
         [Fact]
-        public void ControllerInfoCarriesItsCabinetsAndTheLicenceKeepsThemOut()
+        public void ControllerInfoCarriesItsCabinetsAndAnUnknownCabinetIsRefused()
         {
             XxControllerInfoManagerService service = NormalSingleton<XxControllerInfoManagerService>.Instance;
             XxControllerInfo info;
             Assert.True(service.GetXxControllerHwInfo(_device, out info));
-            Assert.Equal(new ushort[] { 0x0201, 0x0201, 0x0201 }, info.CabinetBaseinfoListAll.Select(c => c.ModelId));
-            Assert.Equal("4.5.6.7", info.CabinetBaseinfoListAll[0].UserVer);
-            Assert.Equal("Maker", info.CabinetInfoListAll[0].Manufacture);
-            Assert.Empty(info.CabinetBaseinfoList);
+            Assert.Equal(new ushort[] { 0x0201, 0x0201, 0x0201 }, info.CabinetBaseinfoList.Select(c => c.ModelId));
+            Assert.Equal("4.5.6.7", info.CabinetBaseinfoList[0].UserVer);
+            Assert.Equal("Maker", info.CabinetInfoList[0].Manufacture);
             service.AddControllerInfo(info);
-            Assert.False(service.Check(Ip, info.CabinetInfoListAll.Select(c => c.ID).ToList()));
+            Assert.True(service.Check(Ip, CabinetIds(info)));
+            Assert.False(service.Check(Ip, new List<ulong> { CabinetIds(info).Max() + 1 }));
         }
 
         [Fact]

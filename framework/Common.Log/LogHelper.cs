@@ -13,7 +13,7 @@ namespace Common.Log
         public static void WriteLog(MsgInfo msg)
         {
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-            string line = $"{DateTime.Now:HH:mm:ss.fff} {msg.Content}{Environment.NewLine}";
+            string line = $"{DateTime.Now:HH:mm:ss.fff} [{msg.ErrLevel}] {msg.Caption} {msg.Content}{Environment.NewLine}";
             try
             {
                 lock (_sync)
@@ -25,6 +25,19 @@ namespace Common.Log
             catch (IOException)
             {
             }
+        }
+
+        public static void WriteLog(string caption, string content, ErrLevel errLevel)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = content, ErrLevel = errLevel });
+        }
+
+        /// <summary>
+        /// An exception's entry; every PathEnum goes to the one log.
+        /// </summary>
+        public static void WriteLog(string caption, Exception ex, ErrLevel errLevel, PathEnum path)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = errLevel });
         }
     }
 }

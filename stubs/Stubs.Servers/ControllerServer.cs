@@ -165,6 +165,8 @@ namespace Stubs.Servers
                     return Cabinets(json["idList"], ids => ids.ForEach(id => _solid.Add(id)));
                 case "/api/v1/device/cabinet/reboot":
                     return Cabinets(json["idList"], Reboot);
+                case "/api/v1/device/cabinet/gamma":
+                    return Cabinets(json["idList"], ids => { });
                 case "/api/v1/device/cabinet/rvupdate":
                     return Upgrade(request.QueryString["id"], request.QueryString["moduleID"], body);
                 case "/api/v1/device/tool/write/rvcard/data":
