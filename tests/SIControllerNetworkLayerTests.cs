@@ -23,10 +23,19 @@ using Xunit;
 namespace EmbeddedHardwareRobotics.Tests
 {
     /// <summary>
+    /// Runs alone: its discovery calls give the servers 500 ms, which a busy machine can exceed.
+    /// </summary>
+    [CollectionDefinition("SIControllerNetworkLayer", DisableParallelization = true)]
+    public class SIControllerNetworkLayerCollection
+    {
+    }
+
+    /// <summary>
     /// 055 against the stand-in device and the stand-in controller, XCenter and UServer server on
     /// 127.0.0.1: sending card 0 (model 0x1234, firmware 1.2.3.4) with receiving cards of model
     /// 0x0201 at port 0 cards 0 and 1 and port 1 card 0, ports 0 and 1 linked.
     /// </summary>
+    [Collection("SIControllerNetworkLayer")]
     public class SIControllerNetworkLayerTests : IDisposable
     {
         private const string Ip = "127.0.0.1";
@@ -54,6 +63,9 @@ namespace EmbeddedHardwareRobotics.Tests
             _device = new XxDeviceInfo { Ip = Ip, ApiPort = _server.Port, ConnectionMode = EquipmentConnectionMode.ControllerMx };
             NormalSingleton<XxDeviceInfoManagerService>.Instance.AddDeviceInfo(_device);
             NetWorkOperUtils.GetIpV4Strs();
+            // The discovery calls give the servers 500 ms; the process's first request, on a busy
+            // machine, can take longer than that.
+            HttpClient.HttpRequestAccesser.HttpRequestNew("http://" + _server.DeviceKey + "/api/protocol/version", "", "GET", "application/json");
         }
 
         public void Dispose()
