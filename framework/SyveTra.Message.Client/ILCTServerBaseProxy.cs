@@ -1,4 +1,6 @@
+using System.Collections.Concurrent;
 using Nova.Message.Common;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -11,5 +13,8 @@ namespace SyveTra.Message.Client
     {
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
+
+        /// <summary>The connected links by port name, with the controllers each reaches.</summary>
+        ConcurrentDictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
 }

@@ -4,10 +4,12 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
+using System.Collections.Concurrent;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
 using Stubs.Device;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -24,6 +26,12 @@ namespace SyveTra.Message.Client
         {
             _store = store;
         }
+
+        /// <summary>
+        /// The links the service has connected. The stand-in connects none by itself: whoever stands
+        /// in for the connecting (a test, a host) puts the port and its sending-card count here.
+        /// </summary>
+        public ConcurrentDictionary<string, EquipmentInfo> EquipmentTable { get; } = new ConcurrentDictionary<string, EquipmentInfo>();
 
         public bool SendRequestReadData(PackageRequestReadData request)
         {

@@ -13,7 +13,6 @@ using MultiProgramUpdating.Common;
 using SyveTra.GigabitSystem.ChipMaker;
 using LCT.DataManager.CommonDataManager;
 using SyveTra.GigabitSystem.Log;
-using Nova.Windows.Controls.Common;
 using SyveTra.GigabitSystem.ChipDataClass.ChipCommonData;
 using MultiProgramUpdating.BLL;
 

@@ -3,7 +3,6 @@ using System.Text;
 using SyveTra.GigabitSystem.Log;
 using SyveTra.GigabitSystem.Common;
 using Nova.Windows.Forms;
-using Nova.Language;
 using SyveTra.Message.Client;
 using LCT.DataManager.TGDataManager;
 using LCT.Utils.Models;

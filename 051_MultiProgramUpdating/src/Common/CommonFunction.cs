@@ -1,4 +1,3 @@
-using SyveTra.ChipToolCore;
 using SyveTra.GigabitSystem.Log;
 using System;
 using System.Collections.Generic;

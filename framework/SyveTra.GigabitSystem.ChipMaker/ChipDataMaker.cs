@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SyveTra.GigabitSystem.ChipDataClass.ChipCommonData;
+using SyveTra.GigabitSystem.Common;
+
+namespace SyveTra.GigabitSystem.ChipMaker
+{
+    /// <summary>
+    /// Makes the chip data of the chips whose DLLs the program has loaded.
+    /// </summary>
+    public static class ChipDataMaker
+    {
+        /// <summary>One instance of each chip data class (ChipInfoBase) in the assemblies loaded so far.</summary>
+        public static List<ChipInfoBase> GetChipInfoBaseList()
+        {
+            List<ChipInfoBase> list = new List<ChipInfoBase>();
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type type in types.Where(t => typeof(ChipInfoBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+                {
+                    list.Add((ChipInfoBase)Activator.CreateInstance(type));
+                }
+            }
+            return list;
+        }
+
+        /// <summary>Every chip type with a one-byte code (those below Unknown).</summary>
+        public static List<ChipType> GetOneByteChips()
+        {
+            return Enumerable.Range(0, (int)ChipType.Unknown).Select(code => (ChipType)code).ToList();
+        }
+    }
+}
