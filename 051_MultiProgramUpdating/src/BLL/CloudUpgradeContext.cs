@@ -94,8 +94,8 @@ namespace MultiProgramUpdating.BLL
 
         /// <summary>
         /// Picks the newest file by the name-suffix version. matchFile must be non-empty, or
-        /// indexing the first item throws. On a tie, the later item wins, because CompareVersion
-        /// returns its second argument on equality.
+        /// indexing the first item throws. On a tie of versions written alike the first item is
+        /// kept: CompareVersion then returns the later item's version, a string equal to best.
         /// </summary>
         public Model.UpgradeFileInfo SelectBest(List<Model.UpgradeFileInfo> matchFile)
         {

@@ -239,9 +239,9 @@ namespace MultiProgramUpdating.BLL
         /// <returns>匹配后发送文件的数量</returns>
         public int MatchIdAndIc(int modelId, int driver, int decode, MultiPackage loadFile, out List<string> matchFile)
         {
-            // The lower-case hex without padding, e.g. 18004 becomes "4654", must equal ModuleID
-            // exactly. SortFile instead compares against the upper-case four-digit form.
-            string modelIdString = Convert.ToString(modelId, 16);
+            // The upper-case four-digit hex, e.g. 18004 becomes "4654", must equal ModuleID
+            // exactly, as in MatchModelId and SortFile.
+            string modelIdString = modelId.ToString("X4");
             matchFile = new List<string>();
             var decodeFile = new List<string>();
             var driverFile = new List<string>();
@@ -406,11 +406,11 @@ namespace MultiProgramUpdating.BLL
         /// <returns>匹配后发送文件的数量</returns>
         private int MatchModelId(int modelId, MultiPackage loadFile, out List<string> matchFile)
         {
-            string modelIdString = Convert.ToString(modelId, 16);
+            string modelIdString = modelId.ToString("X4");
             matchFile = new List<string>();
             foreach (ScannerConfigItem scannerConfig in loadFile.ScannerConfig)
             {
-                // ModuleID is compared case-sensitively to the unpadded lower-case hex ID.
+                // ModuleID is compared case-sensitively to the upper-case four-digit hex ID.
                 if (modelIdString.Equals(scannerConfig.ModuleID))
                 {
                     string[] bin = scannerConfig.PackagePath.Split('\\');
@@ -487,9 +487,7 @@ namespace MultiProgramUpdating.BLL
                 List<string> hasModuleID = new List<string>();
                 for (int i = 0; i < group.Count(); i++)
                 {
-                    // The arguments are crossed against the parameter names: SortByScanBdName's
-                    // "noModuleID" parameter fills hasModuleID here, and the reverse.
-                    SortByScanBdName(group, i, matchFile, ref hasModuleID, ref noModuleID);
+                    SortByScanBdName(group, i, matchFile, ref noModuleID, ref hasModuleID);
                 }
                 if (hasModuleID.Count > 0)
                 {

@@ -101,8 +101,8 @@ namespace MultiProgramUpdating.Common
                     string v1 = strArry1[strArry1.Length - 1].Replace('V', ' ');
                     string v2 = strArry2[strArry2.Length - 1].Replace('V', ' ');
                     string rs = CompareVersion(v1, v2);
-                    // When both are equal, CompareVersion returns v2, so rs equals v1 only if v1
-                    // is strictly newer. Equal entries are therefore not swapped.
+                    // When both are equal, CompareVersion returns v2, which equals v1 as a string
+                    // when both are written alike, so such equal entries are swapped too.
                     if (rs == v1)
                     {
                         string temp = matchFile[j];
