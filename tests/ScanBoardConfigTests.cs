@@ -27,7 +27,7 @@ namespace EmbeddedHardwareRobotics.Tests
             public readonly List<PackageRequestReadData> Sent = new List<PackageRequestReadData>();
             private readonly LCTServerMessageProxy _proxy = new LCTServerMessageProxy();
 
-            public System.Collections.Concurrent.ConcurrentDictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+            public Dictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
 
             public bool SendRequestReadData(PackageRequestReadData request)
             {

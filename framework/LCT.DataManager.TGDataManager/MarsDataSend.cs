@@ -15,7 +15,7 @@ namespace LCT.DataManager.TGDataManager
         /// <summary>Station id of the LED control system, the sender of every request.</summary>
         private const byte LedControlSystem = 254;
         private const byte ReceivingCard = 1;
-        private const int TimeOut = 3000;
+        private const int Timeout = 3000;
 
         /// <summary>
         /// Reads length bytes at address from the receiving card at position. Null when the request
@@ -32,7 +32,7 @@ namespace LCT.DataManager.TGDataManager
             {
                 var request = new PackageRequestReadData(position.SelectedPortName, LedControlSystem, (byte)position.SenderIndex,
                     ReceivingCard, (byte)position.PortIndex, (ushort)position.ScanBdIndex, (ushort)(address >> 16), (ushort)address,
-                    PackageBase.DoNothingWhenTimeoutOrError, TimeOut, tag, length, null, (s, e) =>
+                    PackageBase.DoNothingWhenTimeoutOrError, Timeout, tag, length, null, (s, e) =>
                     {
                         if (e.Request.AckCode == NovaDataProtocol_ACK.ACK_OK && e.Request.CommResult == CommResults.Successful
                             && e.Request.PackResult == PackageResults.Successful)
@@ -41,7 +41,7 @@ namespace LCT.DataManager.TGDataManager
                         }
                         done.Set();
                     });
-                if (!serverProxy.SendRequestReadData(request) || !done.WaitOne(TimeOut + 1000))
+                if (!serverProxy.SendRequestReadData(request) || !done.WaitOne(Timeout + 1000))
                 {
                     SystemLogCtrl.Error("MarsDataSend >> ReceiveCommandByScanner >> " + tag + " 无应答");
                     return null;

@@ -1,10 +1,12 @@
 namespace SyveTra.GigabitSystem.Common
 {
     /// <summary>
-    /// A program version read from a card or a package, with the remark text it carries.
+    /// One program version read from a card (or named by a package): its version, remark, type
+    /// and where it was found, as one-based names (sending card, output port, receiving card) and,
+    /// for a module, its bus and its place on the bus (zero-based).
     /// </summary>
     public class VersionItem
     {
-        public string Remark { get; set; }
+        public string Remark { get; set; } = "";
     }
 }

@@ -1,4 +1,4 @@
-using System.Collections.Concurrent;
+using System.Collections.Generic;
 using Nova.Message.Common;
 using SyveTra.Message.Server;
 
@@ -15,6 +15,6 @@ namespace SyveTra.Message.Client
         bool SendRequestReadData(PackageRequestReadData request);
 
         /// <summary>The connected links by port name, with the controllers each reaches.</summary>
-        ConcurrentDictionary<string, EquipmentInfo> EquipmentTable { get; }
+        Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
 }

@@ -4,7 +4,7 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
@@ -31,7 +31,7 @@ namespace SyveTra.Message.Client
         /// The links the service has connected. The stand-in connects none by itself: whoever stands
         /// in for the connecting (a test, a host) puts the port and its sending-card count here.
         /// </summary>
-        public ConcurrentDictionary<string, EquipmentInfo> EquipmentTable { get; } = new ConcurrentDictionary<string, EquipmentInfo>();
+        public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
         public bool SendRequestReadData(PackageRequestReadData request)
         {
