@@ -12,11 +12,16 @@ namespace SyveTra.GigabitSystem.ChipMaker
     /// </summary>
     public static class ChipDataMaker
     {
-        /// <summary>One instance of each chip data class (ChipInfoBase) in the assemblies loaded so far.</summary>
+        /// <summary>
+        /// One instance of each chip data class (ChipInfoBase) in the assemblies loaded so far that
+        /// build on this one.
+        /// </summary>
         public static List<ChipInfoBase> GetChipInfoBaseList()
         {
+            string framework = typeof(ChipInfoBase).Assembly.GetName().Name;
             List<ChipInfoBase> list = new List<ChipInfoBase>();
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == framework)))
             {
                 Type[] types;
                 try
@@ -27,12 +32,25 @@ namespace SyveTra.GigabitSystem.ChipMaker
                 {
                     types = e.Types.Where(t => t != null).ToArray();
                 }
-                foreach (Type type in types.Where(t => typeof(ChipInfoBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+                foreach (Type type in types.Where(IsChipData))
                 {
                     list.Add((ChipInfoBase)Activator.CreateInstance(type));
                 }
             }
             return list;
+        }
+
+        /// <summary>A type that cannot load here (its fields need an assembly that is not installed) is none.</summary>
+        private static bool IsChipData(Type type)
+        {
+            try
+            {
+                return typeof(ChipInfoBase).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         /// <summary>Every chip type with a one-byte code (those below Unknown).</summary>
