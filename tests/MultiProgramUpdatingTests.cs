@@ -85,7 +85,7 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
-        public void MatchesThePackagesProgramsToTheCardAndListsTheNewestOfItsOwnModelLast()
+        public void MatchesThePackagesProgramsToTheCardAndListsItsOwnModelLastNewestFirst()
         {
             // 0x0A1B: a module ID with hex letters and under 0x1000, written "0A1B" in the package.
             Assert.True(new Matching(Card(0x0A1B), "COM1").GetScanBdId(false, out int modelId, out _));
