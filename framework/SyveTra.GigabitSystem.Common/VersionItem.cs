@@ -7,6 +7,22 @@ namespace SyveTra.GigabitSystem.Common
     /// </summary>
     public class VersionItem
     {
+        public string VersionName { get; set; } = "";
+
         public string Remark { get; set; } = "";
+
+        public EVersionType VersionType { get; set; }
+
+        public string SendName { get; set; } = "";
+
+        public string NetName { get; set; } = "";
+
+        public string ScannerName { get; set; } = "";
+
+        public bool IsMainVersion { get; set; }
+
+        public int BusIndex { get; set; }
+
+        public int PerNumberIndex { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace SyveTra.Message.Client
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
 
-        /// <summary>The connected links by port name, with the controllers each reaches.</summary>
+        /// <summary>The controllers the service is linked to, by link (port) name.</summary>
         Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
 }

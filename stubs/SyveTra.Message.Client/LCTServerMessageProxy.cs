@@ -27,10 +27,7 @@ namespace SyveTra.Message.Client
             _store = store;
         }
 
-        /// <summary>
-        /// The links the service has connected. The stand-in connects none by itself: whoever stands
-        /// in for the connecting (a test, a host) puts the port and its sending-card count here.
-        /// </summary>
+        /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
         public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
         public bool SendRequestReadData(PackageRequestReadData request)
