@@ -9,7 +9,7 @@ namespace Commom.Helper
         /// <summary>
         /// Every element of type T below parent in the visual tree, depth first.
         /// </summary>
-        public static List<T> GetVisualChilds<T>(DependencyObject parent) where T : DependencyObject
+        public static List<T> GetVisualChilds<T>(this DependencyObject parent) where T : DependencyObject
         {
             List<T> childs = new List<T>();
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
