@@ -32,6 +32,20 @@ namespace EmbeddedHardwareRobotics.Tests
                 Sent.Add(request);
                 return _proxy.SendRequestReadData(request);
             }
+
+            public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
+
+            public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
+
+            public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn) => _proxy.SendEndRequestSpecialPacke(request, out rtn);
+
+            public IDictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+
+            public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+            public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+            public event EventHandler EquipmentChangeEvent;
         }
 
         private static readonly ScannerAddr Card = new ScannerAddr { PortName = "COM1", SenderIndex = 1, PortIndex = 2, ScanIndex = 3 };

@@ -108,6 +108,7 @@ namespace DistributeLoadProgram
         /// </summary>
         private string _distributeTempFilePath = "";
         private DistributeProgramInfo _distributeProgramInfo = null;
+        private DistributeProgramInfoFile _distributeProgramInfoFile = null;
         private string _comPortName = string.Empty; //当前操作的端口
         private bool _isValidAddr = true ; //控制器编号入口地址是否有效
         

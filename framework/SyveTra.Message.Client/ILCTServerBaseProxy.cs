@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Nova.Message.Common;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -9,7 +12,28 @@ namespace SyveTra.Message.Client
     /// </summary>
     public interface ILCTServerBaseProxy
     {
+        /// <summary>What the service knows of each link (port name): the sending cards' model and count.</summary>
+        IDictionary<string, EquipmentInfo> EquipmentTable { get; }
+
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
+
+        /// <summary>Hands a write over; false when it could not be sent (then no completion comes).</summary>
+        bool SendRequestWriteData(PackageRequestWriteData request);
+
+        /// <summary>Hands a write of a file's content over; false when it could not be sent.</summary>
+        bool SendRequestWriteFile(PackageRequestWriteFile request);
+
+        /// <summary>Ends an exchange of special packages; rtn is the service's result code.</summary>
+        bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn);
+
+        /// <summary>The service has connected the controllers on a port.</summary>
+        event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+        /// <summary>The registration with the service failed: the service has gone.</summary>
+        event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+        /// <summary>EquipmentTable has changed.</summary>
+        event EventHandler EquipmentChangeEvent;
     }
 }

@@ -4,10 +4,13 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
 using Stubs.Device;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -39,6 +42,56 @@ namespace SyveTra.Message.Client
             });
         }
 
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            return request != null && Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr,
+                request.ScanBoardAddr, request.Address, request.Data) > 0);
+        }
+
+        public bool SendRequestWriteFile(PackageRequestWriteFile request)
+        {
+            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
+        }
+
+        /// <summary>The stand-in holds no exchange of special packages: there is nothing to end.</summary>
+        public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn)
+        {
+            rtn = 0;
+            return true;
+        }
+
+        /// <summary>The one link the stand-in reports; every link name reaches the one store.</summary>
+        public const string LinkName = "COM1";
+
+        /// <summary>
+        /// The one link, with the cascaded sending cards that answer on it counted from the first
+        /// on (as the service counts them when it connects a port).
+        /// </summary>
+        public IDictionary<string, EquipmentInfo> EquipmentTable
+        {
+            get
+            {
+                int count = 0;
+                while (count < DeviceStore.AllSenders && _store.Read(DeviceKind.SendingCard, (byte)count, 0, 0, 0, 1) != null)
+                {
+                    count++;
+                }
+                return new Dictionary<string, EquipmentInfo>
+                {
+                    { LinkName, new EquipmentInfo { EquipTypeCount = count, CommResult = count > 0 ? CommResults.Success : CommResults.NoAnswer } }
+                };
+            }
+        }
+
+        // The stand-in's link never drops or changes, so these are never raised.
+        public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+        public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+        public event EventHandler EquipmentChangeEvent;
+
         /// <summary>
         /// Raises the request's begin handler, lets access do the work on the store for the kind
         /// of card the request addresses, then completes the request: Successful when a card
@@ -59,7 +112,7 @@ namespace SyveTra.Message.Client
             return true;
         }
 
-        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card.</summary>
+        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card, 2 a function card, 3 a distributor.</summary>
         protected static bool TryGetKind(byte deviceType, out DeviceKind kind)
         {
             switch (deviceType)
@@ -69,6 +122,12 @@ namespace SyveTra.Message.Client
                     return true;
                 case 1:
                     kind = DeviceKind.ReceivingCard;
+                    return true;
+                case 2:
+                    kind = DeviceKind.FunctionCard;
+                    return true;
+                case 3:
+                    kind = DeviceKind.Distributor;
                     return true;
                 default:
                     kind = DeviceKind.ReceivingCard;

@@ -1,0 +1,4 @@
+namespace SyveTra.Message.Client
+{
+    public delegate void NotifyRegisterErrEventHandler(object sender, NotifyRegisterErrorEventArgs e);
+}
