@@ -264,7 +264,8 @@ namespace DistributeLoadProgram
             {              
                 foreach (string comPortName in _serverProxy.EquipmentTable.Keys)
                 {
-                    comboBox_ComPort.Items.Add(comPortName);
+                    if (!comboBox_ComPort.Items.Contains(comPortName))
+                        comboBox_ComPort.Items.Add(comPortName);
                 }
             }
             if (comboBox_ComPort.Items.Count > 0)
@@ -597,7 +598,7 @@ namespace DistributeLoadProgram
                     {
                         // Stored indices are 0-based, and the tree shows them 1-based.
                         TreeView_DistributeFPGAVer.Nodes[TreeView_DistributeFPGAVer.Nodes.Count - 1].Nodes.Add(location
-                            + CardLocationString(verDetail.SenderIndex + 1, verDetail.PortIndex + 1, verDetail.SenderIndex + 1));
+                            + CardLocationString(verDetail.SenderIndex + 1, verDetail.PortIndex + 1, verDetail.DistributeIndex + 1));
                     }
                 }
             }
@@ -932,6 +933,7 @@ namespace DistributeLoadProgram
                                     VersionDetailInfo tmpInfo = new VersionDetailInfo();
                                     tmpInfo.PortIndex = _portAddr;
                                     tmpInfo.SenderIndex = _sendAddr;
+                                    tmpInfo.DistributeIndex = _distributeAddr;
 
                                     _distributeFPGAVersionInfo[_version].VersionDetailInfo.Add(tmpInfo);
                                 }
@@ -945,6 +947,7 @@ namespace DistributeLoadProgram
                                     _versionStatisticalInfo.Cout = 1;
                                     tmpInfo.PortIndex = _portAddr;
                                     tmpInfo.SenderIndex = _sendAddr;
+                                    tmpInfo.DistributeIndex = _distributeAddr;
                                     _versionStatisticalInfo.VersionDetailInfo = new List<VersionDetailInfo>();
                                     _versionStatisticalInfo.VersionDetailInfo.Add(tmpInfo);
 
@@ -1060,7 +1063,7 @@ namespace DistributeLoadProgram
                             }
                             else
                             {
-                                VisibleProgressBar(false);
+                                ReadNextOneDistributeModle();
                                 UpdataSenderMCUTreeView();
                             }
                         }
@@ -1722,7 +1725,8 @@ namespace DistributeLoadProgram
             {
                 foreach (string comPortName in _serverProxy.EquipmentTable.Keys)
                 {
-                    comboBox_ComPort.Items.Add(comPortName);
+                    if (!comboBox_ComPort.Items.Contains(comPortName))
+                        comboBox_ComPort.Items.Add(comPortName);
                 }
             }
             else

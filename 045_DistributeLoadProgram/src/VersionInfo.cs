@@ -20,6 +20,7 @@ namespace DistributeLoadProgram
     {
         public Byte SenderIndex = 0;
         public Byte PortIndex = 0;
+        public UInt16 DistributeIndex = 0;
 
     }
 

@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using DistributeLoadProgram;
+using Stubs.Device;
+using SyveTra.GigabitSystem.Common;
+using SyveTra.Message.Client;
+using Xunit;
+
+namespace EmbeddedHardwareRobotics.Tests
+{
+    /// <summary>
+    /// The distributor program page in its window, on the stand-in device: distributors on
+    /// sending card 0, ports 0 and 1 (two ports configured on the link).
+    /// </summary>
+    [Collection("Device")]
+    public class DistributeLoadProgramTests
+    {
+        // Distributor registers of TGProtocolParser.
+        private const uint VersionAddr = 0x08000000;
+        private const uint DescriptionAddr = 0x08000010;
+        private const uint GoldenVersionAddr = 0x08000100;
+        private const uint ProgramAddr = 0x10000000;
+        private const uint StoreAppAddr = 0x0A000000;
+        private const uint StoreBootAddr = 0x0A000010;
+
+        private static readonly DeviceStore Store = DeviceStore.Instance;
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static T WaitFor<T>(Func<T> probe, int seconds = 20) where T : class
+        {
+            for (int i = 0; i < seconds * 10; i++)
+            {
+                T found = probe();
+                if (found != null)
+                    return found;
+                Thread.Sleep(100);
+            }
+            return null;
+        }
+
+        /// <summary>Answers the next message box with the button given and returns its text (Mono's box keeps it in msgbox_text).</summary>
+        private static string Answer(DialogResult button)
+        {
+            Form box = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible
+                && !(f is Frm_LoadProgram) && !(f is Nova.Windows.Forms.Frm_Processing)), 40);
+            Assert.NotNull(box);
+            return (string)box.Invoke((Func<string>)(() =>
+            {
+                string text = Field<string>(box, "msgbox_text");
+                box.DialogResult = button;
+                return text;
+            }));
+        }
+
+        private static void ResetDevice()
+        {
+            Store.Clear();
+            Store.AddDevice(DeviceKind.SendingCard, 0);
+            for (byte port = 0; port < 2; port++)
+            {
+                Store.AddDevice(DeviceKind.Distributor, 0, port, 0);
+                Store.Write(DeviceKind.Distributor, 0, port, 0, VersionAddr, new byte[] { 1, 2, 3, 0x1A });
+                Store.Write(DeviceKind.Distributor, 0, port, 0, DescriptionAddr, Encoding.UTF8.GetBytes("Hub A\0"));
+            }
+        }
+
+        /// <summary>A program folder: its list (entry 0 names hub.bin for model ID modelHex) and the program file.</summary>
+        private static string ProgramFolder(string modelHex, byte[] program)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "distribute-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "FuncCardProgram.xml"), "<FuncCardProgram><Ver field=\"2.0\" />"
+                + "<ProgramInfo Name=\"Hub\" FuncCardFPGA=\"hub.bin\" FuncCardModel=\"" + modelHex + "\" /></FuncCardProgram>");
+            File.WriteAllBytes(Path.Combine(dir, "hub.bin"), program);
+            return dir;
+        }
+
+        /// <summary>Opens the page's window on a UI thread of its own, hands its page to the test, then closes it.</summary>
+        private static void RunPage(Action<Frm_LoadProgram, UC_LoadProgram> test)
+        {
+            var modulation = new Dictionary<string, List<SenderModulationInfo>>
+            {
+                { LCTServerMessageProxy.LinkName, new List<SenderModulationInfo> { new SenderModulationInfo { PortIndex = 2 } } }
+            };
+            Frm_LoadProgram form = null;
+            var ui = new Thread(() =>
+            {
+                form = new Frm_LoadProgram(new LCTServerMessageProxy(), modulation);
+                Application.Run(form);
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            try
+            {
+                Assert.NotNull(WaitFor(() => form != null && form.IsHandleCreated && form.Visible ? form : null));
+                test(form, Field<UC_LoadProgram>(form, "_ucLoadProgram"));
+            }
+            finally
+            {
+                form?.BeginInvoke((Action)form.Close);
+                ui.Join(10000);
+            }
+        }
+
+        private static void Click(Form form, object page, string button)
+        {
+            form.BeginInvoke((Action)Field<Button>(page, button).PerformClick);
+        }
+
+        private static string[] InfoLines(Form form, UC_LoadProgram page)
+        {
+            ListView list = Field<ListView>(Field<UC_OperInfoDisplay>(page, "InfoDisplay_Info"), "_list");
+            return (string[])form.Invoke((Func<string[]>)(() => list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()));
+        }
+
+        [Fact]
+        public void RefreshAll_ListsEachVersionWithItsPositionsAndRemark()
+        {
+            ResetDevice();
+            Store.Write(DeviceKind.Distributor, 0, 1, 0, VersionAddr, new byte[] { 1, 2, 4, 0 });
+            RunPage((form, page) =>
+            {
+                Assert.Equal(1, (int)form.Invoke((Func<int>)(() => Field<ComboBox>(page, "comboBox_ComPort").Items.Count)));
+                Button refresh = Field<Button>(page, "button_Refresh");
+                Click(form, page, "button_Refresh");
+                Assert.NotNull(WaitFor(() => (bool)form.Invoke((Func<bool>)(() => refresh.Enabled)) ? "done" : null));
+
+                TreeView tree = Field<TreeView>(page, "TreeView_DistributeFPGAVer");
+                string[] nodes = (string[])form.Invoke((Func<string[]>)(() => tree.Nodes.Cast<TreeNode>()
+                    .Select(n => n.Text + " | " + string.Join(" | ", n.Nodes.Cast<TreeNode>().Select(c => c.Text))).ToArray()));
+                Assert.Equal(new[]
+                {
+                    "V1.2.3.1A.共1, 备注:Hub A | 位置发送卡1-网口1-分线器1",
+                    "V1.2.4.0.共1, 备注:Hub A | 位置发送卡1-网口2-分线器1",
+                }, nodes);
+            });
+        }
+
+        [Fact]
+        public void RefreshSingle_ShowsTheDistributorAsked_AndEndsTheRefresh()
+        {
+            ResetDevice();
+            Store.AddDevice(DeviceKind.Distributor, 2, 1, 0);
+            Store.Write(DeviceKind.Distributor, 2, 1, 0, VersionAddr, new byte[] { 9, 9, 9, 9 });
+            RunPage((form, page) =>
+            {
+                form.Invoke((Action)(() =>
+                {
+                    Field<RadioButton>(page, "radioButton_RefreshSingle").Checked = true;
+                    Field<NumericUpDown>(page, "numericUpDown_SenderBo").Value = 3;
+                    Field<NumericUpDown>(page, "numericUpDown_Port").Value = 2;
+                }));
+                Button refresh = Field<Button>(page, "button_Refresh");
+                Click(form, page, "button_Refresh");
+                Assert.NotNull(WaitFor(() => (bool)form.Invoke((Func<bool>)(() => refresh.Enabled)) ? "done" : null));
+
+                TreeView tree = Field<TreeView>(page, "TreeView_DistributeFPGAVer");
+                Assert.Equal("位置发送卡3-网口2-分线器1", (string)form.Invoke((Func<string>)(() => tree.Nodes[0].Nodes[0].Text)));
+                Assert.False(Field<bool>(page, "_bRefreshing"));
+            });
+        }
+
+        [Fact]
+        public void LoadProgram_BroadcastsTheDecryptedFile_SavesItForItsModel_AndReadsTheVersionBack()
+        {
+            ResetDevice();
+            byte[] program = Enumerable.Range(0, 3000).Select(i => (byte)(i * 13)).ToArray();
+            string dir = ProgramFolder("1A", program);
+            RunPage((form, page) =>
+            {
+                form.Invoke((Action)(() => page.ProgramPath = dir));
+                Click(form, page, "crystalButton_Update");
+                Assert.Contains("确认需要更改分线器的程序吗?", Answer(DialogResult.Yes));
+                Assert.Contains("程序加载成功!", Answer(DialogResult.OK));
+
+                for (byte port = 0; port < 2; port++)
+                {
+                    Assert.Equal(program, Store.Read(DeviceKind.Distributor, 0, port, 0, ProgramAddr, program.Length));
+                    Assert.Equal(new byte[] { 0x1A, 0 }, Store.Read(DeviceKind.Distributor, 0, port, 0, StoreAppAddr, 2));
+                }
+                Assert.Contains("程序加载成功!", InfoLines(form, page));
+                Assert.Equal("2.0", Field<Label>(page, "label_VersionNo").Text);
+            });
+        }
+
+        [Fact]
+        public void LoadProgram_WithABadModelInTheList_SendsNothing()
+        {
+            ResetDevice();
+            string dir = ProgramFolder("ZZ", new byte[] { 1, 2, 3 });
+            RunPage((form, page) =>
+            {
+                form.Invoke((Action)(() => page.ProgramPath = dir));
+                Click(form, page, "crystalButton_Update");
+                Answer(DialogResult.Yes);
+                Assert.Contains("程序清单文件解析失败!", Answer(DialogResult.OK));
+                Assert.Contains("程序清单文件中存储的分线器ModleID不正确!", InfoLines(form, page));
+                Assert.Equal(new byte[3], Store.Read(DeviceKind.Distributor, 0, 0, 0, ProgramAddr, 3));
+            });
+        }
+
+        [Fact]
+        public void SaveToGolden_OpenedByItsKeys_SavesForTheModel_AndShowsTheGoldenVersion()
+        {
+            ResetDevice();
+            Store.Write(DeviceKind.Distributor, 0, 0, 0, GoldenVersionAddr, new byte[] { 5, 6, 7, 0xA8 });
+            string dir = ProgramFolder("2b", new byte[] { 1 });
+            RunPage((form, page) =>
+            {
+                MethodInfo keyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+                form.Invoke((Action)(() =>
+                {
+                    page.ProgramPath = dir;
+                    foreach (char key in "nova")
+                        keyPress.Invoke(form, new object[] { new KeyPressEventArgs(key) });
+                }));
+                Assert.True(Field<GroupBox>(page, "groupBox_Golden").Visible);
+
+                Click(form, page, "crystalButton_SaveToGolden");
+                Assert.Contains("确认需要将程序保存到Gloden区吗?", Answer(DialogResult.Yes));
+                Assert.Contains("程序保存到Gloden区成功!", Answer(DialogResult.OK));
+
+                Assert.Equal(new byte[] { 0x2B, 0 }, Store.Read(DeviceKind.Distributor, 0, 1, 0, StoreBootAddr, 2));
+                Assert.Equal("050607A8", (string)form.Invoke((Func<string>)(() => Field<Label>(page, "label_GlodenVer").Text)));
+            });
+        }
+    }
+}
