@@ -10,13 +10,14 @@ using DistributeLoadProgram;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.Message.Client;
+using SyveTra.Message.Server;
 using Xunit;
 
 namespace EmbeddedHardwareRobotics.Tests
 {
     /// <summary>
-    /// The distributor program page in its window, on the stand-in device: distributors on
-    /// sending card 0, ports 0 and 1 (two ports configured on the link).
+    /// The distributor program page in its window, on the stand-in device: one link with one
+    /// sending card, distributors on its ports 0 and 1 (two ports configured on the link).
     /// </summary>
     [Collection("Device")]
     public class DistributeLoadProgramTests
@@ -28,6 +29,8 @@ namespace EmbeddedHardwareRobotics.Tests
         private const uint ProgramAddr = 0x10000000;
         private const uint StoreAppAddr = 0x0A000000;
         private const uint StoreBootAddr = 0x0A000010;
+
+        private const string Link = "COM1";
 
         private static readonly DeviceStore Store = DeviceStore.Instance;
 
@@ -88,14 +91,16 @@ namespace EmbeddedHardwareRobotics.Tests
         /// <summary>Opens the page's window on a UI thread of its own, hands its page to the test, then closes it.</summary>
         private static void RunPage(Action<Frm_LoadProgram, UC_LoadProgram> test)
         {
+            var proxy = new LCTServerMessageProxy();
+            proxy.EquipmentTable[Link] = new EquipmentInfo { EquipTypeCount = 1 };
             var modulation = new Dictionary<string, List<SenderModulationInfo>>
             {
-                { LCTServerMessageProxy.LinkName, new List<SenderModulationInfo> { new SenderModulationInfo { PortIndex = 2 } } }
+                { Link, new List<SenderModulationInfo> { new SenderModulationInfo { PortIndex = 2 } } }
             };
             Frm_LoadProgram form = null;
             var ui = new Thread(() =>
             {
-                form = new Frm_LoadProgram(new LCTServerMessageProxy(), modulation);
+                form = new Frm_LoadProgram(proxy, modulation);
                 Application.Run(form);
             }) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);

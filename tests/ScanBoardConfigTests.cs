@@ -27,6 +27,8 @@ namespace EmbeddedHardwareRobotics.Tests
             public readonly List<PackageRequestReadData> Sent = new List<PackageRequestReadData>();
             private readonly LCTServerMessageProxy _proxy = new LCTServerMessageProxy();
 
+            public Dictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
+
             public bool SendRequestReadData(PackageRequestReadData request)
             {
                 Sent.Add(request);
@@ -38,8 +40,6 @@ namespace EmbeddedHardwareRobotics.Tests
             public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
 
             public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn) => _proxy.SendEndRequestSpecialPacke(request, out rtn);
-
-            public IDictionary<string, SyveTra.Message.Server.EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
 
             public event ConnectEquipmentEventHandler CompleteConnectEquipment;
 

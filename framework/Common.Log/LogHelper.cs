@@ -13,7 +13,7 @@ namespace Common.Log
         public static void WriteLog(MsgInfo msg)
         {
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-            string line = $"{DateTime.Now:HH:mm:ss.fff} {msg.Content}{Environment.NewLine}";
+            string line = $"{DateTime.Now:HH:mm:ss.fff} [{msg.ErrLevel}] {msg.Caption} {msg.Content}{Environment.NewLine}";
             try
             {
                 lock (_sync)

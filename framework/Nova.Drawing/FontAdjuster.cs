@@ -1,21 +1,25 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
+using System.Drawing;
 
 namespace Nova.Drawing
 {
     /// <summary>
-    /// Keeps the windows and controls whose font follows the program's font setting.
+    /// Gives the controls it is attached to (and the controls inside them) the font the user picks.
     /// </summary>
     public class FontAdjuster
     {
         private readonly List<System.Windows.Forms.Control> _controls = new List<System.Windows.Forms.Control>();
 
-        /// <summary>Puts the control (and so its children) under the program's font setting.</summary>
         public void Attach(System.Windows.Forms.Control control)
         {
-            if (control != null && !_controls.Contains(control))
+            _controls.Add(control);
+        }
+
+        public void UpdateFont(Font font)
+        {
+            foreach (System.Windows.Forms.Control control in _controls)
             {
-                _controls.Add(control);
+                control.Font = font;
             }
         }
     }

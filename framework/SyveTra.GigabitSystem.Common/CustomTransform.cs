@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Threading;
 
@@ -27,18 +28,29 @@ namespace SyveTra.GigabitSystem.Common
         }
 
         /// <summary>
-        /// The text of key in a language table. False (and an empty text) when the table is null
-        /// or lacks the key; the caller then uses its own default.
+        /// The text of key (looked up in lower case) in a language table that
+        /// MultiLanguageUtils.ReadLanguageResource filled; false when there is no table or no such key.
         /// </summary>
         public static bool GetLanguageString(string key, Hashtable langTable, out string text)
         {
-            text = string.Empty;
-            if (langTable == null || key == null || !langTable.ContainsKey(key))
-            {
-                return false;
-            }
-            text = System.Convert.ToString(langTable[key]);
-            return true;
+            object value = langTable == null ? null : langTable[key.ToLower()];
+            text = value as string ?? "";
+            return value != null;
+        }
+
+        /// <summary>
+        /// Output ports of a sending-card model. The tree holds no model table, so every model
+        /// counts as having 16 ports (as the link-service stand-in's sending card has).
+        /// </summary>
+        public static int GetPortNumber(int moduleId)
+        {
+            return 16;
+        }
+
+        /// <summary>True for the TU models (their names begin with TU).</summary>
+        public static bool IsTUDevice(NSCardType cardType)
+        {
+            return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
         }
 
         /// <summary>Waits milliseconds, in slices of step milliseconds.</summary>

@@ -12,9 +12,6 @@ namespace SyveTra.Message.Client
     /// </summary>
     public interface ILCTServerBaseProxy
     {
-        /// <summary>What the service knows of each link (port name): the sending cards' model and count.</summary>
-        IDictionary<string, EquipmentInfo> EquipmentTable { get; }
-
         /// <summary>Hands a read over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestReadData(PackageRequestReadData request);
 
@@ -35,5 +32,7 @@ namespace SyveTra.Message.Client
 
         /// <summary>EquipmentTable has changed.</summary>
         event EventHandler EquipmentChangeEvent;
+        /// <summary>The controllers the service is linked to, by link (port) name.</summary>
+        Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
 }

@@ -28,6 +28,9 @@ namespace SyveTra.Message.Client
             _store = store;
         }
 
+        /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
+        public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
+
         public bool SendRequestReadData(PackageRequestReadData request)
         {
             if (request == null)
@@ -62,30 +65,7 @@ namespace SyveTra.Message.Client
             return true;
         }
 
-        /// <summary>The one link the stand-in reports; every link name reaches the one store.</summary>
-        public const string LinkName = "COM1";
-
-        /// <summary>
-        /// The one link, with the cascaded sending cards that answer on it counted from the first
-        /// on (as the service counts them when it connects a port).
-        /// </summary>
-        public IDictionary<string, EquipmentInfo> EquipmentTable
-        {
-            get
-            {
-                int count = 0;
-                while (count < DeviceStore.AllSenders && _store.Read(DeviceKind.SendingCard, (byte)count, 0, 0, 0, 1) != null)
-                {
-                    count++;
-                }
-                return new Dictionary<string, EquipmentInfo>
-                {
-                    { LinkName, new EquipmentInfo { EquipTypeCount = count, CommResult = count > 0 ? CommResults.Success : CommResults.NoAnswer } }
-                };
-            }
-        }
-
-        // The stand-in's link never drops or changes, so these are never raised.
+        // The stand-in's links never drop or change by themselves, so these are never raised.
         public event ConnectEquipmentEventHandler CompleteConnectEquipment;
 
         public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
