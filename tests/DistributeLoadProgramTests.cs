@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using DistributeLoadProgram;
+using Nova.Equipment.Protocol.TGProtocol;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.Message.Client;
@@ -22,13 +23,13 @@ namespace EmbeddedHardwareRobotics.Tests
     [Collection("Device")]
     public class DistributeLoadProgramTests
     {
-        // Distributor registers of TGProtocolParser.
-        private const uint VersionAddr = 0x08000000;
-        private const uint DescriptionAddr = 0x08000010;
-        private const uint GoldenVersionAddr = 0x08000100;
-        private const uint ProgramAddr = 0x10000000;
-        private const uint StoreAppAddr = 0x0A000000;
-        private const uint StoreBootAddr = 0x0A000010;
+        // Where the page's requests land on a distributor, as TGProtocolParser addresses them.
+        private static readonly uint VersionAddr = TGProtocolParser.Distribute_ReadFuncCardFPGAVersion("", 0, 0, 0, 0, "", null, null).Address;
+        private static readonly uint DescriptionAddr = TGProtocolParser.Distribute_ReadDistributeFPGADescription("", 0, 0, 0, 0, "", null, null).Address;
+        private static readonly uint GoldenVersionAddr = TGProtocolParser.Distribute_ReadGoldenFPGAVersion("", 0, 0, 0, 0, "", null, null).Address;
+        private static readonly uint ProgramAddr = TGProtocolParser.Distribute_SetDistributeFPGAData("", 0, 0, 0, 0, "", false, "", 0, null, null).Address;
+        private static readonly uint StoreAppAddr = TGProtocolParser.Distribute_SetStoreFpgaAppProgram("", 0, 0, 0, 0, "", false, 0, null, null).Address;
+        private static readonly uint StoreBootAddr = TGProtocolParser.Distribute_SetStoreFpgaBootProgram("", 0, 0, 0, 0, "", false, 0, null, null).Address;
 
         private const string Link = "COM1";
 
