@@ -35,5 +35,31 @@ namespace Nova.Resource.Language
             }
             return true;
         }
+
+        /// <summary>
+        /// Sets the texts of the control's children from the section named after the control: an
+        /// item's key is a child control's name. A missing file or section changes nothing.
+        /// </summary>
+        public static void UpdateLanguage(string langFileName, System.Windows.Forms.Control control)
+        {
+            Hashtable table;
+            if (ReadLanguageResource(langFileName, control.Name, out table))
+            {
+                SetTexts(table, control);
+            }
+        }
+
+        private static void SetTexts(Hashtable table, System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                string text = table[child.Name.ToLower()] as string;
+                if (text != null)
+                {
+                    child.Text = text;
+                }
+                SetTexts(table, child);
+            }
+        }
     }
 }

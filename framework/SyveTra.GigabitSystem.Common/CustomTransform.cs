@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading;
 
 namespace SyveTra.GigabitSystem.Common
 {
@@ -50,6 +51,16 @@ namespace SyveTra.GigabitSystem.Common
         public static bool IsTUDevice(NSCardType cardType)
         {
             return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
+        }
+
+        /// <summary>Waits milliseconds, in slices of step milliseconds.</summary>
+        public static void Delay(int milliseconds, int step)
+        {
+            int slice = System.Math.Max(1, step);
+            for (int waited = 0; waited < milliseconds; waited += slice)
+            {
+                Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
+            }
         }
     }
 }
