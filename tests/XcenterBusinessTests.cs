@@ -89,6 +89,13 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
+    /// <summary>The fixture rewrites the test domain's settings: no other test may read them meanwhile.</summary>
+    [CollectionDefinition("AppSettings", DisableParallelization = true)]
+    public class AppSettingsCollection
+    {
+    }
+
+    [Collection("AppSettings")]
     public class XcenterBusinessTests : IClassFixture<XcenterGatewayFixture>
     {
         private readonly XcenterGatewayFixture _fixture;
