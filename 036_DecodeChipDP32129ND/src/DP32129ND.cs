@@ -33,10 +33,10 @@ namespace DecodeChip_DP32129ND
         /// </summary>
         string ramTable = "02020202020202020202020208";
         /// <summary>
-        /// Shared receiver card instance. GetPackages and GetDecodeRamTable write their results
-        /// into its ConstData.
+        /// The shared receiver card instance, the one in use when it is read. GetPackages and
+        /// GetDecodeRamTable write their results into its ConstData.
         /// </summary>
-        readonly ReceiverCard receiver = CommonConstValue.Instance.ReceiverCardInstance;
+        ReceiverCard receiver => CommonConstValue.Instance.ReceiverCardInstance;
 
 
         public override void InitParam(TransferState transferState)

@@ -229,6 +229,7 @@ namespace Language
 			ConstValue.ProgramConfig.LastLangExtern = changelangType;
 			ToolConfig.SaveConfigFile(ConstPathValue.APPLICATION_CONFIG_FILE, ConstValue.ProgramConfig);
 			ConfigLanguage.SaveLanguageTag3thApp(changelangType);
+			ConstValue.SwitchLanguage?.Invoke();
 		}
 	}
 }

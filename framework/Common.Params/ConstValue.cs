@@ -23,5 +23,11 @@ namespace Common.Params
         /// its eight decimals, e.g. "999999.12345678".
         /// </summary>
         public const int MaxLengthControls = 15;
+
+        /// <summary>
+        /// Raised when the interface language has been switched, so that lists built in code
+        /// take the new texts.
+        /// </summary>
+        public static Action SwitchLanguage;
     }
 }

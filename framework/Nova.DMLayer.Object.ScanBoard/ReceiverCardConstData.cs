@@ -15,6 +15,8 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public DecodeParamCBBInfo DecodeParamCBB { get; set; } = new DecodeParamCBBInfo();
 
+        public DecodeParam DecodeParam { get; set; } = new DecodeParam();
+
         public CabinetConstructionInfo CabinetConstructionInfo { get; set; } = new CabinetConstructionInfo();
     }
 }

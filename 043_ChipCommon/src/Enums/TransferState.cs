@@ -41,6 +41,17 @@ namespace ChipCommon.Enums
         /// LCT数据更新
         /// </summary>
         [Description("LCT数据更新")]
-        LCTDataUpdate
+        LCTDataUpdate,
+
+        /// <summary>
+        /// 切换PD名称: the decode (PD) chip's texts changed; its lists are rebuilt and keep their choices
+        /// </summary>
+        [Description("切换PD名称")]
+        SwitchPDName,
+
+        /// <summary>
+        /// 初始化: a chip's first set-up, which the loader hands a chip it has just created
+        /// </summary>
+        Init = Add
     }
 }
