@@ -26,5 +26,18 @@ namespace Common.Log
             {
             }
         }
+
+        public static void WriteLog(string caption, string content, ErrLevel errLevel)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = content, ErrLevel = errLevel });
+        }
+
+        /// <summary>
+        /// An exception's entry; every PathEnum goes to the one log.
+        /// </summary>
+        public static void WriteLog(string caption, Exception ex, ErrLevel errLevel, PathEnum path)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = errLevel });
+        }
     }
 }
