@@ -15,6 +15,7 @@ namespace LCT.DataManager.TGDataManager
         /// <summary>Station id of the LED control system, the sender of every request.</summary>
         private const byte LedControlSystem = 254;
         private const byte ReceivingCard = 1;
+        private const byte SendingCard = 0;
         private const int Timeout = 3000;
 
         /// <summary>
@@ -48,6 +49,36 @@ namespace LCT.DataManager.TGDataManager
                 }
             }
             return data;
+        }
+
+        /// <summary>
+        /// Writes data at address on the sending card of position (SenderIndex 0xFF: every one);
+        /// true when the device took it.
+        /// </summary>
+        public static bool SendCommandBySender(ILCTServerBaseProxy serverProxy, ScanBoardPositionNew position, uint address, string tag, byte[] data)
+        {
+            if (serverProxy == null || position == null)
+            {
+                return false;
+            }
+            bool written = false;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                var request = new PackageRequestWriteData(position.SelectedPortName, LedControlSystem, (byte)position.SenderIndex,
+                    SendingCard, 0, 0, (ushort)(address >> 16), (ushort)address, PackageBase.DoNothingWhenTimeoutOrError,
+                    Timeout, tag, false, data, data.Length, null, (s, e) =>
+                    {
+                        written = e.Request.AckCode == NovaDataProtocol_ACK.ACK_OK && e.Request.CommResult == CommResults.Successful
+                            && e.Request.PackResult == PackageResults.Successful;
+                        done.Set();
+                    });
+                if (!serverProxy.SendRequestWriteData(request) || !done.WaitOne(Timeout + 1000))
+                {
+                    SystemLogCtrl.Error("MarsDataSend >> SendCommandBySender >> " + tag + " 无应答");
+                    return false;
+                }
+            }
+            return written;
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Threading;
 
 namespace SyveTra.GigabitSystem.Common
@@ -51,6 +54,64 @@ namespace SyveTra.GigabitSystem.Common
         public static bool IsTUDevice(NSCardType cardType)
         {
             return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
+        }
+
+        /// <summary>The sending-card model of a model ID.</summary>
+        public static NSCardType ModelIdToNSCarType(int modelId)
+        {
+            return (NSCardType)modelId;
+        }
+
+        /// <summary>True for the Mee asynchronous series (the model's name starts with Mee).</summary>
+        public static bool IsMeeASync(NSCardType type)
+        {
+            return type.ToString().StartsWith("Mee");
+        }
+
+        /// <summary>True for a model that keeps its screen configuration by itself; none the program names.</summary>
+        public static bool IsSaveScreenCfgToHW(NSCardType type)
+        {
+            return false;
+        }
+
+        /// <summary>A screen's scan boards placed in the input picture (the screen's position added).</summary>
+        public static List<ScanBoardRegionInfo> GetDviScanBdList(ILEDDisplayInfo display)
+        {
+            Point at = display.GetScreenPosition();
+            return display.GetAreaScanBdList(new Rectangle(Point.Empty, display.GetScreenSize())).ConvertAll(b => new ScanBoardRegionInfo
+            {
+                SenderIndex = b.SenderIndex,
+                PortIndex = b.PortIndex,
+                ConnectIndex = b.ConnectIndex,
+                X = b.X + at.X,
+                Y = b.Y + at.Y,
+                Width = b.Width,
+                Height = b.Height
+            });
+        }
+
+        /// <summary>
+        /// The area of the input picture each output port loads: the rectangle around its scan
+        /// boards over all screens.
+        /// </summary>
+        public static void SenderPortLoadArea(List<ILEDDisplayInfo> displayList, out List<SenderPortLoadedAreaInfo> portLoadArea)
+        {
+            portLoadArea = displayList.SelectMany(GetDviScanBdList)
+                .GroupBy(b => (b.SenderIndex, b.PortIndex))
+                .Select(g => new SenderPortLoadedAreaInfo
+                {
+                    SenderIndex = g.Key.SenderIndex,
+                    PortIndex = g.Key.PortIndex,
+                    LoadedArea = Rectangle.FromLTRB(g.Min(b => b.X), g.Min(b => b.Y), g.Max(b => b.X + b.Width), g.Max(b => b.Y + b.Height))
+                }).ToList();
+        }
+
+        /// <summary>With free routing a port loads only its scan boards' pixels: their sum over all screens.</summary>
+        public static void SenderPortFreeRoutLoadArea(List<ILEDDisplayInfo> displayList, byte senderIndex, byte portIndex, out int load)
+        {
+            load = displayList.SelectMany(GetDviScanBdList)
+                .Where(b => b.SenderIndex == senderIndex && b.PortIndex == portIndex)
+                .Sum(b => b.Width * b.Height);
         }
 
         /// <summary>Waits milliseconds, in slices of step milliseconds.</summary>
