@@ -94,16 +94,22 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         /// <summary>
-        /// Runs job on a worker thread with a helper whose progress windows open over a window of
-        /// the test's thread, which handles the window messages meanwhile (as a host keeps its
-        /// window alive while a job runs).
+        /// Runs job with a helper whose progress windows open over a window of the test's thread:
+        /// on that thread (each send waits in its modal progress window), or, onWorker, on a worker
+        /// thread while the test's thread handles the window messages, as a host keeps its window
+        /// alive. (Under Mono a progress window opened while the last one is closing never returns,
+        /// so a job on a worker sends to one position.)
         /// </summary>
-        private T WithWindow<T>(Func<NcpSendHelper, T> job)
+        private T WithWindow<T>(Func<NcpSendHelper, T> job, bool onWorker = false)
         {
             using (var owner = new Form())
             {
                 IntPtr handle = owner.Handle;
                 var helper = new NcpSendHelper(_proxy, Link, owner, null);
+                if (!onWorker)
+                {
+                    return job(helper);
+                }
                 Task<T> run = Task.Run(() => job(helper));
                 var clock = Stopwatch.StartNew();
                 while (!run.IsCompleted && clock.ElapsedMilliseconds < 60000)
@@ -162,7 +168,7 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
-        public void GetAdjustPara_SendArgsAdjustToScanner_RotateAndLightReachEveryPosition_FactorySolidify()
+        public void GetAdjustPara_SendArgsAdjustToScanner_FromAWorkerThread_FactorySolidify()
         {
             // The card whose size is read is reached through the proxy handed to GetAdjustPara.
             var sized = new DeviceStore();
@@ -175,16 +181,15 @@ namespace EmbeddedHardwareRobotics.Tests
             {
                 h.GetAdjustPara(new LCTServerMessageProxy(sized), Link, new List<ILEDDisplayInfo>(), adjust, new List<ScanBoardPosition> { Card0 }, new ScanBoardProperty(), out List<NcpArgsAdjustModel> list);
                 Assert.Equal(new uint[] { 0x0200009B, 0x02000017, 0x01000012, 0x02000099 }, list.Select(a => a.registerAddress));
-                return h.SendArgsAdjustToScanner(new List<ScanBoardPosition> { Card0, Card1 }, list);
-            });
+                return h.SendArgsAdjustToScanner(new List<ScanBoardPosition> { Card1 }, list);
+            }, true);
 
             Assert.True(sent);
-            foreach (ScanBoardPosition card in new[] { Card0, Card1 })
-            {
-                Assert.Equal(new byte[] { 1 }, Read(card, 0x0200009B, 1));
-                Assert.Equal(new byte[] { 0x40, 0x01, 0xA0, 0x00 }, Read(card, 0x02000017, 4));
-                Assert.Equal(new byte[] { 0xFE }, Read(card, 0x02000099, 1));
-            }
+            Assert.Equal(new byte[] { 1 }, Read(Card1, 0x0200009B, 1));
+            Assert.Equal(new byte[] { 0x40, 0x01, 0xA0, 0x00 }, Read(Card1, 0x02000017, 4));
+            Assert.Equal(new byte[] { 0x01 }, Read(Card1, 0x01000012, 1));
+            Assert.Equal(new byte[] { 0xFE }, Read(Card1, 0x02000099, 1));
+            Assert.Equal(new byte[4], Read(Card0, 0x02000017, 4));
             Assert.True(NcpArgsAdjustHelper.ScannerFactSolidSend(_proxy, Link, Card1));
             Assert.Equal(new byte[] { 0xFE }, Read(Card1, 0x01000011, 1));
         }

@@ -108,6 +108,7 @@ namespace DistributeLoadProgram
         /// </summary>
         private string _distributeTempFilePath = "";
         private DistributeProgramInfo _distributeProgramInfo = null;
+        private DistributeProgramInfoFile _distributeProgramInfoFile = null;
         private string _comPortName = string.Empty; //当前操作的端口
         private bool _isValidAddr = true ; //控制器编号入口地址是否有效
         
@@ -263,7 +264,8 @@ namespace DistributeLoadProgram
             {              
                 foreach (string comPortName in _serverProxy.EquipmentTable.Keys)
                 {
-                    comboBox_ComPort.Items.Add(comPortName);
+                    if (!comboBox_ComPort.Items.Contains(comPortName))
+                        comboBox_ComPort.Items.Add(comPortName);
                 }
             }
             if (comboBox_ComPort.Items.Count > 0)
@@ -596,7 +598,7 @@ namespace DistributeLoadProgram
                     {
                         // Stored indices are 0-based, and the tree shows them 1-based.
                         TreeView_DistributeFPGAVer.Nodes[TreeView_DistributeFPGAVer.Nodes.Count - 1].Nodes.Add(location
-                            + CardLocationString(verDetail.SenderIndex + 1, verDetail.PortIndex + 1, verDetail.SenderIndex + 1));
+                            + CardLocationString(verDetail.SenderIndex + 1, verDetail.PortIndex + 1, verDetail.DistributeIndex + 1));
                     }
                 }
             }
@@ -931,6 +933,7 @@ namespace DistributeLoadProgram
                                     VersionDetailInfo tmpInfo = new VersionDetailInfo();
                                     tmpInfo.PortIndex = _portAddr;
                                     tmpInfo.SenderIndex = _sendAddr;
+                                    tmpInfo.DistributeIndex = _distributeAddr;
 
                                     _distributeFPGAVersionInfo[_version].VersionDetailInfo.Add(tmpInfo);
                                 }
@@ -944,6 +947,7 @@ namespace DistributeLoadProgram
                                     _versionStatisticalInfo.Cout = 1;
                                     tmpInfo.PortIndex = _portAddr;
                                     tmpInfo.SenderIndex = _sendAddr;
+                                    tmpInfo.DistributeIndex = _distributeAddr;
                                     _versionStatisticalInfo.VersionDetailInfo = new List<VersionDetailInfo>();
                                     _versionStatisticalInfo.VersionDetailInfo.Add(tmpInfo);
 
@@ -1059,7 +1063,7 @@ namespace DistributeLoadProgram
                             }
                             else
                             {
-                                VisibleProgressBar(false);
+                                ReadNextOneDistributeModle();
                                 UpdataSenderMCUTreeView();
                             }
                         }
@@ -1721,7 +1725,8 @@ namespace DistributeLoadProgram
             {
                 foreach (string comPortName in _serverProxy.EquipmentTable.Keys)
                 {
-                    comboBox_ComPort.Items.Add(comPortName);
+                    if (!comboBox_ComPort.Items.Contains(comPortName))
+                        comboBox_ComPort.Items.Add(comPortName);
                 }
             }
             else

@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace SyveTra.GigabitSystem.Common
 {
@@ -55,17 +56,71 @@ namespace SyveTra.GigabitSystem.Common
             return cardType.ToString().StartsWith("TU", StringComparison.Ordinal);
         }
 
-        /// <summary>
-        /// Waits milliseconds, handling the window messages every interval milliseconds so the
-        /// windows stay alive meanwhile.
-        /// </summary>
-        public static void Delay(int milliseconds, int interval)
+        /// <summary>The sending-card model of a model ID.</summary>
+        public static NSCardType ModelIdToNSCarType(int modelId)
         {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < milliseconds)
+            return (NSCardType)modelId;
+        }
+
+        /// <summary>True for the Mee asynchronous series (the model's name starts with Mee).</summary>
+        public static bool IsMeeASync(NSCardType type)
+        {
+            return type.ToString().StartsWith("Mee");
+        }
+
+        /// <summary>True for a model that keeps its screen configuration by itself; none the program names.</summary>
+        public static bool IsSaveScreenCfgToHW(NSCardType type)
+        {
+            return false;
+        }
+
+        /// <summary>A screen's scan boards placed in the input picture (the screen's position added).</summary>
+        public static List<ScanBoardRegionInfo> GetDviScanBdList(ILEDDisplayInfo display)
+        {
+            Point at = display.GetScreenPosition();
+            return display.GetAreaScanBdList(new Rectangle(Point.Empty, display.GetScreenSize())).ConvertAll(b => new ScanBoardRegionInfo
             {
-                Application.DoEvents();
-                Thread.Sleep(interval);
+                SenderIndex = b.SenderIndex,
+                PortIndex = b.PortIndex,
+                ConnectIndex = b.ConnectIndex,
+                X = b.X + at.X,
+                Y = b.Y + at.Y,
+                Width = b.Width,
+                Height = b.Height
+            });
+        }
+
+        /// <summary>
+        /// The area of the input picture each output port loads: the rectangle around its scan
+        /// boards over all screens.
+        /// </summary>
+        public static void SenderPortLoadArea(List<ILEDDisplayInfo> displayList, out List<SenderPortLoadedAreaInfo> portLoadArea)
+        {
+            portLoadArea = displayList.SelectMany(GetDviScanBdList)
+                .GroupBy(b => (b.SenderIndex, b.PortIndex))
+                .Select(g => new SenderPortLoadedAreaInfo
+                {
+                    SenderIndex = g.Key.SenderIndex,
+                    PortIndex = g.Key.PortIndex,
+                    LoadedArea = Rectangle.FromLTRB(g.Min(b => b.X), g.Min(b => b.Y), g.Max(b => b.X + b.Width), g.Max(b => b.Y + b.Height))
+                }).ToList();
+        }
+
+        /// <summary>With free routing a port loads only its scan boards' pixels: their sum over all screens.</summary>
+        public static void SenderPortFreeRoutLoadArea(List<ILEDDisplayInfo> displayList, byte senderIndex, byte portIndex, out int load)
+        {
+            load = displayList.SelectMany(GetDviScanBdList)
+                .Where(b => b.SenderIndex == senderIndex && b.PortIndex == portIndex)
+                .Sum(b => b.Width * b.Height);
+        }
+
+        /// <summary>Waits milliseconds, in slices of step milliseconds.</summary>
+        public static void Delay(int milliseconds, int step)
+        {
+            int slice = System.Math.Max(1, step);
+            for (int waited = 0; waited < milliseconds; waited += slice)
+            {
+                Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
             }
         }
 

@@ -5,6 +5,7 @@
 // one store.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
@@ -50,6 +51,27 @@ namespace SyveTra.Message.Client
                 request.ScanBoardAddr, request.Address, request.Data) > 0);
         }
 
+        public bool SendRequestWriteFile(PackageRequestWriteFile request)
+        {
+            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
+        }
+
+        /// <summary>The stand-in holds no exchange of special packages: there is nothing to end.</summary>
+        public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn)
+        {
+            rtn = 0;
+            return true;
+        }
+
+        // The stand-in's links never drop or change by themselves, so these are never raised.
+        public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+        public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+        public event EventHandler EquipmentChangeEvent;
+
         /// <summary>
         /// Raises the request's begin handler, lets access do the work on the store for the kind
         /// of card the request addresses, then completes the request: Successful when a card
@@ -70,7 +92,7 @@ namespace SyveTra.Message.Client
             return true;
         }
 
-        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card.</summary>
+        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card, 2 a function card, 3 a distributor.</summary>
         protected static bool TryGetKind(byte deviceType, out DeviceKind kind)
         {
             switch (deviceType)
@@ -80,6 +102,12 @@ namespace SyveTra.Message.Client
                     return true;
                 case 1:
                     kind = DeviceKind.ReceivingCard;
+                    return true;
+                case 2:
+                    kind = DeviceKind.FunctionCard;
+                    return true;
+                case 3:
+                    kind = DeviceKind.Distributor;
                     return true;
                 default:
                     kind = DeviceKind.ReceivingCard;
