@@ -969,7 +969,7 @@ namespace ScanBoardAccessor
 
         private PackageResult SendICData(bool isPublicD = true, List<AbstractEquipment> listEquip = null, bool isBroad = false)
         {
-            byte[] icData = NormalSingleton<Nova.DMLayer.Object.ReceiverCardOperate>.Instance.GetICData(card);
+            byte[] icData = NormalSingleton<ReceiverCardOperate>.Instance.GetICData(card);
             // Only the first module's driver chip is checked, so ModuleInfos must not be empty.
             if (card.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType == (int)ModuleChipType.XZ017B || card.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType == (int)ModuleChipType.XZ017C)
             {

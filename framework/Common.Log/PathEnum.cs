@@ -5,6 +5,7 @@ namespace Common.Log
     /// </summary>
     public enum PathEnum
     {
-        Json
+        Json,
+        Service
     }
 }

@@ -23,5 +23,32 @@ namespace Common.Params
         /// its eight decimals, e.g. "999999.12345678".
         /// </summary>
         public const int MaxLengthControls = 15;
+    
+
+        /// <summary>The program's running state, shared by its parts.</summary>
+        public static ConstValue Instance { get; } = new ConstValue();
+
+        /// <summary>Whether the cabinet in use is irregular (its table goes in the new format).</summary>
+        public bool IsIrRegularCabinet { get; set; }
+
+        /// <summary>
+        /// The frame-rate tables of the card's versions: bytes per frame rate and frame rates per
+        /// table (the refresh-rate block holds 128 rates of 16 bytes).
+        /// </summary>
+        public int OneFrequencyDataLenghtOfV2 { get; set; } = 16;
+
+        public int MaxFrequencyCountOfV2 { get; set; } = 128;
+
+        public int OneFrequencyDataLenghtOfV2_1 { get; set; } = 16;
+
+        public int MaxFrequencyCountOfV2_1 { get; set; } = 128;
+
+        public int OneFrequencyDataLenghtOfV3 { get; set; } = 16;
+
+        public int MaxFrequencyCountOfV3 { get; set; } = 128;
+
+        public int OneFrequencyDataLenghtOfV3_1 { get; set; } = 16;
+
+        public int MaxFrequencyCountOfV3_1 { get; set; } = 128;
     }
 }

@@ -37,6 +37,20 @@ namespace Common.Public.Enums
         [Description("MAX")]
         MAX = 255,
 
+        // Later frame-rate versions of the receiving cards and chips, which the loader does not
+        // offer.
+        [Description("V4.0")]
+        V4_0 = 6,
+
+        [Description("V3.3")]
+        V3_3 = 7,
+
+        [Description("V5.2")]
+        V5_2 = 8,
+
+        [Description("V4.1/V5.2")]
+        V4_0_V5_1 = 9,
+
         // The same versions under the names the loader and the plug-ins give them.
         VS1 = Frequent_5120,
         Old = Frequent_5120,
@@ -63,5 +77,14 @@ namespace Common.Public.Enums
         FreVerionEnum_3_1 = JumpLine,
         新场频3_1 = JumpLine,
         Frequancy20 = JumpLine,
+        Version_3 = Frequent_7680,
+        Version_4 = V4_0,
+
+        // The version a receiving card reports (byte 130 of its 02 block: 1, 3, 5, 6, else).
+        HUB640READBack1_39FrameFreVersion = V2,
+        HUB640READBack_38FrameFreVersion = Frequent_7680,
+        HUB320ORHUB640K21CKAFreVersion = Frequent_3580,
+        S21M_320FreVersion = JumpLine,
+        D0NormalFreVerion = Frequent_5120,
     }
 }

@@ -24,5 +24,12 @@ namespace FourthGenProtocolLib
         public int Timeout { get; set; }
 
         public int AfterTimeout { get; set; }
+    
+
+        /// <summary>The packet type (0: a parameter write).</summary>
+        public int Type { get; set; }
+
+        /// <summary>The receiving card addressed, by its index on the port.</summary>
+        public int ScanBoardIndex { get; set; }
     }
 }

@@ -19,5 +19,48 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsHighValid { get; set; }
 
         public GrayModeType GrayModeType { get; set; }
+    
+
+        /// <summary>The GCLK unit cycle (equals the DCLK unit cycle unless the chip says otherwise).</summary>
+        public uint GclkUnitCycle { get; set; }
+
+        public uint RefNumPerVs { get; set; }
+
+        public uint SubFields { get; set; }
+
+        public uint ShiftUnitCount { get; set; }
+
+        public uint TotalUnitCount { get; set; }
+
+        public ushort TotalGclkUintCountPerScan { get; set; }
+
+        public uint M1TranCount { get; set; }
+
+        public uint M2TranCount { get; set; }
+
+        public uint LightTime { get; set; }
+
+        public uint LightTimeRation { get; set; }
+
+        public uint GclkFreqM { get; set; }
+
+        public uint GclkFreqN { get; set; }
+
+        public uint GclkFreqDIV { get; set; }
+
+        public uint BlankUintNumPerScan { get; set; }
+
+        public uint RowChangePoint { get; set; }
+
+        public uint CtrlEndPoint { get; set; }
+
+        public uint DclkPhase { get; set; }
+
+        public uint DclkHigh { get; set; }
+
+        /// <summary>The DCLK high time as a percentage of its cycle.</summary>
+        public uint DclkHighRatio { get; set; }
+
+        public uint XbitGrayDepth { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using Nova.SampleFrameWork.UI.Wpf;
+using Nova.DMLayer.Object.TemperatureCalibration;
 using Common.Public.Enums;
 using System.Collections.Generic;
 
@@ -40,5 +42,70 @@ namespace Nova.DMLayer.Object.ScanBoard
         public List<string> Modes { get; set; } = new List<string>();
 
         public int SelectChipModelIndex { get; set; }
+    
+
+        public ReceiverCardVarData VarData { get; set; } = new ReceiverCardVarData();
+
+        public Scanboard02Info Scanboard02Info { get; set; } = new Scanboard02Info();
+
+        /// <summary>
+        /// The software space (NCP): the cabinet's description kept on the card; null until made
+        /// or read.
+        /// </summary>
+        public NcPSoftSpaceMode NcpSpace { get; set; }
+
+        /// <summary>
+        /// Whether the card's parameters come from a third-party application (gamma and tables are
+        /// then not computed here).
+        /// </summary>
+        public bool Is3thApp { get; set; }
+
+        /// <summary>The receiving card's protocol version (ReceiveCardVer); above 0 the new gamma protocol.</summary>
+        public int Version { get; set; }
+
+        /// <summary>The program the card runs; null when unknown.</summary>
+        public Program Program { get; set; }
+
+        public TempCalibrationInfo TempCalibrationInfo { get; set; } = new TempCalibrationInfo();
+
+        public TemperatureCalibrationInfoNew TemperatureCalibrationInfoNew { get; set; } = new TemperatureCalibrationInfoNew();
+
+        public DetectPointConfig DetectPointConfig { get; set; } = new DetectPointConfig();
+
+        public ControlParam ControlParam { get; set; } = new ControlParam();
+
+        /// <summary>
+        /// The image-quality results of each chip mode (collection mode to result), or their JSON
+        /// objects before they are restored.
+        /// </summary>
+        public Dictionary<object, object> ChipListImageQuality { get; set; } = new Dictionary<object, object>();
+
+        /// <summary>The image-quality settings of each mode (mode name, settings), or their JSON objects.</summary>
+        public List<object> ModelCommonParams { get; set; } = new List<object>();
+
+        public MutiModeBrightnessOverDive MutiModeBrightnessOverDive { get; set; }
+
+        public MutiModeCalibrationInfo MutiModeCalibrationInfo { get; set; }
+
+        /// <summary>The cabinet file's GUID as the software space stores it.</summary>
+        public byte[] CabinetConfigGuid { get; set; }
+
+        public ChipMode ChipModlEnum { get; set; }
+
+        /// <summary>
+        /// Takes the card's size and data groups from its cabinet: the cabinet's pixel size and
+        /// (unless keepDataGroups) its logical data groups.
+        /// </summary>
+        public void UpdateRecivedCardParamByCabinetStruct(bool keepDataGroups)
+        {
+            var cabinet = ConstData.CabinetConstructionInfo;
+            VarData.Width = cabinet.PropertySet.WidthPixel;
+            VarData.Height = cabinet.PropertySet.HeightPixel;
+            if (!keepDataGroups)
+            {
+                VarData.LogicalDataGroupCount = (ushort)cabinet.LogicalDataGroupCount;
+                VarData.PhysicalDataGroupCount = (ushort)cabinet.PhysicalDataGroupCount;
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Nova.DMLayer.Object.ModuleFlash;
 using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.RegValue;
 
@@ -16,5 +17,29 @@ namespace Nova.DMLayer.Object.ScanBoard
         public DecodeParamCBBInfo DecodeParamCBB { get; set; } = new DecodeParamCBBInfo();
 
         public CabinetConstructionInfo CabinetConstructionInfo { get; set; } = new CabinetConstructionInfo();
+    
+
+        /// <summary>The chip's register groups of the power-on, bad-point and point-detect states (cbb chips).</summary>
+        public RegValueGroup[] ChipRegisterLatPower { get; set; } = new RegValueGroup[0];
+
+        public RegValueGroup[] ChipRegisterBadPoint { get; set; } = new RegValueGroup[0];
+
+        public RegValueGroup[] ChipRegisterPointDetect { get; set; } = new RegValueGroup[0];
+
+        /// <summary>The cbb latch RAM tables (128 bytes each; all zero: the chip script's defaults).</summary>
+        public byte[] LatRamPowerOn { get; set; } = new byte[128];
+
+        public byte[] LatRamDisplay { get; set; } = new byte[128];
+
+        public byte[] LatRamBadPoint { get; set; } = new byte[128];
+
+        public byte[] LatRamPointDetect { get; set; } = new byte[128];
+
+        public ModuleFlashInfo ModuleFlashInfo { get; set; }
+
+        /// <summary>The LED current (ICVLED) values of the chip, 32 bits each.</summary>
+        public uint[] ICVLED { get; set; } = new uint[0];
+
+        public DecodeParam DecodeParam { get; set; } = new DecodeParam();
     }
 }

@@ -39,5 +39,9 @@ namespace Nova.DMLayer.Object
         }
 
         private int _isShowVirtualRColunm = 2;
+    
+
+        /// <summary>Whether the chips are being set up from parameters read back from a card.</summary>
+        public bool IsReadParamFromScan { get; set; }
     }
 }

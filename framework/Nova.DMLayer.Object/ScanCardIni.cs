@@ -11,5 +11,9 @@ namespace Nova.DMLayer.Object
         public List<Function> functions { get; set; }
 
         public List<IniChipInfo> ChipSupports { get; set; }
+    
+
+        /// <summary>The program's function bytes (bit flags of what it supports).</summary>
+        public byte[] FunctionBytes { get; set; }
     }
 }

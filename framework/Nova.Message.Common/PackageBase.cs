@@ -77,5 +77,8 @@ namespace Nova.Message.Common
         public BeginPackageRequestEventHandler BeginRequest { get; set; }
 
         public CompletePackageRequestEventHandler CompleteRequest { get; set; }
+
+        /// <summary>What the sender hands on to the request's handlers (e.g. the cards it concerns).</summary>
+        public object UserToken { get; set; }
     }
 }

@@ -5,6 +5,8 @@ namespace Nova.SampleFrameWork.UI.Wpf
     /// </summary>
     public enum ChipMode
     {
-        点亮
+        点亮,
+        MBI5754B_143HzMode1,
+        MBI5754B_50HzMode2
     }
 }

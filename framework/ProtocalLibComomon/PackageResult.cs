@@ -1,13 +1,14 @@
 namespace ProtocalLibComomon
 {
     /// <summary>
-    /// The outcome of sending a packet.
+    /// The outcome of sending a packet. The send path names the one "ok" TransferSuccess and the
+    /// chip plug-ins name it Success: they are one value.
     /// </summary>
     public enum PackageResult
     {
         Success = 0,
-        TransferSuccess,
-        NoError,
+        TransferSuccess = Success,
+        NoError = 2,
         BodyTrue,
         DATA,
         otherself,
@@ -17,6 +18,17 @@ namespace ProtocalLibComomon
         BodyError,
         NotSupportCcmd,
         ErrorFrame,
-        NotSpefic
+        NotSpefic,
+        /// <summary>The packet was queued into a bundle, not sent.</summary>
+        DATA_BUF_ERR,
+        /// <summary>The send failed with an exception.</summary>
+        Exception,
+        /// <summary>The driver chip and the decode chip do not go together.</summary>
+        DecodeChip,
+
+        // The same outcomes under the names callers give them.
+        UnKnow = Exception,
+        NotSupport = NotSupportCcmd,
+        UnSupport = NotSupportCcmd,
     }
 }

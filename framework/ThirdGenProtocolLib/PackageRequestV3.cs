@@ -27,5 +27,9 @@ namespace ThirdGenProtocolLib
         public int Timeout { get; set; }
 
         public int AfterTimeout { get; set; }
+    
+
+        /// <summary>Milliseconds the packet took to send (logged with the command).</summary>
+        public long SpendTime { get; set; }
     }
 }

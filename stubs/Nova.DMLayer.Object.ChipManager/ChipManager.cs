@@ -1,6 +1,7 @@
 // Stand-in for the chip-script engine: the program runs a chip's JavaScript functions (ChipJs\<chip>.js)
 // for chips whose plug-in computes nothing in C#. No chip script and no script engine ship with
-// this tree, so every call finds no script and returns null.
+// this tree, so every call finds no script and returns null, and a chip's properties are those
+// of a chip without script.
 using Nova.DMLayer.Common;
 
 namespace Nova.DMLayer.Object.ChipManager
@@ -13,6 +14,21 @@ namespace Nova.DMLayer.Object.ChipManager
         /// Calls a function of the chip's script with the arguments; null when the chip has no script.
         /// </summary>
         public object CallToJs(ModuleChipType chipType, string functionName, params object[] args)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The chip's properties from its script; without one, a chip that supports none of the
+        /// special layouts and keeps no register groups.
+        /// </summary>
+        public ChipBaseProp GetChipBaseProp(ModuleChipType chipType)
+        {
+            return new ChipBaseProp();
+        }
+
+        /// <summary>The chip's x-bit settings from its script; null without one.</summary>
+        public ChipXBitData GetChipXBitData(ModuleChipType chipType)
         {
             return null;
         }

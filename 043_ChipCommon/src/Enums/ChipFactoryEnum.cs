@@ -83,5 +83,14 @@ namespace ChipCommon.Enums
         /// </summary>
         [Description("Factory_PURESEMI")]
         PURESEMI = 23,
+
+        [Description("Factory_Standard")]
+        Standard = 24,
+
+        [Description("Factory_XYS")]
+        XYS = 25,
+
+        [Description("Factory_XYS_LT")]
+        XYS_LT = 26,
     }
 }

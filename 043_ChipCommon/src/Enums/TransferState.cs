@@ -41,6 +41,15 @@ namespace ChipCommon.Enums
         /// LCT数据更新
         /// </summary>
         [Description("LCT数据更新")]
-        LCTDataUpdate
+        LCTDataUpdate,
+
+        /// <summary>The chip is made from parameters read back from a receiving card.</summary>
+        Receive,
+
+        /// <summary>The chip's presets return to its default frame rate.</summary>
+        ConvertToDefaultFrequence,
+
+        /// <summary>The chip is set up for the brightness and chroma configuration.</summary>
+        Brightchroma_configure
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Nova.SILayer.InternalObject;
+using Nova.Message.Common;
 
 namespace ScanBoardAccessor.CommonMode
 {

@@ -13,6 +13,8 @@ using Nova.SILayer.CommunicationProtocol;
 using Nova.SILayer.HardwareWrapper;
 using Nova.SILayer.InternalCommon;
 using Nova.SILayer.InternalObject;
+using Nova.Message.Common;
+using ScanBoard = Nova.DMLayer.Object.ScanBoard;
 using ProgramInfo;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,12 @@
+using Nova.DMLayer.Object.ScanBoard.Mode;
+
+namespace Nova.DMLayer.Object.ScanBoard
+{
+    /// <summary>
+    /// A receiving card's control settings: the module safety thresholds.
+    /// </summary>
+    public class ControlParam
+    {
+        public ModuleThreshodeParam ModuleThreshodeConfig { get; set; }
+    }
+}

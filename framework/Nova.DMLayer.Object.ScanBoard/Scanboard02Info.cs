@@ -1,0 +1,27 @@
+using System;
+
+namespace Nova.DMLayer.Object.ScanBoard
+{
+    /// <summary>
+    /// What a receiving card's 02 block carries besides its registers: the chip's cbb display,
+    /// power-on, bad-point and point-detect data, and the layout flags.
+    /// </summary>
+    public class Scanboard02Info
+    {
+        public byte[] SendDataDisplay { get; set; }
+
+        public byte[] SendDataPowerOn { get; set; }
+
+        public byte[] SendDataBadPoint { get; set; }
+
+        public byte[] SendDataPointDtect { get; set; }
+
+        public int DriverDclkMode { get; set; }
+
+        public bool IsIrRegular { get; set; }
+
+        public bool IsIrRegularNew { get; set; }
+
+        public bool TranEnCntValid { get; set; }
+    }
+}

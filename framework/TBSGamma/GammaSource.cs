@@ -1,0 +1,9 @@
+namespace TBSGamma
+{
+    /// <summary>
+    /// Where a gamma table comes from.
+    /// </summary>
+    public enum GammaSource
+    {
+    }
+}
