@@ -10,7 +10,7 @@ namespace Common.Params
         public bool IsSupportScanCbb { get; set; }
 
         public bool IsSupportScanP615 { get; set; }
-    
+
 
         /// <summary>The card keeps the new 22-bit smoothing settings in its software space.</summary>
         public bool IsSupportNew22bit { get; set; }

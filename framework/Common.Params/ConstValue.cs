@@ -23,7 +23,7 @@ namespace Common.Params
         /// its eight decimals, e.g. "999999.12345678".
         /// </summary>
         public const int MaxLengthControls = 15;
-    
+
 
         /// <summary>The program's running state, shared by its parts.</summary>
         public static ConstValue Instance { get; } = new ConstValue();
@@ -50,5 +50,11 @@ namespace Common.Params
         public int OneFrequencyDataLenghtOfV3_1 { get; set; } = 16;
 
         public int MaxFrequencyCountOfV3_1 { get; set; } = 128;
+
+        /// <summary>
+        /// Raised when the interface language has been switched, so that lists built in code
+        /// take the new texts.
+        /// </summary>
+        public static Action SwitchLanguage;
     }
 }

@@ -24,7 +24,7 @@ namespace FourthGenProtocolLib
         public int Timeout { get; set; }
 
         public int AfterTimeout { get; set; }
-    
+
 
         /// <summary>The packet type (0: a parameter write).</summary>
         public int Type { get; set; }

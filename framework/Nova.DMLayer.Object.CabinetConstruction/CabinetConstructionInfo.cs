@@ -22,7 +22,7 @@ namespace Nova.DMLayer.Object.CabinetConstruction
         {
             return ModuleInfos.Length == 0 ? 0 : ModuleInfos.Max(m => m.ScanPointInGroup);
         }
-    
+
 
         /// <summary>The cabinet's size in pixels.</summary>
         public int Width { get; set; }

@@ -24,7 +24,7 @@ namespace Nova.DMLayer.Object.CabinetConstruction
         /// The number of scan points in one scan group.
         /// </summary>
         public int ScanPointInGroup { get; set; }
-    
+
 
         public string Name { get; set; }
 

@@ -26,7 +26,7 @@ namespace Nova.DMLayer.Object.DisplayParam
             }
             return bytes;
         }
-    
+
 
         /// <summary>The table as bytes, each entry in 4 bytes, low byte first.</summary>
         public byte[] ToByte()

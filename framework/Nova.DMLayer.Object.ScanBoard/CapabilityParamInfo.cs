@@ -19,7 +19,7 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsHighValid { get; set; }
 
         public GrayModeType GrayModeType { get; set; }
-    
+
 
         /// <summary>The GCLK unit cycle (equals the DCLK unit cycle unless the chip says otherwise).</summary>
         public uint GclkUnitCycle { get; set; }

@@ -42,7 +42,7 @@ namespace Nova.DMLayer.Object.ScanBoard
         public List<string> Modes { get; set; } = new List<string>();
 
         public int SelectChipModelIndex { get; set; }
-    
+
 
         public ReceiverCardVarData VarData { get; set; } = new ReceiverCardVarData();
 

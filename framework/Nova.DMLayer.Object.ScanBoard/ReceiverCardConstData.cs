@@ -16,8 +16,10 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public DecodeParamCBBInfo DecodeParamCBB { get; set; } = new DecodeParamCBBInfo();
 
+        public DecodeParam DecodeParam { get; set; } = new DecodeParam();
+
         public CabinetConstructionInfo CabinetConstructionInfo { get; set; } = new CabinetConstructionInfo();
-    
+
 
         /// <summary>The chip's register groups of the power-on, bad-point and point-detect states (cbb chips).</summary>
         public RegValueGroup[] ChipRegisterLatPower { get; set; } = new RegValueGroup[0];
@@ -39,7 +41,5 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The LED current (ICVLED) values of the chip, 32 bits each.</summary>
         public uint[] ICVLED { get; set; } = new uint[0];
-
-        public DecodeParam DecodeParam { get; set; } = new DecodeParam();
     }
 }

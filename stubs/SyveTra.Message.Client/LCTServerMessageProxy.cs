@@ -4,10 +4,13 @@
 // later on its own thread. The link name of a request is not checked: every link reaches the
 // one store.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
 using Stubs.Device;
+using SyveTra.Message.Server;
 
 namespace SyveTra.Message.Client
 {
@@ -25,6 +28,9 @@ namespace SyveTra.Message.Client
             _store = store;
         }
 
+        /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
+        public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
+
         public bool SendRequestReadData(PackageRequestReadData request)
         {
             if (request == null)
@@ -38,6 +44,33 @@ namespace SyveTra.Message.Client
                 return request.Data != null;
             });
         }
+
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            return request != null && Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr,
+                request.ScanBoardAddr, request.Address, request.Data) > 0);
+        }
+
+        public bool SendRequestWriteFile(PackageRequestWriteFile request)
+        {
+            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
+        }
+
+        /// <summary>The stand-in holds no exchange of special packages: there is nothing to end.</summary>
+        public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn)
+        {
+            rtn = 0;
+            return true;
+        }
+
+        // The stand-in's links never drop or change by themselves, so these are never raised.
+        public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+        public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+        public event EventHandler EquipmentChangeEvent;
 
         /// <summary>
         /// Raises the request's begin handler, lets access do the work on the store for the kind
@@ -59,7 +92,7 @@ namespace SyveTra.Message.Client
             return true;
         }
 
-        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card.</summary>
+        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card, 2 a function card, 3 a distributor.</summary>
         protected static bool TryGetKind(byte deviceType, out DeviceKind kind)
         {
             switch (deviceType)
@@ -69,6 +102,12 @@ namespace SyveTra.Message.Client
                     return true;
                 case 1:
                     kind = DeviceKind.ReceivingCard;
+                    return true;
+                case 2:
+                    kind = DeviceKind.FunctionCard;
+                    return true;
+                case 3:
+                    kind = DeviceKind.Distributor;
                     return true;
                 default:
                     kind = DeviceKind.ReceivingCard;
