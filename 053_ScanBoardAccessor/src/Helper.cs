@@ -131,8 +131,7 @@ namespace ScanBoardAccessor
                 data[94] = (byte)(scan.ConstData.CapabilityParam.MaxGamma >> 8);
                 data[130] = 0x00;
                 data[142] = 0xff;
-                // Byte 60 receives what search returns, which is the count of the most common
-                // data-group value, not the value itself. It is truncated to one byte.
+                // Byte 60 receives the most common data-group value, truncated to one byte.
                 data[60] = (byte)search(dataGroups);
             }
         }
@@ -144,8 +143,8 @@ namespace ScanBoardAccessor
         /// <returns></returns>
         public static int search(int[] arr)
         {
-            // Returns the highest number of times any single value occurs in arr, and 0 when arr
-            // is empty. Ties keep the first value met. Example: {8, 8, 16} gives 2.
+            // Returns the value that occurs most often in arr, and 0 when arr is empty. Ties keep
+            // the first value met. Example: {8, 8, 16} gives 8.
             int n = arr.Length;
             int mx = 0;
             int mxNum = 0;
@@ -175,7 +174,7 @@ namespace ScanBoardAccessor
                 arrVisited.Add(arr[i]);
             }
 
-            return mxNum;
+            return mx;
         }
 
         public static byte[] GetBytesFromString(string IcRamString)

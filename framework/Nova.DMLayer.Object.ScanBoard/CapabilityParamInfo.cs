@@ -42,11 +42,11 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public uint LightTimeRation { get; set; }
 
-        public uint GclkFreqM { get; set; }
+        public int GclkFreqM { get; set; }
 
-        public uint GclkFreqN { get; set; }
+        public int GclkFreqN { get; set; }
 
-        public uint GclkFreqDIV { get; set; }
+        public int GclkFreqDIV { get; set; }
 
         public uint BlankUintNumPerScan { get; set; }
 

@@ -82,9 +82,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public ushort MaxBrightness { get; set; }
 
-        public byte Open22bitGrayCoefficient { get; set; }
+        public ushort Open22bitGrayCoefficient { get; set; }
 
-        public byte Open22bitGrayNumber { get; set; }
+        public ushort Open22bitGrayNumber { get; set; }
 
         public byte GammaLumRatio { get; set; }
 

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using System.Collections.Generic;
 
 namespace Nova.DMLayer.Object
@@ -15,5 +16,14 @@ namespace Nova.DMLayer.Object
 
         /// <summary>The program's function bytes (bit flags of what it supports).</summary>
         public byte[] FunctionBytes { get; set; }
+    
+
+        public ScanCardBasicInfo basicInfo { get; set; }
+
+        /// <summary>A deep copy of the ini.</summary>
+        public object CloneObject()
+        {
+            return JsonConvert.DeserializeObject<ScanCardIni>(JsonConvert.SerializeObject(this));
+        }
     }
 }

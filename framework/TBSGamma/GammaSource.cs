@@ -5,5 +5,7 @@ namespace TBSGamma
     /// </summary>
     public enum GammaSource
     {
+        /// <summary>Tables read from a file or computed from the gamma settings.</summary>
+        FILE,
     }
 }

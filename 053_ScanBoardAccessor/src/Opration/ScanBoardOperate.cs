@@ -11,6 +11,7 @@ using ChipCommon.Interfaces;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.SILayer.HardwareWrapper.HWConfigAccessor;
 using Nova.SILayer.InternalObject;
+using Nova.Message.Common;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Common.ScanBoard;
 using Nova.DMLayer.Common.ScanBoard.Parameters;
@@ -651,7 +652,7 @@ namespace ScanBoardAccessor.Opration
         /// </summary>
         /// <param name="scanboard"></param>
         /// <returns></returns>
-        private byte[] GetLightPlankFlashData(Nova.DMLayer.Object.ScanBoard.ReceiverCard scanboard)
+        internal byte[] GetLightPlankFlashData(Nova.DMLayer.Object.ScanBoard.ReceiverCard scanboard)
         {
             // With no flash info, the result is 16 zero bytes.
             byte[] data = new byte[16];

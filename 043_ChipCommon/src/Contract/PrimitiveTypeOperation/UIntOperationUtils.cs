@@ -7,12 +7,12 @@ namespace Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation
     /// </summary>
     public static class UIntOperationUtils
     {
-        public static uint GetBitsValue(uint value, int startBit, int endBit)
+        public static uint GetBitsValue(this uint value, int startBit, int endBit)
         {
             return UIntOperation.GetBitsValue(value, startBit, endBit);
         }
 
-        public static uint SetBitsValue(uint value, int startBit, int endBit, uint fieldValue)
+        public static uint SetBitsValue(this uint value, int startBit, int endBit, uint fieldValue)
         {
             return UIntOperation.SetBitsValue(value, startBit, endBit, fieldValue);
         }

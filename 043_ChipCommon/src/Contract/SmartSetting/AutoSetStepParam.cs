@@ -1,3 +1,4 @@
+using Nova.DMLayer.Common;
 namespace Common.SmartSetting.CommonData
 {
     /// <summary>
@@ -8,5 +9,9 @@ namespace Common.SmartSetting.CommonData
         public int ScanType { get; set; }
 
         public byte DriverTypePro { get; set; }
+    
+
+        /// <summary>The driver chip of the step.</summary>
+        public ModuleChipType ChipType { get; set; }
     }
 }

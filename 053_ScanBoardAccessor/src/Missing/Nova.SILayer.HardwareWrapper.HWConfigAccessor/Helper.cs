@@ -1,9 +1,10 @@
 namespace Nova.SILayer.HardwareWrapper.HWConfigAccessor
 {
     /// <summary>
-    /// Turns a chip script's RAM text into bytes.
+    /// The parameter helpers (chip RAM text to bytes …) under the hardware wrapper's name: the
+    /// same methods as ScanBoardAccessor.Helper.
     /// </summary>
-    public class Helper
+    public class Helper : ScanBoardAccessor.Helper
     {
     }
 }
