@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -18,15 +17,13 @@ namespace EmbeddedHardwareRobotics.Tests
     /// <summary>
     /// The stand-in gateway, serving a certificate from a CA made here with openssl; the CA goes
     /// where the client reads it (Xcenter\config\crt\ca.crt beside the host program) and the
-    /// settings XcenterHost and XcenterPort point the client at the gateway.
+    /// settings XcenterHost and XcenterPort (tests/App.config) point the client at the gateway.
     /// </summary>
     public sealed class XcenterGatewayFixture : IDisposable
     {
         public readonly string Temp = Path.Combine(Path.GetTempPath(), "xcenter-" + Guid.NewGuid().ToString("N"));
         public readonly string CaPath = Path.Combine(Application.StartupPath, "Xcenter", "config", "crt", "ca.crt");
         public readonly XcenterGateway Gateway;
-        private readonly string _config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-        private readonly bool _configExisted;
         private readonly bool _caDirExisted;
 
         public XcenterGatewayFixture()
@@ -37,15 +34,14 @@ namespace EmbeddedHardwareRobotics.Tests
             File.WriteAllText(Path.Combine(Temp, "san"), "subjectAltName=DNS:localhost,IP:127.0.0.1\n");
             Openssl("x509 -req -in gw.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out gw.crt -days 2 -extfile san");
             Openssl("pkcs12 -export -in gw.crt -inkey gw.key -out gw.pfx -passout pass:x -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
-            Gateway = new XcenterGateway(new X509Certificate2(Path.Combine(Temp, "gw.pfx"), "x"), "user", "secret");
+            Gateway = new XcenterGateway(new X509Certificate2(Path.Combine(Temp, "gw.pfx"), "x"), "user", "secret",
+                int.Parse(ConfigurationManager.AppSettings["XcenterPort"]));
             Gateway.Screens.Add(new[] { "uuid-1", "SN1", "SN1" });
             Gateway.Screens.Add(new[] { "uuid-2", "SN2", "SN1" });
 
             _caDirExisted = Directory.Exists(Path.Combine(Application.StartupPath, "Xcenter"));
             Directory.CreateDirectory(Path.GetDirectoryName(CaPath));
             File.Copy(Path.Combine(Temp, "ca.crt"), CaPath, true);
-            _configExisted = File.Exists(_config);
-            SetSettings(new Dictionary<string, string> { { "XcenterHost", "127.0.0.1" }, { "XcenterPort", Gateway.Port.ToString() } });
         }
 
         private void Openssl(string args)
@@ -58,30 +54,9 @@ namespace EmbeddedHardwareRobotics.Tests
             }
         }
 
-        private void SetSettings(Dictionary<string, string> settings)
-        {
-            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(
-                new ExeConfigurationFileMap { ExeConfigFilename = _config }, ConfigurationUserLevel.None);
-            foreach (KeyValuePair<string, string> setting in settings)
-            {
-                config.AppSettings.Settings.Remove(setting.Key);
-                if (setting.Value != null)
-                    config.AppSettings.Settings.Add(setting.Key, setting.Value);
-            }
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
-            // Mono reads the configuration once per AppDomain and its RefreshSection does nothing:
-            // drop what it holds so that the next read takes the file again.
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
-        }
-
         public void Dispose()
         {
             Gateway.Dispose();
-            SetSettings(new Dictionary<string, string> { { "XcenterHost", null }, { "XcenterPort", null } });
-            if (!_configExisted)
-                File.Delete(_config);
             File.Delete(CaPath);
             if (!_caDirExisted)
                 Directory.Delete(Path.Combine(Application.StartupPath, "Xcenter"), true);
@@ -89,13 +64,6 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
-    /// <summary>The fixture rewrites the test domain's settings: no other test may read them meanwhile.</summary>
-    [CollectionDefinition("AppSettings", DisableParallelization = true)]
-    public class AppSettingsCollection
-    {
-    }
-
-    [Collection("AppSettings")]
     public class XcenterBusinessTests : IClassFixture<XcenterGatewayFixture>
     {
         private readonly XcenterGatewayFixture _fixture;

@@ -21,7 +21,7 @@ namespace Stubs.Xcenter
 {
     public class XcenterGateway : IDisposable
     {
-        private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly TcpListener _listener;
         private readonly X509Certificate2 _certificate;
         private readonly string _userName;
         private readonly string _password;
@@ -47,8 +47,10 @@ namespace Stubs.Xcenter
 
         /// <param name="certificate">server certificate with its private key</param>
         /// <param name="userName">the one cloud account that binding accepts</param>
-        public XcenterGateway(X509Certificate2 certificate, string userName, string password)
+        /// <param name="port">the port on 127.0.0.1 it listens on (the client's setting XcenterPort)</param>
+        public XcenterGateway(X509Certificate2 certificate, string userName, string password, int port)
         {
+            _listener = new TcpListener(IPAddress.Loopback, port);
             _certificate = certificate;
             _userName = userName;
             _password = password;
