@@ -26,6 +26,16 @@ namespace Controls.MessageBox
             System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, ToImage(image));
         }
 
+        public static void Show(string message)
+        {
+            Show(message, NovaMessageBoxImage.Information);
+        }
+
+        public static void ShowSuccess(string message)
+        {
+            Show(message, NovaMessageBoxImage.Success);
+        }
+
         private static MessageBoxImage ToImage(NovaMessageBoxImage image)
         {
             switch (image)

@@ -14,6 +14,9 @@ namespace Nova.DMLayer.Object.CabinetConstruction
         /// </summary>
         public int ModuleScanType { get; set; }
 
+        /// <summary>The highest frame rate the cabinet runs at (Hz).</summary>
+        public float VsFreMax { get; set; } = 60;
+
         /// <summary>
         /// The largest number of scan points in one scan group over the modules.
         /// </summary>

@@ -19,5 +19,36 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsHighValid { get; set; }
 
         public GrayModeType GrayModeType { get; set; }
+
+        /// <summary>How often each scan line is shown in one frame.</summary>
+        public uint RefNumPerVs { get; set; }
+
+        /// <summary>The shift (DCLK) units clocked out per scan line.</summary>
+        public uint ShiftUnitCount { get; set; }
+
+        /// <summary>The GCLK units of one scan line, dead time included.</summary>
+        public ushort TotalGclkUintCountPerScan { get; set; }
+
+        public uint DclkPhase { get; set; }
+
+        /// <summary>The longest DCLK period (ns) that still reaches the highest frame rate.</summary>
+        public uint TDclkFreMin { get; set; }
+
+        /// <summary>The share of the frame in which the LEDs are lit (0 to 1).</summary>
+        public float BrightEfficiency { get; set; }
+
+        /// <summary>The DCLK high time as a percentage of its cycle.</summary>
+        public uint DclkHighRatio { get; set; }
+
+        /// <summary>The PLL that makes the GCLK of the DCLK: GCLK = DCLK * GclkFreqM / GclkFreqN.</summary>
+        public uint GclkFreqM { get; set; }
+
+        public uint GclkFreqN { get; set; }
+
+        /// <summary>The GCLK unit cycle (equals the DCLK unit cycle unless the chip says otherwise).</summary>
+        public uint GclkUnitCycle { get; set; }
+
+        /// <summary>The extra address bits of the scan (row) decoder.</summary>
+        public uint AddrExtend { get; set; }
     }
 }

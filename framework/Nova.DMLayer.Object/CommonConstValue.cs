@@ -1,3 +1,4 @@
+using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
 using Nova.DMLayer.Object.ScanBoard;
 using System.Collections.Generic;
 using System.Reflection;
@@ -37,6 +38,17 @@ namespace Nova.DMLayer.Object
             get { return (Visibility)_isShowVirtualRColunm; }
             set { _isShowVirtualRColunm = (int)value; }
         }
+
+        /// <summary>
+        /// The chip settings of the DP driver chips on the card (row edge, open detection, gamma
+        /// option ...): all off unless the card's chip says otherwise.
+        /// </summary>
+        public DPChipsSetting DPChipsSetting { get; set; } = new DPChipsSetting();
+
+        /// <summary>
+        /// Whether a driver chip's register edits are sent to the cards as they are made.
+        /// </summary>
+        public bool IsDriverChipParamsSendRealTime { get; set; }
 
         private int _isShowVirtualRColunm = 2;
     }

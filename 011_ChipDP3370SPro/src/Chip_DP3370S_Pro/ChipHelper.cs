@@ -285,8 +285,7 @@ namespace Chip_DP3370S_Pro
             //根据硬件驱动类型,扫描数不超过32
             if (driverType == 1)
             {
-                // Driver type 1 always returns 32, even when the firmware value is lower.
-                maxScanCount = 32;
+                maxScanCount = Math.Min(maxScanCount, 32);
             }
             return maxScanCount;
         }

@@ -85,5 +85,20 @@ namespace ChipCommon.Enums
         /// </summary>
         BrightEfficiency,
         #endregion
+
+        /// <summary>
+        /// The row-change point end (the capability's RowChangPointEndLabCbb).
+        /// </summary>
+        RowChangPointEndLabCbb,
+
+        /// <summary>
+        /// The DCLK clock and the brightness efficiency together.
+        /// </summary>
+        FreAndBrightParam,
+
+        // The names the chip plug-ins give the members above.
+        DclkDuty = DclkDcuty,
+        RowCtrlEndCbb = RowCtrlEnd,
+        BalnkStartTimecbb = BalnkStartTime,
     }
 }

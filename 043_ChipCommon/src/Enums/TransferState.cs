@@ -52,6 +52,18 @@ namespace ChipCommon.Enums
         /// <summary>
         /// 初始化: a chip's first set-up, which the loader hands a chip it has just created
         /// </summary>
-        Init = Add
+        Init = Add,
+
+        /// <summary>
+        /// The smart-setting steps after which a chip re-reads the card: the parameters were sent
+        /// (TransferSetting), the scan was set (ScanSetting), gray scales were distributed
+        /// (Distribution), the gamma changed (Gamma); MaxBright takes the highest preset rate as the
+        /// cabinet's maximum.
+        /// </summary>
+        TransferSetting,
+        ScanSetting,
+        Distribution,
+        Gamma,
+        MaxBright,
     }
 }

@@ -18,13 +18,10 @@ using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.CommonUI;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
 using Nova.PDLayer.Plugins.ChipCommon.MVVM;
-using Nova.PDLayer.Plugins.ChipCommon.UCs;
 using Nova.SampleFrameWork.Common;
 using Nova.SampleFrameWork.UI.Wpf.Controls;
-using Nova.SampleFrameWork.UI.Wpf.Helpers;
 using Nova.SILayer.HardwareWrapper;
 using ScanBoardAccessor;
-using SI.ControllerMode.Constants;
 using System;
 using System.Linq;
 
@@ -38,8 +35,8 @@ namespace Chip_DP3370S_Pro.SupportFrequency
         VsFreqVersion = Common.Public.Enums.FreVerionEnum.Version2_1)]
     public class Chip_DP3370S : ChipAbstract2<Chip_DP3370S_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
-        private DPChipsSetting _chipSetting;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
+        private DPChipsSetting _chipSetting = Nova.DMLayer.Object.CommonConstValue.Instance.DPChipsSetting;
 
         public override float VsFreqVersion => 2;
 

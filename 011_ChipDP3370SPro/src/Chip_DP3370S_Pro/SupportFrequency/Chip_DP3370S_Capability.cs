@@ -10,7 +10,6 @@ using Nova.PDLayer.Plugins.ChipCommon;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.CommonUI;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
-using Nova.PDLayer.Plugins.ChipCommon.UCs;
 using Nova.SampleFrameWork.UI.Wpf.Controls;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using ChipCommon.Helper;
-using Common.Public.MathCalculator.CPNZ;
 using Nova.DMLayer.Object;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 

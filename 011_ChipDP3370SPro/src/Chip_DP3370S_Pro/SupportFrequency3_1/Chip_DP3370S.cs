@@ -16,13 +16,9 @@ using Newtonsoft.Json;
 using ChipCommon.Attributes;
 using ChipCommon.Enums;
 using LangStrResource;
-using Common.Public.Classes;
 using Common.Public.Enums;
 using Common.SmartSetting;
 using Common.SmartSetting.CommonData;
-using Common.Histroy;
-using Common.SampleSetting;
-using Common.Controls.MessageBox;
 using Chip_DP3370S_Pro.ViewModel;
 using Nova.PDLayer.Plugins.ChipCommon.MVVM;
 using Chip_DP3370S_Pro.SupportFrequency;
@@ -30,12 +26,10 @@ using Chip_DP3370S_Pro.SupportFrequency2_1;
 using Chip_DP3370S_Pro.SmartSettings;
 using Nova.PDLayer.Plugins.ChipCommon;
 using Common.Params;
-using Nova.PDLayer.Plugins.ChipCommon.UI;
 using Common.Log;
 using ScanBoardAccessor;
 using ChipCommon.Interfaces;
 using Nova.DMLayer.Object.Cabinet;
-using Common.SamplingProcess.Model;
 
 namespace Chip_DP3370S_Pro.SupportFrequency3_1
 {
@@ -53,8 +47,8 @@ UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapability
 MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent", AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY3_1")]
     public class Chip_DP3370S : ChipAbstract3<Chip_DP3370S_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
-        private DPChipsSetting _chipSetting;
+        private ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
+        private DPChipsSetting _chipSetting = CommonConstValue.Instance.DPChipsSetting;
         /// <summary>
         /// Cycle counts kept for this chip's timing; the formulas below use the literal 48, 16 and
         /// 2 rather than these names.

@@ -67,6 +67,11 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public virtual int Blackfield { get; set; }
 
+        /// <summary>
+        /// The modules' scan count, which the chip takes from the card when it sets up its presets.
+        /// </summary>
+        public uint ScanNum { get; set; }
+
         #region presets
 
         /// <summary>
@@ -164,6 +169,18 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
             if (SelectIndex >= FrequencyDefaults.Count)
             {
                 SelectIndex = FrequencyDefaults.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// Puts every preset's page values on the card and recomputes its capability.
+        /// </summary>
+        public virtual void UpdateAllPreinstallsParams()
+        {
+            foreach (var capability in CardParam)
+            {
+                capability.SaveUIParamToReceiverCard();
+                capability.UpdateCapability();
             }
         }
 

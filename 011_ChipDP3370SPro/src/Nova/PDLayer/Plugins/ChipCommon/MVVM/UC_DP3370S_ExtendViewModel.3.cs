@@ -7,7 +7,6 @@ using System.Windows;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using GalaSoft.MvvmLight;
-using LangResource.Locale_Main;
 
 namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
 {

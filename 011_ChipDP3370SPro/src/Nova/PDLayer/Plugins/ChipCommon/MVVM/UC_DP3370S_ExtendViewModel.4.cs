@@ -1,6 +1,5 @@
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
-using DataConvert;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;
@@ -221,7 +220,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
         /// </summary>
         public KeyAndValue BlackScreenEnergySavingItem
         {
-            get => _blackScreenEnergySavingItem;
+            get => _BlackScreenEnergySavingItem;
             set
             {
                 // A null selection is ignored, so the previous item and level stay as they were.
@@ -230,7 +229,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 // The selected item is looked up in the source collection, so the stored reference
                 // is the list's own instance. If no key matches, the stored item is null, but the
                 // level is still set from value.Key.
-                _blackScreenEnergySavingItem = BlackScreenEnergySaving_ItemSource.FirstOrDefault(x => value.Key == x.Key);
+                _BlackScreenEnergySavingItem = BlackScreenEnergySaving_ItemSource.FirstOrDefault(x => value.Key == x.Key);
                 // Setting the level goes through its own setter, which writes the register only
                 // when the key differs from the current level.
                 BlackScreenEnergySaving = value.Key;

@@ -6,24 +6,17 @@ using System.Windows;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
-using ChipCommon.Native;
-using ChipCommon.ViewModel;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using LangStrResource;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
-using Nova.DMLayer.Object.ArrayOfDPParams;
 using Nova.DMLayer.Object.ChipCommonData;
-using Nova.DMLayer.Object.CommonData;
-using Nova.DMLayer.Object.ReceiverCardSetting;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.DMLayer.Object.XxController;
 using Nova.PDLayer.Plugins.ChipsLoader;
-using Nova.SILayer.Enum;
 using Nova.SILayer.HardwareWrapper;
-using Nova.Tools.ScanBoard;
 
 namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
 {

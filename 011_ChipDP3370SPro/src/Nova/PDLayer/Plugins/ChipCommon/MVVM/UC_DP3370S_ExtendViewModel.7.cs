@@ -2,20 +2,10 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Nova.DMLayer.Common;
-using Nova.DMLayer.Object.Protocol.FiberCard;
-using Nova.DMLayer.Object.Protocol.UsbCard;
-using Nova.PDLayer.Plugins.ChipCommonPro.Pubilc;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
-using Nova.PDLayer.Plugins.ChipCommon.Pubilc;
-using Common.Public.ConstValue;
 using Controls.MessageBox;
 using System.Collections.Generic;
-using Common.ConstValue;
-using Common.AppConfig;
-using Common.SmartSetting.ModelExport;
-using Common.SmartSetting.Pubilc;
-using Common.SmartSetting.ModelImport;
 using Common.SmartSetting;
 
 namespace Nova.PDLayer.Plugins.ChipCommon.MVVM

@@ -1,0 +1,17 @@
+namespace Nova.DMLayer.Common
+{
+    /// <summary>
+    /// How a module's driver chips are chained, as the receiving card stores it (a byte of its
+    /// 02 block). CommonDrive is another name for the common chaining.
+    /// </summary>
+    public enum ModuleScreenDriverType
+    {
+        Common,
+        ICN286SerialDriver,
+        LedThreeWireSixByteShift_SPIOutput_Hunan_HigherAndLowerByte,
+        CommonDrive = Common,
+
+        /// <summary>32 data groups with three times the shift units (DP chips).</summary>
+        SD32,
+    }
+}
