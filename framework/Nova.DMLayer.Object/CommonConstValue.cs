@@ -51,5 +51,9 @@ namespace Nova.DMLayer.Object
         public bool IsDriverChipParamsSendRealTime { get; set; }
 
         private int _isShowVirtualRColunm = 2;
+
+
+        /// <summary>Whether the chips are being set up from parameters read back from a card.</summary>
+        public bool IsReadParamFromScan { get; set; }
     }
 }

@@ -79,8 +79,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         public void UpdatePLL(ReceiverCard receiverCard)
         {
             var capability = receiverCard.ConstData.CapabilityParam;
-            uint m = capability.GclkFreqM == 0 ? 1 : capability.GclkFreqM;
-            uint n = capability.GclkFreqN == 0 ? 1 : capability.GclkFreqN;
+            int m = capability.GclkFreqM == 0 ? 1 : capability.GclkFreqM;
+            int n = capability.GclkFreqN == 0 ? 1 : capability.GclkFreqN;
             _dclkPeriod = 8f * capability.DclkUnitCycle;
             _gclkPeriod = _dclkPeriod * n / m;
             capability.GclkUnitCycle = (uint)Math.Round(capability.DclkUnitCycle * (double)n / m);

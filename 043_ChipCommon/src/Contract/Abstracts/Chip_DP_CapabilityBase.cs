@@ -121,8 +121,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
             capability.DclkUnitCycle = (uint)(DclkClock?.Key ?? 0);
             capability.DclkPhase = (uint)DclkPhase;
             capability.DclkHighRatio = (uint)DclkDuty;
-            capability.GclkFreqM = (uint)PLLM;
-            capability.GclkFreqN = (uint)PLLN;
+            capability.GclkFreqM = PLLM;
+            capability.GclkFreqN = PLLN;
             _receiverCard.Scanboard02Info.DriverDclkMode = DrivedDclkMode;
             _receiverCard.ConstData.DecodeParamCBB.BlankTime = (uint)BlankTime;
             _receiverCard.ConstData.DecodeParamCBB.RowChangPointEndLabCbb = RowChangPointEndLabCbb;
@@ -139,8 +139,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
             DclkClock = DclkClock_ItemSourse.FirstOrDefault(x => x.Key == capability.DclkUnitCycle) ?? DclkClock;
             DclkPhase = (int)capability.DclkPhase;
             DclkDuty = (int)capability.DclkHighRatio;
-            PLLM = capability.GclkFreqM == 0 ? PLLM : (int)capability.GclkFreqM;
-            PLLN = capability.GclkFreqN == 0 ? PLLN : (int)capability.GclkFreqN;
+            PLLM = capability.GclkFreqM == 0 ? PLLM : capability.GclkFreqM;
+            PLLN = capability.GclkFreqN == 0 ? PLLN : capability.GclkFreqN;
             DrivedDclkMode = _receiverCard.Scanboard02Info.DriverDclkMode;
             BlankTime = (int)_receiverCard.ConstData.DecodeParamCBB.BlankTime;
             RowChangPointEndLabCbb = _receiverCard.ConstData.DecodeParamCBB.RowChangPointEndLabCbb;
