@@ -17,7 +17,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
     /// </summary>
     public abstract class Chip_DP_CaculatorBase : IUpdateCapability, ICommonCaculator
     {
-        private const int MaxRefNumPerVs = 512;
+        private const int MaxRefNumPerVs = 256;
 
         protected ReceiverCard _receiverCard;
 
@@ -115,8 +115,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// How many refreshes of all lines fit in the frame: 1 to 512, the most the chip's
-        /// registers hold (the count less one in 9 bits).
+        /// How many refreshes of all lines fit in the frame: 1 to 256, the most the chip's
+        /// registers hold (the count less one in register 13 bit 7 and register 1 bits 6..0).
         /// </summary>
         public int GetRefNumPerVs(ReceiverCard receiverCard)
         {

@@ -98,6 +98,9 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// <summary>The most refreshes the highest gray can have of its own: the frame's refreshes.</summary>
         public int NUmerHighGrayMaxVal { get; set; }
 
+        /// <summary>The highest gray's own refresh count (register 10, V bits 8..0).</summary>
+        public int NUmerHighGrayIndependentRefresh { get; set; }
+
         /// <summary>The most GCLKs a line can be lit: the GCLKs of its slot.</summary>
         public int GclkNumLinesMaxVal { get; set; }
 
@@ -148,16 +151,17 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// Writes the refresh count's bits above the low seven ((RefNumPerVs - 1) >> 7) into bits
-        /// 7..6 of register 13, in the preset and on the card (the low seven are register 1 bits
-        /// 6..0).
+        /// Keeps the top of register 13 in step with the refresh count, in the preset and on the
+        /// card: bit 7 is the refresh count's bit above the low seven ((RefNumPerVs - 1) >> 7; the
+        /// low seven are register 1 bits 6..0, as the cbb block reads them). Bits 6..0 hold the
+        /// second-stage current gain and stay.
         /// </summary>
         public void SetReg13Bit7To6()
         {
             uint refNum = _receiverCard?.ConstData.CapabilityParam.RefNumPerVs ?? 0;
             if (refNum > 0)
             {
-                WriteRegisterHelper.SaveRegister(_receiverCard, Registers, RGBType.RGB, 13, 7, 6, (refNum - 1) >> 7);
+                WriteRegisterHelper.SaveRegister(_receiverCard, Registers, RGBType.RGB, 13, 7, 7, (refNum - 1) >> 7);
             }
         }
 
@@ -171,15 +175,14 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// Brings the highest gray's own refresh count down to NUmerHighGrayMaxVal when it is above.
+        /// The field of the highest gray's own refresh count shows the card's value, at most
+        /// NUmerHighGrayMaxVal.
         /// </summary>
         public void SetNUmerHighGrayIndependentRefresh()
         {
             var groups = _receiverCard?.ConstData.ChipRegisterGroups;
-            if (groups != null && groups.Length > 10 && groups[10].VRed.GetBitsValue(8, 0) > NUmerHighGrayMaxVal)
-            {
-                WriteRegisterHelper.SaveRegister(_receiverCard, Registers, RGBType.V, 10, 8, 0, (uint)NUmerHighGrayMaxVal);
-            }
+            int value = groups?.Length > 10 ? (int)groups[10].VRed.GetBitsValue(8, 0) : 0;
+            NUmerHighGrayIndependentRefresh = Math.Min(value, NUmerHighGrayMaxVal);
         }
 
         /// <summary>
