@@ -56,5 +56,11 @@ namespace Common.Params
         /// take the new texts.
         /// </summary>
         public static Action SwitchLanguage;
+
+        /// <summary>
+        /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
+        /// other presets only when it is not.
+        /// </summary>
+        public bool IsEditing { get; set; }
     }
 }

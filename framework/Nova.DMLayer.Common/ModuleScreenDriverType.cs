@@ -10,5 +10,8 @@ namespace Nova.DMLayer.Common
         ICN286SerialDriver,
         LedThreeWireSixByteShift_SPIOutput_Hunan_HigherAndLowerByte,
         CommonDrive = Common,
+
+        /// <summary>32 data groups with three times the shift units (DP chips).</summary>
+        SD32,
     }
 }
