@@ -26,9 +26,9 @@ namespace Chip_MBS7253_Pro
             byte scanNumber = (byte)(currentRC.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
             // The same scan-count-minus-one value goes into every colour register at identical bit
             // arguments (12, 7); a scan type of 0 wraps to 0xFFFF before being set.
-            currentRC.ConstData.ChipRegisterGroups[0].Red = UIntOperationUtils.SetBitsValue<UInt32>(currentRC.ConstData.ChipRegisterGroups[0].Red, 12,7,(UInt16)(scanNumber-1));
-            currentRC.ConstData.ChipRegisterGroups[0].Green = UIntOperationUtils.SetBitsValue<UInt32>(currentRC.ConstData.ChipRegisterGroups[0].Green, 12,7,(UInt16)(scanNumber-1));
-            currentRC.ConstData.ChipRegisterGroups[0].Blue = UIntOperationUtils.SetBitsValue<UInt32>(currentRC.ConstData.ChipRegisterGroups[0].Blue, 12,7,(UInt16)(scanNumber-1));
+            currentRC.ConstData.ChipRegisterGroups[0].Red = UIntOperationUtils.SetBitsValue(currentRC.ConstData.ChipRegisterGroups[0].Red, 12,7,(UInt16)(scanNumber-1));
+            currentRC.ConstData.ChipRegisterGroups[0].Green = UIntOperationUtils.SetBitsValue(currentRC.ConstData.ChipRegisterGroups[0].Green, 12,7,(UInt16)(scanNumber-1));
+            currentRC.ConstData.ChipRegisterGroups[0].Blue = UIntOperationUtils.SetBitsValue(currentRC.ConstData.ChipRegisterGroups[0].Blue, 12,7,(UInt16)(scanNumber-1));
             return true;
         }
     }

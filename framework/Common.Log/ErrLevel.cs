@@ -24,5 +24,7 @@ namespace Common.Log
         DEBUG3RD = Debug,
         TEST3rd = Debug,
         FATAL_ERROR = Fatal,
+        Exception = Error,
+        High = Error,
     }
 }

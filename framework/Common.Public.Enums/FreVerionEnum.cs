@@ -79,6 +79,7 @@ namespace Common.Public.Enums
         Frequancy20 = JumpLine,
         Version_3 = Frequent_7680,
         Version_4 = V4_0,
+        V4 = V4_0,
 
         // The version a receiving card reports (byte 130 of its 02 block: 1, 3, 5, 6, else).
         HUB640READBack1_39FrameFreVersion = V2,

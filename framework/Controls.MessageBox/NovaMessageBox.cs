@@ -26,6 +26,24 @@ namespace Controls.MessageBox
             System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, ToImage(image));
         }
 
+        public static void Show(string message)
+        {
+            Show(message, NovaMessageBoxImage.Information);
+        }
+
+        public static void ShowSuccess(string message)
+        {
+            Show(message, NovaMessageBoxImage.Success);
+        }
+
+        /// <summary>
+        /// Asks with the given buttons and no title; true when the user answers OK or Yes.
+        /// </summary>
+        public static bool Show(string message, MessageBoxButton button)
+        {
+            return Show(string.Empty, message, button);
+        }
+
         private static MessageBoxImage ToImage(NovaMessageBoxImage image)
         {
             switch (image)

@@ -5,7 +5,7 @@ namespace Nova.DMLayer.Object.ScanBoard
     /// </summary>
     public class DecodeParamCBBInfo
     {
-        public float BlankTime { get; set; }
+        public uint BlankTime { get; set; }
 
         public float BlankTimeSend { get; set; }
 

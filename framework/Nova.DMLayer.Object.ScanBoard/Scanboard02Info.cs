@@ -23,5 +23,8 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsIrRegularNew { get; set; }
 
         public bool TranEnCntValid { get; set; }
+
+        /// <summary>The chip's first configuration registers (four words), kept for the 02 block.</summary>
+        public short[] FirstConfigRegister { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.ScanBoard;
 namespace Chip_MBS7253_Pro.ExtendProperties
 {
     /// <summary>

@@ -10,7 +10,6 @@ using LangStrResource;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ChipCommonData;
-using Nova.DMLayer.Object.CustomOscillogram;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.DMLayer.Object.XxController;
@@ -3313,29 +3312,29 @@ namespace Chip_MBS7253_Pro.ExtendProperties
                 registers[i].V = registerGroupValues[i].VRed;
             }
             // 设置扫描方式，//带宽,帧频关系,扫描方式
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 0, startBitIndex: 11, endBitIndex: 7, value: (uint)((scanType - 1) & 0x3F));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 0, startBit: 11, endBit: 7, value: (uint)((scanType - 1) & 0x3F));
             // Scan type minus one is stored, so scan type 1 is written as 0. Each setting goes
             // both to this page's list and to the live receiver card instance.
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 0, startBitIndex: 11, endBitIndex: 7, value: (uint)((scanType - 1) & 0x3F));
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 0, startBit: 11, endBit: 7, value: (uint)((scanType - 1) & 0x3F));
 
             // 设置扫描频率的
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 1, startBitIndex: 13, endBitIndex: 12, value: (uint)(scanRateDefault & 0x3));
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 1, startBitIndex: 13, endBitIndex: 12, value: (uint)(scanRateDefault & 0x3));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 1, startBit: 13, endBit: 12, value: (uint)(scanRateDefault & 0x3));
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 1, startBit: 13, endBit: 12, value: (uint)(scanRateDefault & 0x3));
 
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 1, startBitIndex: 15, endBitIndex: 14, value: (uint)(agitpropDefault & 0x3));
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 1, startBitIndex: 15, endBitIndex: 14, value: (uint)(agitpropDefault & 0x3));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 1, startBit: 15, endBit: 14, value: (uint)(agitpropDefault & 0x3));
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 1, startBit: 15, endBit: 14, value: (uint)(agitpropDefault & 0x3));
 
 
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 3, startBitIndex: 11, endBitIndex: 5, value: (uint)addressHC);
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBitIndex: 11, endBitIndex: (11 + 47), value: (uint)addressHC);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 3, startBit: 11, endBit: 5, value: (uint)addressHC);
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBit: 11, endBit: (11 + 47), value: (uint)addressHC);
 
             // 设置PWM启动时间
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 4, startBitIndex: 4, endBitIndex: 0, value: (uint)pwmStartTime);
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 4, startBitIndex: 4, endBitIndex: 0, value: (uint)pwmStartTime);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 4, startBit: 4, endBit: 0, value: (uint)pwmStartTime);
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 4, startBit: 4, endBit: 0, value: (uint)pwmStartTime);
 
             //设置场信号死区时间
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 3, startBitIndex: 15, endBitIndex: 14, value: (uint)off);
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBitIndex: 15, endBitIndex: 14, value: (uint)off);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 3, startBit: 15, endBit: 14, value: (uint)off);
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBit: 15, endBit: 14, value: (uint)off);
 
             // Every property is refreshed from the restored registers. Each property that changes
             // also sends its notification, so the handler receives the restored values.

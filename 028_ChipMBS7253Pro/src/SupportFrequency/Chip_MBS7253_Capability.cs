@@ -2,10 +2,8 @@ using Chip_MBS7253_Pro.CommonClass;
 using Chip_MBS7253_Pro.ExtendProperties;
 using ChipCommon.Attributes;
 using ChipCommon.Enums;
-using ChipCommon.ExtendProperties;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
-using ChipCommon.Mapping;
 using ChipCommon.Model;
 using Common.Controls;
 using Common.Log;
@@ -34,7 +32,7 @@ using NovaNumberField = Common.Controls.NovaNumberField;
 
 namespace Chip_MBS7253_Pro.SupportFrequency
 {
-    [ChipChild(typeof(UC_MBS7253_Extend))]
+    [ChipChild("Chip_MBS7253_Pro.ExtendProperties.UC_MBS7253_Extend")]
     public class Chip_MBS7253_Capability : Chip_CapabilityBase
     {
         # region  私有成员
@@ -2123,7 +2121,7 @@ namespace Chip_MBS7253_Pro.SupportFrequency
             }
             catch (Exception ex)
             {
-                DefaultLogger.Instance.Log("Chip_MBS7264_ND_Capability", string.Format("SyncRegisterDataToReceiverCard Exception={0}", ex));
+                DefaultLogger.Instance.Log("Chip_MBS7253_Capability", string.Format("SyncRegisterDataToReceiverCard Exception={0}", ex));
             }
         }
 
@@ -2506,7 +2504,7 @@ namespace Chip_MBS7253_Pro.SupportFrequency
             NovaComboBox RefNumPer = ExpandHelper.FindFrequencyControl("RefNumPer", FreqyencyGroupEnum.Bottom) as NovaComboBox;
             NovaTextBlock GclkClockstr = ExpandHelper.FindFrequencyControl("GclkClockstr", FreqyencyGroupEnum.Bottom) as NovaTextBlock;
             NovaTextBlock PllNum = ExpandHelper.FindFrequencyControl("PllNum", FreqyencyGroupEnum.Bottom) as NovaTextBlock;
-            Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField N = ExpandHelper.FindFrequencyControl("N", FreqyencyGroupEnum.Bottom) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField;
+            NovaNumberField N = ExpandHelper.FindFrequencyControl("N", FreqyencyGroupEnum.Bottom) as NovaNumberField;
 
             if (RefNumPer != null)
             {

@@ -4,21 +4,16 @@ using System.Linq;
 using ChipCommon.Attributes;
 using Chip_MBS7253_Pro.ExtendProperties;
 using ChipCommon.Enums;
-using ChipCommon.Event;
-using ChipCommon.Extensions;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using Chip_MBS7253_Pro.SupportFrequency2_1;
-using Common.Controls.Enum;
 using Nova.DMLayer.Object.RegValue;
 using Nova.PDLayer.Plugins.ChipCommon;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.SILayer.HardwareWrapper;
 using Common.Log;
 using Nova.DMLayer.Object.ScanBoard;
-using Nova.DMLayer.Object.ScanBoard.ScanBoardInfo;
-using Nova.PDLayer.Plugins.ChipCommon.Extensions;
 using Nova.SampleFrameWork.Common;
 using Nova.SampleFrameWork.Utilities;
 using ScanBoardAccessor;
@@ -26,13 +21,9 @@ using ChipCommon.Instances;
 using Chip_MBS7253_Pro.SupportFrequency;
 using Common.Params;
 using Common.Public.Enums;
-using Nova.DMLayer.Object.CommereCalculator;
 using Nova.DMLayer.Object.Cabinet;
 using Common.SmartSetting;
 using Common.SmartSetting.CommonData;
-using Common.SmartSetting.SetupForms.MBS7253;
-using Chip_MBS7253_Pro.AutoSetProperties;
-using ChipCommon.Helper.V2;
 
 namespace Chip_MBS7253_Pro.SupportFrequencyV3_1
 {
@@ -40,7 +31,7 @@ namespace Chip_MBS7253_Pro.SupportFrequencyV3_1
     public class Chip_MBS7253 : ChipAbstract3<Chip_MBS7253_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
 
-        private ReceiverCard _receiverCard; //单卡发送数据体
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance; //单卡发送数据体
 
         /// <summary>
         /// Vsync节点之前节点数；公司默认16

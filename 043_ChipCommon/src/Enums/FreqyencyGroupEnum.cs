@@ -40,7 +40,17 @@ namespace ChipCommon.Enums
         /// 译码性能
         /// </summary>
         [Description("译码参数")]
-        DecodePerformanceParam
+        DecodePerformanceParam,
         #endregion
+
+        /// <summary>
+        /// The third group of the frequency page (DCLK clock and PLL).
+        /// </summary>
+        Grop3,
+
+        /// <summary>
+        /// The bottom group of the frequency page (DCLK duty and the PLL dividers).
+        /// </summary>
+        Bottom,
     }
 }

@@ -85,5 +85,31 @@ namespace ChipCommon.Enums
         /// </summary>
         BrightEfficiency,
         #endregion
+
+        /// <summary>
+        /// The row-change point end (the capability's RowChangPointEndLabCbb).
+        /// </summary>
+        RowChangPointEndLabCbb,
+
+        /// <summary>
+        /// The DCLK clock and the brightness efficiency together.
+        /// </summary>
+        FreAndBrightParam,
+
+        // The names the chip plug-ins give the members above.
+        DclkDuty = DclkDcuty,
+        RowCtrlEndCbb = RowCtrlEnd,
+        BalnkStartTimecbb = BalnkStartTime,
+        DclkUnitCycle = DclkClock,
+        DclkHighRatio = DclkDcuty,
+        频率 = DclkClock,
+        效率 = BrightEfficiency,
+        全部 = FreAndBrightParam,
+        消隐 = BlankTime,
+        消隐起始时间 = BalnkStartTime,
+        行切换点结束点位 = RowChangPointEndLabCbb,
+        行控制结束点位 = RowCtrlEnd,
+        DCLK占空系数 = DclkDcuty,
+        DCLK相位 = DclkPhase,
     }
 }

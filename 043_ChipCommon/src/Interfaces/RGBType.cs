@@ -39,5 +39,29 @@ namespace ChipCommon.Interfaces
         /// Takes the next value after None, so it equals 6 and is distinct from All.
         /// </summary>
         RGB,
+
+        // The names the chip plug-ins write for the same channels: COM, GLOBAL (a register common
+        // to the channels) and ALL write every channel; K is the virtual-red (V) channel.
+        RED = R,
+        Red = R,
+        GREEN = G,
+        Green = G,
+        BLUE = B,
+        Blue = B,
+        VRED = V,
+        VRed = V,
+        K = V,
+        ALL = All,
+        COM = All,
+        GLOBAL = All,
+
+        // Registers common to the channels (scan and supply settings) and the four channels named
+        // in full write every channel; ALL_Red and GammaBaseValue write the colour channels R, G
+        // and B.
+        Scanning = All,
+        Vdd = All,
+        ALL_RGBVRed = All,
+        ALL_Red = RGB,
+        GammaBaseValue = RGB,
     }
 }

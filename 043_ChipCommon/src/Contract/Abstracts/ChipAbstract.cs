@@ -67,6 +67,16 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public virtual int Blackfield { get; set; }
 
+        /// <summary>
+        /// The modules' scan count, which the chip takes from the card when it sets up its presets.
+        /// </summary>
+        public uint ScanNum { get; set; }
+
+        /// <summary>
+        /// The capability calculation the smart-setting steps run: the chip's own (C#) one.
+        /// </summary>
+        protected IUpdateCapability updateCapability => this;
+
         #region presets
 
         /// <summary>
@@ -75,6 +85,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public virtual void InitParam(TransferState transferState)
         {
+            ScanNum = (uint)System.Math.Max(0, CommonConstValue.Instance.ReceiverCardInstance?.ConstData.CabinetConstructionInfo?.ModuleScanType ?? 0);
             if (FrequencyDefaults.Count == 0)
             {
                 FrequencyDefaults.Add(new AddFrequencyModel { FixedValue = 60 });

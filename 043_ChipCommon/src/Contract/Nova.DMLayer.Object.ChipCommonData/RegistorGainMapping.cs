@@ -5,7 +5,7 @@ namespace Nova.DMLayer.Object.ChipCommonData
     /// </summary>
     public class RegistorGainMapping
     {
-        public byte RegistorValue { get; set; }
+        public int RegistorValue { get; set; }
 
         public double CurrentGain { get; set; }
     }

@@ -1,0 +1,35 @@
+using Common.Controls;
+
+namespace Nova.PDLayer.Plugins.ChipCommon.Helper
+{
+    /// <summary>
+    /// Sets the state and limits of a number field of a chip's frequency page; a field not found
+    /// (null) is left alone.
+    /// </summary>
+    public static class NovaNumFiledControlOperation
+    {
+        public static void SetControlEnableValue(NovaNumberField control, bool isEnabled)
+        {
+            if (control != null)
+            {
+                control.IsEnabled = isEnabled;
+            }
+        }
+
+        public static void SetControlMaxValue(NovaNumberField control, decimal maxValue)
+        {
+            if (control != null)
+            {
+                control.MaxValue = maxValue;
+            }
+        }
+
+        public static void SetControlMinValue(NovaNumberField control, decimal minValue)
+        {
+            if (control != null)
+            {
+                control.MinValue = minValue;
+            }
+        }
+    }
+}
