@@ -52,6 +52,12 @@ namespace Common.Params
         public int MaxFrequencyCountOfV3_1 { get; set; } = 128;
 
         /// <summary>
+        /// Raised when the interface language has been switched, so that lists built in code
+        /// take the new texts.
+        /// </summary>
+        public static Action SwitchLanguage;
+
+        /// <summary>
         /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
         /// other presets only when it is not.
         /// </summary>
@@ -59,11 +65,5 @@ namespace Common.Params
 
         /// <summary>The frame rate the screen runs at, in Hz.</summary>
         public double CurrentFrame { get; set; }
-
-        /// <summary>
-        /// Raised when the interface language has been switched, so that lists built in code
-        /// take the new texts.
-        /// </summary>
-        public static Action SwitchLanguage;
     }
 }

@@ -8,6 +8,9 @@ namespace Common.Public.Enums
     {
         Default = 0,
 
+        /// <summary>The DCLK clock (the frequency the page counts from) changed.</summary>
+        FrequencyChange,
+
         /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
         CapDataRecountFrequencyUpdate = 19,
 

@@ -63,19 +63,22 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public uint XbitGrayDepth { get; set; }
 
+        /// <summary>The longest DCLK period (ns) that still reaches the highest frame rate.</summary>
+        public uint TDclkFreMin { get; set; }
+
+        /// <summary>The share of the frame in which the LEDs are lit (0 to 1).</summary>
+        public float BrightEfficiency { get; set; }
+
+        /// <summary>The extra address bits of the scan (row) decoder.</summary>
+        public uint AddrExtend { get; set; }
+
         /// <summary>The GCLK divider G (the GCLK is M / (N * G * DIV) times the DCLK source).</summary>
         public int GclkFreqG { get; set; }
 
         public uint GclkCountPerScan { get; set; }
 
-        /// <summary>The share of the field the LEDs are lit, 0 to 1.</summary>
-        public float BrightEfficiency { get; set; }
-
         /// <summary>The GCLK frequency aimed at, in MHz.</summary>
         public float TargetGclk { get; set; }
-
-        /// <summary>The shortest DCLK period (ns) the highest preset frame rate allows.</summary>
-        public uint TDclkFreMin { get; set; }
 
         /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
         public uint BlankOptPreSet { get; set; }

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace Nova.SampleFrameWork.UI.Wpf.Controls
 {
     /// <summary>
-    /// A drop-down list of the chip screens; IsError marks a choice out of its limits.
+    /// A drop-down list of the chip screens; IsError marks a choice out of range.
     /// </summary>
     public class NovaComboBox : ComboBox
     {

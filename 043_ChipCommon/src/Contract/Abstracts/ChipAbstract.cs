@@ -179,6 +179,18 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
+        /// Puts every preset's page values on the card and recomputes its capability.
+        /// </summary>
+        public virtual void UpdateAllPreinstallsParams()
+        {
+            foreach (var capability in CardParam)
+            {
+                capability.SaveUIParamToReceiverCard();
+                capability.UpdateCapability();
+            }
+        }
+
+        /// <summary>
         /// The registers a new preset starts from.
         /// </summary>
         public virtual RegisterModel GetDefaultRegister()

@@ -27,7 +27,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// <summary>
         /// Recomputes every preset from the global parameters.
         /// </summary>
-        public abstract void UpdateAllPreinstallsParams();
+        public abstract override void UpdateAllPreinstallsParams();
 
         /// <summary>
         /// Writes the PLL dividers found for a frame rate into a preset.

@@ -8,7 +8,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
     /// </summary>
     public static class ComboxControlOperation
     {
-        public static void SetControlEnableValue(ComboBox control, bool isEnabled)
+        public static void SetControlEnableValue(this ComboBox control, bool isEnabled)
         {
             if (control != null)
             {
