@@ -62,5 +62,8 @@ namespace Common.Params
         /// other presets only when it is not.
         /// </summary>
         public bool IsEditing { get; set; }
+
+        /// <summary>The frame rate the screen runs at, in Hz.</summary>
+        public double CurrentFrame { get; set; }
     }
 }

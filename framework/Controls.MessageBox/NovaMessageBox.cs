@@ -36,6 +36,14 @@ namespace Controls.MessageBox
             Show(message, NovaMessageBoxImage.Success);
         }
 
+        /// <summary>
+        /// Asks with the given buttons and no title; true when the user answers OK or Yes.
+        /// </summary>
+        public static bool Show(string message, MessageBoxButton button)
+        {
+            return Show(string.Empty, message, button);
+        }
+
         private static MessageBoxImage ToImage(NovaMessageBoxImage image)
         {
             switch (image)

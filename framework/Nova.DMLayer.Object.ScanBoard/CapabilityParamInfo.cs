@@ -71,5 +71,16 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The extra address bits of the scan (row) decoder.</summary>
         public uint AddrExtend { get; set; }
+
+        /// <summary>The GCLK divider G (the GCLK is M / (N * G * DIV) times the DCLK source).</summary>
+        public int GclkFreqG { get; set; }
+
+        public uint GclkCountPerScan { get; set; }
+
+        /// <summary>The GCLK frequency aimed at, in MHz.</summary>
+        public float TargetGclk { get; set; }
+
+        /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
+        public uint BlankOptPreSet { get; set; }
     }
 }

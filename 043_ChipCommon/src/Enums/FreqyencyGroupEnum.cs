@@ -47,5 +47,10 @@ namespace ChipCommon.Enums
         /// The third group of the frequency page (DCLK clock and PLL).
         /// </summary>
         Grop3,
+
+        /// <summary>
+        /// The bottom group of the frequency page (DCLK duty and the PLL dividers).
+        /// </summary>
+        Bottom,
     }
 }

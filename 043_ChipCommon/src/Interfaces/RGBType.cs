@@ -54,5 +54,14 @@ namespace ChipCommon.Interfaces
         ALL = All,
         COM = All,
         GLOBAL = All,
+
+        // Registers common to the channels (scan and supply settings) and the four channels named
+        // in full write every channel; ALL_Red and GammaBaseValue write the colour channels R, G
+        // and B.
+        Scanning = All,
+        Vdd = All,
+        ALL_RGBVRed = All,
+        ALL_Red = RGB,
+        GammaBaseValue = RGB,
     }
 }

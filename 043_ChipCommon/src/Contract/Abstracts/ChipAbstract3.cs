@@ -3,6 +3,7 @@ using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.Cabinet;
 using Nova.DMLayer.Object.ScanBoard;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
@@ -93,6 +94,30 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         public float GetMaxFrequency()
         {
             return FrequencyDefaults.Count == 0 ? 60f : FrequencyDefaults.Max(x => Math.Max(x.FixedValue, x.RangeValueMax));
+        }
+
+        #endregion
+
+        #region frame-rate derivation
+
+        /// <summary>
+        /// The frame rates (ascending, each twice the one before) a preset's refresh count and gray
+        /// depth are derived along: one step up halves the refreshes and takes one gray bit.
+        /// </summary>
+        public List<float> SpecialFreList { get; set; } = new List<float> { 60f, 120f, 240f };
+
+        /// <summary>
+        /// What RefNumSelectFreDerive found for the target frame rate, for UpdatePMNToSelectFreq.
+        /// </summary>
+        protected SampleConfig _sampleConfig;
+
+        /// <summary>
+        /// Finds the PLL dividers that take a preset from originFre to targetFieldRate, into
+        /// _sampleConfig; false when the chip finds none.
+        /// </summary>
+        protected virtual bool PMNFind(float originFre, float targetFieldRate)
+        {
+            return false;
         }
 
         #endregion
