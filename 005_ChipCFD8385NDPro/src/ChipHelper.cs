@@ -79,7 +79,7 @@ namespace Chip_CFD8385_ND_Pro
             //指令集0x3a-0x3b - 体现驱动芯片数的值（输出和列数有关）
             //1块驱动IC的列数
             data[95] = (byte)chip_CFD8385_ND_Caculator.GetMN40(receiverCard);
-            data[96] = (byte)(chip_CFD8385_ND_Caculator.GetMN40(receiverCard) >> 08);
+            data[96] = (byte)((int)chip_CFD8385_ND_Caculator.GetMN40(receiverCard) >> 08);
             //指令集0x42-0x43/* 行sclk 研究delta  B0 - 121    ADD_DEL_ROWCLK_LOW */
             //在一个时钟周期内，最低有效数位应该减去、同时校正最大有效数位。从地址0x0042和地址0x0043存取低八位和高八位。
             data[105] = (byte)Math.Ceiling((double)receiverCard.ConstData.DecodeParamCBB.BlankTime / receiverCard.ConstData.CapabilityParam.DclkUnitCycle);

@@ -29,5 +29,13 @@ namespace Common.Params
         /// take the new texts.
         /// </summary>
         public static Action SwitchLanguage;
+
+        public static ConstValue Instance { get; } = new ConstValue();
+
+        /// <summary>
+        /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
+        /// other presets only when it is not.
+        /// </summary>
+        public bool IsEditing { get; set; }
     }
 }

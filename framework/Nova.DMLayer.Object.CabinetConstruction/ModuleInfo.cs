@@ -1,3 +1,5 @@
+using Nova.DMLayer.Common;
+
 namespace Nova.DMLayer.Object.CabinetConstruction
 {
     /// <summary>
@@ -20,5 +22,11 @@ namespace Nova.DMLayer.Object.CabinetConstruction
         /// The number of scan points in one scan group.
         /// </summary>
         public int ScanPointInGroup { get; set; }
+
+        /// <summary>The scan count (rows driven in turn by one output).</summary>
+        public ModuleScanType ScanType { get; set; }
+
+        /// <summary>The driver chip's group (variant) number, as the module board reports it.</summary>
+        public byte DriverTypePro { get; set; }
     }
 }

@@ -19,5 +19,44 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsHighValid { get; set; }
 
         public GrayModeType GrayModeType { get; set; }
+
+        /// <summary>How often each scan line is shown in one frame.</summary>
+        public uint RefNumPerVs { get; set; }
+
+        /// <summary>The shift (DCLK) units clocked out per scan line.</summary>
+        public uint ShiftUnitCount { get; set; }
+
+        /// <summary>The GCLK units of one scan line, dead time included.</summary>
+        public ushort TotalGclkUintCountPerScan { get; set; }
+
+        public uint DclkPhase { get; set; }
+
+        /// <summary>The share of the frame in which the LEDs are lit (0 to 1).</summary>
+        public float BrightEfficiency { get; set; }
+
+        /// <summary>The extra address bits of the scan (row) decoder.</summary>
+        public uint AddrExtend { get; set; }
+
+        /// <summary>The GCLK unit cycle (equals the DCLK unit cycle unless the chip says otherwise).</summary>
+        public uint GclkUnitCycle { get; set; }
+
+        public uint SubFields { get; set; }
+
+        /// <summary>The 16-DCLK units of one sub-field.</summary>
+        public uint TotalUnitCount { get; set; }
+
+        /// <summary>The GCLK units of one scan line's content.</summary>
+        public uint GclkCountPerScan { get; set; }
+
+        /// <summary>The GCLK multiplier and divider (GCLK = DCLK * M / N).</summary>
+        public uint GclkFreqM { get; set; }
+
+        public uint GclkFreqN { get; set; }
+
+        /// <summary>The GCLK frequency aimed at (MHz).</summary>
+        public float TargetGclk { get; set; }
+
+        /// <summary>The fixed blanking before and after the frame (microseconds).</summary>
+        public uint BlankOptPreSet { get; set; }
     }
 }

@@ -40,5 +40,9 @@ namespace Nova.DMLayer.Object.ScanBoard
         public List<string> Modes { get; set; } = new List<string>();
 
         public int SelectChipModelIndex { get; set; }
+
+        public ReceiverCardVarData VarData { get; set; } = new ReceiverCardVarData();
+
+        public Scanboard02Info Scanboard02Info { get; set; } = new Scanboard02Info();
     }
 }

@@ -18,5 +18,10 @@ namespace Nova.DMLayer.Object.ScanBoard
         public DecodeParam DecodeParam { get; set; } = new DecodeParam();
 
         public CabinetConstructionInfo CabinetConstructionInfo { get; set; } = new CabinetConstructionInfo();
+
+        /// <summary>The chip's register groups of the power-on and bad-point states (cbb chips).</summary>
+        public RegValueGroup[] ChipRegisterLatPower { get; set; } = new RegValueGroup[0];
+
+        public RegValueGroup[] ChipRegisterBadPoint { get; set; } = new RegValueGroup[0];
     }
 }

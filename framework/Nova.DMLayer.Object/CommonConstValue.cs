@@ -38,6 +38,12 @@ namespace Nova.DMLayer.Object
             set { _isShowVirtualRColunm = (int)value; }
         }
 
+        /// <summary>
+        /// Whether parameters are being sent to the cards: the chip pages leave their controls
+        /// alone meanwhile.
+        /// </summary>
+        public bool IsSending { get; set; }
+
         private int _isShowVirtualRColunm = 2;
     }
 }

@@ -1625,7 +1625,7 @@ namespace Chip_CFD8385_ND_Pro.ExtendProperties
             if (CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverTypePro == 1)
                 ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 4, 5, 0, (byte)max_sclk_freq);  //频率
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 4, 7, 6, (byte)grey_clk_level);
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 0, 13, 13, (byte)scg_en);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 0, 13, 12, (byte)scg_en);
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 5, 2, 2, (byte)m_dt_bit);
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 5, 13, 13, (byte)fx_b_toff);
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RB, 1, 1, 0, (byte)tp_b_set);

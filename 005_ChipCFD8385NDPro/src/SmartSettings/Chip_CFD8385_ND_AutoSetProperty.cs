@@ -41,7 +41,7 @@ namespace Chip_CFD8385_ND_Pro.SmartSettings
         {
             Chip_CFD8385_ND_Caculator caculator = new Chip_CFD8385_ND_Caculator();
             //工作模式修改时
-            caculator.UpdateCapability(receiverCard, 60f, false);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60f, false);
             byte scanTypeValue = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             ChipHelper.UpdateScanTypeToReg(receiverCard, scanTypeValue);
             return true;
@@ -50,7 +50,7 @@ namespace Chip_CFD8385_ND_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterDistributionFinish(ReceiverCard receiverCard)
         {
             Chip_CFD8385_ND_Caculator caculator = new Chip_CFD8385_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 60f, false);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60f, false);
             ChipHelper.UpdateScanTypeToReg(receiverCard, (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
             return true;
         }
@@ -59,7 +59,7 @@ namespace Chip_CFD8385_ND_Pro.SmartSettings
         {
             updateScanCount(receiverCard);
             Chip_CFD8385_ND_Caculator caculator = new Chip_CFD8385_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 20f, false);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 20f, false);
             byte scanTypeValue = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             ChipHelper.UpdateScanTypeToReg(receiverCard, scanTypeValue);
         }

@@ -34,7 +34,7 @@ namespace Chip_CFD8385_ND_Pro.SupportFrequency
     public class Chip_CFD8385_ND : ChipAbstract2<Chip_CFD8385_ND_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard,
         ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard ;
+        private ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
         /// <summary>
         /// Reports frequency scheme 2 to the host, matching the R2_1 attribute.
         /// </summary>
@@ -79,7 +79,7 @@ namespace Chip_CFD8385_ND_Pro.SupportFrequency
             try
             {
                 // No syncing while editing, to avoid overwriting values mid-input.
-                if (ConstValue.Instance.IsEditing)
+                if (Common.Params.ConstValue.Instance.IsEditing)
                 {
                     return;
                 }

@@ -475,6 +475,30 @@ namespace Chip_CFD8385_ND_Pro.SupportFrequency2_1
                 return 0;
             }
         }
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetGclkNumPerScan(ReceiverCard receiverCard)
+        {
+            GetGclkNumPerScanfloat(receiverCard, out float gclkNumPerScan, out _);
+            return (int)gclkNumPerScan;
+        }
+
+        int ICommonCaculator.GetGclkUnitNumPerScan(ReceiverCard receiverCard)
+        {
+            GetGclkNumPerScanfloat(receiverCard, out _, out int gclkUnitNumPerScan);
+            return gclkUnitNumPerScan;
+        }
         #endregion
 
         #region 实现IUpdateCapability接口

@@ -40,7 +40,12 @@ namespace ChipCommon.Enums
         /// 译码性能
         /// </summary>
         [Description("译码参数")]
-        DecodePerformanceParam
+        DecodePerformanceParam,
         #endregion
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
+        /// </summary>
+        FrequencyGroup_RGB = PerformanceParam,
     }
 }

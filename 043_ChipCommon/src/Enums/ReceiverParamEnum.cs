@@ -85,5 +85,15 @@ namespace ChipCommon.Enums
         /// </summary>
         BrightEfficiency,
         #endregion
+
+        /// <summary>
+        /// The row-change point end (the capability's RowChangPointEndLabCbb).
+        /// </summary>
+        RowChangPointEndLabCbb,
+
+        // The names the chip plug-ins give the members above.
+        BlanTime = BlankTime,
+        RowCtrlEndCbb = RowCtrlEnd,
+        BalnkStartTimecbb = BalnkStartTime,
     }
 }

@@ -39,5 +39,11 @@ namespace ChipCommon.Interfaces
         /// Takes the next value after None, so it equals 6 and is distinct from All.
         /// </summary>
         RGB,
+
+        // The names the chip plug-ins write for the same channels: ColorAllSync and RB write every
+        // channel; Single_B is the single flag bit kept in the V channel (read back from V).
+        ColorAllSync = All,
+        RB = All,
+        Single_B = V,
     }
 }

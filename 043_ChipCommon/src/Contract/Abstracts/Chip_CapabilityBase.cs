@@ -1,7 +1,10 @@
+using ChipCommon.Enums;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
+using Common.Public.Enums;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ScanBoard;
@@ -46,6 +49,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         public virtual int RowChangPointEndLabCbb { get; set; }
 
         public virtual int RowCtrlEndCbb { get; set; }
+
+        public virtual int BalnkStartTimecbb { get; set; }
 
         /// <summary>
         /// Takes the preset's registers and frame rate and computes its capability.
@@ -182,6 +187,15 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
                 groups[i].Blue = registers[i].B;
                 groups[i].VRed = registers[i].V;
             }
+        }
+
+        /// <summary>
+        /// Tells the pages that a parameter of this preset has been changed: the parameter goes out
+        /// under the token (Messenger.Default) to whoever follows that change.
+        /// </summary>
+        protected void CapParamChangeComplete(ReceiverParamEnum paramEnum, MessengerToken token = MessengerToken.Default)
+        {
+            Messenger.Default.Send(paramEnum, token);
         }
 
         public virtual void ClearReference()

@@ -21,7 +21,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
         /// <summary>
         /// Hands the changes to the registers the panel is bound to.
         /// </summary>
-        public static void NotifyModels(IUCPropertyNotify panel, params UCPropertyNotifyModel[] models)
+        public static void NotifyModels(this IUCPropertyNotify panel, params UCPropertyNotifyModel[] models)
         {
             panel?.UCPropertyNotify?.Invoke(models.ToList());
         }

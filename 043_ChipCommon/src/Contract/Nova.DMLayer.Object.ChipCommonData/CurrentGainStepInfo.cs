@@ -9,6 +9,6 @@ namespace Nova.DMLayer.Object.ChipCommonData
     {
         public int TotalStep { get; set; }
 
-        public List<RegistorGainMapping> GainStepMapping { get; set; } = new List<RegistorGainMapping>();
+        public Dictionary<int, RegistorGainMapping> GainStepMapping { get; set; } = new Dictionary<int, RegistorGainMapping>();
     }
 }

@@ -19,6 +19,15 @@ namespace Nova.PDLayer.Plugins.ChipCommon
 
         public object Value { get; set; }
 
+        /// <summary>
+        /// The value under the name some pages give it.
+        /// </summary>
+        public object Data
+        {
+            get { return this.Value; }
+            set { this.Value = value; }
+        }
+
         public override string ToString()
         {
             return this.Name;

@@ -1,0 +1,20 @@
+namespace Common.Public.Enums
+{
+    /// <summary>
+    /// The tokens under which the chip pages send their messages (GalaSoft.MvvmLight Messenger):
+    /// a listener registers for the token of the change it follows.
+    /// </summary>
+    public enum MessengerToken
+    {
+        Default = 0,
+
+        /// <summary>The DCLK clock (the frequency the page counts from) changed.</summary>
+        FrequencyChange,
+
+        /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
+        CapDataRecountFrequencyUpdate = 19,
+
+        /// <summary>A capability value changed that the data start follows (DCLK phase and duty).</summary>
+        CapDataDataStartUpdate = 20,
+    }
+}

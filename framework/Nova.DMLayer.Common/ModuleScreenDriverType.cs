@@ -1,0 +1,20 @@
+namespace Nova.DMLayer.Common
+{
+    /// <summary>
+    /// How a module's driver chips are chained, as the receiving card stores it (a byte of its
+    /// 02 block). CommonDrive is another name for the common chaining.
+    /// </summary>
+    public enum ModuleScreenDriverType
+    {
+        Common,
+        ICN286SerialDriver,
+        LedThreeWireSixByteShift_SPIOutput_Hunan_HigherAndLowerByte,
+        CommonDrive = Common,
+
+        /// <summary>Colours driven in series by one chip (ModuleInfo.SerialColorNum of them).</summary>
+        Color,
+
+        /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
+        CFML1207NDPRO,
+    }
+}
