@@ -1,8 +1,10 @@
+using System;
+
 namespace Nova.DMLayer.Object.ScanBoard
 {
     /// <summary>
     /// What a receiving card's 02 block carries besides its registers: the chip's cbb display,
-    /// power-on and bad-point data, and the DCLK drive mode.
+    /// power-on, bad-point and point-detect data, and the layout flags.
     /// </summary>
     public class Scanboard02Info
     {
@@ -12,6 +14,14 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public byte[] SendDataBadPoint { get; set; }
 
+        public byte[] SendDataPointDtect { get; set; }
+
         public int DriverDclkMode { get; set; }
+
+        public bool IsIrRegular { get; set; }
+
+        public bool IsIrRegularNew { get; set; }
+
+        public bool TranEnCntValid { get; set; }
     }
 }

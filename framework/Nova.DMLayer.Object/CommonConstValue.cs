@@ -45,5 +45,9 @@ namespace Nova.DMLayer.Object
         public bool IsSending { get; set; }
 
         private int _isShowVirtualRColunm = 2;
+
+
+        /// <summary>Whether the chips are being set up from parameters read back from a card.</summary>
+        public bool IsReadParamFromScan { get; set; }
     }
 }

@@ -43,6 +43,15 @@ namespace ChipCommon.Enums
         [Description("LCT数据更新")]
         LCTDataUpdate,
 
+        /// <summary>The chip is made from parameters read back from a receiving card.</summary>
+        Receive,
+
+        /// <summary>The chip's presets return to its default frame rate.</summary>
+        ConvertToDefaultFrequence,
+
+        /// <summary>The chip is set up for the brightness and chroma configuration.</summary>
+        Brightchroma_configure,
+
         /// <summary>
         /// 切换PD名称: the decode (PD) chip's texts changed; its lists are rebuilt and keep their choices
         /// </summary>
