@@ -6,10 +6,13 @@ using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
+using ScanBoardAccessor;
+using Stubs.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Input;
 using Xunit;
 
 namespace EmbeddedHardwareRobotics.Tests
@@ -107,6 +110,14 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(new byte[] { 0x0A, 1, 0, 0, 0, 0, 0, 0 }, rows[1]);
             Assert.Equal(new byte[] { 2, 1, 8, 0, 0, 0, 0, 0 }, rows[2]);
             Assert.Equal(new byte[] { 2, 1, 0, 0, 8, 0, 0, 0 }, rows[3]);
+
+            // The panel's bad-point switch sends them to the cards as their live registers.
+            DeviceStore.Instance.Clear();
+            DeviceStore.Instance.AddDevice(DeviceKind.ReceivingCard, 0);
+            SendScanBoardParameters.Instance.Accessor = new ThirdGenProtocolLib.DataAccessor();
+            object panel = Activator.CreateInstance(plugin.GetType("Chip_CFD8385_ND_Pro.ExtendProperties.UC_CFD8385_ND_ExtendViewModel", true));
+            ((ICommand)panel.GetType().GetProperty("BtnSettingConfig").GetValue(panel)).Execute(null);
+            Assert.Equal(rows.SelectMany(r => r), DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, 0x1B00_0000, 32));
         }
     }
 }
