@@ -91,7 +91,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
 
         /// <summary>
         /// Offers the DCLK clocks 125 MHz / 64 to 125 MHz / 4 (1.95 to 31.25 MHz), slowest first,
-        /// one entry a frequency shown.
+        /// one entry a frequency shown, and chooses the card's one (the lists built after it, PMN
+        /// ratios and phases, follow the clock chosen).
         /// </summary>
         public virtual void InitDclkItemList()
         {
@@ -105,6 +106,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
                 }
             }
             DclkClock_ItemSourse = new ObservableCollection<KeyAndValue>(items);
+            SelectCardDclkClock();
         }
 
         /// <summary>
@@ -147,19 +149,25 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// Shows the card's DCLK clock: the list's entry of its DCLK unit cycle.
+        /// Shows the card's DCLK clock.
         /// </summary>
         public override void UpdateReceiverCardToUIParam()
         {
-            if (_receiverCard == null)
-            {
-                return;
-            }
             if (IsItemSourceNullOrEmpty(DclkClock_ItemSourse))
             {
                 InitDclkItemList();
+                return;
             }
-            uint cycle = _receiverCard.ConstData.CapabilityParam.DclkUnitCycle;
+            SelectCardDclkClock();
+        }
+
+        /// <summary>
+        /// Chooses the list's entry of the card's DCLK unit cycle; a cycle not offered leaves the
+        /// choice as it is.
+        /// </summary>
+        private void SelectCardDclkClock()
+        {
+            uint? cycle = _receiverCard?.ConstData.CapabilityParam.DclkUnitCycle;
             var clock = DclkClock_ItemSourse.FirstOrDefault(x => x.Key == cycle);
             if (clock != null)
             {
