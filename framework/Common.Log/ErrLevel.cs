@@ -26,5 +26,11 @@ namespace Common.Log
         FATAL_ERROR = Fatal,
         Exception = Error,
         High = Error,
+        FATAL = Fatal,
+        FatalError = Fatal,
+        Err = Error,
+        warning = Warning,
+        WARN = Warning,
+        Log_Info = Information,
     }
 }

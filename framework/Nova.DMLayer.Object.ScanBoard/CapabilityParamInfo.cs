@@ -75,6 +75,7 @@ namespace Nova.DMLayer.Object.ScanBoard
         /// <summary>The GCLK divider G (the GCLK is M / (N * G * DIV) times the DCLK source).</summary>
         public int GclkFreqG { get; set; }
 
+        /// <summary>The GCLK units of one scan line's content.</summary>
         public uint GclkCountPerScan { get; set; }
 
         /// <summary>The GCLK frequency aimed at, in MHz.</summary>

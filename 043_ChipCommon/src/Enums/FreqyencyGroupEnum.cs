@@ -52,5 +52,10 @@ namespace ChipCommon.Enums
         /// The bottom group of the frequency page (DCLK duty and the PLL dividers).
         /// </summary>
         Bottom,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
+        /// </summary>
+        FrequencyGroup_RGB = PerformanceParam,
     }
 }

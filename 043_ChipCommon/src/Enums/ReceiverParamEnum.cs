@@ -111,5 +111,6 @@ namespace ChipCommon.Enums
         行控制结束点位 = RowCtrlEnd,
         DCLK占空系数 = DclkDcuty,
         DCLK相位 = DclkPhase,
+        BlanTime = BlankTime,
     }
 }

@@ -63,5 +63,11 @@ namespace ChipCommon.Interfaces
         ALL_RGBVRed = All,
         ALL_Red = RGB,
         GammaBaseValue = RGB,
+
+        // The names the chip plug-ins write for the same channels: ColorAllSync and RB write every
+        // channel; Single_B is the single flag bit kept in the V channel (read back from V).
+        ColorAllSync = All,
+        RB = All,
+        Single_B = V,
     }
 }
