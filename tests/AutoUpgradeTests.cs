@@ -19,20 +19,10 @@ using Xunit;
 namespace EmbeddedHardwareRobotics.Tests
 {
     /// <summary>
-    /// Under Mono, the upgrade code's OpenExeConfiguration (GetBufferCache) can leave another thread's
-    /// ConfigurationManager.AppSettings read empty, so these tests run alone.
-    /// </summary>
-    [CollectionDefinition("AppSettings", DisableParallelization = true)]
-    public class AppSettingsCollection
-    {
-    }
-
-    /// <summary>
     /// The helpers under 001 AutoUpgrade's jobs (its view models are WPF and do not run here).
     /// FTPURL and ServerAddress in the tests' App.config point the code at an FTP server
     /// (pyftpdlib, Debian's python3-pyftpdlib) and at stubs/UpgradeServer on 127.0.0.1.
     /// </summary>
-    [Collection("AppSettings")]
     public class AutoUpgradeTests : IClassFixture<AutoUpgradeTests.FtpServer>, IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "AutoUpgradeTests", Guid.NewGuid().ToString("N"));
