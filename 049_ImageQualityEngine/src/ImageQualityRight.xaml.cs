@@ -1,5 +1,4 @@
 using ImageQualityEngine.MVVM;
-using Nova.SampleFrameWork.Utilities.View;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +13,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Messaging;
 using Common.Log;
 using Nova.DMLayer.Common;
-using Nova.DMLayer.Common.LEDCommand;
 using Common.ImageQuality.CommonData;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,8 +22,6 @@ using Common.Params;
 using LangStrResource;
 using Controls.MessageBox;
 using Nova.DMLayer.Object;
-using Common.ImageQuality.ViewModel;
-using Common.Public.Thred;
 using Common.Public.Models;
 using Singleton;
 

@@ -16,7 +16,6 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using Nova.DMLayer.Object.Model;
 
 namespace ImageQualityEngine.Collection
 {

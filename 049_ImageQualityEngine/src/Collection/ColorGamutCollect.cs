@@ -20,8 +20,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ThirdGenProtocolLib;
-using Common.Controls.Message;
-using Helper = Common.ImageQuality.CommonData.Helper;
+using Helper = ImageQualityEngine.Collection.Helper;
 
 namespace ImageQualityEngine.Collection
 {
@@ -251,14 +250,14 @@ namespace ImageQualityEngine.Collection
             _correctionData = res.Item2;
 
             //设置亮度RGB亮度和校正开关
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness(4095))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness(4095))
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("设置全局亮度为最大值失败！", "img_SetMaxBrightFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = $"PrepareData >> 设置全局亮度失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
                 return false;
             }
 
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(new Tuple<uint, uint, uint>(4095, 4095, 4095)))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(new Tuple<uint, uint, uint>(4095, 4095, 4095)))
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("设置RGB亮度为最大值失败！", "img_SetMaxRGBBrightFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = $"PrepareData >> 设置RGB亮度失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
@@ -268,7 +267,7 @@ namespace ImageQualityEngine.Collection
             // Colour management is switched off while measuring, and the correction switch is set
             // next; RestoreData puts back the saved correction bytes but does not write this
             // colour management switch again.
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(0x00))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(0x00))
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("设置色彩管理开关失败！", "img_SetColorSwitchFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = $"PrepareData >> 设置色彩管理开关失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
@@ -302,7 +301,7 @@ namespace ImageQualityEngine.Collection
                 }
             }
 
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(correctSwitch))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(correctSwitch))
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("设置校正开关失败！", "img_SetCorrSwitchFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = $"PrepareData >> 设置校正开关失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
@@ -430,7 +429,7 @@ namespace ImageQualityEngine.Collection
         ///<returns></returns> 
         private bool RestoreData()
         {
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetSelfTestMode(0))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetSelfTestMode(0))
             {
                 LogHelper.WriteLog(new MsgInfo { Content = $"RestoreData >> 退出自测试画面失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
             }
@@ -445,7 +444,7 @@ namespace ImageQualityEngine.Collection
 
             // The saved brightness is rebuilt from a high byte at index 1 and a low byte at 486,
             // then shifted right by 4. For example, 0xFF and 0xF0 give 0xFFF0 >> 4 = 4095.
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness((uint)((_backUpData[1] << 8 | _backUpData[486]) >> 4)))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness((uint)((_backUpData[1] << 8 | _backUpData[486]) >> 4)))
             {
                 LogHelper.WriteLog(new MsgInfo { Content = $"RestoreData >> 恢复全局亮度失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
             }
@@ -453,13 +452,13 @@ namespace ImageQualityEngine.Collection
             // Red, green and blue follow the same scheme, using high bytes 2, 3 and 4 and low
             // bytes 483, 484 and 485.
             Tuple<uint, uint, uint> rgb = new Tuple<uint, uint, uint>((uint)((_backUpData[2] << 8 | _backUpData[483]) >> 4), (uint)((_backUpData[3] << 8 | _backUpData[484]) >> 4), (uint)((_backUpData[4] << 8 | _backUpData[485]) >> 4));
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(rgb))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(rgb))
             {
                 LogHelper.WriteLog(new MsgInfo { Content = $"RestoreData >> 恢复RGB亮度失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
             }
 
 
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(_correctionData))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(_correctionData))
             {
                 LogHelper.WriteLog(new MsgInfo { Content = $"RestoreData >> 恢复校正开关状态失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
             }
@@ -525,7 +524,7 @@ namespace ImageQualityEngine.Collection
                     return false;
                 }
                 LogHelper.WriteLog(new MsgInfo { Content = $"UpLoadClolorGamut >> 获取的色域系数:{string.Join(", ", colorGamutCoefficientArray)}", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
-                if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorGamutCoefficient(colorGamutCoefficientArray))
+                if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorGamutCoefficient(colorGamutCoefficientArray))
                 {
                     CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("上传软件空间色域系数失败!", "img_uploadSpaceColorDataFailed") });
                     LogHelper.WriteLog(new MsgInfo { Content = $"UpLoadClolorGamut >> 上传软件空间色域系数失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
@@ -545,7 +544,7 @@ namespace ImageQualityEngine.Collection
             LogHelper.WriteLog(new MsgInfo { Content = $"UpLoadClolorGamut >> 色彩管理转换矩阵系数:{string.Join(", ", colorManagerMatrixCoef.Item1)}", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
             LogHelper.WriteLog(new MsgInfo { Content = $"UpLoadClolorGamut >> 色彩管理白点亮度衰减系数:{string.Join(", ", colorManagerMatrixCoef.Item2)}", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
 
-            if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(false, new short[9]))
+            if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(false, new short[9]))
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("上传色彩管理矩阵系数失败！", "img_uploadcolorDataFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = $"UpLoadClolorGamut >> 上传色彩调整数据失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
@@ -589,7 +588,7 @@ namespace ImageQualityEngine.Collection
             // 371, 372 and 373 all at 0xFF.
             do
             {
-                if ((uint)ErrorCode.SUCCESS != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetSpecifyColorFrame(colorType))
+                if ((uint)PackageResult.Success != (uint)ImageQualityCommon.Instance.ImageQualityCommand.SetSpecifyColorFrame(colorType))
                 {
                     LogHelper.WriteLog(new MsgInfo { Content = $"CollectSelectColor >> 给接收卡打图失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
                     return false;

@@ -2,7 +2,6 @@ using Common.ImageQuality.CommonData;
 using Common.ImageQuality.Enum;
 using Common.ImageQuality.Interface;
 using LangStrResource;
-using Nova.DMLayer.Object.Model;
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

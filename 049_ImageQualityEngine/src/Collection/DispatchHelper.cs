@@ -4,7 +4,6 @@ using Common.Log;
 using Common.ImageQuality.CommonData;
 using Common.Params;
 using Nova.DMLayer.Object;
-using Nova.DMLayer.Object.Model;
 using Nova.SampleFrameWork.Utilities;
 using SI.ControllerMode.Equipment;
 using SI.ControllerMode;

@@ -9,7 +9,6 @@ using CA410;
 using ImageQuality;
 using LangStrResource;
 using Nova.DMLayer.Common;
-using Nova.DMLayer.Object.Model;
 using Nova.SampleFrameWork.Utilities;
 using ProtocalLibComomon;
 using Singleton;
@@ -353,13 +352,13 @@ namespace ImageQualityEngine.Collection
             }
             // Fine-gray correction and the 22Bit+ mode are switched off before measuring, so the
             // readings show the panel without earlier calibration. RestoreData turns both back on.
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetGrayCoefficientEN(0) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetGrayCoefficientEN(0) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("关闭精细灰度开关失败！", "img_CloseMagicGrayFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 关闭精细灰度开关失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 return false;
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetScannerXBitEN(false) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetScannerXBitEN(false) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("关闭22Bit+开关失败！", "img_Colse22BitFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 关闭22Bit+开关失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
@@ -422,25 +421,25 @@ namespace ImageQualityEngine.Collection
             _correctionData = tuple15.Item2;
             // Global and per-colour brightness are forced to 0xfff before measuring. The earlier
             // values are rebuilt from _backUpData in RestoreData.
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness(0xfff) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness(0xfff) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("设置全局亮度为最大值失败！", "img_SetMaxBrightFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 设置全局亮度失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 return false;
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(new Tuple<uint, uint, uint>(0xfff, 0xfff, 0xfff)) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(new Tuple<uint, uint, uint>(0xfff, 0xfff, 0xfff)) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("设置RGB亮度为最大值失败！", "img_SetMaxRGBBrightFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 设置RGB亮度失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 return false;
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(0) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(0) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("设置色彩管理开关失败！", "img_SetColorSwitchFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 设置色彩管理开关失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 return false;
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(false) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(false) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("设置校正开关失败！", "img_SetCorrSwitchFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 设置校正开关失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
@@ -947,13 +946,13 @@ namespace ImageQualityEngine.Collection
             // tool. Otherwise 0 is used.
             uint address = (uint)(!(ConstValue.Instance.IsCabinetTool || !ConstFunctionList.Instance.IsSupportScanCbb) ? ConstValue.Instance.GrayCoefficientCBBAddr : 0);
             if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayCoefficient(new Tuple<byte[], byte[], byte[]>(_fineGrayInfo.RGrayCoeffs,
-                _fineGrayInfo.GGrayCoeffs, _fineGrayInfo.BGrayCoeffs), null, false, address) != Common.RecCardClass.CardError.Correct)
+                _fineGrayInfo.GGrayCoeffs, _fineGrayInfo.BGrayCoeffs), null, false, address) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传精细灰度系数失败！", "img_UpMagicGrayFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传精细灰度系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 return;
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitude(_fineGrayInfo.Magnitudes) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitude(_fineGrayInfo.Magnitudes) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传Magnitude系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
@@ -962,7 +961,7 @@ namespace ImageQualityEngine.Collection
             if (ConstFunctionList.Instance.IsSupportScanCbb)
             {
                 address = ConstValue.Instance.IsCabinetTool ? 0 : ConstValue.Instance.GrayMagnitudeCBBAddr;
-                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(_fineGrayInfo.Magnitudes, null, false, address) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(_fineGrayInfo.Magnitudes, null, false, address) != PackageResult.Success)
                 {
                     CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                     LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传Magnitude系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
@@ -1087,12 +1086,12 @@ namespace ImageQualityEngine.Collection
                 && _16BitGreenGammaBackUp != null && _16BitGreenGammaBackUp.Length > 0
                 && _16BitBlueGammaBackUp != null && _16BitBlueGammaBackUp.Length > 0)
             {
-                if (ImageQualityCommon.Instance.ImageQualityCommand.Set16BitGammaTable(new Tuple<byte[], byte[], byte[]>(_16BitRedGammaBackUp, _16BitGreenGammaBackUp, _16BitBlueGammaBackUp), LEDColorType.Close) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.Set16BitGammaTable(new Tuple<byte[], byte[], byte[]>(_16BitRedGammaBackUp, _16BitGreenGammaBackUp, _16BitBlueGammaBackUp), LEDColorType.Close) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 恢复Gamma表失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }
             }
-            if (ImageQualityCommon.Instance.ImageQualityCommand.SetFineGrayHitScreenSwitch(false) != Common.RecCardClass.CardError.Correct)
+            if (ImageQualityCommon.Instance.ImageQualityCommand.SetFineGrayHitScreenSwitch(false) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("关闭精细灰度开关失败！", "img_CloseMagicGrayFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = "PrepareData >> 关闭精细灰度开关失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
@@ -1101,7 +1100,7 @@ namespace ImageQualityEngine.Collection
             // will take the backup, or when the run was stopped.
             if (_slaveCollect == null || CollectStatus == Enum.CollectStatus.Stop)
             {
-                if (ImageQualityCommon.Instance.ImageQualityCommand.SetSelfTestMode(0x00) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.SetSelfTestMode(0x00) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 退出自测试画面失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }
@@ -1113,22 +1112,22 @@ namespace ImageQualityEngine.Collection
                 }
                 // Bytes 1 and 486 form a 16-bit value that is shifted down to 12 bits. For
                 // example, 0xFF and 0xF0 give 0xFFF0 >> 4 = 0xFFF.
-                if (ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness((uint)(((_backUpData[1] << 8) | _backUpData[486]) >> 4)) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.SetGlobalBrightness((uint)(((_backUpData[1] << 8) | _backUpData[486]) >> 4)) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 恢复全局亮度失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }
                 // The R, G and B brightness use high bytes 2, 3 and 4 with low bytes 483, 484 and
                 // 485, decoded the same way as global brightness.
                 var RGBBright = new Tuple<uint, uint, uint>((uint)(((_backUpData[2] << 8) | _backUpData[483]) >> 4), (uint)(((_backUpData[3] << 8) | _backUpData[484]) >> 4), (uint)(((_backUpData[4] << 8) | _backUpData[485]) >> 4));
-                if (ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(RGBBright) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.SetRGBBrightness(RGBBright) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 恢复RGB亮度失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }
-                if (ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(_correctionData) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.SetCorrectionSwitch(_correctionData) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 恢复校正开关状态失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }
-                if (ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(_backUpData[304]) != Common.RecCardClass.CardError.Correct)
+                if (ImageQualityCommon.Instance.ImageQualityCommand.SetColorAdjustEnable(_backUpData[304]) != PackageResult.Success)
                 {
                     LogHelper.WriteLog(new MsgInfo() { Content = $"RestoreData >> 恢复色彩管理开关状态失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
                 }

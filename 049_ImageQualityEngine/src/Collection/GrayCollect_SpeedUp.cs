@@ -8,10 +8,8 @@ using Common.Params;
 using FourthGenProtocolLib;
 using ImageQuality;
 using LangStrResource;
-using Nova.Base.Splash;
 using Nova.Base.SplashToWPF;
 using Nova.DMLayer.Common;
-using Nova.DMLayer.Object.Model;
 using Nova.SampleFrameWork.Utilities;
 using ProtocalLibComomon;
 using SI.ControllerMode.Equipment;
@@ -28,8 +26,6 @@ using System.Diagnostics;
 using Newtonsoft.Json;
 using System.Timers;
 using ScanBoardAccessor;
-using ImageQuality.Collection;
-using Nova.DMLayer.Common.Enum;
 using Commom.Helper;
 
 namespace ImageQualityEngine.Collection

@@ -5,8 +5,6 @@ using Common.Public.Models;
 using ImageQuality;
 using LangStrResource;
 using Nova.SampleFrameWork.Utilities;
-using Nova.SampleFrameWork.Utilities.MVVM;
-using Nova.SampleFrameWork.Utilities.ViewModelBase;
 using SI.ControllerMode.Equipment;
 using SI.ControllerNetworkLayer;
 using System;
@@ -17,14 +15,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using TBSGamma;
-using LanguageHelper;
-using Constant.Constant_Struct;
-using Constant.Constant_Address;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using Controls.MessageBox;
 using GalaSoft.MvvmLight.Command;
-using Nova.Base.Helper;
 using Nova.Base.SplashToWPF;
 using System.Windows.Forms;
 using Singleton;
@@ -337,7 +331,7 @@ namespace ImageQualityEngine.MVVM
                             // starts; only the upload with the matrix is reached.
                             if (value.Key == 0)
                             {
-                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(false, new short[9], null) != InvokeResult.Success)
+                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(false, new short[9], null) != ProtocalLibComomon.PackageResult.Success)
                                 {
                                     LogHelper.WriteLog(new MsgInfo
                                     {
@@ -351,7 +345,7 @@ namespace ImageQualityEngine.MVVM
                             else
                             {
                                 //上传色彩摆正系数
-                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(true, coefTuple.Item1) != InvokeResult.Success)
+                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(true, coefTuple.Item1) != ProtocalLibComomon.PackageResult.Success)
                                 {
                                     LogHelper.WriteLog(new MsgInfo
                                     {

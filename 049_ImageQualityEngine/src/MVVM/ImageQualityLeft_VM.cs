@@ -7,6 +7,7 @@ using Common.ImageQuality.Interface;
 using Common.Log;
 using Common.Params;
 using Common.Public.Models;
+using KeyAndValue = Common.Public.Models.KeyAndValue;
 using Commom.Helper;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;

@@ -6,10 +6,6 @@ using Common.Params;
 using Common.Public;
 using Common.Public.Models;
 using GalaSoft.MvvmLight.Command;
-using ImageQualityEngine.Manager;
-using ImageQualityEngine.Manager_Coefficient;
-using ImageQualityEngine.Manager_ISequenceAction;
-using ImageQualityEngine.Manager_ISequenceAction.Object;
 using LangStrResource;
 using System;
 using System.Collections.Generic;
@@ -270,7 +266,6 @@ namespace ImageQualityEngine.MVVM
 
         #region 左侧复选、自动、手动、高级复选框选中后，相关采集项绑定属性
 
-        private bool isEnbleEdit = true;
 
         public bool IsEnbleEdit
         {
@@ -627,7 +622,6 @@ namespace ImageQualityEngine.MVVM
         #endregion
 
 
-        private double x;
 
         public double X
         {
@@ -635,7 +629,6 @@ namespace ImageQualityEngine.MVVM
             set { x = value; RaisePropertyChanged("X"); }
         }
 
-        private double y;
 
         public double Y
         {

@@ -116,7 +116,7 @@ namespace ImageQualityEngine.MVVM
                                             if (value.Key == 0)
                                             {
                                                 if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(false,
-                                                    new short[9]) != MsgInfoEnum.Success)
+                                                    new short[9]) != ProtocalLibComomon.PackageResult.Success)
                                                 {
                                                     LogHelper.WriteLog(new MsgInfo
                                                     {
@@ -132,7 +132,7 @@ namespace ImageQualityEngine.MVVM
                                             else
                                             {
                                                 if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(true,
-                                                    matrixTuple.Item1) != MsgInfoEnum.Success)
+                                                    matrixTuple.Item1) != ProtocalLibComomon.PackageResult.Success)
                                                 {
                                                     LogHelper.WriteLog(new MsgInfo
                                                     {
@@ -184,7 +184,7 @@ namespace ImageQualityEngine.MVVM
                                                 return;
                                             }
                                             if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorGamutCoefficient(samebuff)
-                                                != MsgInfoEnum.Success)
+                                                != ProtocalLibComomon.PackageResult.Success)
                                             {
                                                 LogHelper.WriteLog(new MsgInfo
                                                 {
@@ -220,7 +220,7 @@ namespace ImageQualityEngine.MVVM
                                                 buff[448] = (byte)intTuple.Item2;
                                                 buff[449] = (byte)(((int)intTuple.Item2)>>8);
                                                 if(ImageQualityCommon.Instance.ImageQualityCommand.SendDataToScanSoftWareSpace(buff)
-                                                    != MsgInfoEnum.Success)
+                                                    != ProtocalLibComomon.PackageResult.Success)
                                                 {
                                                     LogHelper.WriteLog(new MsgInfo
                                                     {

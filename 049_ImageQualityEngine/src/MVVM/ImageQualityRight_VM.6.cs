@@ -15,32 +15,18 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Common.Log;
-using SI.ControllerMode.DeviceCa;
 using Commom.Helper;
 using ImageQuality;
 using InteractiveDataDisplay.WPF;
-using LiveCharts.Defaults;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ChipManager;
-using Nova.DMLayer.Object.DisplayParam;
 using Nova.DMLayer.Object.RegValue;
-using Nova.DMLayer.ScanBoardManager;
-using Nova.DMLayer.SqlDataBase;
-using BitDepth = Nova.DMLayer.Object.ChipManager.BitDepth;
-using Common.ImageQuality.Protocol.Sonoma;
-using Common.Public.CsvExtensions;
-using Common.Public.Extensions;
 using Newtonsoft.Json;
-using Common.Public.FileExtensions;
 using GalaSoft.MvvmLight.Command;
-using Common.Public.Helper;
 using System.Windows.Input;
 using ImageQualityEngine.Collection;
-using ImageQualityEngine.EnumEx;
 using LangStrResource;
-using Nova.DMLayer.Object.ObjectEnum;
-using DisplayTypeEnum = ImageQualityEngine.EnumEx.DisplayTypeEnum;
 
 namespace ImageQualityEngine.MVVM
 {
@@ -497,7 +483,7 @@ namespace ImageQualityEngine.MVVM
                         
                         // The switch is sent as 5 for on and 0 for off. On failure the local flag
                         // is reset, but the gamma table below is still recomputed.
-                        if (ImageQualityCommon.Instance.ImageQualityCommand.Set18bitSwitc(new byte[] { (byte)(value ? 5 : 0) }) != NovaErrorType.SUCCESS)
+                        if (ImageQualityCommon.Instance.ImageQualityCommand.Set18bitSwitc(new byte[] { (byte)(value ? 5 : 0) }) != ProtocalLibComomon.PackageResult.Success)
                         {
                             //发送失败，在下发过程中出现异常导致参数没发送成功，需要将本地18bit参数复位
                             send18Bit = false;

@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using LiveCharts;
 using LiveCharts.Configurations;
-using LiveCharts.Wpf;
 using System;
 using System.Windows;
 using Commom.Helper;
@@ -18,7 +17,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Nova.DMLayer.Object.CalibrationModule;
 using Nova.DMLayer.Object.ScanBoard;
 
 namespace ImageQualityEngine.MVVM
@@ -87,10 +85,6 @@ namespace ImageQualityEngine.MVVM
         /// </summary>
         private bool isEnbleEdit = false;
         /// <summary>
-        /// 目标色域可用状态
-        /// </summary>
-        private bool targetGamutIsEnable = true;
-        /// <summary>
         /// 填写日志tag
         /// </summary>
         private const string Tag = "ColorAssessReady";
@@ -117,14 +111,6 @@ namespace ImageQualityEngine.MVVM
         /// </summary>
         private double brightnessBefore;
         /// <summary>
-        /// 色温选择自动修正
-        /// </summary>
-        private System.Windows.Visibility _isCollectionSpeedUpVisibility = System.Windows.Visibility.Visible;
-        /// <summary>
-        /// 是否开启Pam模式显示
-        /// </summary>
-        private System.Windows.Visibility _isPAMVisibility = System.Windows.Visibility.Visible;
-        /// <summary>
         /// 颜色评估命令
         /// </summary>
         private RelayCommand _colorAssess;
@@ -137,62 +123,10 @@ namespace ImageQualityEngine.MVVM
         /// </summary>
         private RelayCommand _synSettingCommand;
         /// <summary>
-        /// 编辑自设定参数
-        /// </summary>
-        private RelayCommand _editcolorcustom;
-        /// <summary>
-        /// 删除自设定参数
-        /// </summary>
-        private RelayCommand _delcolorcustom;
-        /// <summary>
-        /// 是否自动模式
-        /// </summary>
-        private bool isAutoSelect;
-        /// <summary>
-        /// 是否手动模式
-        /// </summary>
-        private bool isManualSelect;
-        /// <summary>
-        /// 是否高级模式
-        /// </summary>
-        private bool isAdvanceSelect;
-        /// <summary>
-        /// 是否色域模式选中
-        /// </summary>
-        private bool isColourGamutSelect;
-        /// <summary>
-        /// 是否亮度选中
-        /// </summary>
-        private bool isBrightnessSelect;
-        /// <summary>
-        /// 是否灰度等级选中
-        /// </summary>
-        private bool isGrayLevelSelect;
-        /// <summary>
-        /// 是否色温选中
-        /// </summary>
-        private bool isColorTemperatureSelect;
-        /// <summary>
-        /// 是否色温覆盖选中
-        /// </summary>
-        private bool isColorTemperatureOverwriteSelect;
-        /// <summary>
         /// 当前色温状态：true：已标定，false：未标定
         /// </summary>
         private string isColorTempreture = ModeBase.GetLangStrEx("未标定", "img_Nostandardization");
         private bool? isColorTempreture2 = null;
-        /// <summary>
-        /// 是否可见
-        /// </summary>
-        private System.Windows.Visibility isLowGrayMGVisibility;
-        /// <summary>
-        /// 低灰增强是否选中
-        /// </summary>
-        private bool isLowGrayMGSelect;
-        /// <summary>
-        /// 低灰增强是否可用
-        /// </summary>
-        private bool isLowGrayMGEnable;
         /// <summary>
         /// 是否显示白点
         /// </summary>
@@ -333,7 +267,6 @@ namespace ImageQualityEngine.MVVM
         private int colorTemptureValue = 6500;
 
         private bool colorTemptureEnable = false;
-        private bool targetGamutIsOpen = true;
         private bool originalGamutIsSHow = false;
         /// <summary>
         /// 是否开启调色温加速

@@ -1,0 +1,9 @@
+namespace Common.ImageQuality.CommonData
+{
+    /// <summary>
+    /// Timings and switches of the image-quality collection.
+    /// </summary>
+    public class ImageQualityConstConfigValue
+    {
+    }
+}

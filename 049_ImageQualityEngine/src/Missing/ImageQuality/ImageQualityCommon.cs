@@ -1,0 +1,9 @@
+namespace ImageQuality
+{
+    /// <summary>
+    /// Holds the image-quality command set of the connected receiving cards.
+    /// </summary>
+    public class ImageQualityCommon
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.ImageQuality.CommonData
+{
+    /// <summary>
+    /// Brightness calibration: luminance before and after correction, peak and maximum.
+    /// </summary>
+    public class LEDBrightInfo
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.ImageQuality.CommonData
+{
+    /// <summary>
+    /// Low-gray (MG) calibration result.
+    /// </summary>
+    public class LowGrayMGInfo
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Nova.SampleFrameWork.Utilities
+{
+    /// <summary>
+    /// Waiting helpers.
+    /// </summary>
+    public static class ThreadUtils
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for InteractiveDataDisplay.WPF.Chart (the chart library is not served): a content
+// control that holds the plot area's extent; it draws no axes.
+using System.Windows.Controls;
+
+namespace InteractiveDataDisplay.WPF
+{
+    public class Chart : ContentControl
+    {
+        public double PlotWidth { get; set; } = 1;
+
+        public double PlotHeight { get; set; } = 1;
+    }
+}
