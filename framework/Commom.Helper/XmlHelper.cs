@@ -26,5 +26,19 @@ namespace Commom.Helper
                 return default(T);
             }
         }
+
+        /// <summary>
+        /// Reads the XML file at path into data; data is left as it was when the file is missing.
+        /// A file that is not T throws.
+        /// </summary>
+        public static void DeSerializeData<T>(string path, ref T data)
+        {
+            if (!File.Exists(path))
+                return;
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                data = (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+        }
     }
 }

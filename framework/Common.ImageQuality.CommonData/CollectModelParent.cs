@@ -1,9 +1,21 @@
+using Newtonsoft.Json;
+
 namespace Common.ImageQuality.CommonData
 {
     /// <summary>
-    /// The chip mode an image-quality collection belongs to.
+    /// The chip mode and frame rate an image-quality collection belongs to. It is the key of the
+    /// card's results (ReceiverCard.ChipListImageQuality): saved as JSON a key is its text, so its
+    /// text is its JSON, which reads back into the key.
     /// </summary>
     public class CollectModelParent
     {
+        public string ModeName { get; set; }
+
+        public float CollectHz { get; set; }
+
+        public override string ToString()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
     }
 }

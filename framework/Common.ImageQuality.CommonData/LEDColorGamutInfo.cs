@@ -1,9 +1,28 @@
 namespace Common.ImageQuality.CommonData
 {
     /// <summary>
-    /// A measured colour gamut and the target gamut it is corrected to.
+    /// A measured colour gamut (LEDColorGamnut), the target gamut it is corrected to, whether
+    /// the correction is on, and when it was measured.
     /// </summary>
     public class LEDColorGamutInfo
     {
+        public ColorGamut LEDColorGamnut { get; set; }
+
+        public ColorGamut TargetColorGamnut { get; set; }
+
+        public bool IsOpen { get; set; }
+
+        public string Time { get; set; }
+
+        public LEDColorGamutInfo DeepCopy()
+        {
+            return new LEDColorGamutInfo
+            {
+                LEDColorGamnut = LEDColorGamnut?.Clone(),
+                TargetColorGamnut = TargetColorGamnut?.Clone(),
+                IsOpen = IsOpen,
+                Time = Time,
+            };
+        }
     }
 }

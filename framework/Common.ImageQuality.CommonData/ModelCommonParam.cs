@@ -5,5 +5,14 @@ namespace Common.ImageQuality.CommonData
     /// </summary>
     public class ModelCommonParam
     {
+        /// <summary>The low-gray setting key (ImageEngineConverter turns it into its value).</summary>
+        public int GrayCoefficient { get; set; }
+
+        /// <summary>The gamma compensation.</summary>
+        public int GrayNumber { get; set; }
+
+        public bool IsCheckAirspace { get; set; }
+
+        public bool PhaseJitter { get; set; }
     }
 }

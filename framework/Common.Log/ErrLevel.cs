@@ -8,6 +8,26 @@ namespace Common.Log
         Information,
         Peak,
         Warning,
-        Error
+        Error,
+        /// <summary>Diagnostic detail.</summary>
+        Debug,
+        /// <summary>A failure the program cannot go on from.</summary>
+        Fatal,
+
+        // The same levels under the names callers give them.
+        Info = Information,
+        NORMAL = Information,
+        Warn = Warning,
+        ERROR = Error,
+        FAULT = Error,
+        DEBUG = Debug,
+        DEBUG3RD = Debug,
+        TEST3rd = Debug,
+        FATAL_ERROR = Fatal,
+        FATAL = Fatal,
+        FatalError = Fatal,
+        Err = Error,
+        High = Error,
+        warning = Warning,
     }
 }

@@ -35,6 +35,17 @@ namespace Common.Log
         /// <summary>
         /// An exception's entry; every PathEnum goes to the one log.
         /// </summary>
+        public static void WriteLog(string caption, Exception ex)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = ErrLevel.Error });
+        }
+
+        /// <summary>Logs where the caller stands: caption and the current call stack.</summary>
+        public static void LogStackTrace(string caption)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = Environment.StackTrace, ErrLevel = ErrLevel.Debug });
+        }
+
         public static void WriteLog(string caption, Exception ex, ErrLevel errLevel, PathEnum path)
         {
             WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = errLevel });

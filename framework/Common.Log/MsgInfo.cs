@@ -10,5 +10,11 @@ namespace Common.Log
         public string Content { get; set; }
 
         public ErrLevel ErrLevel { get; set; } = ErrLevel.Information;
+
+        /// <summary>The log the entry belongs to.</summary>
+        public PathEnum FileNamePath { get; set; }
+
+        /// <summary>When the entry was made, as the caller writes it.</summary>
+        public string AddTime { get; set; }
     }
 }

@@ -5,6 +5,26 @@ namespace Common.Log
     /// </summary>
     public enum PathEnum
     {
-        Json
+        Json,
+        Service,
+
+        // The logs the image-quality parts name; every PathEnum goes to the one log.
+        Transfor,
+        DefaultPath,
+        OptitionLog,
+        Base,
+        Temp,
+        RelativeServer,
+        Collection,
+        CollectPath,
+        BllLogPath,
+        Exception,
+        UI,
+        Common,
+        Normal,
+        ImageDebug,
+        log,
+        UserData,
+        LogZero
     }
 }

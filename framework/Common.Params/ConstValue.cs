@@ -29,5 +29,55 @@ namespace Common.Params
         /// take the new texts.
         /// </summary>
         public static Action SwitchLanguage;
+
+        /// <summary>
+        /// The program's settings and state that every screen shares.
+        /// </summary>
+        public static ConstValue Instance { get; } = new ConstValue();
+
+        /// <summary>
+        /// The program's main window (owner of its wait windows); null until it is shown.
+        /// </summary>
+        public static System.Windows.Window MainView;
+
+        /// <summary>
+        /// Raised when a chip mode is renamed: the old name, the new name.
+        /// </summary>
+        public static Action<string, string> MutiModeRenameEvent;
+
+        /// <summary>
+        /// Whether the program runs as the cabinet tool (several modes and frame rates in the
+        /// image-quality panel) rather than the stand-alone image-quality tool.
+        /// </summary>
+        public bool IsCabinetTool { get; set; }
+
+        /// <summary>
+        /// True while no image-quality collection runs (pause and resume act only during one).
+        /// </summary>
+        public bool ImageQualityIsStart { get; set; } = true;
+
+        /// <summary>
+        /// Whether a frame rate is ticked in the image-quality panel.
+        /// </summary>
+        public bool IsEnableQualityEnable { get; set; }
+
+        /// <summary>
+        /// Whether the panel is being filled from a saved or edited configuration (its setters
+        /// then send nothing to the cards and change no other choice).
+        /// </summary>
+        public bool IsEditing { get; set; }
+
+        /// <summary>
+        /// Whether the correction is switched on whatever the card's correction type.
+        /// </summary>
+        public bool IsForceAdjust { get; set; }
+
+        /// <summary>
+        /// The addresses of the fine-gray coefficients and magnitudes on cards with a CBB
+        /// (ConstFunctionList.IsSupportScanCbb).
+        /// </summary>
+        public uint GrayCoefficientCBBAddr { get; set; } = 0x37000800;
+
+        public uint GrayMagnitudeCBBAddr { get; set; } = 0x37000201;
     }
 }

@@ -12,5 +12,18 @@ namespace Nova.DMLayer.Common
         /// The chip list: the driver and decode chips offered, by vendor and series.
         /// </summary>
         public static readonly string ChipConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Config\ChipConfig.xml");
+
+        /// <summary>
+        /// The gray levels put on the screen by the image-quality collection: nGray_{depth}.txt
+        /// for a gray depth, nGray_White.txt for the colour temperature.
+        /// </summary>
+        public static readonly string GrayGammaFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resource", "GrayGamma");
+
+        /// <summary>
+        /// Where the image-quality collection writes its readings and results.
+        /// </summary>
+        public static readonly string FineGrayOutputFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Output", "FineGray");
+
+        public static readonly string FineGraySpeedUpOutputFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Output", "FineGraySpeedUp");
     }
 }

@@ -249,10 +249,10 @@ namespace ImageQualityEngine.MVVM
         {
             get => _lowGraySet; set
             {
-                // The input is rounded to one decimal, fixed up by the converter, and rounded
-                // again. Setting this property also overwrites ModelCommonParam.GrayCoefficient,
-                // so even the constructor's assignment writes the key back.
-                _lowGraySet = Math.Round(ImageEngineConverter.FixLowGraySetDisplay(Math.Round(value, 1)), 1);
+                // The input is fixed up to an allowed value by the converter. Setting this
+                // property also overwrites ModelCommonParam.GrayCoefficient, so even the
+                // constructor's assignment writes the key back.
+                _lowGraySet = ImageEngineConverter.FixLowGraySetDisplay(value);
                 var tmpKeyVal = ImageEngineConverter.ConvertLowGraySetDisplayToKey(_lowGraySet);
                 ModelCommonParam.GrayCoefficient = tmpKeyVal;
                 RaisePropertyChanged("LowGraySet");

@@ -29,7 +29,7 @@ namespace ImageQualityEngine.MVVM
         private void SendIPParams()
         {
 
-            CommonData.MGAlgorithmConfig mGAlgorithmConfig = new CommonData.MGAlgorithmConfig();
+            MGAlgorithmConfig mGAlgorithmConfig = new MGAlgorithmConfig();
             // The path is built from Environment.CurrentDirectory, so the file is found only when
             // the process runs from the folder that holds Resource\Config. The config object is
             // passed by ref, so whatever the deserializer fills in is what gets sent.

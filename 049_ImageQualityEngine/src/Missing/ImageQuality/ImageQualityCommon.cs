@@ -5,5 +5,8 @@ namespace ImageQuality
     /// </summary>
     public class ImageQualityCommon
     {
+        public static ImageQualityCommon Instance { get; } = new ImageQualityCommon();
+
+        public ImageQualityCommand ImageQualityCommand { get; } = new ImageQualityCommand();
     }
 }

@@ -45,14 +45,13 @@ namespace ImageQualityEngine.Collection
         }
 
         /// <summary>
-        /// The gray levels measured for a gray depth: the numbers of GrayGammaFilePath\nGray_{depth}.txt,
-        /// or null when there is no such file. (Low-effective chips drop the levels above their
-        /// maximum; the callers do that.)
+        /// The gray levels measured for a gray depth (the gray file of the depth, see
+        /// FineGrayCoefManger.CroppingGrayGammaTable; empty without one). Low-effective chips drop
+        /// the levels above their maximum; the callers do that.
         /// </summary>
         public int[] GetGammaArrayFromFile(int grayDepth, bool isLowEffective)
         {
-            var numbers = ReadNumbers(Path.Combine(ApplicationConstants.GrayGammaFilePath, $"nGray_{grayDepth}.txt"));
-            return numbers?.Select(x => (int)x).ToArray();
+            return FineGrayCoefManger.CroppingGrayGammaTable((uint)grayDepth, false, 0);
         }
 
         /// <summary>The white gray levels of a file (nGray_White.txt), or an empty array when it is missing.</summary>
