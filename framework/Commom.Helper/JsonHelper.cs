@@ -8,9 +8,15 @@ namespace Commom.Helper
     /// </summary>
     public static class JsonHelper
     {
-        public static string ToJson(object obj, bool indented = false)
+        public static string ToJson(this object obj, bool indented = false)
         {
             return JsonConvert.SerializeObject(obj, indented ? Formatting.Indented : Formatting.None);
+        }
+
+        /// <summary>A copy made by writing the object to JSON and reading it back.</summary>
+        public static T DeepCopy<T>(this T obj)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(obj));
         }
 
         public static T FromJson<T>(string json)

@@ -124,6 +124,17 @@ namespace Common.ImageQuality.CommonData
             return new Tuple<short[], double>(coef, attenuation);
         }
 
+        /// <summary>
+        /// The RGB (linear, 0 to 1) to XYZ matrix of a gamut, its white at luminance 1; null when a
+        /// point is missing.
+        /// </summary>
+        public static double[,] GetRgbToXyz(ColorGamut colorGamut)
+        {
+            if (!HasPrimaries(colorGamut) || colorGamut.WhitePoint == null)
+                return null;
+            return RgbToXyz(colorGamut, colorGamut.WhitePoint.X, colorGamut.WhitePoint.Y);
+        }
+
         private static bool HasPrimaries(ColorGamut g)
         {
             return g?.RedPoint != null && g.GreenPoint != null && g.BluePoint != null

@@ -50,5 +50,11 @@ namespace Common.Log
         {
             WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = errLevel });
         }
+
+        /// <summary>An information entry.</summary>
+        public static void WriteInfo(string content, PathEnum path)
+        {
+            WriteLog(new MsgInfo { Content = content, ErrLevel = ErrLevel.Information, FileNamePath = path });
+        }
     }
 }

@@ -26,6 +26,47 @@ namespace Controls.MessageBox
             System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, ToImage(image));
         }
 
+        public static void ShowSuccess(string message)
+        {
+            Show(message, NovaMessageBoxImage.Success);
+        }
+
+        /// <summary>
+        /// Asks with the given buttons; true when the user answers OK or Yes.
+        /// </summary>
+        public static bool Show(string message, MessageBoxButton button)
+        {
+            return Show(string.Empty, message, button);
+        }
+
+        /// <summary>
+        /// Asks to confirm: the message, a second line under it, and the texts of the OK and
+        /// Cancel buttons; true when the user confirms.
+        /// </summary>
+        public static bool ShowTwoLine(string title, string message, string secondLine, string okText, string cancelText)
+        {
+            string text = string.IsNullOrEmpty(secondLine) ? message : message + "\n" + secondLine;
+            return Show(title, $"{text}\n\n{okText} / {cancelText}", MessageBoxButton.OKCancel);
+        }
+
+        /// <summary>
+        /// Offers two choices besides cancelling: 2 for the first, 3 for the second, 1 when the
+        /// user cancels (0 is never returned here: the dialog cannot be dismissed otherwise).
+        /// </summary>
+        public static int ShowAndViewSelect(string title, string message, string okText, string cancelText, string firstChoice, string secondChoice)
+        {
+            string text = $"{message}\n\n{okText}: {firstChoice}\n{secondChoice}\n{cancelText}";
+            switch (System.Windows.MessageBox.Show(text, title, MessageBoxButton.YesNoCancel))
+            {
+                case MessageBoxResult.Yes:
+                    return 2;
+                case MessageBoxResult.No:
+                    return 3;
+                default:
+                    return 1;
+            }
+        }
+
         private static MessageBoxImage ToImage(NovaMessageBoxImage image)
         {
             switch (image)

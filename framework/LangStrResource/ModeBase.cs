@@ -26,6 +26,14 @@ namespace LangStrResource
             }
         }
 
+        /// <summary>
+        /// The text under key, or defaultStr (GetLangStrEx with its arguments the other way round).
+        /// </summary>
+        public static string GetResource(string key, string defaultStr)
+        {
+            return GetLangStrEx(defaultStr, key);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string FindLangStr(string key)
         {

@@ -17,6 +17,9 @@ namespace ProtocalLibComomon
         BodyError,
         NotSupportCcmd,
         ErrorFrame,
-        NotSpefic
+        NotSpefic,
+
+        /// <summary>The device did not take the request (DeviceError).</summary>
+        FailDevice = DeviceError
     }
 }

@@ -8,7 +8,10 @@
 //   0x020004D4..DF       the hit-screen gray levels R, G, B (32-bit), of the card's maximum gray
 //                        (capability bytes 93/94)
 //   capability 1/486, 2/483, 3/484, 4/485: global, R, G, B brightness (12 bits, stored << 4)
+//   0x0F002000           the colour correction: on (1), then the 3 × 3 matrix (16 bits, 1.0 = 4096)
+//                        applied to the linear R, G, B
 using System;
+using System.Linq;
 using ProtocalLibComomon;
 using Stubs.Device;
 
@@ -17,6 +20,7 @@ namespace CA410
     public class ScreenMeter : ILingtGunable
     {
         private const uint Capability = 0x02000000;
+        private const uint ColorAdjust = 0x0F002000;
 
         // The panel's primaries: CIE x, y and full-white luminance (cd/m²) of each channel.
         private static readonly double[,] Primaries =
@@ -58,11 +62,19 @@ namespace CA410
                 }
             }
 
+            double[] linear = level.Select(l => Math.Pow(l, 2.2)).ToArray();
+            byte[] adjust = _store.Read(DeviceKind.ReceivingCard, 0, 0, 0, ColorAdjust, 19);
+            if (adjust != null && adjust[0] == 1)
+            {
+                linear = Enumerable.Range(0, 3).Select(r => Math.Max(0, Math.Min(1,
+                    Enumerable.Range(0, 3).Sum(c => BitConverter.ToInt16(adjust, 1 + 2 * (r * 3 + c)) / 4096.0 * linear[c])))).ToArray();
+            }
+
             double global = Brightness(cap, 1, 486);
             double x = 0, y = 0, z = 0;
             for (int c = 0; c < 3; c++)
             {
-                double lum = Primaries[c, 2] * Math.Pow(level[c], 2.2) * global * Brightness(cap, 2 + c, 483 + c);
+                double lum = Primaries[c, 2] * linear[c] * global * Brightness(cap, 2 + c, 483 + c);
                 double px = Primaries[c, 0], py = Primaries[c, 1];
                 x += lum * px / py;
                 y += lum;

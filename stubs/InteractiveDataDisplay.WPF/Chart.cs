@@ -9,5 +9,8 @@ namespace InteractiveDataDisplay.WPF
         public double PlotWidth { get; set; } = 1;
 
         public double PlotHeight { get; set; } = 1;
+
+        /// <summary>Whether the plot area follows the data (PlotWidth and PlotHeight are then set by the caller).</summary>
+        public bool IsAutoFitEnabled { get; set; } = true;
     }
 }

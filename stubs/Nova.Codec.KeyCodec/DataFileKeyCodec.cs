@@ -39,5 +39,29 @@ namespace Nova.Codec.KeyCodec
                 return false;
             }
         }
+
+        /// <summary>Writes data to the file encrypted (here: as it is); false when it cannot.</summary>
+        public static bool EncryptDatatoFile(byte[] data, string path)
+        {
+            byte[] cipher = null;
+            if (!EncryptData(data, ref cipher))
+                return false;
+            try
+            {
+                System.IO.File.WriteAllBytes(path, cipher);
+                return true;
+            }
+            catch (System.IO.IOException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Reads and decrypts a file written by EncryptDatatoFile; false when it is missing.</summary>
+        public static bool DecryptFiletoData(string path, out byte[] data)
+        {
+            data = null;
+            return System.IO.File.Exists(path) && DecryptData(System.IO.File.ReadAllBytes(path), out data);
+        }
     }
 }

@@ -52,6 +52,9 @@ namespace ChipCommon.Enums
         /// <summary>
         /// 初始化: a chip's first set-up, which the loader hands a chip it has just created
         /// </summary>
-        Init = Add
+        Init = Add,
+
+        /// <summary>Set up to send its parameters to the connected cards.</summary>
+        Connected
     }
 }

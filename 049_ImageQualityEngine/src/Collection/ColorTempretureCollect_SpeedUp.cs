@@ -506,7 +506,7 @@ namespace ImageQualityEngine.Collection
             // supported; otherwise 0.
             uint addr = (uint)((ConstValue.Instance.IsCabinetTool == false && ConstFunctionList.Instance.IsSupportScanCbb) ? ConstValue.Instance.GrayCoefficientCBBAddr : 0);
             if (ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayCoefficient(new Tuple<byte[], byte[], byte[]>(lED_Parameters.coefcalired.Select(x => (byte)x).ToArray(),
-                    lED_Parameters.coefcaligreen.Select(x => (byte)x).ToArray(), lED_Parameters.coefcaliblue.Select(x => (byte)x).ToArray()), null, false, addr) != ErrorCodes.RESULT_OK)
+                    lED_Parameters.coefcaligreen.Select(x => (byte)x).ToArray(), lED_Parameters.coefcaliblue.Select(x => (byte)x).ToArray()), null, false, addr) != ProtocalLibComomon.PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("上传精细灰度系数失败！", "img_UpMagicGrayFailed") });
             }
@@ -517,7 +517,7 @@ namespace ImageQualityEngine.Collection
                 if (ConstFunctionList.Instance.IsSupportScanCbb)
                 {
                     addr = ConstValue.Instance.IsCabinetTool ? 0 : ConstValue.Instance.GrayMagnitudeCBBAddr;
-                    if (ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(lED_Parameters.CaliLUTSubSecMagBits.Select(x => (byte)x).ToArray(), null, false, addr) != ErrorCodes.RESULT_OK)
+                    if (ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(lED_Parameters.CaliLUTSubSecMagBits.Select(x => (byte)x).ToArray(), null, false, addr) != ProtocalLibComomon.PackageResult.Success)
                     {
                         CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                         return;
@@ -525,7 +525,7 @@ namespace ImageQualityEngine.Collection
                 }
                 else
                 {
-                    if (ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitude(lED_Parameters.CaliLUTSubSecMagBits.Select(x => (byte)x).ToArray(), null, false, 0) != ErrorCodes.RESULT_OK)
+                    if (ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitude(lED_Parameters.CaliLUTSubSecMagBits.Select(x => (byte)x).ToArray(), null, false, 0) != ProtocalLibComomon.PackageResult.Success)
                     {
                         CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                         return;

@@ -888,7 +888,7 @@ namespace ImageQualityEngine.MVVM
                             if (coef == null || coef.Item1 == null) { }
                             else
                             {
-                                int result = ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(true, coef.Item1);
+                                int result = (int)ImageQuality.ImageQualityCommon.Instance.ImageQualityCommand.UpLoadColorAdjustCoefficient(true, coef.Item1);
                                 // A non-zero result from the upload is logged as an error. The
                                 // dialog is not told, and it keeps the edited values.
                                 if (result != 0)

@@ -410,7 +410,7 @@ namespace ImageQualityEngine.MVVM
                             // imported data.
                             foreach (Func<Tuple<int, object, ImageEngineCollectInfo>, Tuple<bool, object>> dlg in actions)
                             {
-                                returns.Add(dlg(Tuple.Create(3,keyValues.FirstOrDefault(x=>x.Item1 == item.Item2).Item2,default(ImageEngineCollectInfo))));
+                                returns.Add(dlg(Tuple.Create<int, object, ImageEngineCollectInfo>(3,keyValues.FirstOrDefault(x=>x.Item1 == item.Item2).Item2,default(ImageEngineCollectInfo))));
                             }
                             if (!returns.Exists(r => r.Item1))
                             {
@@ -452,7 +452,7 @@ namespace ImageQualityEngine.MVVM
                             // On failure the stored data is cleared the same way as "delete": code
                             // 2 to the subscribers, an empty ImageEngineCollectInfo, cleared
                             // panel, and IsComplete null.
-                            ConstValue_ImageQuality.RetrurnResult?.Invoke(Tuple.Create(2, keyValues.FirstOrDefault(x => x.Item1 == item.Item2).Item2, default(ImageEngineCollectInfo)));
+                            ConstValue_ImageQuality.RetrurnResult?.Invoke(Tuple.Create<int, object, ImageEngineCollectInfo>(2, keyValues.FirstOrDefault(x => x.Item1 == item.Item2).Item2, default(ImageEngineCollectInfo)));
                             CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality[item.Item2] = new ImageEngineCollectInfo();
                             ((ImageQualityRight_VM)item.Item2.UserControl.DataContext).ClearParams();
                             item.Item2.IsComplete = null;
@@ -612,7 +612,7 @@ namespace ImageQualityEngine.MVVM
                             NovaMessageBox.Show(ModeBase.GetLangStrEx("未做过画质标定，无法清除", "img_noImagecantClear"), NovaMessageBoxImage.Warning);
                             return;
                         }
-                        ConstValue_ImageQuality.RetrurnResult?.Invoke(Tuple.Create(2, keyValues.FirstOrDefault(x => x.Item1 == item.Item2).Item2, default(ImageEngineCollectInfo)));
+                        ConstValue_ImageQuality.RetrurnResult?.Invoke(Tuple.Create<int, object, ImageEngineCollectInfo>(2, keyValues.FirstOrDefault(x => x.Item1 == item.Item2).Item2, default(ImageEngineCollectInfo)));
                         CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality[item.Item2] = new ImageEngineCollectInfo();
                         ((ImageQualityRight_VM)item.Item2.UserControl.DataContext).ClearParams();
                         item.Item2.IsComplete = null;
@@ -1315,7 +1315,7 @@ namespace ImageQualityEngine.MVVM
                                         // Code 1 hands the finished result to every RetrurnResult
                                         // subscriber. The frequency model from keyValues is the
                                         // key.
-                                        ConstValue_ImageQuality.RetrurnResult.Invoke(Tuple.Create(1, keyValues.FirstOrDefault(x => x.Item1 == item).Item2, imageEngineCollectInfo));
+                                        ConstValue_ImageQuality.RetrurnResult.Invoke(Tuple.Create<int, object, ImageEngineCollectInfo>(1, keyValues.FirstOrDefault(x => x.Item1 == item).Item2, imageEngineCollectInfo));
                                     }
                                     else
                                     {

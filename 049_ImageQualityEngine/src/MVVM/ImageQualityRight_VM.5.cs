@@ -436,7 +436,7 @@ namespace ImageQualityEngine.MVVM
 
                                                 // The current IsXbitEN state decides what
                                                 // Send22BBitStatus sends.
-                                                Send22BBitStatus(CommonData.ON_OFF_State.Instance.IsXbitEN);
+                                                Send22BBitStatus(ON_OFF_State.Instance.IsXbitEN);
                                             }
                                         }
                                         finally

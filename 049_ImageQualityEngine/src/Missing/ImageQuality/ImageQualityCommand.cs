@@ -230,6 +230,12 @@ namespace ImageQuality
             return Write(XBitEnableAddr, new[] { value }, listEquipment, isBroadcast);
         }
 
+        /// <summary>Writes the 22bit+ register whole (enable bits and bit width).</summary>
+        public PackageResult SetScannerXBitEN(byte value, List<AbstractEquipment> listEquipment = null, bool isBroadcast = false)
+        {
+            return Write(XBitEnableAddr, new[] { value }, listEquipment, isBroadcast);
+        }
+
         public PackageResult SetGrayCoefficientEN(byte value, List<AbstractEquipment> listEquipment = null, bool isBroadcast = false)
         {
             return Write(GrayCoefficientEnableAddr, new[] { value }, listEquipment, isBroadcast);
