@@ -24,6 +24,7 @@ using Controls.MessageBox;
 using Nova.DMLayer.Object;
 using Common.Public.Models;
 using Singleton;
+using ChipManager = Nova.DMLayer.Object.ChipManager;
 
 namespace ImageQualityEngine
 {

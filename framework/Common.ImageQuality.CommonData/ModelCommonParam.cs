@@ -6,10 +6,10 @@ namespace Common.ImageQuality.CommonData
     public class ModelCommonParam
     {
         /// <summary>The low-gray setting key (ImageEngineConverter turns it into its value).</summary>
-        public int GrayCoefficient { get; set; }
+        public byte GrayCoefficient { get; set; }
 
         /// <summary>The gamma compensation.</summary>
-        public int GrayNumber { get; set; }
+        public byte GrayNumber { get; set; }
 
         public bool IsCheckAirspace { get; set; }
 

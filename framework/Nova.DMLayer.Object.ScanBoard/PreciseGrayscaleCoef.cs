@@ -17,5 +17,20 @@ namespace Nova.DMLayer.Object.ScanBoard
         public byte[] Magnitude { get; set; }
 
         public byte[] ColorGamutData { get; set; }
+
+        /// <summary>The frame rate of the entry: a fixed rate, or the top of a range.</summary>
+        public float FixedValue { get; set; }
+
+        public float RangeValueMax { get; set; }
+
+        // The coefficients under the names the image-quality parts give them.
+        [Newtonsoft.Json.JsonIgnore]
+        public byte[] RGrayCoefData { get => RCoefData; set => RCoefData = value; }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public byte[] GGrayCoefData { get => GCoefData; set => GCoefData = value; }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public byte[] BGrayCoefData { get => BCoefData; set => BCoefData = value; }
     }
 }

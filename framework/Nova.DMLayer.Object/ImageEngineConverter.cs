@@ -29,9 +29,9 @@ namespace Nova.DMLayer.Object
         }
 
         /// <summary>The key of an allowed value (the nearest one for any other).</summary>
-        public static int ConvertLowGraySetDisplayToKey(double value)
+        public static byte ConvertLowGraySetDisplayToKey(double value)
         {
-            return Array.IndexOf(LowGrayValues, FixLowGraySetDisplay(value));
+            return (byte)Array.IndexOf(LowGrayValues, FixLowGraySetDisplay(value));
         }
     }
 }

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ThirdGenProtocolLib;
+using ChipManager = Nova.DMLayer.Object.ChipManager;
 
 namespace ImageQualityEngine.MVVM
 {

@@ -1086,20 +1086,20 @@ namespace ImageQualityEngine.MVVM
                     {
                         ScanboardAddr = 0x200017C,
                         DataThree = regValue1
-                    }, true, isSync: true);
+                    }, true, isWaitResult: true);
                     // The two auxiliary registers are written before the PAM bit is toggled, and
                     // each write is synchronous, so the order is kept.
                     ScanBoardAccessor.SendScanBoardParameters.Instance.Accessor.SendData(new ThirdGenProtocolLib.PackageRequestV3
                     {
                         ScanboardAddr = 0x20001EC,
                         DataThree = regValue2
-                    }, true, isSync: true);
+                    }, true, isWaitResult: true);
                     //开显PAM
                     ScanBoardAccessor.SendScanBoardParameters.Instance.Accessor.SendData(new ThirdGenProtocolLib.PackageRequestV3
                     {
                         ScanboardAddr = 0x1B000004,
                         DataThree = regValue3
-                    }, true, isSync: true);
+                    }, true, isWaitResult: true);
                     break;
             }
 

@@ -20,6 +20,7 @@ using ImageQuality;
 using InteractiveDataDisplay.WPF;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.DisplayParam;
 using Nova.DMLayer.Object.ChipManager;
 using Nova.DMLayer.Object.RegValue;
 using Newtonsoft.Json;
@@ -116,7 +117,7 @@ namespace ImageQualityEngine.MVVM
                         var comp = ConstFunctionList.Instance.IsSupportNew22bit==false ? 0 : modelCommonParam?.Item2?.GrayNumber??0;
                         var lowgraySet =ConstFunctionList.Instance.IsSupportNew22bit==false ?2 : modelCommonParam?.Item2?.GrayCoefficient??2; 
                         comp1 = comp;
-                        lowgraySet1 = lowgraySet;
+                        lowgraySet1 = (byte)lowgraySet;
                     }
                     
                 }

@@ -38,6 +38,7 @@ using Path = System.IO.Path;
 using FrameWork.GlobalCommon;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
+using ChipManager = Nova.DMLayer.Object.ChipManager;
 
 namespace ImageQualityEngine.MVVM
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Common.ImageQuality.CommonData;
 using Nova.DMLayer.Common;
-using Nova.DMLayer.Common.Enum;
 using Nova.DMLayer.Object.ChipManager;
 using Nova.DMLayer.Object.RegValue;
 using ScanBoardAccessor.Opration;
