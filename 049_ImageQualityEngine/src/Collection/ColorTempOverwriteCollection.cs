@@ -149,9 +149,9 @@ namespace ImageQualityEngine.Collection
             // observed by the caller.
             Task.Run(() =>
             {
-                // The UI state is set to Ongoing but is never reset here after the callback
-                // returns.
-                CollectState = CollectStateEnum.Ongoing;
+                // The target is all this collector produces, so it is complete when it hands it
+                // on: the colour temperature collector waits for that state.
+                CollectState = CollectStateEnum.COMPLETED;
 
                 // Runs on a thread-pool thread, so the callback must marshal to the UI thread
                 // itself before touching Windows Forms controls. WhiteOverData is null here if

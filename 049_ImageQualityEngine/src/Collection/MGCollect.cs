@@ -1257,7 +1257,7 @@ namespace ImageQualityEngine.Collection
               Data[1159],
               (byte)0x07,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMR & 0xFF)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMR >> 8) & 0xFF)
           );
 
             Data[1160] = Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation.ByteOperation.SetBitsValue
@@ -1265,7 +1265,7 @@ namespace ImageQualityEngine.Collection
               Data[1160],
               (byte)0x01,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMR & 0x0003)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMR >> 16) & 0x0003)
           );
 
             Data[1161] = Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation.ByteOperation.SetBitsValue
@@ -1281,7 +1281,7 @@ namespace ImageQualityEngine.Collection
               Data[1162],
               (byte)0x07,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMG & 0xFF)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMG >> 8) & 0xFF)
           );
 
             Data[1163] = Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation.ByteOperation.SetBitsValue
@@ -1289,7 +1289,7 @@ namespace ImageQualityEngine.Collection
               Data[1163],
               (byte)0x01,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMG & 0x0003)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMG >> 16) & 0x0003)
           );
 
             Data[1164] = Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation.ByteOperation.SetBitsValue
@@ -1305,7 +1305,7 @@ namespace ImageQualityEngine.Collection
               Data[1165],
               (byte)0x07,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMB & 0xFF)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMB >> 8) & 0xFF)
           );
 
             Data[1166] = Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation.ByteOperation.SetBitsValue
@@ -1313,7 +1313,7 @@ namespace ImageQualityEngine.Collection
               Data[1166],
               (byte)0x01,
               (byte)0,
-              (byte)(this.MGConfig.IPParams.InCfgForcePWMB & 0x0003)
+              (byte)((this.MGConfig.IPParams.InCfgForcePWMB >> 16) & 0x0003)
           );
 
             // The stored value is the configured gain minus 1. A configured 1 is stored as 0, and

@@ -108,10 +108,9 @@ namespace ImageQualityEngine.MVVM
                             }
                             if (ConstFunctionList.Instance.IsSupportScanCbb)
                             {
-                                // The CBB address takes the decimal value SelectIndex * 2000 + 201
-                                // and reads its digits as hex. SelectIndex 0 gives "3700201", and
-                                // SelectIndex 1 gives "37002201".
-                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(result.Magnitudes, null, false, Convert.ToUInt32(string.Format("3700{0}", SelectIndex * 2000 + 201), 16)) != 0)
+                                // Each frame rate's magnitudes lie 0x2000 apart from 0x37000201:
+                                // SelectIndex 0 gives 0x37000201, and SelectIndex 1 gives 0x37002201.
+                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(result.Magnitudes, null, false, (uint)(0x37000201 + SelectIndex * 0x2000)) != 0)
                                 {
                                     return;
                                 }

@@ -1880,7 +1880,7 @@ namespace ImageQualityEngine.MVVM
                 var vm = model.UserControl.DataContext as ImageQualityRight_VM;
                 if (vm == null)
                     continue;
-                vm.ColourGamut_ItemSource.Remove(colorGamut);
+                vm.ColourGamut_ItemSource.Remove(vm.ColourGamut_ItemSource.FirstOrDefault(x => x.Key == colorGamut.Key));
             }
         }
 

@@ -456,12 +456,12 @@ namespace ImageQualityEngine.MVVM
                             Y = 0.08,
                             Lum = 291.38
                         };
-                        // The white point starts at the same coordinates and luminance as red.
+                        // The white point starts as the mix of the three points above.
                         O_DefaultColorGamut.WhitePoint = new OneColorPoint()
                         {
-                            X = 0.69,
-                            Y = 0.3,
-                            Lum = 809.06
+                            X = 0.3099,
+                            Y = 0.3262,
+                            Lum = 2897.01
                         };
                     }
                     // The grid is built only once. Later ticks reuse it even if

@@ -258,9 +258,8 @@ namespace ImageQualityEngine.MVVM
                     };
                     configForcePWMEn.SendData(ForcePWMEn);
 
-                    // Each ForcePWM colour takes three consecutive addresses. The first two get
-                    // the value masked with 0x00FF and the third gets it masked with 0x0003. For
-                    // example, 0x0102 sends 0x02, 0x02 and 0x02.
+                    // Each ForcePWM colour takes three consecutive addresses: bits 0-7, bits 8-15
+                    // and bits 16-17. For example, 0x10102 sends 0x02, 0x01 and 0x01.
                     IDataAccessor configForcePWMR_LB = SendScanBoardParameters.Instance.Accessor;
                     PackageRequestV3 ForcePWMR_LB = new PackageRequestV3
                     {
@@ -273,16 +272,15 @@ namespace ImageQualityEngine.MVVM
                     PackageRequestV3 ForcePWMR_LB1 = new PackageRequestV3
                     {
                         ScanboardAddr = 0x02000487,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMR & 0x00FF) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMR >> 8) & 0x00FF) }
                     };
                     configForcePWMR_LB1.SendData(ForcePWMR_LB1);
 
-                    // Only the lowest two bits of InCfgForcePWMR reach this address.
                     IDataAccessor configForcePWMR_HB = SendScanBoardParameters.Instance.Accessor;
                     PackageRequestV3 ForcePWMR_HB = new PackageRequestV3
                     {
                         ScanboardAddr = 0x02000488,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMR & 0x0003) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMR >> 16) & 0x0003) }
                     };
                     configForcePWMR_HB.SendData(ForcePWMR_HB);
 
@@ -299,7 +297,7 @@ namespace ImageQualityEngine.MVVM
                     PackageRequestV3 ForcePWMG_LB1 = new PackageRequestV3
                     {
                         ScanboardAddr = 0x0200048A,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMG & 0x00FF) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMG >> 8) & 0x00FF) }
                     };
                     configForcePWMG_LB1.SendData(ForcePWMG_LB1);
 
@@ -307,7 +305,7 @@ namespace ImageQualityEngine.MVVM
                     PackageRequestV3 ForcePWMG_HB = new PackageRequestV3
                     {
                         ScanboardAddr = 0x0200048B,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMG & 0x0003) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMG >> 16) & 0x0003) }
                     };
                     configForcePWMG_HB.SendData(ForcePWMG_HB);
 
@@ -323,7 +321,7 @@ namespace ImageQualityEngine.MVVM
                     PackageRequestV3 ForcePWMB_LB1 = new PackageRequestV3
                     {
                         ScanboardAddr = 0x0200048D,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMB & 0x00FF) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMB >> 8) & 0x00FF) }
                     };
                     configForcePWMB_LB1.SendData(ForcePWMB_LB1);
 
@@ -331,7 +329,7 @@ namespace ImageQualityEngine.MVVM
                     PackageRequestV3 ForcePWMB_HB = new PackageRequestV3
                     {
                         ScanboardAddr = 0x0200048E,
-                        DataThree = new byte[] { (byte)(mGAlgorithmConfig.IPParams.InCfgForcePWMB & 0x0003) }
+                        DataThree = new byte[] { (byte)((mGAlgorithmConfig.IPParams.InCfgForcePWMB >> 16) & 0x0003) }
                     };
                     configForcePWMB_HB.SendData(ForcePWMB_HB);
 

@@ -185,9 +185,9 @@ namespace ImageQualityEngine.MVVM
                     //数量级
                     if (Common.Params.ConstFunctionList.Instance.IsSupportScanCbb)
                     {
-                        // sw is formatted in decimal and then parsed as hex: sw = 0 gives
-                        // "3700201" (0x03700201), and sw = 1 gives "37002201" (0x37002201).
-                        baseAddr = _needWriteDefaultFromCommin ? Common.Params.ConstValue.Instance.GrayMagnitudeCBBAddr : Convert.ToUInt32($"3700{sw * 2000 + 201}", 16);
+                        // Each frame rate's magnitudes lie 0x2000 apart from 0x37000201: sw = 0 gives
+                        // 0x37000201, and sw = 1 gives 0x37002201.
+                        baseAddr = _needWriteDefaultFromCommin ? Common.Params.ConstValue.Instance.GrayMagnitudeCBBAddr : (uint)(0x37000201 + sw * 0x2000);
                         if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(fineGrayInfo.Magnitudes, null, false, baseAddr) != 0x00)
                             return;
                     }

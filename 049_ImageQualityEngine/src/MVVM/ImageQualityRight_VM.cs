@@ -340,14 +340,14 @@ namespace ImageQualityEngine.MVVM
             // Registers the X/Y mapping for MeauureModel with LiveCharts globally, so it applies
             // to every chart using that type, not only this one.
             Charting.For<MeauureModel>(mapper, SeriesOrientation.All);
-            // These are the same fixed points InitLEDColorGamutInfo uses. White repeats the red
-            // values in both places.
+            // These are the same fixed points InitLEDColorGamutInfo uses. White is the mix of the
+            // three: their luminances added, at the chromaticity of their sum.
             _defaultColorGamut = new ColorGamut
             {
                 RedPoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 },
                 GreenPoint = new OneColorPoint { X = 0.17000, Y = 0.73000, Lum = 1796.57 },
                 BluePoint = new OneColorPoint { X = 0.13000, Y = 0.08000, Lum = 291.38 },
-                WhitePoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 },
+                WhitePoint = new OneColorPoint { X = 0.30990, Y = 0.32620, Lum = 2897.01 },
 
             };
             //语言切换，
@@ -732,7 +732,7 @@ namespace ImageQualityEngine.MVVM
             if (ColourGamut_ItemSource != null && ColourGamut_ItemSource.Count > 0)
             {
                 //通过属性值校正色域下拉列表选择第几项 
-                if (ON_OFF_State.Instance.ColorIndex >= ColourGamut_ItemSource?.Count - 1)
+                if (ON_OFF_State.Instance.ColorIndex >= ColourGamut_ItemSource?.Count)
                 {
                     ON_OFF_State.Instance.ColorIndex = 0;
                 }
@@ -827,7 +827,7 @@ namespace ImageQualityEngine.MVVM
             lEDColorGamutInfo.LEDColorGamnut.RedPoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 };
             lEDColorGamutInfo.LEDColorGamnut.GreenPoint = new OneColorPoint { X = 0.17000, Y = 0.73000, Lum = 1796.57 };
             lEDColorGamutInfo.LEDColorGamnut.BluePoint = new OneColorPoint { X = 0.13000, Y = 0.08000, Lum = 291.38 };
-            lEDColorGamutInfo.LEDColorGamnut.WhitePoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 };
+            lEDColorGamutInfo.LEDColorGamnut.WhitePoint = new OneColorPoint { X = 0.30990, Y = 0.32620, Lum = 2897.01 };
             lEDColorGamutInfo.Time = DateTime.Now.ToString();
         }
 
