@@ -58,9 +58,10 @@ namespace Common.Params
         public static Action SwitchLanguage;
 
         /// <summary>
-        /// The program's main window (owner of its wait windows); null until it is shown.
+        /// The program's main window (owner of its wait windows); null until it is shown. Typed
+        /// object so that this class loads where WPF does not (Mono).
         /// </summary>
-        public static System.Windows.Window MainView;
+        public static object MainView;
 
         /// <summary>
         /// Raised when a chip mode is renamed: the old name, the new name.

@@ -28,15 +28,15 @@ namespace Nova.Base.SplashToWPF
             }
         }
 
-        public static void Show(Type windowType, bool isNoTaskBar = true, Window owner = null)
+        public static void Show(Type windowType, bool isNoTaskBar = true, object owner = null)
         {
             OnUi(() =>
             {
                 _window?.Close();
                 _window = (Window)Activator.CreateInstance(windowType);
                 _window.ShowInTaskbar = !isNoTaskBar;
-                if (owner != null && owner.IsLoaded)
-                    _window.Owner = owner;
+                if (owner is Window window && window.IsLoaded)
+                    _window.Owner = window;
                 if (_window is WaitWindow wait)
                     wait.Status = _status;
                 _window.Show();

@@ -10,5 +10,11 @@ namespace Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation
         {
             return Nova.PDLayer.Plugins.ChipCommon.ByteOperation.GetBitsValue(value, startBit, endBit);
         }
+
+        /// <summary>The byte with bits startBit (high) down to endBit replaced by the low bits of fieldValue.</summary>
+        public static byte SetBitsValue(byte value, byte startBit, byte endBit, byte fieldValue)
+        {
+            return (byte)Nova.PDLayer.Plugins.ChipCommon.UIntOperation.SetBitsValue(value, startBit, endBit, fieldValue);
+        }
     }
 }

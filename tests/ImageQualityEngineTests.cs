@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using CA410;
+using Common.ImageQuality.CommonData;
+using Common.ImageQuality.Enum;
+using ImageQuality;
+using ImageQualityEngine.Collection;
+using Newtonsoft.Json;
+using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.ScanBoard;
+using ScanBoardAccessor;
+using ScanBoardAccessor.Opration;
+using SI.ControllerMode.Equipment;
+using Stubs.Device;
+using Xunit;
+
+namespace EmbeddedHardwareRobotics.Tests
+{
+    /// <summary>
+    /// 049 ImageQualityEngine without its WPF panels: the collectors as DispatchHelper runs them
+    /// against the stand-in device and colour meter, and the colour and fine-gray maths and the
+    /// saved results they rest on.
+    /// </summary>
+    [Collection("Device")]
+    public class ImageQualityEngineTests
+    {
+        private static ImageQualityCommand Command => ImageQualityCommon.Instance.ImageQualityCommand;
+
+        /// <summary>Receiving card 0 selected, full brightness, the meter connected, no waits.</summary>
+        private static void Setup(int prepareWait = 1)
+        {
+            DeviceStore.Instance.Clear();
+            DeviceStore.Instance.AddDevice(DeviceKind.SendingCard, 0);
+            DeviceStore.Instance.AddDevice(DeviceKind.ReceivingCard, 0, 0, 0);
+            SelectedEquipmentManager.Instance.SelectedEquipmentList = new List<AbstractEquipment>
+            {
+                new ReceiverCardEquipment(new ReceiverCardBaseProperties { ReceiverCardIndex = 0 }),
+            };
+            SendScanBoardParameters.Instance.Accessor = new ThirdGenProtocolLib.DataAccessor();
+            LightGunCommon.Instance.CreateLightGun(LightGunEnum.CA410, null);
+            var timing = ImageQualityConstConfigValue.Instance;
+            timing.InstructThreadTime = timing.LightGunThreadTime = timing.ColorGamutCollectThreadTime = timing.SwitchItemCollectTime = 1;
+            timing.BrightCollectThreadTime = prepareWait;
+            Command.SetGlobalBrightness(4095);
+            Command.SetRGBBrightness(Tuple.Create(4095u, 4095u, 4095u));
+        }
+
+        private static byte[] SoftWareSpace()
+        {
+            return DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.SoftWareSpaceAddr, 512);
+        }
+
+        [Fact]
+        public void ACollectionRunsThroughTheDispatcherAndLandsOnTheCard()
+        {
+            Setup();
+            var dispatch = new DispatchHelper();
+            // The panel's names for the items; the collectors report themselves under others.
+            Assert.True(dispatch.CreateCollect(CollectTypeEnum.ColourGamut));
+            Assert.True(dispatch.CreateCollect(CollectTypeEnum.Brightness));
+            var weights = dispatch.InitCollect(p => { }, 60);
+            Assert.Equal(new[] { CollectTypeEnum.ColorGamut, CollectTypeEnum.BrightnessUniformity }, weights.Select(w => w.Item1).ToArray());
+
+            var results = new List<Tuple<CollectTypeEnum, object>>();
+            bool? success = null;
+            dispatch.StartCollect((collector, result, message) => results.Add(Tuple.Create(collector.CollectTypeEnum, result)), ok => success = ok);
+
+            Assert.True(success);
+            // Run in Index order: the gamut (3) before the brightness (4).
+            Assert.Equal(new[] { CollectTypeEnum.ColourGamut, CollectTypeEnum.Brightness }, results.Select(r => r.Item1).ToArray());
+            var gamut = ((LEDColorGamutInfo)results[0].Item2).LEDColorGamnut;
+            Assert.Equal(0.69, gamut.RedPoint.X, 3);
+            Assert.Equal(0.73, gamut.GreenPoint.Y, 3);
+            Assert.Equal(900, gamut.WhitePoint.Lum, 0);
+            // The gamut coefficients went to the card with the measured blue first.
+            var coefficients = Command.ReadColorGamutCoefficient(null).Item2;
+            Assert.Equal((ushort)1300, BitConverter.ToUInt16(coefficients, 4));
+            // The brightness: the white luminance into the software space (460/461) and the ABL.
+            var bright = (LEDBrightInfo)results[1].Item2;
+            Assert.Equal(900, bright.PeakBrightness);
+            Assert.Equal(900, BitConverter.ToUInt16(SoftWareSpace(), 460));
+            Assert.Equal(0, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.SelfTestModeAddr, 1)[0]);
+        }
+
+        [Fact]
+        public void PauseHoldsACollectionAndStopEndsIt()
+        {
+            // The panel pauses and resumes with Pause and GoOn; the collector waits in between.
+            Setup(prepareWait: 300);
+            var dispatch = new DispatchHelper();
+            dispatch.CreateCollect(CollectTypeEnum.Brightness);
+            dispatch.InitCollect(p => { }, 60);
+            bool? success = null;
+            var run = new Thread(() => dispatch.StartCollect(null, ok => success = ok));
+            run.Start();
+            Thread.Sleep(100);
+            dispatch.SetCollectStatus(CollectStatus.Pause);
+            Thread.Sleep(700);
+            Assert.Null(success);
+            dispatch.SetCollectStatus(CollectStatus.GoOn);
+            Assert.True(run.Join(5000));
+            Assert.Equal(900, BitConverter.ToUInt16(SoftWareSpace(), 460));
+
+            // The panel's stop (status Ready) reaches the collector before it measures.
+            Setup(prepareWait: 300);
+            dispatch = new DispatchHelper();
+            dispatch.CreateCollect(CollectTypeEnum.Brightness);
+            dispatch.InitCollect(p => { }, 60);
+            run = new Thread(() => dispatch.StartCollect(null, ok => { }));
+            run.Start();
+            Thread.Sleep(100);
+            dispatch.SetCollectStatus(CollectStatus.Ready);
+            Assert.True(run.Join(5000));
+            Assert.Equal(0, BitConverter.ToUInt16(SoftWareSpace(), 460));
+        }
+
+        [Fact]
+        public void ASavedResultReadsBackUnderItsModeAndFrameRate()
+        {
+            // Saved with the card as JSON, a result's key is its text: it must read back as the key.
+            var card = new ReceiverCard();
+            card.ChipListImageQuality[new CollectModelParent { ModeName = "Day", CollectHz = 59.94f }] =
+                new ImageEngineCollectInfo { LEDBrightInfo = new LEDBrightInfo { PeakBrightness = 812 } };
+            var saved = JsonConvert.DeserializeObject<ReceiverCard>(JsonConvert.SerializeObject(card));
+
+            var restored = ImageQuiltyHelper.GetConfigByJson(saved).Single();
+            Assert.Equal("Day", restored.Key.ModeName);
+            Assert.Equal(59.94f, restored.Key.CollectHz);
+            Assert.Equal(812, restored.Value.LEDBrightInfo.PeakBrightness);
+        }
+
+        private static ColorGamut Gamut(double rx, double ry, double gx, double gy, double bx, double by, double wx = 0.3127, double wy = 0.329)
+        {
+            return new ColorGamut
+            {
+                RedPoint = new OneColorPoint { X = rx, Y = ry, Lum = 1 },
+                GreenPoint = new OneColorPoint { X = gx, Y = gy, Lum = 1 },
+                BluePoint = new OneColorPoint { X = bx, Y = by, Lum = 1 },
+                WhitePoint = new OneColorPoint { X = wx, Y = wy, Lum = 1 },
+            };
+        }
+
+        [Fact]
+        public void TheColourMathsOfTargetGamuts()
+        {
+            var panel = Gamut(0.708, 0.292, 0.17, 0.797, 0.131, 0.046);
+            var srgb = Gamut(0.64, 0.33, 0.30, 0.60, 0.15, 0.06);
+            // sRGB lies inside the panel's gamut: all of it is covered, part of the panel is used.
+            var coverage = ColorManagerCoefConvert.GetICCgamutCoverge(new LEDColorGamutInfo { LEDColorGamnut = panel, TargetColorGamnut = srgb });
+            Assert.Equal(1, coverage.Item2, 6);
+            Assert.InRange(coverage.Item1, 0.5, 0.9);
+            // The same gamut needs no correction: the identity matrix, nothing attenuated.
+            var same = ColorManagerCoefConvert.GetICCMatrixCoef(new LEDColorGamutInfo { LEDColorGamnut = srgb, TargetColorGamnut = srgb });
+            Assert.Equal(new short[] { 4096, 0, 0, 0, 4096, 0, 0, 0, 4096 }, same.Item1);
+            Assert.Equal(1, same.Item2, 6);
+            // A narrower target mixes the panel's primaries; no channel is driven past full.
+            var matrix = ColorManagerCoefConvert.GetICCMatrixCoef(new LEDColorGamutInfo { LEDColorGamnut = panel, TargetColorGamnut = srgb }).Item1;
+            for (int row = 0; row < 3; row++)
+                Assert.InRange(matrix[row * 3] + matrix[row * 3 + 1] + matrix[row * 3 + 2], 0, 4097);
+            Assert.True(matrix[1] > 0);
+            // D65 is about 6500 K, and 6500 K lies on the locus near it.
+            Assert.InRange(ColorManagerCoefConvert.GetTemperatureFromXY(0.3127, 0.329).Item2, 6450, 6550);
+            var xy = ColorManagerCoefConvert.GetXYFromTemperature(6500);
+            Assert.InRange(xy.Item2, 0.312, 0.315);
+            Assert.True(ColorManagerCoefConvert.GetXYFromTemperature(1000).Item1 < 0);
+        }
+
+        [Fact]
+        public void FineGrayCoefficientsStraightenEachColour()
+        {
+            int[] levels = { 0, 1024, 2048, 4095 };
+            Func<double, MeasureInfo[]> readings = exponent => levels.Select(l => new MeasureInfo { X = 0.3, Y = 0.3, Lum = 800 * Math.Pow(l / 4095.0, exponent) }).ToArray();
+            var info = new LEDFineGrayInfo { RMeasure = readings(1.2), GMeasure = readings(1.0), BMeasure = readings(1.2) };
+
+            Assert.True(FineGrayCoefManger.GetFineGrayCoef(ref info, levels, true, 0, 0, 2));
+            // A curve under the straight line is lifted, a straight one kept (128 = 1.0).
+            Assert.True(info.RGrayCoeffs[1] > 128);
+            Assert.Equal(new byte[] { 128, 128, 128, 128 }, info.GGrayCoeffs);
+            // The first two blue levels are skipped; the top level is always 1.0.
+            Assert.Equal(128, info.BGrayCoeffs[1]);
+            Assert.Equal(info.RGrayCoeffs[2], info.BGrayCoeffs[2]);
+            Assert.Equal(200, info.Red_Lum_Target[1], 1);
+            Assert.Equal(9, info.Magnitudes.Length);
+
+            var dark = new LEDFineGrayInfo { RMeasure = readings(1), GMeasure = readings(1), BMeasure = new MeasureInfo[1] };
+            Assert.False(FineGrayCoefManger.GetFineGrayCoef(ref dark, levels));
+        }
+
+        [Fact]
+        public void TheLowGraySettingKeepsEveryAllowedValue()
+        {
+            foreach (var value in new[] { 0, 0.03125, 0.0625, 0.125, 0.25, 0.5, 1 })
+            {
+                double fixedValue = ImageEngineConverter.FixLowGraySetDisplay(value);
+                Assert.Equal(value, fixedValue);
+                Assert.Equal(value, ImageEngineConverter.ConvertLowGraySetKeyToDisplay(ImageEngineConverter.ConvertLowGraySetDisplayToKey(fixedValue)));
+            }
+            Assert.Equal(0.0625, ImageEngineConverter.FixLowGraySetDisplay(0.07));
+            Assert.Equal(0.0625, ImageEngineConverter.ConvertLowGraySetToValue(99));
+        }
+    }
+}
