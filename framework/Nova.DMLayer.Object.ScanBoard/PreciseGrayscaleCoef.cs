@@ -32,5 +32,14 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         [Newtonsoft.Json.JsonIgnore]
         public byte[] BGrayCoefData { get => BCoefData; set => BCoefData = value; }
+
+        /// <summary>Whether the entry holds colour-gamut data (ColorManageData, LEDColorGamnut).</summary>
+        public bool IsHaveColorGamut { get; set; }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public byte[] ColorManageData { get => ColorGamutData; set => ColorGamutData = value; }
+
+        /// <summary>The measured LED gamut the colour-gamut data was made from.</summary>
+        public LedColorGamut LEDColorGamnut { get; set; }
     }
 }
