@@ -85,12 +85,6 @@ namespace Common.Params
         public bool IsEnableQualityEnable { get; set; }
 
         /// <summary>
-        /// Whether the panel is being filled from a saved or edited configuration (its setters
-        /// then send nothing to the cards and change no other choice).
-        /// </summary>
-        public bool IsEditing { get; set; }
-
-        /// <summary>
         /// Whether the correction is switched on whatever the card's correction type.
         /// </summary>
         public bool IsForceAdjust { get; set; }
@@ -102,5 +96,14 @@ namespace Common.Params
         public uint GrayCoefficientCBBAddr { get; set; } = 0x37000800;
 
         public uint GrayMagnitudeCBBAddr { get; set; } = 0x37000201;
+
+        /// <summary>
+        /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
+        /// other presets only when it is not.
+        /// </summary>
+        public bool IsEditing { get; set; }
+
+        /// <summary>The frame rate the screen runs at, in Hz.</summary>
+        public double CurrentFrame { get; set; }
     }
 }

@@ -26,13 +26,18 @@ namespace Controls.MessageBox
             System.Windows.MessageBox.Show(message, string.Empty, MessageBoxButton.OK, ToImage(image));
         }
 
+        public static void Show(string message)
+        {
+            Show(message, NovaMessageBoxImage.Information);
+        }
+
         public static void ShowSuccess(string message)
         {
             Show(message, NovaMessageBoxImage.Success);
         }
 
         /// <summary>
-        /// Asks with the given buttons; true when the user answers OK or Yes.
+        /// Asks with the given buttons and no title; true when the user answers OK or Yes.
         /// </summary>
         public static bool Show(string message, MessageBoxButton button)
         {

@@ -229,7 +229,7 @@ namespace Nova.DMLayer.Object.Cabinet
                 OffsetY = m.Y,
                 PixelCols = m.ModuleProperty.Width,
                 PixelRows = m.ModuleProperty.Height,
-                ScanType = m.ModuleProperty.ScanType,
+                ScanType = (ModuleScanType)m.ModuleProperty.ScanType,
                 DriverChipType = m.ModuleProperty.DriverChipType,
                 DecodeChipType = (ModuleDecodeType)(int)m.ModuleProperty.DecType,
                 ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = m.DataGroup } },
@@ -268,7 +268,7 @@ namespace Nova.DMLayer.Object.Cabinet
                 ModuleInfo module = cabinet.ModuleInfos.FirstOrDefault(m => m.OffsetX == irModule.X && m.OffsetY == irModule.Y);
                 if (module != null)
                 {
-                    module.ScanType = irModule.ModuleProperty.ScanType;
+                    module.ScanType = (ModuleScanType)irModule.ModuleProperty.ScanType;
                 }
             }
         }

@@ -70,7 +70,7 @@ namespace Nova.DMLayer.Object.CabinetConstruction
             ModuleDriverChipType = first.DriverChipType;
             ModuleDecodeChipType = (int)first.DecodeChipType;
             ModuleScreenDriverType = (int)first.ScreenDriverType;
-            ModuleScanType = first.ScanType;
+            ModuleScanType = (int)first.ScanType;
         }
     }
 }

@@ -63,6 +63,18 @@ namespace ChipCommon.Enums
         /// </summary>
         Init = Add,
 
+        /// <summary>
+        /// The smart-setting steps after which a chip re-reads the card: the parameters were sent
+        /// (TransferSetting), the scan was set (ScanSetting), gray scales were distributed
+        /// (Distribution), the gamma changed (Gamma); MaxBright takes the highest preset rate as the
+        /// cabinet's maximum.
+        /// </summary>
+        TransferSetting,
+        ScanSetting,
+        Distribution,
+        Gamma,
+        MaxBright,
+
         /// <summary>Set up to send its parameters to the connected cards.</summary>
         Connected
     }

@@ -93,7 +93,7 @@ namespace ScanBoardAccessor
             if (toModules && module != null)
             {
                 module.DriverChipType = cabinet.ModuleDriverChipType;
-                module.ScanType = cabinet.ModuleScanType;
+                module.ScanType = (ModuleScanType)cabinet.ModuleScanType;
                 module.DecodeChipType = (ModuleDecodeType)cabinet.ModuleDecodeChipType;
             }
         }
