@@ -11,6 +11,14 @@ namespace Common.Params
 
         public bool IsSupportScanP615 { get; set; }
 
+        /// <summary>What the receiving card's program supports (read from it when it is connected).</summary>
+        public bool ColorControl2 { get; set; }
+
+        public bool FineGrayScale3 { get; set; }
+
+        public bool IsMultiModeHighBitGamma { get; set; }
+
+        public bool IsBrightnessSuperDrive { get; set; }
 
         /// <summary>The card keeps the new 22-bit smoothing settings in its software space.</summary>
         public bool IsSupportNew22bit { get; set; }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Text;
 
 namespace Nova.SampleFrameWork.Utilities
 {
@@ -9,16 +10,21 @@ namespace Nova.SampleFrameWork.Utilities
     /// </summary>
     public static class ZipUtils
     {
-        /// <summary>The blocks as a zip archive. The archive format has no password: password is not used.</summary>
-        public static byte[] CompressionData(Dictionary<string, byte[]> files, string password = null)
+        /// <summary>
+        /// The blocks as a zip archive, compressed at level (0 stored, 1 to 5 fastest, above
+        /// optimal), entry names in encoding (UTF-8 when null). The archive format has no password:
+        /// password is not used.
+        /// </summary>
+        public static byte[] CompressionData(Dictionary<string, byte[]> files, string password = null, int level = 6, Encoding encoding = null)
         {
+            var compression = level <= 0 ? CompressionLevel.NoCompression : level <= 5 ? CompressionLevel.Fastest : CompressionLevel.Optimal;
             using (var memory = new MemoryStream())
             {
-                using (var zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+                using (var zip = new ZipArchive(memory, ZipArchiveMode.Create, true, encoding ?? Encoding.UTF8))
                 {
                     foreach (var file in files)
                     {
-                        using (Stream entry = zip.CreateEntry(file.Key).Open())
+                        using (Stream entry = zip.CreateEntry(file.Key, compression).Open())
                         {
                             entry.Write(file.Value, 0, file.Value.Length);
                         }

@@ -30,5 +30,6 @@ namespace ProtocalLibComomon
         UnKnow = Exception,
         NotSupport = NotSupportCcmd,
         UnSupport = NotSupportCcmd,
+        FailDevice = DeviceError,
     }
 }

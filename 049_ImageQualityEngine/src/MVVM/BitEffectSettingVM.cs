@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ThirdGenProtocolLib;
+using ChipManager = Nova.DMLayer.Object.ChipManager;
 
 namespace ImageQualityEngine.MVVM
 {
@@ -107,10 +108,9 @@ namespace ImageQualityEngine.MVVM
                             }
                             if (ConstFunctionList.Instance.IsSupportScanCbb)
                             {
-                                // The CBB address takes the decimal value SelectIndex * 2000 + 201
-                                // and reads its digits as hex. SelectIndex 0 gives "3700201", and
-                                // SelectIndex 1 gives "37002201".
-                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(result.Magnitudes, null, false, Convert.ToUInt32(string.Format("3700{0}", SelectIndex * 2000 + 201), 16)) != 0)
+                                // Each frame rate's magnitudes lie 0x2000 apart from 0x37000201:
+                                // SelectIndex 0 gives 0x37000201, and SelectIndex 1 gives 0x37002201.
+                                if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(result.Magnitudes, null, false, (uint)(0x37000201 + SelectIndex * 0x2000)) != 0)
                                 {
                                     return;
                                 }
@@ -249,10 +249,10 @@ namespace ImageQualityEngine.MVVM
         {
             get => _lowGraySet; set
             {
-                // The input is rounded to one decimal, fixed up by the converter, and rounded
-                // again. Setting this property also overwrites ModelCommonParam.GrayCoefficient,
-                // so even the constructor's assignment writes the key back.
-                _lowGraySet = Math.Round(ImageEngineConverter.FixLowGraySetDisplay(Math.Round(value, 1)), 1);
+                // The input is fixed up to an allowed value by the converter. Setting this
+                // property also overwrites ModelCommonParam.GrayCoefficient, so even the
+                // constructor's assignment writes the key back.
+                _lowGraySet = ImageEngineConverter.FixLowGraySetDisplay(value);
                 var tmpKeyVal = ImageEngineConverter.ConvertLowGraySetDisplayToKey(_lowGraySet);
                 ModelCommonParam.GrayCoefficient = tmpKeyVal;
                 RaisePropertyChanged("LowGraySet");

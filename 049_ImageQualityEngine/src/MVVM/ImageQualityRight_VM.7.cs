@@ -1,10 +1,8 @@
-using Common.Public.Helper;
 using Common.Public.Models;
 using Controls.MessageBox;
 using GalaSoft.MvvmLight.CommandWpf;
 using LangStrResource;
 using ProtocalLibComomon;
-using SI.ControllerMode.CommonUI.ViewModels;
 using SI.ControllerMode.Equipment;
 using ThirdGenProtocolLib;
 using System;
@@ -13,10 +11,8 @@ using System.Windows;
 using Common.ImageQuality.CommonData;
 using ImageQuality;
 using ImageQualityEngine.MVVM;
-using ImageQualityEngine.View;
 using Microsoft.Win32;
 using Singleton;
-using Singleton.Access;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
@@ -27,31 +23,22 @@ using Common.Log;
 using ScanBoardAccessor.Opration;
 using Common.Params;
 using ImageQualityEngine.Collection;
-using ProtocalLibComomon.Device;
 using Newtonsoft.Json;
 using ScanBoardAccessor;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
 using LiveCharts;
-using ScanBoardAccessor.Tools.Gamma;
-using Common.Controls.ToolTips;
 using File = System.IO.File;
 using Common.ImageQuality;
 using InteractiveDataDisplay.WPF;
-using Nova.DMLayer.Interface;
-using Common.ImageQuality.Models;
 using System.Windows.Shapes;
 using System.Collections.Concurrent;
-using Controls.Windows;
 using LineSeries = InteractiveDataDisplay.WPF.LineGraph;
-using SI.ControllerMode.CommonManager;
 using Path = System.IO.Path;
-using AdvancedService;
-using static Common.ImageQuality.CommonData.CheckMarkGroup;
 using FrameWork.GlobalCommon;
-using HdrEngine;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
+using ChipManager = Nova.DMLayer.Object.ChipManager;
 
 namespace ImageQualityEngine.MVVM
 {
@@ -198,9 +185,9 @@ namespace ImageQualityEngine.MVVM
                     //数量级
                     if (Common.Params.ConstFunctionList.Instance.IsSupportScanCbb)
                     {
-                        // sw is formatted in decimal and then parsed as hex: sw = 0 gives
-                        // "3700201" (0x03700201), and sw = 1 gives "37002201" (0x37002201).
-                        baseAddr = _needWriteDefaultFromCommin ? Common.Params.ConstValue.Instance.GrayMagnitudeCBBAddr : Convert.ToUInt32($"3700{sw * 2000 + 201}", 16);
+                        // Each frame rate's magnitudes lie 0x2000 apart from 0x37000201: sw = 0 gives
+                        // 0x37000201, and sw = 1 gives 0x37002201.
+                        baseAddr = _needWriteDefaultFromCommin ? Common.Params.ConstValue.Instance.GrayMagnitudeCBBAddr : (uint)(0x37000201 + sw * 0x2000);
                         if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitudeCBB(fineGrayInfo.Magnitudes, null, false, baseAddr) != 0x00)
                             return;
                     }
