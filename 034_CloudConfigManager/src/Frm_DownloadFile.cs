@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Nova.Controls.AdvanceTreeView.Model;
 using Nova.Controls.AdvanceTreeView.Tree;
 using Nova.Controls.AdvanceTreeView.Tree.NodeControls;
 using SyveTra.GigabitSystem.CloudServerManager;
@@ -192,7 +191,7 @@ namespace CloudConfigManager
             // falls back to its built-in Chinese text.
             MultiLanguageUtils.UpdateLanguage(langFileName, this);
             //加载子窗体语言文件
-            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_DownLoadFile_String", ref _hsLangTable);
+            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_DownLoadFile_String", out _hsLangTable);
             // Columns 0 and 1 are the file and size columns, as ordered in InitializeComponent.
             treeView.Columns[0].Header = CloudLanagueConfig.GetCustomMessage(_hsLangTable, "treeColumnFile", "名称");
             treeView.Columns[1].Header = CloudLanagueConfig.GetCustomMessage(_hsLangTable, "treeColumnSize", "文件大小");

@@ -311,7 +311,7 @@ namespace CloudConfigManager
             MultiLanguageUtils.UpdateLanguage(langFileName, this);
             // The form's strings are read from the "Frm_ScanboardConfigNew" section and handed to
             // CloudLanagueConfig before any GetCustomMessage call below.
-            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_ScanboardConfigNew", ref _hsLangTable);
+            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_ScanboardConfigNew", out _hsLangTable);
 
             CloudLanagueConfig.SetLanguage(langFileName);
             CloudLanagueConfig.SetHashTable(_hsLangTable);

@@ -761,7 +761,7 @@ namespace CloudConfigManager
 
             // Fills _hsLangTable, which every message lookup in this form reads. Until this call
             // the built-in Chinese defaults are used.
-            MultiLanguageUtils.ReadLanguageResource(langFileName, this.Name, ref _hsLangTable);
+            MultiLanguageUtils.ReadLanguageResource(langFileName, this.Name, out _hsLangTable);
             CloudLanagueConfig.SetLanguage(langFileName);
             return true;
         }

@@ -3,14 +3,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
-using SyveTra.GigabitSystem.CommonSpace;
-using SyveTra.GigabitSystem.DataCls;
 using SyveTra.GigabitSystem.DataClass;
-using SyveTra.GigabitSystem.DataSource;
-using SyveTra.GigabitSystem.IndependInputSource;
-using SyveTra.GigabitSystem.DataClass.ControlCardDataCls;
-using SyveTra.GigabitSystem.CloudSpace;
-using SyveTra.GigabitSystem.OuterMonitorSync;
 
 namespace CloudConfigManager
 {

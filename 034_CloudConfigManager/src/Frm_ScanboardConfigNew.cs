@@ -9,7 +9,6 @@ using SyveTra.GigabitSystem.CloudServerManager.Service;
 using SyveTra.GigabitSystem.CloudServerManager.V2;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.GigabitSystem.Log;
-using SyveTra.GigabitSystem.ProtocolEnum.Convert;
 using Nova.Resource.Language;
 using Nova.Windows.Forms;
 using ProgressControls;
@@ -665,7 +664,7 @@ namespace CloudConfigManager
             MultiLanguageUtils.UpdateLanguage(langFileName, this);
             // _hsLangTable is filled here. Until this method runs, lookups that use it fall back
             // to the built-in Chinese text.
-            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_ScanboardConfigNew", ref _hsLangTable);
+            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_ScanboardConfigNew", out _hsLangTable);
             CloudLanagueConfig.SetLanguage(langFileName);
             CloudLanagueConfig.SetHashTable(_hsLangTable);
 

@@ -35,5 +35,29 @@ namespace Nova.Resource.Language
             }
             return true;
         }
+
+        /// <summary>
+        /// Sets the texts of the control's children (at any depth) from the section named after the
+        /// control, where an item's key is a child's name; a missing file or section changes nothing.
+        /// </summary>
+        public static void UpdateLanguage(string langFileName, System.Windows.Forms.Control control)
+        {
+            if (!string.IsNullOrEmpty(control.Name) && ReadLanguageResource(langFileName, control.Name, out Hashtable table))
+            {
+                SetTexts(table, control);
+            }
+        }
+
+        private static void SetTexts(Hashtable table, System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                if (!string.IsNullOrEmpty(child.Name) && table[child.Name.ToLower()] is string text)
+                {
+                    child.Text = text;
+                }
+                SetTexts(table, child);
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -5,7 +6,7 @@ namespace SyveTra.GigabitSystem.UI
 {
     /// <summary>
     /// The small "working…" window shown while a long job runs: its text, and a cancel button
-    /// (shown on request) that closes it.
+    /// (shown on request) that raises ExitEvent and closes it.
     /// </summary>
     public class Form_ProcessingEx : Form
     {
@@ -19,10 +20,17 @@ namespace SyveTra.GigabitSystem.UI
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             Size = new Size(320, 120);
-            _cancel.Click += (s, e) => Close();
+            _cancel.Click += (s, e) =>
+            {
+                ExitEvent?.Invoke(this, EventArgs.Empty);
+                Close();
+            };
             Controls.Add(_label);
             Controls.Add(_cancel);
         }
+
+        /// <summary>The user cancelled the job.</summary>
+        public event EventHandler ExitEvent;
 
         public bool IsShowCancelButton
         {

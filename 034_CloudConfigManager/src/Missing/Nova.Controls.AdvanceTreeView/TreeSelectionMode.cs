@@ -1,0 +1,8 @@
+namespace Nova.Controls.AdvanceTreeView.Tree
+{
+    public enum TreeSelectionMode
+    {
+        Single,
+        Multi
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyveTra.GigabitSystem.CloudServerManager.Extensions
+{
+    public static class StringExtension
+    {
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+    }
+}
