@@ -449,13 +449,11 @@ namespace CloudConfigManager
                 try
                 {
                     // Closes the modal progress window, which lets the ShowDialog call in
-                    // ProcessChangedHandler return. The field is then set to null so the next
-                    // download creates a fresh window.
+                    // ProcessChangedHandler return. It is disposed and the field set to null after
+                    // the message, so the next download creates a fresh window.
                     if (_processFrm != null)
                     {
                         _processFrm.Close();
-                        _processFrm.Dispose();
-                        _processFrm = null;
                     }
                     DialogResult dia;
                     string msg = string.Empty;
@@ -477,6 +475,13 @@ namespace CloudConfigManager
                     }
 
                     this.FindForm().Focus();
+                    // Not before the message: under Mono, disposing the window inside its own
+                    // ShowDialog ends the next modal loop (the message box's) instead of its own.
+                    if (_processFrm != null)
+                    {
+                        _processFrm.Dispose();
+                        _processFrm = null;
+                    }
                 }
                 catch (Exception ex)
                 {

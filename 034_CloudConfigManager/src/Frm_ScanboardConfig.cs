@@ -578,7 +578,7 @@ namespace CloudConfigManager
                     CheckBox ck = item as CheckBox;
                     if (ck != null)
                     {
-                        if (ck.Name == "item_ALL")
+                        if (ck.Name == "cb_ItemAll")
                         {
                             continue;
                         }
@@ -652,7 +652,7 @@ namespace CloudConfigManager
 
             if (ofd.ShowDialog() != DialogResult.OK)
             {
-                SetRcfgxFilePath("");
+                return;
             }
 
             // Usage data is sent only when a file was actually chosen.
@@ -662,8 +662,7 @@ namespace CloudConfigManager
                 hsTransferData.Add("file_name_var", ofd.FileName);
                 ShenceDataTransfer.TransferData("本地加载", hsTransferData);
             }
-            // The chosen path, or an empty one, becomes RcfgxFilePath and the form closes with
-            // DialogResult.OK.
+            // The chosen path becomes RcfgxFilePath and the form closes with DialogResult.OK.
             SetRcfgxFilePath(ofd.FileName);
         }
 

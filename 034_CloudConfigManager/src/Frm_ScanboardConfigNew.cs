@@ -594,7 +594,7 @@ namespace CloudConfigManager
                     if (itemCb != null)
                     {
                         //跳过第一个选项ALL
-                        if (itemCb.Name == "item_ALL")
+                        if (itemCb.Name == "cb_ItemAll")
                         {
                             continue;
                         }

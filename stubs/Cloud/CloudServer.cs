@@ -1,14 +1,17 @@
 // Stand-in for the cloud server (the firmware library and the other cloud services the program
 // asks). It listens on the address it is given (127.0.0.1; the program reads it from its setting
-// CloudServerAddress) and answers each route from a folder. A route is a path and a handler that
-// turns the request (its query and JSON body) into the JSON answer; more routes join in the
-// constructor's table.
+// CloudServerAddress, and 034 from config\CloudServerConfig.xml / CloudServerConfigNew.xml) and
+// answers each route from a folder. A route is a path and a handler that turns the request (its
+// query and JSON body) into the JSON answer; more routes join in the constructor's table.
 //   POST /firmware/receivingcard/search?node=<node>  receiving-card firmware of <node>/upgradefiles.json
 //        (entries as the cloud lists them, with a "scope") that fit the query: each of
 //        receivingCardModelId, driverIcId and decodeIcId fits when it is 0 or one of the entry's
 //        receivingCards / driveIcs / decodingIcs has it; scope must equal the entry's; functionId must
 //        equal that of a fitting receiving card (-1 where the card gives none); an entry without
 //        receiving cards fits only a query for any model. Answer {total, value}.
+//   Configuration files and firmware (CloudServer.Rcfgx.cs), from the folders rcfgx and rcfgx-optimized:
+//   GET /rcfgx/state, GET /rcfgx/tree, /rcfgx/tree/optimized, GET /rcfgx/file?id=<TreeID> (a route of
+//   the downloads table, which answers a file); the second API version (/v2/rcfgx/...) serves the same.
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -21,11 +24,13 @@ using System.Threading;
 
 namespace Stubs.Cloud
 {
-    public sealed class CloudServer : IDisposable
+    public sealed partial class CloudServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly string root;
         private readonly Dictionary<string, Func<NameValueCollection, string, JToken>> routes;
+        /// <summary>Routes that answer a file (null: not found).</summary>
+        private readonly Dictionary<string, Func<NameValueCollection, byte[]>> downloads;
 
         public CloudServer(string address, string root)
         {
@@ -33,6 +38,15 @@ namespace Stubs.Cloud
             routes = new Dictionary<string, Func<NameValueCollection, string, JToken>>
             {
                 ["/firmware/receivingcard/search"] = UpgradeFiles,
+                ["/rcfgx/state"] = (query, body) => new JObject { ["online"] = true },
+                ["/rcfgx/tree"] = (query, body) => Catalogues(out _)[Catalogue],
+                ["/v2/rcfgx/tree"] = (query, body) => Catalogues(out _)[Catalogue],
+                ["/rcfgx/tree/optimized"] = (query, body) => Catalogues(out _)[OptimizedCatalogue],
+            };
+            downloads = new Dictionary<string, Func<NameValueCollection, byte[]>>
+            {
+                ["/rcfgx/file"] = CatalogueFile,
+                ["/v2/rcfgx/file"] = CatalogueFile,
             };
             listener.Prefixes.Add(address.TrimEnd('/') + "/");
             listener.Start();
@@ -66,7 +80,16 @@ namespace Stubs.Cloud
             try
             {
                 Func<NameValueCollection, string, JToken> route;
-                if (!routes.TryGetValue(context.Request.Url.AbsolutePath, out route))
+                Func<NameValueCollection, byte[]> download;
+                byte[] file = null;
+                if (downloads.TryGetValue(context.Request.Url.AbsolutePath, out download)
+                    && (file = download(context.Request.QueryString)) != null)
+                {
+                    response.ContentType = "application/octet-stream";
+                    response.ContentLength64 = file.Length;
+                    response.OutputStream.Write(file, 0, file.Length);
+                }
+                else if (!routes.TryGetValue(context.Request.Url.AbsolutePath, out route))
                 {
                     response.StatusCode = 404;
                 }

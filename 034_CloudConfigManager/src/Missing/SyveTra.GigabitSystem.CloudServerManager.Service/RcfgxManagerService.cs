@@ -88,7 +88,7 @@ namespace SyveTra.GigabitSystem.CloudServerManager.Service
                 processChanged?.Invoke(new DownloadRcfgxProcessStatus { NowName = node.Name, NowNum = i + 1, ALLNum = nodes.Count });
                 try
                 {
-                    using (HttpResponseMessage response = Get(Api(useNew) + "rcfgx/file/" + node.TreeID))
+                    using (HttpResponseMessage response = Get(Api(useNew) + "rcfgx/file?id=" + node.TreeID))
                     {
                         if (response.StatusCode == HttpStatusCode.NotFound)
                         {
