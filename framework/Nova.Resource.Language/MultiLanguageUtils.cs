@@ -37,12 +37,13 @@ namespace Nova.Resource.Language
         }
 
         /// <summary>
-        /// Sets the texts of the control's children (at any depth) from the section named after the
-        /// control, where an item's key is a child's name; a missing file or section changes nothing.
+        /// Sets the texts of the control's children from the section named after the control: an
+        /// item's key is a child control's name. A missing file or section changes nothing.
         /// </summary>
         public static void UpdateLanguage(string langFileName, System.Windows.Forms.Control control)
         {
-            if (!string.IsNullOrEmpty(control.Name) && ReadLanguageResource(langFileName, control.Name, out Hashtable table))
+            Hashtable table;
+            if (ReadLanguageResource(langFileName, control.Name, out table))
             {
                 SetTexts(table, control);
             }
@@ -52,7 +53,8 @@ namespace Nova.Resource.Language
         {
             foreach (System.Windows.Forms.Control child in control.Controls)
             {
-                if (!string.IsNullOrEmpty(child.Name) && table[child.Name.ToLower()] is string text)
+                string text = table[child.Name.ToLower()] as string;
+                if (text != null)
                 {
                     child.Text = text;
                 }

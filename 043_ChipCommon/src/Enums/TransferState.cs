@@ -41,6 +41,26 @@ namespace ChipCommon.Enums
         /// LCT数据更新
         /// </summary>
         [Description("LCT数据更新")]
-        LCTDataUpdate
+        LCTDataUpdate,
+
+        /// <summary>The chip is made from parameters read back from a receiving card.</summary>
+        Receive,
+
+        /// <summary>The chip's presets return to its default frame rate.</summary>
+        ConvertToDefaultFrequence,
+
+        /// <summary>The chip is set up for the brightness and chroma configuration.</summary>
+        Brightchroma_configure,
+
+        /// <summary>
+        /// 切换PD名称: the decode (PD) chip's texts changed; its lists are rebuilt and keep their choices
+        /// </summary>
+        [Description("切换PD名称")]
+        SwitchPDName,
+
+        /// <summary>
+        /// 初始化: a chip's first set-up, which the loader hands a chip it has just created
+        /// </summary>
+        Init = Add
     }
 }
