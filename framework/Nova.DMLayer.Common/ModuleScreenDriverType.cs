@@ -10,5 +10,13 @@ namespace Nova.DMLayer.Common
         ICN286SerialDriver,
         LedThreeWireSixByteShift_SPIOutput_Hunan_HigherAndLowerByte,
         CommonDrive = Common,
+
+        /// <summary>32 data groups with three times the shift units (DP chips).</summary>
+        SD32,
+        /// <summary>Colours driven in series by one chip (ModuleInfo.SerialColorNum of them).</summary>
+        Color,
+
+        /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
+        CFML1207NDPRO,
     }
 }

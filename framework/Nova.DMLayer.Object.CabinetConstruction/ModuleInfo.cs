@@ -41,7 +41,10 @@ namespace Nova.DMLayer.Object.CabinetConstruction
         public int PixelRows { get; set; }
 
         /// <summary>The scan count (rows driven in turn by one output).</summary>
-        public int ScanType { get; set; }
+        public ModuleScanType ScanType { get; set; }
+
+        /// <summary>The driver chip's group (variant) number, as the module board reports it.</summary>
+        public byte DriverTypePro { get; set; }
 
         public ModuleDecodeType DecodeChipType { get; set; }
 
