@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Nova.Controls.AdvanceTreeView.Model;
 using Nova.Controls.AdvanceTreeView.Tree;
 using Nova.Controls.AdvanceTreeView.Tree.NodeControls;
 using SyveTra.GigabitSystem.CloudServerManager;
@@ -192,7 +191,7 @@ namespace CloudConfigManager
             // falls back to its built-in Chinese text.
             MultiLanguageUtils.UpdateLanguage(langFileName, this);
             //加载子窗体语言文件
-            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_DownLoadFile_String", ref _hsLangTable);
+            MultiLanguageUtils.ReadLanguageResource(langFileName, "Frm_DownLoadFile_String", out _hsLangTable);
             // Columns 0 and 1 are the file and size columns, as ordered in InitializeComponent.
             treeView.Columns[0].Header = CloudLanagueConfig.GetCustomMessage(_hsLangTable, "treeColumnFile", "名称");
             treeView.Columns[1].Header = CloudLanagueConfig.GetCustomMessage(_hsLangTable, "treeColumnSize", "文件大小");
@@ -450,13 +449,11 @@ namespace CloudConfigManager
                 try
                 {
                     // Closes the modal progress window, which lets the ShowDialog call in
-                    // ProcessChangedHandler return. The field is then set to null so the next
-                    // download creates a fresh window.
+                    // ProcessChangedHandler return. It is disposed and the field set to null after
+                    // the message, so the next download creates a fresh window.
                     if (_processFrm != null)
                     {
                         _processFrm.Close();
-                        _processFrm.Dispose();
-                        _processFrm = null;
                     }
                     DialogResult dia;
                     string msg = string.Empty;
@@ -478,6 +475,13 @@ namespace CloudConfigManager
                     }
 
                     this.FindForm().Focus();
+                    // Not before the message: under Mono, disposing the window inside its own
+                    // ShowDialog ends the next modal loop (the message box's) instead of its own.
+                    if (_processFrm != null)
+                    {
+                        _processFrm.Dispose();
+                        _processFrm = null;
+                    }
                 }
                 catch (Exception ex)
                 {

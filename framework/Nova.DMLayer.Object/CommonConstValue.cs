@@ -1,3 +1,4 @@
+using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
 using Nova.DMLayer.Object.ScanBoard;
 using System.Collections.Generic;
 using System.Reflection;
@@ -38,6 +39,27 @@ namespace Nova.DMLayer.Object
             set { _isShowVirtualRColunm = (int)value; }
         }
 
+        /// <summary>
+        /// The chip settings of the DP driver chips on the card (row edge, open detection, gamma
+        /// option ...): all off unless the card's chip says otherwise.
+        /// </summary>
+        public DPChipsSetting DPChipsSetting { get; set; } = new DPChipsSetting();
+
+        /// <summary>
+        /// Whether a driver chip's register edits are sent to the cards as they are made.
+        /// </summary>
+        public bool IsDriverChipParamsSendRealTime { get; set; }
+
+        /// <summary>
+        /// Whether parameters are being sent to the cards: the chip pages leave their controls
+        /// alone meanwhile.
+        /// </summary>
+        public bool IsSending { get; set; }
+
         private int _isShowVirtualRColunm = 2;
+
+
+        /// <summary>Whether the chips are being set up from parameters read back from a card.</summary>
+        public bool IsReadParamFromScan { get; set; }
     }
 }
