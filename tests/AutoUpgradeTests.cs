@@ -259,6 +259,7 @@ namespace EmbeddedHardwareRobotics.Tests
         /// </summary>
         public sealed class FtpServer : IDisposable
         {
+            private readonly IDisposable _machine = MachineWide.Hold();
             private readonly string home = Path.Combine(Path.GetTempPath(), "AutoUpgradeFtp", Guid.NewGuid().ToString("N"));
             private readonly Process process;
 
@@ -308,6 +309,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 process.Kill();
                 process.WaitForExit();
                 Directory.Delete(home, true);
+                _machine.Dispose();
             }
         }
     }

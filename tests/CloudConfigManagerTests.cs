@@ -26,6 +26,7 @@ namespace EmbeddedHardwareRobotics.Tests
     /// </summary>
     public sealed class CloudFixture : IDisposable
     {
+        private readonly IDisposable _machine = MachineWide.Hold();
         public readonly string Root = Path.Combine(Path.GetTempPath(), "cloud-" + Guid.NewGuid().ToString("N"));
         public readonly string Url;
         private readonly CloudServer _server;
@@ -69,6 +70,7 @@ namespace EmbeddedHardwareRobotics.Tests
             if (Directory.Exists(RcfgxManagerService.DownloadFolder))
                 Directory.Delete(RcfgxManagerService.DownloadFolder, true);
             Directory.Delete(Root, true);
+            _machine.Dispose();
         }
     }
 
@@ -133,7 +135,7 @@ namespace EmbeddedHardwareRobotics.Tests
             T form = null;
             DialogResult result = DialogResult.None;
             Exception error = null;
-            var ui = new Thread(() =>
+            Thread ui = UiThread.Start(() =>
             {
                 try
                 {
@@ -144,9 +146,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 {
                     error = e;
                 }
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            });
             try
             {
                 Assert.True(Until(() => error != null || form != null && form.IsHandleCreated && form.Visible));

@@ -52,18 +52,24 @@ namespace EmbeddedHardwareRobotics.Tests
             return null;
         }
 
-        /// <summary>Answers the next message box with the button given and returns its text (Mono's box keeps it in msgbox_text).</summary>
+        /// <summary>
+        /// Answers the next message box with the button given and returns its text (Mono's box
+        /// keeps it in msgbox_text) once the box has gone: the next box looked for is not this one,
+        /// and the page's window is not closed while the box's modal loop still runs.
+        /// </summary>
         private static string Answer(DialogResult button)
         {
-            Form box = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible
+            Form box = WaitFor(() => UiThread.OpenForms().FirstOrDefault(f => f.Visible
                 && !(f is Frm_LoadProgram) && !(f is Nova.Windows.Forms.Frm_Processing)), 40);
             Assert.NotNull(box);
-            return (string)box.Invoke((Func<string>)(() =>
+            string text = (string)box.Invoke((Func<string>)(() =>
             {
-                string text = Field<string>(box, "msgbox_text");
+                string shown = Field<string>(box, "msgbox_text");
                 box.DialogResult = button;
-                return text;
+                return shown;
             }));
+            Assert.NotNull(WaitFor(() => UiThread.OpenForms().Contains(box) ? null : "gone"));
+            return text;
         }
 
         private static void ResetDevice()
@@ -78,9 +84,15 @@ namespace EmbeddedHardwareRobotics.Tests
             }
         }
 
-        /// <summary>A program folder: its list (entry 0 names hub.bin for model ID modelHex) and the program file.</summary>
+        /// <summary>
+        /// A program folder: its list (entry 0 names hub.bin for model ID modelHex) and the program
+        /// file. The program folder's Temp is there, as after the page's first send: in a new
+        /// folder Mono fails that send, as its DirectoryInfo, once it has found Temp missing, still
+        /// finds it missing after Create() when the page marks it hidden.
+        /// </summary>
         private static string ProgramFolder(string modelHex, byte[] program)
         {
+            Directory.CreateDirectory(ConstValue.TEMP_FOLDER);
             string dir = Path.Combine(Path.GetTempPath(), "distribute-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "FuncCardProgram.xml"), "<FuncCardProgram><Ver field=\"2.0\" />"
@@ -89,7 +101,11 @@ namespace EmbeddedHardwareRobotics.Tests
             return dir;
         }
 
-        /// <summary>Opens the page's window on a UI thread of its own, hands its page to the test, then closes it.</summary>
+        /// <summary>
+        /// Opens the page's window on a UI thread of its own, hands its page to the test once the
+        /// window has been shown (under Mono it is Visible with its handle before the page's and
+        /// its own Load have run), then closes it.
+        /// </summary>
         private static void RunPage(Action<Frm_LoadProgram, UC_LoadProgram> test)
         {
             var proxy = new LCTServerMessageProxy();
@@ -99,16 +115,17 @@ namespace EmbeddedHardwareRobotics.Tests
                 { Link, new List<SenderModulationInfo> { new SenderModulationInfo { PortIndex = 2 } } }
             };
             Frm_LoadProgram form = null;
-            var ui = new Thread(() =>
+            var shown = new ManualResetEventSlim();
+            Thread ui = UiThread.Start(() =>
             {
-                form = new Frm_LoadProgram(proxy, modulation);
-                Application.Run(form);
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+                var window = new Frm_LoadProgram(proxy, modulation);
+                window.Shown += (sender, e) => shown.Set();
+                form = window;
+                Application.Run(window);
+            });
             try
             {
-                Assert.NotNull(WaitFor(() => form != null && form.IsHandleCreated && form.Visible ? form : null));
+                Assert.True(shown.Wait(TimeSpan.FromSeconds(20)));
                 test(form, Field<UC_LoadProgram>(form, "_ucLoadProgram"));
             }
             finally

@@ -46,9 +46,7 @@ namespace EmbeddedHardwareRobotics.Tests
         {
             config.Save();
             MethodInfo main = typeof(FrmMain).Assembly.GetType("LCTServerProvider.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            var ui = new Thread(() => main.Invoke(null, null)) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            Thread ui = UiThread.Start(() => main.Invoke(null, null));
             FrmMain window = null;
             try
             {

@@ -25,9 +25,7 @@ namespace EmbeddedHardwareRobotics.Tests
         private static void RunMonitor(string[] args, Action<MonitorMain> test)
         {
             MonitorMain window = null;
-            var ui = new Thread(() => Member("Main").Invoke(null, new object[] { args })) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            Thread ui = UiThread.Start(() => Member("Main").Invoke(null, new object[] { args }));
             try
             {
                 for (int i = 0; i < 100 && window == null; i++)

@@ -129,6 +129,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 "{\"fileName\":\"MRV_V9.0.0.1\",\"filePath\":\"files/5\",\"versionType\":1,\"scope\":2," + card + "}") + "]");
             try
             {
+                using (MachineWide.Hold())
                 using (new CloudServer(ConfigurationManager.AppSettings["CloudServerAddress"], root))
                 {
                     var cloud = new CloudUpgradeContext { ModelId = 2587 };
@@ -156,6 +157,7 @@ namespace EmbeddedHardwareRobotics.Tests
         public void NamesCardModelsComparesVersionsAndDropsChipsWithoutADll()
         {
             // ScanBoardConfig reads its card-model table from the host program's Config folder.
+            IDisposable machine = MachineWide.Hold();
             string config = Path.Combine(Application.StartupPath, "Config");
             string table = Path.Combine(config, "ScanBordInfo.xml");
             bool hadConfig = Directory.Exists(config);
@@ -182,6 +184,7 @@ namespace EmbeddedHardwareRobotics.Tests
                     File.Delete(table);
                 else
                     Directory.Delete(config, true);
+                machine.Dispose();
             }
 
             // A release (PATCH 0) outranks the builds of its V.DEV.

@@ -21,6 +21,7 @@ namespace EmbeddedHardwareRobotics.Tests
     /// </summary>
     public sealed class XcenterGatewayFixture : IDisposable
     {
+        private readonly IDisposable _machine = MachineWide.Hold();
         public readonly string Temp = Path.Combine(Path.GetTempPath(), "xcenter-" + Guid.NewGuid().ToString("N"));
         public readonly string CaPath = Path.Combine(Application.StartupPath, "Xcenter", "config", "crt", "ca.crt");
         public readonly XcenterGateway Gateway;
@@ -61,6 +62,7 @@ namespace EmbeddedHardwareRobotics.Tests
             if (!_caDirExisted)
                 Directory.Delete(Path.Combine(Application.StartupPath, "Xcenter"), true);
             Directory.Delete(Temp, true);
+            _machine.Dispose();
         }
     }
 

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Web.Util;
+using System.Windows.Forms;
+using Xunit.Sdk;
+
+namespace EmbeddedHardwareRobotics.Tests
+{
+    /// <summary>
+    /// UI threads of the tests' own (STA, background). Under Mono the open windows are one list for
+    /// the whole process: a window one test leaves open is what the next test's "the visible window"
+    /// or "the message box" finds, and a thread left in a modal loop holds the windows after it.
+    /// </summary>
+    public static class UiThread
+    {
+        private static readonly List<Thread> Started = new List<Thread>();
+
+        /// <summary>Runs run (which shows its window and returns when the window closes) on a UI thread of its own.</summary>
+        public static Thread Start(ThreadStart run)
+        {
+            var ui = new Thread(run) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            lock (Started)
+                Started.Add(ui);
+            ui.Start();
+            return ui;
+        }
+
+        /// <summary>
+        /// Closes every window still open, one at a time and the newest first, and waits for the
+        /// UI threads to end; throws naming what would not close. One at a time: a window closed
+        /// while a box it opened is still up closes inside the box's modal loop, which then takes
+        /// the thread's quit for its own, and the thread's message loop runs on with no window.
+        /// </summary>
+        public static void EndAll()
+        {
+            var asked = new HashSet<Form>();
+            Stopwatch clock = Stopwatch.StartNew();
+            Form[] open;
+            while ((open = OpenForms()).Length > 0 && clock.ElapsedMilliseconds < 20000)
+            {
+                Form newest = open.Last();
+                if (asked.Add(newest))
+                {
+                    try
+                    {
+                        if (newest.IsHandleCreated)
+                            newest.BeginInvoke((Action)newest.Close);
+                        else
+                            newest.Dispose();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // Closed meanwhile.
+                    }
+                }
+                Thread.Sleep(50);
+            }
+            List<Thread> threads;
+            lock (Started)
+            {
+                threads = Started.ToList();
+                Started.Clear();
+            }
+            string[] alive = threads.Where(t => !t.Join(TimeSpan.FromMilliseconds(Math.Max(0, 20000 - clock.ElapsedMilliseconds)))).Select(t => "UI thread " + t.ManagedThreadId).ToArray();
+            string[] left = OpenForms().Select(f => f.GetType().FullName).Concat(alive).ToArray();
+            if (left.Length > 0)
+                throw new InvalidOperationException("Left open after the test: " + string.Join(", ", left));
+        }
+
+        /// <summary>The open windows, oldest first, read from any thread.</summary>
+        public static Form[] OpenForms()
+        {
+            for (;;)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                    // A window opened or closed on its thread meanwhile.
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// What every test run on this machine shares: the fixed ports of tests/App.config, and the
+    /// folder Application.StartupPath names under dotnet test (the SDK's test-host folder, where the
+    /// cloud dialogs, the Xcenter client and the card-model table look for their files). A test
+    /// listens on those ports or puts files there while it holds this lock, a lock on a file that
+    /// another run takes only when this one lets it go.
+    /// </summary>
+    public static class MachineWide
+    {
+        private static readonly object Sync = new object();
+        private static FileStream _lock;
+        private static int _holders;
+
+        /// <summary>Waits for the lock (up to 10 minutes) and holds it until disposed; held again within the run, it counts.</summary>
+        public static IDisposable Hold()
+        {
+            lock (Sync)
+            {
+                if (_holders == 0)
+                {
+                    _lock = new FileStream(Path.Combine(Path.GetTempPath(), "EmbeddedHardwareRobotics.Tests.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    Stopwatch clock = Stopwatch.StartNew();
+                    for (;;)
+                    {
+                        try
+                        {
+                            _lock.Lock(0, 1);
+                            break;
+                        }
+                        catch (IOException) when (clock.Elapsed < TimeSpan.FromMinutes(10))
+                        {
+                            Thread.Sleep(200);
+                        }
+                    }
+                }
+                _holders++;
+            }
+            return new Release();
+        }
+
+        private sealed class Release : IDisposable
+        {
+            private bool _done;
+
+            public void Dispose()
+            {
+                lock (Sync)
+                {
+                    if (!_done && --_holders == 0)
+                        _lock.Dispose();
+                    _done = true;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The test's settings stay in force. The test host reads tests/App.config as the test
+    /// AppDomain's configuration file. Mono's System.Web, at its first encoding (HttpUtility.UrlEncode,
+    /// ParseQueryString … as RestSharp encodes query parameters), looks its encoder up in a
+    /// configuration of its own and puts that in place of the AppDomain's for the whole process;
+    /// it reads no AppDomain file, so appSettings is empty from then on. The default encoder, set
+    /// as the assembly loads, is what that lookup gives and leaves the configuration alone.
+    /// </summary>
+    internal static class TestSettings
+    {
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void KeepTheAppDomainsConfiguration()
+        {
+            HttpEncoder.Current = new HttpEncoder();
+        }
+    }
+
+    /// <summary>After each test (TestAssembly.cs puts it on the assembly): the windows it left open are closed and its UI threads ended.</summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public sealed class EndUiThreadsAttribute : BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            UiThread.EndAll();
+        }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The C# compiler's mark of a module initializer (.NET 5 has it; net48 does not).</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
