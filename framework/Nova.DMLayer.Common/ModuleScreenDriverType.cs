@@ -18,5 +18,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
+
+        /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
+        ROW_SERIES = SD32,
     }
 }

@@ -4,16 +4,13 @@ using Chip_CFD977B_ND_Pro;
 using ChipCommon.Helper;
 using ChipCommon.Model;
 using Common.SmartSetting.CommonData;
-using Controls.MessageBox.NovaMessageBox;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
-using Nova.PDLayer.Plugins.DataMapping;
 using Nova.SampleFrameWork.Common;
 using Chip_CFD977B_ND_Pro.ExtendProperties;
 using Chip_CFD977B_ND_Pro.SmartSettings;
-using Nova.SampleFrameWork.Common.Structs.ChipParams;
 using ScanBoardAccessor;
 using Common.Params;
 using Common.Public.Enums;
@@ -36,7 +33,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
         /// 场消隐时间 单位us
         /// </summary>
         public override int Blackfield { get; set; }
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
 
         public override float VsFreqVersion
         {
@@ -175,7 +172,6 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
 
             SmartSettingConstValue.Instance.NextStepParamInstance.ScanType = temp;
 
-            // Works on _receiverCard, which is not assigned in this class.
             var result = Chip_CDF977B_ND_AutoSetProperty.FilledModuleInfoToScanBoardProperty(_receiverCard);
             return result;
         }

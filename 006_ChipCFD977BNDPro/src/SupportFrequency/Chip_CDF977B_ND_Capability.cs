@@ -17,7 +17,6 @@ using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
 using Nova.SampleFrameWork.Common;
 using Nova.SampleFrameWork.UI.Wpf.Controls;
-using Nova.SILayer.ScanBoard.Accessors;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -30,10 +29,15 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
     [ChipChild("Chip_CFD977B_ND_Pro.ViewModel.UC_CFD977B_ND_Extend")]
     public class Chip_CDF977B_ND_Capability : Chip_CapabilityBase
     {
-        PMNRStruct[] PMNRStruct8Data;
+        /// <summary>
+        /// The PLL ratios R = PLLM / PLLN (PLLM 1..64, PLLN 1..4) the chip can make, each once in
+        /// lowest terms, ascending: 171 rows, so the custom entry after them has Key 171.
+        /// </summary>
+        PMNRStruct[] PMNRStruct8Data = Enumerable.Range(1, 4).SelectMany(n => Enumerable.Range(1, 64).Select(m => new PMNRStruct { R = (float)Math.Round(1.0 * m / n, 2), M = (byte)m, N = (byte)n }))
+            .GroupBy(p => p.R).Select(g => g.First()).OrderBy(p => p.R).ToArray();
         private object Chip;
-        private readonly Chip_CDF977B_ND_Caculator _caculator;
-        private readonly ReceiverCardConstData _receiverConstData;
+        private readonly Chip_CDF977B_ND_Caculator _caculator = new Chip_CDF977B_ND_Caculator();
+        private ReceiverCardConstData _receiverConstData => _receiverCard.ConstData;
         public override void SetScanCountToRegister(List<Register> registers, ushort index = 0, byte startBit = 5, byte endBit = 0)
         {
             if (registers == null || registers.Count < 1)
@@ -45,8 +49,6 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
             WriteRegisterHelper.SaveRegister(_receiverCard, registers, RGBType.Red, (ushort)index, startBit, endBit, (uint)(ushort)(scanType - 1));
         }
 
-        public AddFrequencyModel FrequencyModel { get; set; }
-        public List<Register> Registers { get; set; }
         /// <summary>
         /// 用于释放Chip R
         /// </summary>
@@ -59,7 +61,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
 
         #region ItemSourse属性
 
-        private ObservableCollection<KeyAndValue> _refershMult_ItemSourse;
+        private ObservableCollection<KeyAndValue> _refershMult_ItemSourse = new ObservableCollection<KeyAndValue>();
 
         public ObservableCollection<KeyAndValue> RefershMult1_ItemSourse
         {
@@ -70,7 +72,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
                 RaisePropertyChanged("RefershMult1_ItemSourse");
             }
         }
-        private ObservableCollection<KeyAndValue> _grayDepth_ItemSourse;
+        private ObservableCollection<KeyAndValue> _grayDepth_ItemSourse = new ObservableCollection<KeyAndValue>();
 
         public ObservableCollection<KeyAndValue> GrayDepth_ItemSourse
         {
@@ -81,7 +83,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
                 RaisePropertyChanged("GrayDepth_ItemSourse");
             }
         }
-        private ObservableCollection<KeyAndValue> _dclkClock_ItemSourse;
+        private ObservableCollection<KeyAndValue> _dclkClock_ItemSourse = new ObservableCollection<KeyAndValue>();
 
         /// <summary>
         /// DCLK时钟
@@ -97,7 +99,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
             }
         }
 
-        private ObservableCollection<int> _dclkPhase_ItemSourse;
+        private ObservableCollection<int> _dclkPhase_ItemSourse = new ObservableCollection<int>();
         public ObservableCollection<int> DclkPhase_ItemSourse
         {
             get { return _dclkPhase_ItemSourse; }
@@ -295,7 +297,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
             }
         }
 
-        private ObservableCollection<KeyAndValue> _pMN_ItemSourse;
+        private ObservableCollection<KeyAndValue> _pMN_ItemSourse = new ObservableCollection<KeyAndValue>();
         public ObservableCollection<KeyAndValue> PMN_ItemSourse
         {
             get { return _pMN_ItemSourse; }
@@ -1109,7 +1111,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
             // an explicit vsfreq; -1 means none was given.
             float fresh = 60.0f;
             //箱体最大扫描数设置
-            Chip_CDF977B_ND_AutoSetProperty.MaxScanCount = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[0].Red, 5, 0);
+            Chip_CDF977B_ND_AutoSetProperty.MaxScanCount = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[0].Red, 5, 0) + 1;
             if (Chip == null || _receiverCard == null || Registers == null)
             {
                 return;

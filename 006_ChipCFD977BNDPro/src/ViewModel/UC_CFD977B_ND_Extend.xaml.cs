@@ -1,5 +1,4 @@
 using Chip_CFD977B_ND_Pro.ExtendProperties;
-using Nova.SampleFrameWork.UI.Wpf.Converter;
 using System.Windows;
 using System.Windows.Controls;
 
