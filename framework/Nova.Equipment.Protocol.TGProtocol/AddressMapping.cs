@@ -6,7 +6,8 @@ namespace Nova.Equipment.Protocol.TGProtocol
     /// 129 (UTF-8, NUL-padded). The sending card holds its own blocks; the others are read from
     /// each card on an output port (a card that drives a 3D emitter holds the emitter's blocks).
     /// The module-MCU block gives the number of buses (byte 0), the modules on a bus (byte 1) and
-    /// from byte 4 each module's 4-byte version, bus by bus.
+    /// from byte 4 each module's 4-byte version, bus by bus. The receiving card's FPGA and MCU blocks
+    /// are where 053 and 055 read them (0x08000000, 0x09000000).
     /// </summary>
     public static class AddressMapping
     {
@@ -16,11 +17,11 @@ namespace Nova.Equipment.Protocol.TGProtocol
 
         public const uint Sender_FPGAProgramInfoAddr = 0x01100100;
 
-        public const uint Scanner_McuProgramInfoAddr = 0x02100000;
+        public const uint Scanner_McuProgramInfoAddr = 0x09000000;
 
         public const int Scanner_McuProgramInfoOccupancy = ProgramInfoOccupancy;
 
-        public const uint Scanner_FPGAProgramInfoAddr = 0x02100100;
+        public const uint Scanner_FPGAProgramInfoAddr = 0x08000000;
 
         public const int Scanner_FPGAProgramInfoOccupancy = ProgramInfoOccupancy;
 
