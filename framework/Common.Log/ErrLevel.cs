@@ -32,5 +32,6 @@ namespace Common.Log
         warning = Warning,
         WARN = Warning,
         Log_Info = Information,
+        DebugInfo = Debug,
     }
 }

@@ -18,5 +18,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
+
+        /// <summary>The DK468 module board: 32 data groups with three times the shift units.</summary>
+        Dk468 = SD32,
     }
 }

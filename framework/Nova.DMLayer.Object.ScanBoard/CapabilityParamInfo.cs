@@ -83,5 +83,8 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
         public uint BlankOptPreSet { get; set; }
+
+        /// <summary>The magnitudes of the precise gray-scale coefficients of the preset last sent.</summary>
+        public byte[] Magnitude { get; set; }
     }
 }

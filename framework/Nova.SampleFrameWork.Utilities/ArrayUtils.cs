@@ -30,6 +30,12 @@ namespace Nova.SampleFrameWork.Utilities
             return (T[])array.Clone();
         }
 
+        /// <summary>A copy of the array (null stays null).</summary>
+        public static T[] Copy<T>(this T[] array)
+        {
+            return (T[])array?.Clone();
+        }
+
         /// <summary>The items from start (included) to end (excluded; the array's end when omitted).</summary>
         public static T[] SliceRefrence<T>(T[] array, int start, int end = -1)
         {

@@ -7,20 +7,16 @@ using ScanBoardAccessor;
 using Chip_MBS7252_Pro.ExtendProperties;
 using ChipCommon;
 using ChipCommon.Attributes;
-using ChipCommon.Common;
 using ChipCommon.Enums;
 using ChipCommon.Factory;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
-using ChipCommon.ViewModel;
 using Chip_MBS7252_Pro.SupportFrequency2_1;
 using Common.Public.Enums;
 using Controls.MessageBox;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Common.Data;
-using Nova.DMLayer.Common.Modules;
-using Nova.DMLayer.Common.Modules.Models;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.Cabinet;
 using Nova.DMLayer.Object.RegValue;
@@ -32,8 +28,6 @@ using Nova.SampleFrameWork.Utilities;
 using Nova.SILayer.HardwareWrapper;
 using PDLayer.Bin;
 using Common.SmartSetting.CommonData;
-using Nova.PDLayer.Plugins.ChipCommon.Interfaces;
-using Nova.DMLayer.Object.ScanBoard.Elements;
 using Common.Log;
 
 namespace Chip_MBS7252_Pro.SupportFrequency
@@ -120,7 +114,7 @@ namespace Chip_MBS7252_Pro.SupportFrequency
                 {
                     // The getter re-reads the card value each time, so the field only serves as a
                     // fallback when the card data is absent.
-                    m_blackField = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                    m_blackField = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
                 }
                 return m_blackField;
             }
@@ -510,7 +504,7 @@ namespace Chip_MBS7252_Pro.SupportFrequency
             {
                 // Assigning through the setter also raises the change notification and refreshes
                 // every preset.
-                Blackfield = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                Blackfield = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
             }
         }
         #endregion 分析芯片数据

@@ -21,7 +21,6 @@ using Nova.DMLayer.Object.ScanBoard;
 using Nova.PDLayer.Plugins.ChipCommon;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
-using Nova.PDLayer.Plugins.ChipCommon.Interfaces;
 using Nova.SampleFrameWork.UI.Wpf.Controls;
 using GalaSoft.MvvmLight;
 using Common.Params;

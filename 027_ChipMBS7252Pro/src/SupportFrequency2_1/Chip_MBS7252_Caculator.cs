@@ -302,11 +302,11 @@ namespace Chip_MBS7252_Pro.SupportFrequency2_1
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint) GetRefNumPerVs(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.GclkCountPerScan = (uint) GetGclkUnitNumPerScan(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.MaxGamma = GetMaxGamma(_receiverCard);
-            // The double cast keeps only the low 16 bits. A negative result, which happens when
+            // The cast keeps only the low 16 bits. A negative result, which happens when
             // the blanking and the line overhead exceed the field, wraps to a large unsigned value
             // instead of staying negative.
             _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan =
-                (uint) (ushort) GetTotalGclkUnitNumPerScan();
+                (ushort) GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint) GetTotalUnitNumPerSubfield();
 
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();

@@ -76,6 +76,14 @@ namespace ChipCommon.Enums
         MaxBright,
 
         /// <summary>Set up to send its parameters to the connected cards.</summary>
-        Connected
+        Connected,
+
+        // The names a chip plug-in gives the same states: its first set-up (Initialize), sending
+        // to the connected cards (Send) or by the smart setting (SmartSend), and saving with the
+        // highest preset rate as the cabinet's maximum (Save).
+        Initialize = Init,
+        Send = Connected,
+        SmartSend = TransferSetting,
+        Save = MaxBright,
     }
 }

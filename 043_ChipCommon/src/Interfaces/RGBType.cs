@@ -69,5 +69,8 @@ namespace ChipCommon.Interfaces
         ColorAllSync = All,
         RB = All,
         Single_B = V,
+
+        // A is the fourth channel after R, G and B (RGBA): the V channel.
+        A = V,
     }
 }

@@ -5,11 +5,13 @@ using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using Common.SmartSetting.CommonData;
+using GalaSoft.MvvmLight;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.Cabinet;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.ProductPlatform.Common.Helper;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
@@ -23,7 +25,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
     /// preset in use. A plug-in overrides the hooks it needs; the defaults do nothing or report
     /// "not supported".
     /// </summary>
-    public abstract class ChipAbstract<T> : IChipCommon, IReplace02Address, IUpdateCapability, IConvertChipReadDataFromScanBoard
+    public abstract class ChipAbstract<T> : ObservableObject, IChipCommon, IReplace02Address, IUpdateCapability, IConvertChipReadDataFromScanBoard
         where T : class, ICapabilityBase, new()
     {
         [JsonIgnore]
@@ -206,6 +208,20 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
             CardParam.Add(CreateCapability(SelectIndex));
         }
 
+        /// <summary>
+        /// The index of the preset an edit applies to: the selected one, which takes the edited
+        /// frame rate; -1 when no preset is selected.
+        /// </summary>
+        protected int FindSelectedFrequencyIndex(AddFrequencyModel addFrequencyModel)
+        {
+            if (addFrequencyModel == null || SelectIndex < 0 || SelectIndex >= FrequencyDefaults.Count)
+            {
+                return -1;
+            }
+            FrequencyDefaults[SelectIndex] = addFrequencyModel;
+            return SelectIndex;
+        }
+
         private T CreateCapability(int index)
         {
             var capability = new T();
@@ -246,6 +262,15 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
+        /// Takes the chip registers read back from a card into the selected preset's registers
+        /// (frame-rate 2.x chips).
+        /// </summary>
+        protected void AnalysisChipRelatedDataV2_1(CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, ref ReceiverCard card)
+        {
+            WriteRegisterHelper.SyncReceiverCardToRegisterData(card?.ConstData, Register, SelectIndex);
+        }
+
+        /// <summary>
         /// Patches the chip's bytes into the card's 02 parameter block.
         /// </summary>
         public virtual void IReplace02Address(ref byte[] data, bool isSmartMode = false)
@@ -277,6 +302,47 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
                 return new List<TSource>();
             }
             return ChipRegisterHelper.GetSpecialNormalGroupPackages(registers, this).OfType<TSource>().ToList();
+        }
+
+        /// <summary>
+        /// Boxes the package so that it can be cast to the caller's generic TSource.
+        /// </summary>
+        protected object GetPackage<TSource>(TSource package)
+        {
+            return package;
+        }
+
+        /// <summary>
+        /// A preset's registers as bytes: 8 a register, R, G, B and V low byte first.
+        /// </summary>
+        protected byte[] ChipRegValuesToBytes(List<Register> registers)
+        {
+            return ChipRegisterHelper.GetSpecialGroupBytes(registers);
+        }
+
+        /// <summary>
+        /// The precise gray-scale coefficients of a preset: the red, green and blue tables (0x800
+        /// bytes each) and the magnitudes of the card's entry for its frame rate; zeros where the
+        /// card holds none.
+        /// </summary>
+        public static void GetGrayCoef(AddFrequencyModel frequency, List<PreciseGrayscaleCoef> coefs, ref byte[] rCoef,
+            ref byte[] gCoef, ref byte[] bCoef, ref byte[] magnitude)
+        {
+            PreciseGrayscaleCoef coef = coefs?.Find(c => c.FixedValue == frequency?.FixedValue);
+            rCoef = GrayTable(coef?.RCoefData);
+            gCoef = GrayTable(coef?.GCoefData);
+            bCoef = GrayTable(coef?.BCoefData);
+            magnitude = coef?.Magnitude ?? new byte[9];
+        }
+
+        private static byte[] GrayTable(byte[] data)
+        {
+            var table = new byte[0x800];
+            if (data != null)
+            {
+                Array.Copy(data, table, Math.Min(table.Length, data.Length));
+            }
+            return table;
         }
 
         /// <summary>
