@@ -60,6 +60,13 @@ namespace ScanBoardAccessor
             data[260] = (byte)(isSmartMode ? 2 : 0);
             data[0x1F9] = card.TempCalibrationInfo?.ThermaCalEn ?? 0;
             data[0x1FA] = card.TempCalibrationInfo?.ThermaCalBlendPara ?? 0;
+            // The magnitudes of the preset's gray-scale coefficients, where the read path takes
+            // them back (474-482).
+            byte[] magnitude = card.ConstData.CapabilityParam.Magnitude;
+            if (magnitude != null)
+            {
+                Array.Copy(magnitude, 0, data, 474, Math.Min(magnitude.Length, 9));
+            }
             return data;
         }
 
