@@ -325,7 +325,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// bytes each) and the magnitudes of the card's entry for its frame rate; zeros where the
         /// card holds none.
         /// </summary>
-        public static void GetGrayCoef(AddFrequencyModel frequency, List<PreciseGrayscaleCoef> coefs, ref byte[] rCoef,
+        protected static void GetGrayCoef(AddFrequencyModel frequency, List<PreciseGrayscaleCoef> coefs, ref byte[] rCoef,
             ref byte[] gCoef, ref byte[] bCoef, ref byte[] magnitude)
         {
             PreciseGrayscaleCoef coef = coefs?.Find(c => c.FixedValue == frequency?.FixedValue);
