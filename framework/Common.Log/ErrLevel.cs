@@ -33,5 +33,6 @@ namespace Common.Log
         WARN = Warning,
         Log_Info = Information,
         录入数据异常 = Error,
+        DebugInfo = Debug,
     }
 }

@@ -21,5 +21,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
         ROW_SERIES = SD32,
+
+        /// <summary>The DK468 module board: 32 data groups with three times the shift units.</summary>
+        Dk468 = SD32,
     }
 }

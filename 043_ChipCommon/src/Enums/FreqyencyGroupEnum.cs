@@ -62,5 +62,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the third group.
         /// </summary>
         Group3 = Grop3,
+
+        /// <summary>
+        /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
+        /// </summary>
+        PllGroup = Bottom,
     }
 }
