@@ -32,5 +32,7 @@ namespace Common.Log
         warning = Warning,
         WARN = Warning,
         Log_Info = Information,
+        Normal = Information,
+        SystemError = Error,
     }
 }

@@ -10,6 +10,7 @@ namespace Common.Public.Enums
 
         /// <summary>The DCLK clock (the frequency the page counts from) changed.</summary>
         FrequencyChange,
+        DCLK_Change = FrequencyChange,
 
         /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
         CapDataRecountFrequencyUpdate = 19,

@@ -18,5 +18,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
+
+        /// <summary>A backlight module: 32 data groups with three times the shift units.</summary>
+        BACKLIGHT_YC,
     }
 }

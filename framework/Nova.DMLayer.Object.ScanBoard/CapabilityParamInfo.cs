@@ -46,6 +46,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public int GclkFreqN { get; set; }
 
+        /// <summary>The GCLK PLL multiplier P.</summary>
+        public int GclkFreqP { get; set; }
+
         public int GclkFreqDIV { get; set; }
 
         public uint BlankUintNumPerScan { get; set; }
@@ -83,5 +86,10 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
         public uint BlankOptPreSet { get; set; }
+
+        /// <summary>The OE extension of a scan line and of a refresh (units times the DCLK cycle).</summary>
+        public ushort OeScanExternTime { get; set; }
+
+        public ushort OeRefExternTime { get; set; }
     }
 }

@@ -56,6 +56,11 @@ namespace Nova.DMLayer.Object
         /// </summary>
         public bool IsSending { get; set; }
 
+        /// <summary>
+        /// Whether a chip is computing its parameters: the capabilities leave their registers alone meanwhile.
+        /// </summary>
+        public bool IsCaculateChipParam { get; set; }
+
         private int _isShowVirtualRColunm = 2;
 
 

@@ -3,6 +3,7 @@ using System;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
+using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using System.Collections.Generic;
@@ -608,6 +609,14 @@ namespace Chip_ICND1065S_ND_Pro.ExtendProperties
             {
                 SetUCPropertyValue(register);
             }
+        }
+
+        /// <summary>
+        /// Reading back from the receiving card is not supported by this panel.
+        /// </summary>
+        public void UpdateDataFromRecvcard()
+        {
+            throw new NotSupportedException();
         }
 
         #region 增益开启接口

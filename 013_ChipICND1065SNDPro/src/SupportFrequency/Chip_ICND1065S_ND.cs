@@ -54,7 +54,7 @@ namespace Chip_ICND1065S_ND_Pro.SupportFrequency
             base.ClearRegisterVMReferences();
         }
 
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
         /// <summary>
         /// 同步设置界面所有参数.
         /// </summary>

@@ -57,5 +57,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
         /// </summary>
         FrequencyGroup_RGB = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
+        /// </summary>
+        Driver = PerformanceParam,
     }
 }

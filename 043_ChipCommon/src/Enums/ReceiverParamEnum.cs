@@ -112,5 +112,8 @@ namespace ChipCommon.Enums
         DCLK占空系数 = DclkDcuty,
         DCLK相位 = DclkPhase,
         BlanTime = BlankTime,
+        BlankStartTimeCbb = BalnkStartTime,
+        RowChangePointEndLat = RowChangPointEndLabCbb,
+        DCLK = DclkClock,
     }
 }

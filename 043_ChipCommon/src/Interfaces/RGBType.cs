@@ -69,5 +69,10 @@ namespace ChipCommon.Interfaces
         ColorAllSync = All,
         RB = All,
         Single_B = V,
+
+        // Device writes a register common to the chip (scan, refresh count) on every channel; S is
+        // the second (V) channel, the cascade gain and coupling settings.
+        Device = All,
+        S = V,
     }
 }
