@@ -27,10 +27,10 @@ namespace Nova.DMLayer.Object.ScanBoard
         /// <summary>The chip's first configuration registers (four words), kept for the 02 block.</summary>
         public short[] FirstConfigRegister { get; set; }
 
+        public short[] SixthConfigRegister { get; set; }
+
         public short[] SecondConfigRegister { get; set; }
 
         public short[] FifthConfigRegister { get; set; }
-
-        public short[] SixthConfigRegister { get; set; }
     }
 }
