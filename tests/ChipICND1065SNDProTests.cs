@@ -81,6 +81,12 @@ namespace EmbeddedHardwareRobotics.Tests
             RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
             Assert.Equal(new uint[] { 0x7F, 0x7F, 0x7F, 0x7F }, new[] { groups[1].Red, groups[1].Green, groups[1].Blue, groups[1].VRed });
             Assert.Equal(new uint[] { 0x1F, 0x1F, 0x1F, 0x1F }, new[] { groups[0].Red, groups[0].Green, groups[0].Blue, groups[0].VRed });
+
+            // A backlight (32-group) module drives twice the data groups.
+            ReceiverCard backlight = Card();
+            backlight.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScreenDriverType = ModuleScreenDriverType.BACKLIGHT_YC;
+            Call(plugin, "SmartSettings.Chip_ICND1065S_ND_AutoSetProperty", "FilledModuleInfoToScanBoardProperty", backlight);
+            Assert.Equal(32, backlight.VarData.LogicalDataGroupCount);
         }
 
         [Fact]

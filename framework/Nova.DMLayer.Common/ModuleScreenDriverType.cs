@@ -19,7 +19,10 @@ namespace Nova.DMLayer.Common
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
 
-        /// <summary>A backlight module: 32 data groups with three times the shift units.</summary>
-        BACKLIGHT_YC,
+        /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
+        ROW_SERIES = SD32,
+
+        /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
+        BACKLIGHT_YC = SD32,
     }
 }

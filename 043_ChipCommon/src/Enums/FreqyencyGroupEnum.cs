@@ -59,6 +59,11 @@ namespace ChipCommon.Enums
         FrequencyGroup_RGB = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the third group.
+        /// </summary>
+        Group3 = Grop3,
+
+        /// <summary>
         /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
         /// </summary>
         Driver = PerformanceParam,
