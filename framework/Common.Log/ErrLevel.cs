@@ -34,5 +34,7 @@ namespace Common.Log
         Log_Info = Information,
         录入数据异常 = Error,
         DebugInfo = Debug,
+        Normal = Information,
+        SystemError = Error,
     }
 }

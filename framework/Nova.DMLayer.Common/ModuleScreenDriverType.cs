@@ -24,5 +24,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The DK468 module board: 32 data groups with three times the shift units.</summary>
         Dk468 = SD32,
+
+        /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
+        BACKLIGHT_YC = SD32,
     }
 }

@@ -46,6 +46,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public int GclkFreqN { get; set; }
 
+        /// <summary>The GCLK PLL multiplier P.</summary>
+        public int GclkFreqP { get; set; }
+
         public int GclkFreqDIV { get; set; }
 
         public uint BlankUintNumPerScan { get; set; }
@@ -86,5 +89,10 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The magnitudes of the precise gray-scale coefficients of the preset last sent.</summary>
         public byte[] Magnitude { get; set; }
+
+        /// <summary>The OE extension of a scan line and of a refresh (units times the DCLK cycle).</summary>
+        public ushort OeScanExternTime { get; set; }
+
+        public ushort OeRefExternTime { get; set; }
     }
 }

@@ -67,5 +67,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
         /// </summary>
         PllGroup = Bottom,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
+        /// </summary>
+        Driver = PerformanceParam,
     }
 }

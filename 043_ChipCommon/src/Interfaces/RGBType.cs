@@ -72,5 +72,10 @@ namespace ChipCommon.Interfaces
 
         // A is the fourth channel after R, G and B (RGBA): the V channel.
         A = V,
+
+        // Device writes a register common to the chip (scan, refresh count) on every channel; S is
+        // the second (V) channel, the cascade gain and coupling settings.
+        Device = All,
+        S = V,
     }
 }
