@@ -19,6 +19,7 @@ using ImageQualityWindow.MVVM;
 using Nova.DeviceManager;
 using Nova.DeviceManager.MVVM;
 using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.ScanBoard;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
 using Nova.SampleFrameWork.Utilities;
 using Nova.SILayer.FourthGenerationNetworkLayer;
@@ -89,9 +90,6 @@ namespace ImageQualityWindow
             {
                 ConstValue.CurLang = "zh-CN";
             }
-            // Must be set before any archive is opened, so entry names are encoded as UTF-8 in
-            // both import and export.
-            ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = Encoding.UTF8.CodePage; //修改ICSharpCode库默认解包压缩包乱码的问题
             InitializeComponent();
 
             // Background loop that refreshes the IPv4 address list every 3 s for the whole process
@@ -210,12 +208,12 @@ namespace ImageQualityWindow
             RunningTimer.Interval = 150;
             RunningTimer.Elapsed += RunningTimer_Elapsed;
             RunningTimer.Start();
-            // Closing is refused while a collection is running. Here a status other than Start
-            // means collection is in progress. An allowed close exits the whole process from a
+            // Closing is refused while a collection is running or paused: any status other than
+            // Stop (which Ready is too). An allowed close exits the whole process from a
             // background task after the scan services stop.
             Closing += (s, args) =>
             {
-                if (((ImageQualityLeft_VM_exe)leftImageQuality.DataContext).CollectStatusPro != CollectStatus.Start)
+                if (((ImageQualityLeft_VM_exe)leftImageQuality.DataContext).CollectStatusPro != CollectStatus.Stop)
                 {
                     NovaMessageBox.Show(ModeBase.GetLangStrEx("请先停止采集。", "pleaseStopCollect"), NovaMessageBoxImage.Information);
                     args.Cancel = true;
@@ -256,6 +254,8 @@ namespace ImageQualityWindow
                 NormalSingleton<SelectedEquipmentManager>.Instance.LastSelectConnectionDevice = CommonApplication.ConstValue.DeviceName;
                 DeviceManagerWindowViewModel.Instance.OnAfterRefreshOrLoad();
                 DeviceManagerWindowViewModel.Instance.ConfirmSelectionsCommand.Execute(null);
+                // The sync is done: the wait window kept open for it closes.
+                Splasher.Close();
                 // When the user has clicked the device name, the selection still happens but the
                 // title is left unchanged.
                 if (flag)
@@ -339,7 +339,7 @@ namespace ImageQualityWindow
         {
             // Same rule as the Closing handler. The close button also releases the hardware lock
             // of the last selected network controller before exiting.
-            if (((ImageQualityLeft_VM_exe)leftImageQuality.DataContext).CollectStatusPro != CollectStatus.Start)
+            if (((ImageQualityLeft_VM_exe)leftImageQuality.DataContext).CollectStatusPro != CollectStatus.Stop)
             {
                 NovaMessageBox.Show(ModeBase.GetLangStrEx("请先停止采集。", "pleaseStopCollect"), NovaMessageBoxImage.Information);
             }
@@ -786,7 +786,7 @@ namespace ImageQualityWindow
             // The gray coefficient base address is 0 for the cabinet tool. Otherwise it is the CBB
             // address only when CBB scanning is supported, and 0 when it is not.
             uint baseAddr = Common.Params.ConstValue.Instance.IsCabinetTool ? 0 : Common.Params.ConstFunctionList.Instance.IsSupportScanCbb ? Common.Params.ConstValue.Instance.GrayCoefficientCBBAddr : 0;
-            uint result = 0;
+            PackageResult result = 0;
 
             // The steps run in a fixed order: gray coefficients, then magnitudes, then the CBB
             // magnitude block, then brightness into software space. Each stops at the first

@@ -13,6 +13,9 @@ namespace Common.ImageQuality.CommonData
 
         public float CollectHz { get; set; }
 
+        /// <summary>Whether the collection's result is complete (null: none, or one running).</summary>
+        public virtual bool? IsComplete { get; set; }
+
         public override string ToString()
         {
             return JsonConvert.SerializeObject(this);

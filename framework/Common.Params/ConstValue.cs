@@ -18,6 +18,9 @@ namespace Common.Params
         /// </summary>
         public static ToolConfig ProgramConfig;
 
+        /// <summary>The interface language in use (a tag such as "en" or "zh-CN").</summary>
+        public static string CurLang;
+
         /// <summary>
         /// The most characters a number field takes: the default range (-99999 to 999999) with
         /// its eight decimals, e.g. "999999.12345678".
@@ -98,10 +101,19 @@ namespace Common.Params
         public uint GrayMagnitudeCBBAddr { get; set; } = 0x37000201;
 
         /// <summary>
+        /// The 32-bit word that holds GrayMagnitudeCBBAddr: a block sent there carries a byte before
+        /// the magnitudes.
+        /// </summary>
+        public uint GrayMagnitudeCBBAddrAlign => GrayMagnitudeCBBAddr & ~3u;
+
+        /// <summary>
         /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
         /// other presets only when it is not.
         /// </summary>
         public bool IsEditing { get; set; }
+
+        /// <summary>The name of the device worked on, shown in the window's title.</summary>
+        public string ControlName { get; set; }
 
         /// <summary>The frame rate the screen runs at, in Hz.</summary>
         public double CurrentFrame { get; set; }

@@ -1,3 +1,6 @@
+using System.Collections.ObjectModel;
+using Common.Public.Models;
+
 namespace Nova.DMLayer.Object.ScanBoard
 {
     /// <summary>
@@ -41,5 +44,14 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The measured LED gamut the colour-gamut data was made from.</summary>
         public LedColorGamut LEDColorGamnut { get; set; }
+
+        /// <summary>The gamut the colour-gamut data corrects to.</summary>
+        public LedColorGamut TargetColorGamnut { get; set; }
+
+        /// <summary>The brightness result, as JSON (LEDBrightInfo); null when there is none.</summary>
+        public string LEDBrightInfo { get; set; }
+
+        /// <summary>The named gamuts offered as targets; the first is the LED's own.</summary>
+        public ObservableCollection<KeyAndValue> ColourGamut_ItemSource { get; set; } = new ObservableCollection<KeyAndValue>();
     }
 }

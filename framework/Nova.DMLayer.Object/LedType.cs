@@ -10,5 +10,8 @@ namespace Nova.DMLayer.Object
         GreenLed,
         BlueLed,
         General,
+
+        // The white's name in the colorgamut2.cfg file.
+        WhiteLed = General,
     }
 }

@@ -27,7 +27,7 @@ namespace ImageQualityEngine
             set { _isCheck = value; OnPropertyChanged(); }
         }
 
-        public bool? IsComplete
+        public override bool? IsComplete
         {
             get { return isComplete; }
             set { isComplete = value; OnPropertyChanged(); }
