@@ -18,5 +18,11 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
+
+        /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
+        ROW_SERIES = SD32,
+
+        /// <summary>The DK468 module board: 32 data groups with three times the shift units.</summary>
+        Dk468 = SD32,
     }
 }
