@@ -3,7 +3,6 @@ namespace Chip_MBS7264_ND_Pro
     using ChipCommon.Interfaces;
     using Common.SmartSetting.CommonData;
     using Nova.DMLayer.Object;
-    using Nova.DMLayer.Object.Conform;
     using Nova.DMLayer.Object.ScanBoard;
     using Nova.SampleFrameWork.Log;
     using Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation;

@@ -51,6 +51,12 @@ namespace Common.Public.Enums
         [Description("V4.1/V5.2")]
         V4_0_V5_1 = 9,
 
+        // Chip versions the register pages test for: chips with SRAM current gains per module, and
+        // chips that take a frame-change packet after new registers.
+        ICNSRAM = 10,
+
+        FramChange = 11,
+
         // The same versions under the names the loader and the plug-ins give them.
         VS1 = Frequent_5120,
         Old = Frequent_5120,

@@ -46,6 +46,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public int GclkFreqN { get; set; }
 
+        /// <summary>The GCLK PLL multiplier P.</summary>
+        public int GclkFreqP { get; set; }
+
         public int GclkFreqDIV { get; set; }
 
         public uint BlankUintNumPerScan { get; set; }

@@ -26,5 +26,10 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The chip's first configuration registers (four words), kept for the 02 block.</summary>
         public short[] FirstConfigRegister { get; set; }
+
+        public short[] SixthConfigRegister { get; set; }
+
+        /// <summary>Whether the bad-point (failed LED) elimination is switched on.</summary>
+        public bool IsStarSwipPoint { get; set; }
     }
 }

@@ -2401,7 +2401,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequency
             }
             else
             {
-                var chip = (Chip_MBS7264_ND)ChipCommon.ConstValue.NowSelectChipCommon;
+                var chip = (SupportFrequencyV3_1.Chip_MBS7264_ND)ChipCommon.ConstValue.NowSelectChipCommon;
 
                 var index = chip.CardParam.IndexOf(this);
                 if (index < 0 || index >= chip.FrequencyDefaults.Count)

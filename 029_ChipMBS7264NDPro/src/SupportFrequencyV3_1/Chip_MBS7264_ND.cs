@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ChipCommon.Attributes;
-using ChipCommon.StaticParams;
-using Chip_MBS7264_ND_Pro.ScanBoardOperate;
 using ChipCommon;
 using Chip_MBS7264_ND_Pro.Capability.SupportFrequencyV2_1;
 using ChipCommon.Enums;
@@ -17,56 +15,32 @@ using Common.Params;
 using Common.Public.Enums;
 using Common.SmartSetting.CommonData;
 using Newtonsoft.Json;
-using Nova.DMLayer.Common.Interface;
-using Nova.DMLayer.Object.BistCfg;
-using Nova.DMLayer.Object.Enum;
-using Nova.DMLayer.Object.FactoryConfigInfo.ScanboardCaculate;
-using Nova.DMLayer.Object.ProjectXmls.Chips;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
-using Nova.DMLayer.Object.ScanBoard.Caculation;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
-using Nova.PDLayer.Plugins.ChipCommon.Models;
-using Nova.PDLayer.Plugins.ChipCommon.ScanBoardOperate;
-using Nova.PDLayer.Plugins.ChipCommon.Yaml;
-using Nova.PDLayer.Plugins.ChipCommonData.YamlObject;
-using Nova.PDLayer.Plugins.ChipsLoader.Common;
-using Nova.PDLayer.Plugins.ChipsLoader.Model;
 using Nova.SampleFrameWork.Common;
-using Nova.SampleFrameWork.Log.Common;
-using Nova.SampleFrameWork.Log.Model;
 using Nova.SILayer.HardwareWrapper;
-using Nova.SILayer.HardwareWrapper.Model;
-using NovaLibrary;
 using ScanBoardAccessor;
-using ScanBoardCommon.Enums;
-using ChipCommon.CabinetUpdate;
 using ChipCommon.Instances;
-using Chip_MBS7264_ND_Pro.Enum;
 using Chip_MBS7264_ND_Pro.ViewModel;
 using Common.Log;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.RegValue;
-using Nova.DMLayer.Object.Sys;
 using Nova.PDLayer.Plugins.ChipCommon;
-using Nova.PDLayer.Plugins.ChipCommon.Models;
-using Nova.PDLayer.Plugins.ChipCommonData.Constants;
 using Nova.SampleFrameWork.Common;
-using Nova.SampleFrameWork.Utilities.TypeParser;
 using ScanBoardAccessor;
-using ScanBoardAccessor.Model;
 
 namespace Chip_MBS7264_ND_Pro.SupportFrequencyV3_1
 {
-    [ChipPlugin(chipName: "MBS7264_ND", paramConstants: "1", isVerify: true, version: "1.0.0.1",
-        upLoadCode: "222222",
+    [ChipPlugin(chipName: "MBS7264_ND", chipType: "1", isSupportFrequency: true, frameVersion: "1.0.0.1",
+        chipDesc: "222222",
         MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent",
         AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY3_1",
         UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp",
         VsFreqVersion = FreVerionEnum.Frequancy20)]
     public class Chip_MBS7264_ND : ChipAbstract3<Chip_MBS7264_ND_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
         private const int VsyncDcyc = 30;
         private const int PreConfgDcyc = 16;
         private const int EndDcyc = 2;
@@ -471,7 +445,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequencyV3_1
             {
                 // Syncing is skipped during editing so a half-typed value is not copied to every
                 // preset.
-                if (ConstValue.Instance.IsEditing)
+                if (Common.Params.ConstValue.Instance.IsEditing)
                 {
                     return;
                 }
@@ -521,7 +495,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequencyV3_1
             // Truncated to 16 bits through ushort because the CBB fields holding it are two bytes
             // wide.
             _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan =
-                (UInt32)(ushort)ireplaceMcuCaculator.GetTotalGclkUnitNumPerScan();
+                (ushort)ireplaceMcuCaculator.GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount =
                 (UInt32)ireplaceMcuCaculator.GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = ireplaceMcuCaculator.GetBrightEfficiency();
@@ -561,7 +535,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequencyV3_1
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (UInt32)ireplaceMcuCaculator.GetRefNumPerVs(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.GrayDepth = (UInt32)ireplaceMcuCaculator.GetGrayDepth(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan =
-                (UInt32)(ushort)ireplaceMcuCaculator.GetTotalGclkUnitNumPerScan();
+                (ushort)ireplaceMcuCaculator.GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount =
                 (UInt32)ireplaceMcuCaculator.GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = ireplaceMcuCaculator.GetBrightEfficiency();

@@ -57,5 +57,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
         /// </summary>
         FrequencyGroup_RGB = PerformanceParam,
+
+        /// <summary>
+        /// The advanced-function group (frame pro/ultra, gray depth, refreshes per frame, blanking points).
+        /// </summary>
+        Advance,
     }
 }

@@ -112,5 +112,9 @@ namespace ChipCommon.Enums
         DCLK占空系数 = DclkDcuty,
         DCLK相位 = DclkPhase,
         BlanTime = BlankTime,
+        DblankStart = BalnkStartTime,
+        RowChangPointEndLab = RowChangPointEndLabCbb,
+        DataTrueSamplePoint = DclkPhase,
+        RefreshRate = FreAndBrightParam,
     }
 }

@@ -69,5 +69,16 @@ namespace ChipCommon.Interfaces
         ColorAllSync = All,
         RB = All,
         Single_B = V,
+
+        // The names the chip plug-ins write for the same channels: one channel only (ROnly ...),
+        // the colour channels (RAndGAndB; RGBrightDot, the bad-point registers' colour channels)
+        // and every channel (RAndGAndBAndV).
+        ROnly = R,
+        GOnly = G,
+        BOnly = B,
+        VOnly = V,
+        RAndGAndB = RGB,
+        RGBrightDot = RGB,
+        RAndGAndBAndV = All,
     }
 }

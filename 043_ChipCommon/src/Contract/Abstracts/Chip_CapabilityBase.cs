@@ -53,6 +53,15 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         public virtual int BalnkStartTimecbb { get; set; }
 
         /// <summary>
+        /// The row blanking time, the control end point and the row change point (DCLK units) of a scan line.
+        /// </summary>
+        public virtual int RowBlankingTime { get; set; }
+
+        public virtual int CtrEndPoint { get; set; }
+
+        public virtual int RowChangPoint { get; set; }
+
+        /// <summary>
         /// Takes the preset's registers and frame rate and computes its capability.
         /// </summary>
         public virtual void Init(object chipTemp, List<Register> regs, AddFrequencyModel frequencyModel, bool isFirst = true)
