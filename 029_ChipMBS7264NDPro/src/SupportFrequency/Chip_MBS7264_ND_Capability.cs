@@ -604,9 +604,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequency
             set
             {
                 this.dclkDclock_ItemSourse = value;
-                // This raises "Line1Col3Empty" and not the list's own name, so a binding to
-                // DclkClock_ItemSourse gets no notice from this setter.
-                this.RaisePropertyChanged("Line1Col3Empty");
+                this.RaisePropertyChanged("DclkClock_ItemSourse");
             }
         }
 
