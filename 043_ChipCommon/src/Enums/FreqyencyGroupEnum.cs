@@ -59,8 +59,18 @@ namespace ChipCommon.Enums
         FrequencyGroup_RGB = PerformanceParam,
 
         /// <summary>
-        /// The advanced-function group (frame pro/ultra, gray depth, refreshes per frame, blanking points).
+        /// The name a chip plug-in gives the performance group (gray depth, refresh split, PLL, brightness, blanking).
         /// </summary>
-        Advance,
+        Advance = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the third group.
+        /// </summary>
+        Group3 = Grop3,
+
+        /// <summary>
+        /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
+        /// </summary>
+        PllGroup = Bottom,
     }
 }

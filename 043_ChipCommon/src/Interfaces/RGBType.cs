@@ -80,5 +80,8 @@ namespace ChipCommon.Interfaces
         RAndGAndB = RGB,
         RGBrightDot = RGB,
         RAndGAndBAndV = All,
+
+        // A is the fourth channel after R, G and B (RGBA): the V channel.
+        A = V,
     }
 }
