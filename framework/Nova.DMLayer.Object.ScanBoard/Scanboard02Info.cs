@@ -32,5 +32,9 @@ namespace Nova.DMLayer.Object.ScanBoard
         public short[] SecondConfigRegister { get; set; }
 
         public short[] FifthConfigRegister { get; set; }
+
+
+        /// <summary>Whether the bad-point (failed LED) elimination is switched on.</summary>
+        public bool IsStarSwipPoint { get; set; }
     }
 }

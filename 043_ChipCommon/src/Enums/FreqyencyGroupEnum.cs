@@ -59,6 +59,11 @@ namespace ChipCommon.Enums
         FrequencyGroup_RGB = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, refresh split, PLL, brightness, blanking).
+        /// </summary>
+        Advance = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the third group.
         /// </summary>
         Group3 = Grop3,

@@ -115,5 +115,9 @@ namespace ChipCommon.Enums
         BlankStartTimeCbb = BalnkStartTime,
         RowChangePointEndLat = RowChangPointEndLabCbb,
         DCLK = DclkClock,
+        DblankStart = BalnkStartTime,
+        RowChangPointEndLab = RowChangPointEndLabCbb,
+        DataTrueSamplePoint = DclkPhase,
+        RefreshRate = FreAndBrightParam,
     }
 }
