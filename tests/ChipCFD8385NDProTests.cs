@@ -28,18 +28,17 @@ namespace EmbeddedHardwareRobotics.Tests
     {
         private static Assembly Plugin()
         {
-            Assert.Contains(ChipFactoryHelper.GetAllChipAssemblys(), c => c.ChipName == "CFD8385_ND");
-            Assembly plugin = CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains("Chip_CFD8385_ND_Dic")).Value;
+            Assembly plugin = ChipPlugins.Load("CFD8385_ND", "Chip_CFD8385_ND");
             // The loader picks the type by its attribute (RetrunFrequency lists every type, the WPF
             // page too, which Mono cannot load): the 2.0 version.
-            var attribute = plugin.GetType("Chip_CFD8385_ND_Pro.SupportFrequency.Chip_CFD8385_ND", true).GetCustomAttribute<ChipPluginAttribute>();
+            var attribute = ChipPlugins.Attribute(plugin, "Chip_CFD8385_ND_Pro.SupportFrequency.Chip_CFD8385_ND");
             Assert.Equal((FreVerionEnum.V2, "CFD8385_ND"), (attribute.VsFreqVersion, attribute.ChipName));
             return plugin;
         }
 
         private static object Call(Assembly plugin, string type, string method, params object[] args)
         {
-            return plugin.GetType(type, true).GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+            return ChipPlugins.CallStatic(plugin, type, method, args);
         }
 
         /// <summary>

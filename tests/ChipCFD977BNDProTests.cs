@@ -25,9 +25,8 @@ namespace EmbeddedHardwareRobotics.Tests
     {
         private static Assembly Plugin()
         {
-            Assert.Contains(ChipFactoryHelper.GetAllChipAssemblys(), c => c.ChipName == "CFD977B_ND");
-            Assembly plugin = CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains("Chip_CFD977B_Dic")).Value;
-            var attribute = plugin.GetType("Chip_CFD977B_ND_Pro.SupportFrequency.Chip_CDF977B_ND", true).GetCustomAttribute<ChipPluginAttribute>();
+            Assembly plugin = ChipPlugins.Load("CFD977B_ND", "Chip_CFD977B");
+            var attribute = ChipPlugins.Attribute(plugin, "Chip_CFD977B_ND_Pro.SupportFrequency.Chip_CDF977B_ND");
             Assert.Equal((FreVerionEnum.V2, "CFD977B_ND"), (attribute.VsFreqVersion, attribute.ChipName));
             return plugin;
         }

@@ -24,8 +24,7 @@ namespace EmbeddedHardwareRobotics.Tests
     {
         private static Assembly Plugin()
         {
-            Assert.Contains(ChipFactoryHelper.GetAllChipAssemblys(), c => c.ChipName == "DP3370S");
-            return CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains("Chip_DP3370S_Dic")).Value;
+            return ChipPlugins.Load("DP3370S", "Chip_DP3370S");
         }
 
         private static ReceiverCard Card(int scan)

@@ -30,16 +30,15 @@ namespace EmbeddedHardwareRobotics.Tests
 
         private static Assembly Plugin()
         {
-            Assert.Contains(ChipFactoryHelper.GetAllChipAssemblys(), c => c.ChipName == "ICND1065S_ND");
-            Assembly plugin = CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains("Chip_ICND1065S_ND_Dic")).Value;
-            var attribute = plugin.GetType(Ns + "SupportFrequency.Chip_ICND1065S_ND", true).GetCustomAttribute<ChipPluginAttribute>();
+            Assembly plugin = ChipPlugins.Load("ICND1065S_ND", "Chip_ICND1065S_ND");
+            var attribute = ChipPlugins.Attribute(plugin, Ns + "SupportFrequency.Chip_ICND1065S_ND");
             Assert.Equal((FreVerionEnum.V2, "ICND1065S_ND"), (attribute.VsFreqVersion, attribute.ChipName));
             return plugin;
         }
 
         private static object Call(Assembly plugin, string type, string method, params object[] args)
         {
-            return plugin.GetType(Ns + type, true).GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+            return ChipPlugins.CallStatic(plugin, Ns + type, method, args);
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace EmbeddedHardwareRobotics.Tests
     [Collection("Device")]
     public class ChipMBS7252ProTests
     {
-        private static readonly Assembly Plugin = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "Resource", "ChipLib", "Chip_MBS7252_Dic", "Chip_MBS7252_Pro.dll"));
+        private static readonly Assembly Plugin = ChipPlugins.Load("MBS7252", "Chip_MBS7252");
 
         private static object Create(string typeName)
         {

@@ -26,8 +26,7 @@ namespace EmbeddedHardwareRobotics.Tests
     [Collection("Device")]
     public class ChipMBS7253ProTests
     {
-        private static readonly Assembly Plugin = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "Resource", "ChipLib", "Chip_MBS7253_Dic", "Chip_MBS7253_Pro.dll"));
+        private static readonly Assembly Plugin = ChipPlugins.Load("MBS7253", "Chip_MBS7253");
 
         private static object Create(string typeName)
         {

@@ -27,10 +27,9 @@ namespace EmbeddedHardwareRobotics.Tests
     {
         private static Assembly Plugin()
         {
-            Assert.Contains(ChipFactoryHelper.GetAllChipAssemblys(), c => c.ChipName == "MBS7264_ND");
-            Assembly plugin = CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains("Chip_MBS7264_ND_Dic")).Value;
+            Assembly plugin = ChipPlugins.Load("MBS7264_ND", "Chip_MBS7264_ND");
             // The loader picks the type by its attribute: the 3.1 version.
-            var attribute = plugin.GetType("Chip_MBS7264_ND_Pro.SupportFrequencyV3_1.Chip_MBS7264_ND", true).GetCustomAttribute<ChipPluginAttribute>();
+            var attribute = ChipPlugins.Attribute(plugin, "Chip_MBS7264_ND_Pro.SupportFrequencyV3_1.Chip_MBS7264_ND");
             Assert.Equal((FreVerionEnum.JumpLine, "MBS7264_ND", true), (attribute.VsFreqVersion, attribute.ChipName, attribute.IsSupportFrequency));
             return plugin;
         }
