@@ -36,5 +36,7 @@ namespace Common.Log
         DebugInfo = Debug,
         Normal = Information,
         SystemError = Error,
+        NormalErr = Error,
+        Low = Warning,
     }
 }

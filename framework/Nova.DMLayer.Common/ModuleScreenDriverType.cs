@@ -27,5 +27,7 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
         BACKLIGHT_YC = SD32,
+        /// <summary>The name an FM chip gives the 32-group drive (three times the shift units).</summary>
+        FM6565E_ND_Pro_ThirtyTwoShiftClkSixteenScan = SD32,
     }
 }

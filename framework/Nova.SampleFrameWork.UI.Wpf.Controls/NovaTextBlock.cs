@@ -15,5 +15,16 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
             get { return (bool)GetValue(IsErrorProperty); }
             set { SetValue(IsErrorProperty, value); }
         }
+
+        /// <summary>
+        /// The tip shown beside the value (e.g. the formula it comes from).
+        /// </summary>
+        public static readonly DependencyProperty DescTipProperty = DependencyProperty.Register(nameof(DescTip), typeof(string), typeof(NovaTextBlock));
+
+        public string DescTip
+        {
+            get { return (string)GetValue(DescTipProperty); }
+            set { SetValue(DescTipProperty, value); }
+        }
     }
 }

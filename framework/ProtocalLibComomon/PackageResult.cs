@@ -31,5 +31,6 @@ namespace ProtocalLibComomon
         NotSupport = NotSupportCcmd,
         UnSupport = NotSupportCcmd,
         FailDevice = DeviceError,
+        Succ = Success,
     }
 }

@@ -19,6 +19,7 @@ using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ChipCommonData;
 using Nova.DMLayer.Object.CommonData;
 using Nova.DMLayer.Object.ScanBoard;
+using RegValue = Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.XxController;
 using Nova.PDLayer.Plugins.ChipCommon;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
@@ -2698,7 +2699,7 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 {
                     ScanboardAddr = (uint)(0x37000400 + g * 0x2000),
                     DataThree = datas
-                }, true, null, isSingle: false, 30000, unPackage: false);
+                }, true, null, false, 30000, false);
 
             }
 
@@ -2726,7 +2727,7 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 {
                     ScanboardAddr = 0x10000B5,
                     DataThree = bytes
-                }, true, null, isSingle: false, 30000, unPackage: false);
+                }, true, null, false, 30000, false);
                 if (result != PackageResult.Succ)
                 {
                     Splasher.Status = ModeBase.GetLangStrEx("发送失败，请检查设备连接状态！", "Device_SendFialPleaseLink");//文字状态显示
@@ -2745,7 +2746,7 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
             {
                 ScanboardAddr = 0x20001A9,
                 DataThree = new[] { (byte)(FailureLEDEliminationEn == true ? 0x55 : 0x54) }
-            }, true, null, isSingle: false, 30000, unPackage: false);
+            }, true, null, false, 30000, false);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Chip_FM6565E_ND_Pro.SmartSettings
             UpdateScanCount(receiverCard);
 
             SupportFrequency2_1.Chip_FM6565E_ND_Caculator caculator = new SupportFrequency2_1.Chip_FM6565E_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 20.0f);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 20.0f);
             // This is set after UpdateCapability, so that call runs with the AddrExtend value the
             // card already had.
             receiverCard.ConstData.CapabilityParam.AddrExtend = 5;
@@ -71,7 +71,7 @@ namespace Chip_FM6565E_ND_Pro.SmartSettings
             SupportFrequency2_1.Chip_FM6565E_ND_Caculator caculator = new SupportFrequency2_1.Chip_FM6565E_ND_Caculator();
             // The post-scan-setting and post-distribution paths pass 60.0f, while module setup and
             // the return-to-scan path pass 20.0f.
-            caculator.UpdateCapability(receiverCard, 60.0f);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60.0f);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.BLUE, 1, 6, 0x0, (uint)caculator.LittleRefNumPerVs);
 
             byte scanNum = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
@@ -86,7 +86,7 @@ namespace Chip_FM6565E_ND_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterDistributionFinish(ReceiverCard receiverCard)
         {
             SupportFrequency2_1.Chip_FM6565E_ND_Caculator caculator = new SupportFrequency2_1.Chip_FM6565E_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 60.0f);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60.0f);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.BLUE, 1, 6, 0x0, (uint)caculator.LittleRefNumPerVs);
 
             byte scanNum;
@@ -105,7 +105,7 @@ namespace Chip_FM6565E_ND_Pro.SmartSettings
             UpdateScanCount(receiverCard);
 
             SupportFrequency2_1.Chip_FM6565E_ND_Caculator caculator = new SupportFrequency2_1.Chip_FM6565E_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 20.0f);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 20.0f);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.BLUE, 1, 6, 0x0, (uint)caculator.LittleRefNumPerVs);
 
             byte scanNum = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;

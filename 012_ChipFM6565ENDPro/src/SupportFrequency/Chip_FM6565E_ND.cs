@@ -34,10 +34,9 @@ namespace Chip_FM6565E_ND_Pro.SupportFrequency
     public class Chip_FM6565E_ND : ChipAbstract2<Chip_FM6565E_ND_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
         /// <summary>
-        /// Every buffer rewrite below reads this card's constant data, so it must be set before any
-        /// Replace or SetRegister call, or they throw on null.
+        /// The card in use when the chip is made: every buffer rewrite below reads its constant data.
         /// </summary>
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
 
         public override float VsFreqVersion { get { return 2; } }
 

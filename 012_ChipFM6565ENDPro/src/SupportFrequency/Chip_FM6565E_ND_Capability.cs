@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using Chip_FM6565E_ND_Pro.ConstValue;
 using Chip_FM6565E_ND_Pro.SupportFrequency2_1;
 using ChipCommon;
 using ChipCommon.Attributes;
@@ -813,8 +812,8 @@ namespace Chip_FM6565E_ND_Pro.SupportFrequency
             _caculator.UpdateCapability<ModuleChipType>(_receiverCard, fixedValue, false);
 
             // 直接写寄存器
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(Registers, RGBType.GB, 1, 6, 0, _caculator.LittleRefNumPerVs);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.GB, 1, 6, 0, _caculator.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(Registers, RGBType.GB, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.GB, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
             try
             {
                 // RefreshRate is refreshes per frame times the frame rate, e.g. 16 x 60 = 960.

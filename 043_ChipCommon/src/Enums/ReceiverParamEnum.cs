@@ -119,5 +119,9 @@ namespace ChipCommon.Enums
         RowChangPointEndLab = RowChangPointEndLabCbb,
         DataTrueSamplePoint = DclkPhase,
         RefreshRate = FreAndBrightParam,
+        BlankingPoint = BlankTime,
+        DecodeLightUpStart = BalnkStartTime,
+        RowDataDecodeEnd = RowChangPointEndLabCbb,
+        RowSelectStatus = RowCtrlEnd,
     }
 }

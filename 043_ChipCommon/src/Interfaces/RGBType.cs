@@ -88,5 +88,12 @@ namespace ChipCommon.Interfaces
         // the second (V) channel, the cascade gain and coupling settings.
         Device = All,
         S = V,
+
+        // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
+        // together) and GB the colour channels; RG the V channel, where it keeps the preset's
+        // own choices (refresh split, custom rate, custom PLL), read back from V.
+        Str = RGB,
+        GB = RGB,
+        RG = V,
     }
 }
