@@ -1,7 +1,6 @@
 using ChipCommon.Attributes;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
-using Common.Controls.BaseSettingForm.ViewModels;
 using Common.Log;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object.ScanBoard;
