@@ -9,14 +9,10 @@ using Chip_DP3368CBB_Pro.ViewModel;
 using Common.Log;
 using Common.Params;
 using Common.Public.Enums;
-using Common.Public.Factory;
-using Common.Public.Strings;
 using Common.SmartSetting.CommonData;
 using GalaSoft.MvvmLight.Messaging;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Common.Data;
-using Nova.DMLayer.Common.Models;
-using Nova.DMLayer.DMLayerFactory;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
 using Nova.DMLayer.Object.Cabinet;
@@ -43,8 +39,8 @@ namespace Chip_DP3368CBB_Pro.SupportFrequency
     {
         #region  重写基类方法
 
-        private Nova.DMLayer.Object.ScanBoard.ReceiverCard _receiverCard;
-        private DPChipsSetting _chipSetting;
+        private Nova.DMLayer.Object.ScanBoard.ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
+        private DPChipsSetting _chipSetting = CommonConstValue.Instance.DPChipsSetting;
         private int m_blackField = -1;
 
         public override float VsFreqVersion
@@ -88,7 +84,7 @@ namespace Chip_DP3368CBB_Pro.SupportFrequency
                 // The card's preset, when present, wins over the cached value, so the getter can
                 // return a value different from the last one set.
                 if (_receiverCard != null && _receiverCard.ConstData != null && _receiverCard.ConstData.CapabilityParam != null)
-                    m_blackField = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                    m_blackField = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
 
                 return m_blackField;
             }
@@ -444,7 +440,7 @@ namespace Chip_DP3368CBB_Pro.SupportFrequency
             // Reading from the scan board refreshes the blanking preset, which also re-saves every
             // rate.
             if (card != null && card.ConstData != null && card.ConstData.CapabilityParam != null)
-                Blackfield = card.ConstData.CapabilityParam.BlankOptPreSet;
+                Blackfield = (int)card.ConstData.CapabilityParam.BlankOptPreSet;
         }
 
         public override void SaveRegisterDataToReceiver(Nova.DMLayer.Object.ScanBoard.ReceiverCard receiverCard, int selectIndex = -1)

@@ -17,5 +17,8 @@ namespace Common.Public.Enums
 
         /// <summary>A capability value changed that the data start follows (DCLK phase and duty).</summary>
         CapDataDataStartUpdate = 20,
+
+        /// <summary>A preset's registers changed: the receiving cards' parameters at its frame rate (float) are to be updated.</summary>
+        UpdateScanboardParam,
     }
 }

@@ -27,5 +27,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
         BACKLIGHT_YC = SD32,
+
+        /// <summary>The C-board module, as DP3368_CBB names the 32-group drive (three times the shift units).</summary>
+        CboardModule = SD32,
     }
 }

@@ -119,5 +119,11 @@ namespace ChipCommon.Enums
         RowChangPointEndLab = RowChangPointEndLabCbb,
         DataTrueSamplePoint = DclkPhase,
         RefreshRate = FreAndBrightParam,
+
+        // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
+        BlackTime = BlankTime,
+        BlackTimeUint = BalnkStartTime,
+        Reg3_7To0Name = RowChangPointEndLabCbb,
+        Reg4_7To0Name = RowCtrlEnd,
     }
 }

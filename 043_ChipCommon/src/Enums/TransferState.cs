@@ -85,5 +85,12 @@ namespace ChipCommon.Enums
         Send = Connected,
         SmartSend = TransferSetting,
         Save = MaxBright,
+
+        // The names DP3368_CBB gives the same steps (the arms of its InitParam that DP3370S has).
+        OpenDev = TransferSetting,
+        ShowTestPattern = ScanSetting,
+        AfterLocation = Distribution,
+        PowerOn = Gamma,
+        ParamSetting = MaxBright,
     }
 }

@@ -88,5 +88,8 @@ namespace ChipCommon.Interfaces
         // the second (V) channel, the cascade gain and coupling settings.
         Device = All,
         S = V,
+
+        // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
+        AllGroup = RGB,
     }
 }
