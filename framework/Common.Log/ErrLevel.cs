@@ -38,5 +38,6 @@ namespace Common.Log
         SystemError = Error,
         NormalErr = Error,
         Low = Warning,
+        Established = Error,
     }
 }

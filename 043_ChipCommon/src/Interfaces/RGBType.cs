@@ -95,5 +95,8 @@ namespace ChipCommon.Interfaces
         Str = RGB,
         GB = RGB,
         RG = V,
+
+        // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
+        AllGroup = RGB,
     }
 }
