@@ -16,7 +16,7 @@ namespace EmbeddedHardwareRobotics.Tests
 {
     /// <summary>
     /// The driver-chip plug-in FM6565E_ND as ChipCommon's loader finds it in
-    /// bin/Resource/ChipLib/Chip_ICND2055_Dic/ (Chip_FM6565 maps there). Its chip class derives from
+    /// bin/Resource/ChipLib/Chip_FM6565E_ND_Dic/. Its chip class derives from
     /// the WPF-bound ChipAbstract and does not load under Mono, so its 02/cbb patches and packages
     /// are not run here; the tests go through its smart-setting steps (and so its calculator), the
     /// cbb helper it compiles in and its register panel's bad-point send.
@@ -28,7 +28,7 @@ namespace EmbeddedHardwareRobotics.Tests
 
         private static Assembly Plugin()
         {
-            Assembly plugin = ChipPlugins.Load("FM6565E_ND", "Chip_ICND2055");
+            Assembly plugin = ChipPlugins.Load("FM6565E_ND", "Chip_FM6565E_ND");
             var attribute = ChipPlugins.Attribute(plugin, Ns + "SupportFrequency.Chip_FM6565E_ND");
             Assert.Equal((FreVerionEnum.V2, "FM6565E_ND"), (attribute.VsFreqVersion, attribute.ChipName));
             return plugin;

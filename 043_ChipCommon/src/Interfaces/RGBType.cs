@@ -98,5 +98,9 @@ namespace ChipCommon.Interfaces
 
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
+
+        // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
+        // failed-LED switch) writes every channel.
+        WholeRegister = All,
     }
 }
