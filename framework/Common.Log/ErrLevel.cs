@@ -36,5 +36,6 @@ namespace Common.Log
         DebugInfo = Debug,
         Normal = Information,
         SystemError = Error,
+        critical = Fatal,
     }
 }

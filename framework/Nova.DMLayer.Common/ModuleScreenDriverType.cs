@@ -27,5 +27,9 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
         BACKLIGHT_YC = SD32,
+
+        /// <summary>The colourful-point module and the PascalG8S1Cob01 board, as DP3367S names the 32-group drive (three times the shift units).</summary>
+        IC_DP3367SCBB_ColorfulPoint = SD32,
+        PascalG8S1Cob01 = SD32,
     }
 }

@@ -15,7 +15,6 @@ using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
-using Nova.PDLayer.Plugins.ChipCommon.Models;
 using Nova.SampleFrameWork.Common;
 using Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation;
 using Nova.SILayer.HardwareWrapper;
@@ -34,8 +33,8 @@ namespace Chip_DP3367SCBB_Pro.SupportFrequency
         UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp", VsFreqVersion = FreVerionEnum.VsFrequency3)]
     public class Chip_DP3367SCBB : ChipAbstract2<Chip_DP3367SCBB_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
-        private DPChipsSetting _chipSetting;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
+        private DPChipsSetting _chipSetting = Nova.DMLayer.Object.CommonConstValue.Instance.DPChipsSetting;
 
         public override float VsFreqVersion
         {

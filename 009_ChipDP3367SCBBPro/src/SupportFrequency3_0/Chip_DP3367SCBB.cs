@@ -1,12 +1,9 @@
 using GalaSoft.MvvmLight.Command;
-using Nova.DMLayer.Constants;
 using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
-using Nova.SampleFrameWork.Utilities.EncryptServices;
 using System.Linq;
 using Common.Public.Enums;
 using Nova.SILayer.HardwareWrapper;
 using System;
-using Common.Public.HardwareLibrary;
 using ChipCommon.Attributes;
 using Chip_DP3367SCBB_Pro.SupportFrequency2_1;
 using Chip_DP3367SCBB_Pro.ViewModel;
@@ -16,22 +13,16 @@ using Common.Params;
 using Nova.DMLayer.Common;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.SampleFrameWork.Utilities.PrimitiveTypeOperation;
-using Nova.SILayer.HardwareWrapper.Common;
 using Nova.DMLayer.Object.ScanBoard;
 using Common.SmartSetting.CommonData;
 using ChipCommon.Model;
 using Chip_DP3367SCBB_Pro.SupportFrequency;
-using Chip_DP3367SCBB_Pro.ViewModel.RegisterWindow;
-using Common.SmartSetting.CommonData.Chips;
-using Common.SmartSetting.Controller;
 using Nova.DMLayer.Object;
-using Nova.DMLayer.Object.ChipInfo;
-using Nova.DMLayer.Constants.ScanBoard;
 using Nova.SampleFrameWork.Common;
 using ChipCommon.Enums;
 using ChipCommon.Interfaces;
 using SI.ControllerMode;
-using Nova.PDLayer.Plugins.ChipCommon.Abstracts.SubModules;
+using ScanBoardAccessor;
 
 namespace Chip_DP3367SCBB_Pro.SupportFrequency3_0
 {
@@ -46,7 +37,7 @@ namespace Chip_DP3367SCBB_Pro.SupportFrequency3_0
         /// <summary>
         /// 当前接收卡
         /// </summary>
-        ReceiverCard _receiverCard;
+        ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
         #region 定义Cbb的常数
 
         private const int VsyncDcyc = 30;
@@ -56,11 +47,11 @@ namespace Chip_DP3367SCBB_Pro.SupportFrequency3_0
 
         #endregion
 
-        private DPChipsSetting _chipSetting;
+        private DPChipsSetting _chipSetting = CommonConstValue.Instance.DPChipsSetting;
 
         public override float VsFreqVersion
         {
-            get { return 2f; }
+            get { return 3f; }
         }
         protected override void ClearCardParamReferences()
         {

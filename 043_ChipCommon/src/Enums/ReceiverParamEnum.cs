@@ -119,5 +119,18 @@ namespace ChipCommon.Enums
         RowChangPointEndLab = RowChangPointEndLabCbb,
         DataTrueSamplePoint = DclkPhase,
         RefreshRate = FreAndBrightParam,
+
+        // The names DP3367S gives the parameters it updates or copies to every preset (the 3.0
+        // chip's comments number them 1, 9, 0 and 4, 5, 8, 6).
+        DClockWidth = DrivedDclkMode,
+        DotChangeTime = BlankTime,
+        memberDclkSelect = DclkClock,
+        membtrFrp = BrightEfficiency,
+        VisualDclkSelect_Frp = All,
+        globalDclkSelect = DrivedDclkMode,
+        globalBlankTime = BlankTime,
+        balnkStartTimecbb = BalnkStartTime,
+        rowChangPointEndLabCbb = RowChangPointEndLabCbb,
+        rowCtrlEndCbb = RowCtrlEnd,
     }
 }

@@ -85,5 +85,18 @@ namespace ChipCommon.Enums
         Send = Connected,
         SmartSend = TransferSetting,
         Save = MaxBright,
+
+        // The names DP3367S gives the same steps (the arms of its InitParam that DP3370S has): the
+        // 2.x chip's and the 3.0 chip's.
+        DirectTransfer = TransferSetting,
+        ResolutionChangeFinshed = ScanSetting,
+        SwitchAddFrequency = Distribution,
+        AddSave = Gamma,
+        SmartFinished = MaxBright,
+        FullVsFre = TransferSetting,
+        AdjustFrp = ScanSetting,
+        SwitchVsFre = Distribution,
+        SwitchWorkMode = Gamma,
+        SetVsFreMax = MaxBright,
     }
 }
