@@ -37,5 +37,6 @@ namespace Common.Log
         Normal = Information,
         SystemError = Error,
         critical = Fatal,
+        Established = Error,
     }
 }

@@ -31,5 +31,8 @@ namespace Nova.DMLayer.Common
         /// <summary>The colourful-point module and the PascalG8S1Cob01 board, as DP3367S names the 32-group drive (three times the shift units).</summary>
         IC_DP3367SCBB_ColorfulPoint = SD32,
         PascalG8S1Cob01 = SD32,
+
+        /// <summary>The C-board module, as DP3368_CBB names the 32-group drive (three times the shift units).</summary>
+        CboardModule = SD32,
     }
 }

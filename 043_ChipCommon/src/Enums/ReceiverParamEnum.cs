@@ -132,5 +132,11 @@ namespace ChipCommon.Enums
         balnkStartTimecbb = BalnkStartTime,
         rowChangPointEndLabCbb = RowChangPointEndLabCbb,
         rowCtrlEndCbb = RowCtrlEnd,
+
+        // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
+        BlackTime = BlankTime,
+        BlackTimeUint = BalnkStartTime,
+        Reg3_7To0Name = RowChangPointEndLabCbb,
+        Reg4_7To0Name = RowCtrlEnd,
     }
 }

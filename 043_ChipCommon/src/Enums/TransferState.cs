@@ -98,5 +98,12 @@ namespace ChipCommon.Enums
         SwitchVsFre = Distribution,
         SwitchWorkMode = Gamma,
         SetVsFreMax = MaxBright,
+
+        // The names DP3368_CBB gives the same steps (the arms of its InitParam that DP3370S has).
+        OpenDev = TransferSetting,
+        ShowTestPattern = ScanSetting,
+        AfterLocation = Distribution,
+        PowerOn = Gamma,
+        ParamSetting = MaxBright,
     }
 }
