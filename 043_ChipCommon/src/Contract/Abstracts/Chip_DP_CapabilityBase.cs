@@ -5,6 +5,7 @@ using ChipCommon.Model;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.ArrayOfDPChipsSetting;
+using Nova.DMLayer.Object.ScanBoard;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,6 +113,44 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
                 Value = Math.Round(125.0 / key, 2),
                 DispalyName = Math.Round(125.0 / key, 2) + ConstValue.MHzUnit
             }).ToList();
+        }
+
+        /// <summary>
+        /// Takes an edited preset's frame rate, shows the card's values and recomputes.
+        /// </summary>
+        public void Update(ReceiverCard receiver, AddFrequencyModel model)
+        {
+            FrequencyModel = model;
+            UpdateReceiverCardToUIParam();
+            UpdateCapability();
+        }
+
+        public void ClearReferences()
+        {
+            FrequencyModel = null;
+        }
+
+        /// <summary>
+        /// Computes the card's timing with the chip's calculator at vsfreq, else at the preset's
+        /// frame rate, else at 60 Hz, and shows it; register 13 bit 7 follows the refresh count.
+        /// </summary>
+        protected void UpdateCapability(Chip_DP_CaculatorBase caculator, float vsfreq)
+        {
+            float freq = vsfreq > 0 ? vsfreq : FrequencyModel?.FixedValue > 0 ? FrequencyModel.FixedValue : 60;
+            if (_receiverCard == null || !caculator.UpdateCapability(_receiverCard, freq, false, _chipSetting))
+            {
+                return;
+            }
+            var capability = _receiverCard.ConstData.CapabilityParam;
+            GrayDepth = (int)capability.GrayDepth;
+            RefreshRate = (int)(capability.RefNumPerVs * freq);
+            BrightEfficiency = (decimal)(capability.BrightEfficiency * 100);
+            SetGclkClockToPLLjust();
+            SetNUmerHighGrayMaxVal();
+            SetNUmerHighGrayIndependentRefresh();
+            SetReg13Bit7To6();
+            SetGclkNumLinesMaxVal();
+            CheckBrightEfficiency();
         }
 
         public override void SaveUIParamToReceiverCard()
