@@ -37,6 +37,8 @@ namespace Common.Log
         Normal = Information,
         SystemError = Error,
         critical = Fatal,
+        NormalErr = Error,
+        Low = Warning,
         Established = Error,
     }
 }

@@ -119,6 +119,10 @@ namespace ChipCommon.Enums
         RowChangPointEndLab = RowChangPointEndLabCbb,
         DataTrueSamplePoint = DclkPhase,
         RefreshRate = FreAndBrightParam,
+        BlankingPoint = BlankTime,
+        DecodeLightUpStart = BalnkStartTime,
+        RowDataDecodeEnd = RowChangPointEndLabCbb,
+        RowSelectStatus = RowCtrlEnd,
 
         // The names DP3367S gives the parameters it updates or copies to every preset (the 3.0
         // chip's comments number them 1, 9, 0 and 4, 5, 8, 6).
