@@ -11,31 +11,12 @@ namespace Chip_DP3366sCBB_Pro.SupportFrequency
     public class Chip_DP3366SCBB_Capability : Chip_DP_CapabilityBase
     {
         /// <summary>
-        /// Computes the card's timing at vsfreq, else at the preset's frame rate, else at 60 Hz,
-        /// and shows it; register 13 bit 7 follows the refresh count.
+        /// Computes the card's timing with the chip's calculator at vsfreq, else at the preset's
+        /// frame rate, else at 60 Hz, and shows it.
         /// </summary>
         public override void UpdateCapability(float vsfreq = -1)
         {
-            if (_receiverCard == null)
-            {
-                return;
-            }
-            float freq = vsfreq != -1 ? vsfreq : FrequencyModel?.FixedValue > 0 ? FrequencyModel.FixedValue : 60;
-            var caculator = new Chip_DP3366SCBB_Caculator();
-            if (!caculator.UpdateCapability(_receiverCard, freq, false, _chipSetting))
-            {
-                return;
-            }
-            var capability = _receiverCard.ConstData.CapabilityParam;
-            GrayDepth = (int)capability.GrayDepth;
-            RefreshRate = (int)(capability.RefNumPerVs * freq);
-            BrightEfficiency = (decimal)(capability.BrightEfficiency * 100);
-            SetNUmerHighGrayMaxVal();
-            SetNUmerHighGrayIndependentRefresh();
-            SetGclkClockToPLLjust();
-            SetReg13Bit7To6();
-            SetGclkNumLinesMaxVal();
-            CheckBrightEfficiency();
+            UpdateCapability(new Chip_DP3366SCBB_Caculator(), vsfreq);
         }
     }
 }
