@@ -36,5 +36,8 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>Whether the bad-point (failed LED) elimination is switched on.</summary>
         public bool IsStarSwipPoint { get; set; }
+
+        /// <summary>The name several chips' register pages give the same switch.</summary>
+        public bool IsCommonStarSwipPoint { get => IsStarSwipPoint; set => IsStarSwipPoint = value; }
     }
 }

@@ -28,6 +28,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ThirdGenProtocolLib;
+using ConstValue = Common.Params.ConstValue;
 
 namespace Chip_CFD325E_Pro.ExtendProperties
 {

@@ -319,10 +319,23 @@ namespace Chip_CFD325E_Pro.SupportFrequency2_1
             _receiverCard.ConstData.CapabilityParam.GrayDepth = GetGrayDepth(_receiverCard);
             // The ushort cast keeps only the low 16 bits, so -1 is stored as 65535 and 70000 as
             // 4464.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint)GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             return true;
+        }
+
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
         }
     }
 }

@@ -88,5 +88,9 @@ namespace ChipCommon.Interfaces
         // the second (V) channel, the cascade gain and coupling settings.
         Device = All,
         S = V,
+
+        // C (common) writes a bit the channels share, such as CFD325E's open-circuit protection:
+        // every channel.
+        C = All,
     }
 }
