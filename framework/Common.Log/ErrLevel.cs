@@ -36,6 +36,9 @@ namespace Common.Log
         DebugInfo = Debug,
         Normal = Information,
         SystemError = Error,
+        critical = Fatal,
+        NormalErr = Error,
+        Low = Warning,
         Established = Error,
     }
 }

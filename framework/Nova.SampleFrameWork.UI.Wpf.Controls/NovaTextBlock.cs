@@ -34,5 +34,16 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
             get { return (string)GetValue(UnitProperty); }
             set { SetValue(UnitProperty, value); }
         }
+
+        /// <summary>
+        /// The tip shown beside the value (e.g. the formula it comes from).
+        /// </summary>
+        public static readonly DependencyProperty DescTipProperty = DependencyProperty.Register(nameof(DescTip), typeof(string), typeof(NovaTextBlock));
+
+        public string DescTip
+        {
+            get { return (string)GetValue(DescTipProperty); }
+            set { SetValue(DescTipProperty, value); }
+        }
     }
 }

@@ -82,5 +82,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
         /// </summary>
         Frequency = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
     }
 }
