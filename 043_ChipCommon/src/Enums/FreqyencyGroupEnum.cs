@@ -79,6 +79,11 @@ namespace ChipCommon.Enums
         Driver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
+        /// </summary>
+        Frequency = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
         /// </summary>
         Capability = PerformanceParam,
