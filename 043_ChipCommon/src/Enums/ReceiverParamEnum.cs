@@ -124,6 +124,19 @@ namespace ChipCommon.Enums
         RowDataDecodeEnd = RowChangPointEndLabCbb,
         RowSelectStatus = RowCtrlEnd,
 
+        // The names DP3367S gives the parameters it updates or copies to every preset (the 3.0
+        // chip's comments number them 1, 9, 0 and 4, 5, 8, 6).
+        DClockWidth = DrivedDclkMode,
+        DotChangeTime = BlankTime,
+        memberDclkSelect = DclkClock,
+        membtrFrp = BrightEfficiency,
+        VisualDclkSelect_Frp = All,
+        globalDclkSelect = DrivedDclkMode,
+        globalBlankTime = BlankTime,
+        balnkStartTimecbb = BalnkStartTime,
+        rowChangPointEndLabCbb = RowChangPointEndLabCbb,
+        rowCtrlEndCbb = RowCtrlEnd,
+
         // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
         BlackTime = BlankTime,
         BlackTimeUint = BalnkStartTime,

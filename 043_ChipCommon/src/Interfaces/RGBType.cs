@@ -89,6 +89,10 @@ namespace ChipCommon.Interfaces
         Device = All,
         S = V,
 
+        // C (common) writes a bit the channels share, such as CFD325E's open-circuit protection:
+        // every channel.
+        C = All,
+
         // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
         // together) and GB the colour channels; RG the V channel, where it keeps the preset's
         // own choices (refresh split, custom rate, custom PLL), read back from V.
