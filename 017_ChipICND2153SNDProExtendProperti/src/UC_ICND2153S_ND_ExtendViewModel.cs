@@ -2573,9 +2573,7 @@ namespace Chip_ICND2153S_ND_Pro.ExtendProperties
             WriteRegisterHelper.WriteRegister(registers, RGBType.Chip, 2, 4, 0, (byte)dturmsr4_cp);
             WriteRegisterHelper.WriteRegister(registers, RGBType.Chip, 4, 1, 0, (byte)mute_onoff);
             WriteRegisterHelper.WriteRegister(registers, RGBType.Chip, 5, 7, 0, (byte)dpd_select);
-            // chip_pwm_lut is read as 16 bits from registers[1].V but passed as a byte to register
-            // 5 bits 15..0. Only its low 8 bits reach the write.
-            WriteRegisterHelper.WriteRegister(registers, RGBType.VRed, 5, 15, 0, (byte)chip_pwm_lut);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.VRed, 1, 15, 0, (uint)chip_pwm_lut);
             WriteRegisterHelper.WriteRegister(registers, RGBType.VRed, 6, 1, 1, (byte)gorclk_delay);
             WriteRegisterHelper.WriteRegister(registers, RGBType.VRed, 5, 7, 0, (byte)dpd_enable);
             WriteRegisterHelper.WriteRegister(registers, RGBType.VRed, 5, 15, 8, (byte)test_gain_select);

@@ -106,5 +106,10 @@ namespace ChipCommon.Interfaces
         // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
         // failed-LED switch) writes every channel.
         WholeRegister = All,
+
+        // Chip (ICND2153S_ND: a field common to the chip's colours, such as the scan count, the test
+        // gain and the failed-LED switch) writes the colour channels R, G and B; V keeps the
+        // correction gains and sync flags.
+        Chip = RGB,
     }
 }
