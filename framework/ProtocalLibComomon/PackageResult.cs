@@ -32,5 +32,6 @@ namespace ProtocalLibComomon
         UnSupport = NotSupportCcmd,
         FailDevice = DeviceError,
         Succ = Success,
+        OK = Success,
     }
 }

@@ -102,5 +102,9 @@ namespace ChipCommon.Interfaces
 
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
+
+        // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
+        // line settings the chip keeps beside its colour channels, read back from V.
+        Dea = V,
     }
 }
