@@ -337,8 +337,8 @@ namespace Chip_ICND1069_ND_Pro.ExtendProperties
                 //数值变化超过9以后光板颜色非常粉，效果不好
                 if (_rLowAshColorCompensation > _gclkLimited)
                 {
-                    // Clamps the stored value to the low-grey limit from GetLowAshLevel, which
-                    // ranges from 1 to 7.
+                    // Clamps the value kept and sent to the low-grey limit from GetLowAshLevel,
+                    // which ranges from 1 to 7.
                     _rLowAshColorCompensation = (byte)GclkLimited;
                 }
 
@@ -349,7 +349,7 @@ namespace Chip_ICND1069_ND_Pro.ExtendProperties
                     RGBType = RGBType.R,
                     StartBitIndex = 3,
                     EndBitIndex = 1,
-                    Value = value,
+                    Value = _rLowAshColorCompensation,
                 });
                 UCPropertyNotify?.Invoke(uiChanges);
                 RaisePropertyChanged("RLowAshColorCompensation");
@@ -813,7 +813,7 @@ namespace Chip_ICND1069_ND_Pro.ExtendProperties
                     RGBType = RGBType.G,
                     StartBitIndex = 3,
                     EndBitIndex = 1,
-                    Value = value,
+                    Value = _gLowAshColorCompensation,
                 });
                 UCPropertyNotify?.Invoke(uiChanges);
                 RaisePropertyChanged("GLowAshColorCompensation");
@@ -1227,7 +1227,7 @@ namespace Chip_ICND1069_ND_Pro.ExtendProperties
                     RGBType = RGBType.B,
                     StartBitIndex = 3,
                     EndBitIndex = 1,
-                    Value = value,
+                    Value = _bLowAshColorCompensation,
                 });
                 UCPropertyNotify?.Invoke(uiChanges);
                 RaisePropertyChanged("BLowAshColorCompensation");
@@ -2801,7 +2801,7 @@ namespace Chip_ICND1069_ND_Pro.ExtendProperties
             WriteRegisterHelper.WriteRegister(registers, RGBType.C, 0x0002, 4, 0, (byte)groupsPerLine);
             WriteRegisterHelper.WriteRegister(registers, RGBType.C, 0x0004, 1, 0, (byte)timeMuFunction);
             WriteRegisterHelper.WriteRegister(registers, RGBType.C, 0x0005, 7, 0, (byte)coupling);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.Dea, 0x0005, 15, 0, (byte)polarity);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.Dea, 0x0001, 15, 0, (uint)polarity);
             WriteRegisterHelper.WriteRegister(registers, RGBType.Dea, 0x0006, 1, 1, (byte)lineEnhance);
             WriteRegisterHelper.WriteRegister(registers, RGBType.Dea, 0x0005, 7, 0, (byte)gain);
             WriteRegisterHelper.WriteRegister(registers, RGBType.Dea, 0x0005, 15, 8, (byte)color1);
