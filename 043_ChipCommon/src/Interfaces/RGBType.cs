@@ -106,5 +106,9 @@ namespace ChipCommon.Interfaces
         // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
         // line settings the chip keeps beside its colour channels, read back from V.
         Dea = V,
+
+        // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
+        // failed-LED switch) writes every channel.
+        WholeRegister = All,
     }
 }
