@@ -96,11 +96,11 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(block, Read(0x37200E80, 96));
             Assert.Equal(new byte[] { 2 }, Read(0x0100009E, 1));
 
-            // The open-circuit protection: register 2 bit 4 on every channel, the card's switch,
+            // The open-circuit protection: register 2 bit 4 on the colour channels, the card's switch,
             // and 0x5A (on) or 0x54 (off) at 02 block byte 425 when checked.
             PropertyInfo protection = viewModel.GetType().GetProperty("OpenCircuitProtectionEnable");
             protection.SetValue(viewModel, true);
-            Assert.Equal((1, RGBType.All, 4, 4, 1), notified.Select(m => (m.Index, m.RGBType, m.StartBitIndex, m.EndBitIndex, m.Value)).Single());
+            Assert.Equal((1, RGBType.RGB, 4, 4, 1), notified.Select(m => (m.Index, m.RGBType, m.StartBitIndex, m.EndBitIndex, m.Value)).Single());
             Assert.True(card.Scanboard02Info.IsStarSwipPoint);
             Command("CheckSettingConfig").Execute(null);
             Assert.Equal(new byte[] { 0x5A }, Read(0x020001A9, 1));

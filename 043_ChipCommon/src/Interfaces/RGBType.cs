@@ -89,9 +89,9 @@ namespace ChipCommon.Interfaces
         Device = All,
         S = V,
 
-        // C (common) writes a bit the channels share, such as CFD325E's open-circuit protection:
-        // every channel.
-        C = All,
+        // C (common) writes a bit the colour channels share, such as CFD325E's open-circuit
+        // protection or ICND1069's test-gain switch: R, G and B (V keeps its own values).
+        C = RGB,
 
         // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
         // together) and GB the colour channels; RG the V channel, where it keeps the preset's
