@@ -100,5 +100,8 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The GCLK high time (units of its cycle).</summary>
         public uint GclkHigh { get; set; }
+
+        /// <summary>The points one driver chip drives.</summary>
+        public uint PointCountPerDriver { get; set; }
     }
 }

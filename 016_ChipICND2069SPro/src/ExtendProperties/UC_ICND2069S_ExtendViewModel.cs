@@ -2477,31 +2477,31 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
                 registers[ii].V = resultRegValueGroup[ii].VRed;
             }
             //寄存器0x0
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 0, 5, 0, (uint)(byte)(screenTypetmp - 1));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 0, 5, 0, (uint)(byte)(screenTypetmp - 1));
             //寄存器0x1
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 1, 6, 0, (uint)R0x0_5_0tmp);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 1, 6, 0, (uint)R0x0_5_0tmp);
             //寄存器0x3
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 3, 4, 0, (uint)R0x3_3_0tmp);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 3, 4, 0, (uint)R0x3_3_0tmp);
             //寄存器0x2
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 2, 4, 0, (uint)R0x2_3_0tmp);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 2, 4, 0, (uint)R0x2_3_0tmp);
             //寄存器0x4
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 4, 1, 0, (uint)R0x4_1_0tmp);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 4, 1, 0, (uint)R0x4_1_0tmp);
             //寄存器0x5
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 5, 7, 0, (uint)R5_7_0);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 5, 7, 0, (uint)R5_7_0);
             //寄存器0x12
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 12, 7, 6, (uint)R12_7_6);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 12, 7, 6, (uint)R12_7_6);
             //坏点
-            WriteRegisterHelper.WriteRegister(registers, RGBType.V, k: 5, 7, 0, (uint)V5_7_0);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, index: 5, 7, 0, (uint)V5_7_0);
             //坏点
-            WriteRegisterHelper.WriteRegister(registers, RGBType.V, k: 6, 15, 6, (uint)V6_15_6);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, index: 6, 15, 6, (uint)V6_15_6);
             //坏点
-            WriteRegisterHelper.WriteRegister(registers, RGBType.V, k: 6, 0, 0, (uint)V6_0_0);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, index: 6, 0, 0, (uint)V6_0_0);
 
             // These three single bits are carried over from before the reset as well. Like the
             // fields above, they come from the R channel and go back with RGBType.RGB.
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 43, 0, 0, (byte)(RdebugGain ? 1 : 0));
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 11, 6, 6, (byte)(RIC_Inject ? 1 : 0));
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, k: 20, 7, 7, (byte)(R_H_line_en ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 43, 0, 0, (byte)(RdebugGain ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 11, 6, 6, (byte)(RIC_Inject ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, index: 20, 7, 7, (byte)(R_H_line_en ? 1 : 0));
 
             // Walks every register so the controls show the restored values. Each setter whose
             // value changed also raises UCPropertyNotify, so a restore produces the same
@@ -2924,7 +2924,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
             RegisterList = null;
             ListTransfer = null;
             UCPropertyNotify = null;
-            ConstValue.SwitchLanguage -= UpdateSwitchLanguage;
+            Common.Params.ConstValue.SwitchLanguage -= UpdateSwitchLanguage;
         }
 
         /// <summary>
@@ -3029,7 +3029,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
             ds3.Add(new ComboBoxDataSet("0.08mA", 1));
             IrefGain_ItemSource = new ObservableCollection<ComboBoxDataSet>(ds3);
 
-            ConstValue.SwitchLanguage += UpdateSwitchLanguage;
+            Common.Params.ConstValue.SwitchLanguage += UpdateSwitchLanguage;
         }
 
         /// <summary>

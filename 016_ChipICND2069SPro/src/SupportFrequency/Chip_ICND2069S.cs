@@ -496,7 +496,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
             //计算RefNumPerVs的数值
             this._receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)calculator2.GetRefNumPerVs(this._receiverCard);
             this._receiverCard.ConstData.CapabilityParam.GrayDepth = (uint)calculator2.GetGrayDepth(this._receiverCard);
-            this._receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)calculator2.GetTotalGclkUnitNumPerScan();
+            this._receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)calculator2.GetTotalGclkUnitNumPerScan();
             //计算TotalUnitCount数值
             this._receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint)calculator2.GetTotalUnitNumPerSubfield();
 

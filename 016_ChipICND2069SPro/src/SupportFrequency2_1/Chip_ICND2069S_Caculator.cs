@@ -258,7 +258,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency2_1
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)GetRefNumPerVs(_receiverCard);
             // The cast to ushort keeps only the low 16 bits. A negative or oversized result
             // therefore wraps instead of failing.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.MaxGamma = GetMaxGamma(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.GrayDepth = (uint)GetGrayDepth(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();

@@ -87,5 +87,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
         /// </summary>
         Capability = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, brightness).
+        /// </summary>
+        显示采集参数 = PerformanceParam,
     }
 }

@@ -102,5 +102,8 @@ namespace ChipCommon.Interfaces
 
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
+
+        // Allchannel (ICND2069S's bad-point registers) writes the colour channels R, G and B.
+        Allchannel = RGB,
     }
 }

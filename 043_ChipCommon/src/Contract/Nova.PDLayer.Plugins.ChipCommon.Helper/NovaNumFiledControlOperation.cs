@@ -8,7 +8,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
     /// </summary>
     public static class NovaNumFiledControlOperation
     {
-        public static void SetControlEnableValue(NovaNumberField control, bool isEnabled)
+        public static void SetControlEnableValue(this NovaNumberField control, bool isEnabled)
         {
             if (control != null)
             {
