@@ -755,6 +755,8 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
                 _dclkClock = DclkClock_ItemSourse[0];
                 RaisePropertyChanged("DclkClock");
             }
+            // The ratios offered follow the clock, as when the clock is chosen on the page.
+            InitPMNList();
         }
 
         void UpdateDclkPhase()
@@ -931,8 +933,8 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         {
             if (receiverCard == null || Registers == null || Registers.Count <= 0) return;
             receiverCard.ConstData.CapabilityParam.DclkHighRatio = (uint)DclkDuty;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.Green, 0, 8, 2, (uint)DclkDuty);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Green, 0, 8, 2, (uint)DclkDuty);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 0, 8, 2, (uint)DclkDuty);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 0, 8, 2, (uint)DclkDuty);
 
             // The high time in cycles is the divider times the duty, truncated. For example, 10 *
             // 50 / 100 gives 5.
@@ -944,8 +946,8 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         {
             if (receiverCard == null || Registers == null || Registers.Count == 0 || PartNumPerRef == null) return;
 
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.Green, 5, 7, 0, (uint)PartNumPerRef.Key);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Green, 5, 7, 0, (uint)PartNumPerRef.Key);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 5, 7, 0, (uint)PartNumPerRef.Key);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 5, 7, 0, (uint)PartNumPerRef.Key);
             // A fixed part count is written as a 10-bit value. The low 8 bits go to register 5,
             // and the top 2 bits go to bits 7..6 of register 12. For 512 this means low 0x00 and
             // high 2. The custom choice, Key 5, writes CustomRefreshRate there instead.
@@ -953,34 +955,34 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
             {
                 byte tmpSubFiled = Convert.ToByte(PartNumPerRef.Value);
                 _receiverCard.ConstData.CapabilityParam.SubFields = tmpSubFiled;
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 5, 7, 0, (byte)(GetPartNumBySubField(tmpSubFiled) & 0xff));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 5, 7, 0, (byte)(GetPartNumBySubField(tmpSubFiled) & 0xff));
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 12, 7, 6, (byte)((GetPartNumBySubField(tmpSubFiled) >> 8) & 0x3));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 12, 7, 6, (byte)((GetPartNumBySubField(tmpSubFiled) >> 8) & 0x3));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)(GetPartNumBySubField(tmpSubFiled) & 0xff));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 5, 7, 0, (byte)(GetPartNumBySubField(tmpSubFiled) & 0xff));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)((GetPartNumBySubField(tmpSubFiled) >> 8) & 0x3));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 12, 7, 6, (byte)((GetPartNumBySubField(tmpSubFiled) >> 8) & 0x3));
             }
             else
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
             }
         }
 
         void SaveCustomRefreshRate()
         {
             if (_receiverCard == null || Registers == null || Registers.Count <= 0) return;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.Green, 6, 0xf, 6, (byte)CustomRefreshRate);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Green, 6, 0xf, 6, (byte)CustomRefreshRate);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 6, 0xf, 6, (byte)CustomRefreshRate);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 6, 0xf, 6, (byte)CustomRefreshRate);
 
             // When custom part count is selected in register 5, the value is mirrored into the
             // 10-bit field that fixed counts use.
             if (UIntOperation.GetBitsValue(Registers[5].V, 7, 0) == 5)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
-                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.Blue, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 5, 7, 0, (byte)(CustomRefreshRate & 0xff));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
             }
         }
 
@@ -989,8 +991,8 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
             if (PMN == null || Registers == null || Registers.Count == 0 || PMNRStruct8TypeData == null) return;
             // Bit 0 of register 6 marks the custom ratio, so that it is recognised again when the
             // registers are read back.
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.Green, 6, 0, 0, (byte)(PMN.Key == 0x14 ? 1 : 0));
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Green, 6, 0, 0, (byte)(PMN.Key == 0x14 ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 6, 0, 0, (byte)(PMN.Key == 0x14 ? 1 : 0));
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 6, 0, 0, (byte)(PMN.Key == 0x14 ? 1 : 0));
 
             // These values are used when no row matches the selected R: 7 / (1 * 4) = 1.75.
             byte p = 7, m = 1, n = 4;
@@ -1065,11 +1067,11 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         {
             if (Registers != null)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 3, 4, 0, (uint)_p);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 3, 4, 0, (uint)_p);
             }
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Blue, 3, 4, 0, (uint)_p);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 3, 4, 0, (uint)_p);
             }
         }
 
@@ -1077,11 +1079,11 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         {
             if (Registers != null && Registers.Count > 0)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 2, 4, 0, (uint)_m);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 2, 4, 0, (uint)_m);
             }
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Blue, 2, 4, 0, (uint)_m);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 2, 4, 0, (uint)_m);
             }
         }
 
@@ -1091,12 +1093,12 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
             uint value = (uint)Math.Log(N, 2) + 1;
             if (Registers != null)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.Blue, 4, 1, 0, value);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 4, 1, 0, value);
             }
 
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.Blue, 4, 1, 0, value);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 4, 1, 0, value);
             }
         }
         void SaveInterpolationFrameMode()
