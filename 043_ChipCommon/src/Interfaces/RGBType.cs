@@ -107,6 +107,9 @@ namespace ChipCommon.Interfaces
         // line settings the chip keeps beside its colour channels, read back from V.
         Dea = V,
 
+        // Allchannel (ICND2069S's bad-point registers) writes the colour channels R, G and B.
+        Allchannel = RGB,
+
         // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
         // failed-LED switch) writes every channel.
         WholeRegister = All,
