@@ -89,9 +89,9 @@ namespace ChipCommon.Interfaces
         Device = All,
         S = V,
 
-        // C (common) writes a bit the channels share, such as CFD325E's open-circuit protection:
-        // every channel.
-        C = All,
+        // C (common) writes a bit the colour channels share, such as CFD325E's open-circuit
+        // protection or ICND1069's test-gain switch: R, G and B (V keeps its own values).
+        C = RGB,
 
         // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
         // together) and GB the colour channels; RG the V channel, where it keeps the preset's
@@ -102,6 +102,13 @@ namespace ChipCommon.Interfaces
 
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
+
+        // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
+        // line settings the chip keeps beside its colour channels, read back from V.
+        Dea = V,
+
+        // Allchannel (ICND2069S's bad-point registers) writes the colour channels R, G and B.
+        Allchannel = RGB,
 
         // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
         // failed-LED switch) writes every channel.
