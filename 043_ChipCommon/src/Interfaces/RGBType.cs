@@ -118,5 +118,10 @@ namespace ChipCommon.Interfaces
         // gain and the failed-LED switch) writes the colour channels R, G and B; V keeps the
         // correction gains and sync flags.
         Chip = RGB,
+
+        // Other (ICND2165_ND: a field common to the chip, such as the scan count, the test gain,
+        // the display mode and the failed-LED switch) writes the colour channels R, G and B; V
+        // keeps the correction gains and sync flags.
+        Other = RGB,
     }
 }
