@@ -1492,7 +1492,7 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
         {
           synAdjustEnable = value;
           List<UCPropertyNotifyModel> model = new List<UCPropertyNotifyModel>();
-          model.Add(new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.All, StartBitIndex = 0, EndBitIndex = 0, Value = (byte)(value ? 0x01 : 0x00) });
+          model.Add(new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.V, StartBitIndex = 0, EndBitIndex = 0, Value = (byte)(value ? 0x01 : 0x00) });
           // The sync flag is bit 0 of the V word at index 0. It is stored with the registers, so
           // it is restored by SetUCPropertyValue case 0.
           UCPropertyNotify?.Invoke(model);
@@ -1512,8 +1512,8 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
           _rCurrentGainErr = value;
           List<UCPropertyNotifyModel> model = new List<UCPropertyNotifyModel>();
           // The error gains live in the V word of indexes 2, 3 and 4 (R, G, B), bits 15..8, and
-          // not in the per-colour bytes. That is why RGBType.All is used.
-          model.Add(new UCPropertyNotifyModel() { Index = 2, RGBType = RGBType.All, StartBitIndex = 15, EndBitIndex = 8, Value = value });
+          // not in the per-colour bytes. That is why RGBType.V is used.
+          model.Add(new UCPropertyNotifyModel() { Index = 2, RGBType = RGBType.V, StartBitIndex = 15, EndBitIndex = 8, Value = value });
           UCPropertyNotify?.Invoke(model);
 
           RaisePropertyChanged("RCurrentGainErr");
@@ -1542,7 +1542,7 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
         {
           _gCurrentGainErr = value;
           List<UCPropertyNotifyModel> model = new List<UCPropertyNotifyModel>();
-          model.Add(new UCPropertyNotifyModel() { Index = 3, RGBType = RGBType.All, StartBitIndex = 15, EndBitIndex = 8, Value = (byte)value });
+          model.Add(new UCPropertyNotifyModel() { Index = 3, RGBType = RGBType.V, StartBitIndex = 15, EndBitIndex = 8, Value = (byte)value });
           UCPropertyNotify?.Invoke(model);
 
           RaisePropertyChanged("GCurrentGainErr");
@@ -1567,7 +1567,7 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
         {
           _bCurrentGainErr = value;
           List<UCPropertyNotifyModel> model = new List<UCPropertyNotifyModel>();
-          model.Add(new UCPropertyNotifyModel() { Index = 4, RGBType = RGBType.All, StartBitIndex = 15, EndBitIndex = 8, Value = value });
+          model.Add(new UCPropertyNotifyModel() { Index = 4, RGBType = RGBType.V, StartBitIndex = 15, EndBitIndex = 8, Value = value });
           UCPropertyNotify?.Invoke(model);
 
           RaisePropertyChanged("BCurrentGainErr");
@@ -1592,7 +1592,7 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
         List<UCPropertyNotifyModel> model = new List<UCPropertyNotifyModel>();
         // Bit 1 of the same V word holds the error-gain sync flag. This setter has no equality
         // check, so each assignment sends the bit again.
-        model.Add(new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.All, StartBitIndex = 1, EndBitIndex = 1, Value = value ? 0x01 : 0x00 });
+        model.Add(new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.V, StartBitIndex = 1, EndBitIndex = 1, Value = value ? 0x01 : 0x00 });
         UCPropertyNotify?.Invoke(model);
         RaisePropertyChanged("SynAdjustEnableErr");
       }
@@ -2378,11 +2378,11 @@ namespace Chip_ICND2165_ND_Pro.ExtendProperties
       ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.Other, 5, 7, 0, (uint)(byte)mCoupling_optimization_first_max);
       // The preserved fields are written back after the defaults are copied, so each one survives
       // the restore.
-      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.All, 5, 15, 0, (uint)(byte)mReg1VValue);
-      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.All, 2, 1, 1, (uint)(byte)mReg2VBit1);
-      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.All, 5, 7, 0, (uint)(byte)mReg5VLow);
-      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.All, 5, 15, 8, (uint)(byte)mReg5VHigh);
-      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.All, 6, 0, 0, (uint)(byte)mReg6VBit0);
+      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, 1, 15, 0, (uint)mReg1VValue);
+      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, 2, 1, 1, (uint)(byte)mReg2VBit1);
+      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, 5, 7, 0, (uint)(byte)mReg5VLow);
+      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, 5, 15, 8, (uint)(byte)mReg5VHigh);
+      ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, 6, 0, 0, (uint)(byte)mReg6VBit0);
 
       // This reloads every UI property from the restored registers and sends each changed field
       // through UCPropertyNotify.
