@@ -27,5 +27,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
         BACKLIGHT_YC = SD32,
+
+        /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
+        WS2816C32 = SD32,
     }
 }

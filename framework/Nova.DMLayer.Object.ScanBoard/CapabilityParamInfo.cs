@@ -94,5 +94,20 @@ namespace Nova.DMLayer.Object.ScanBoard
         public ushort OeScanExternTime { get; set; }
 
         public ushort OeRefExternTime { get; set; }
+
+        /// <summary>How many data lines carry one pixel's colours in parallel (1 to 3), and the
+        /// code of their RGB order, as the card's 02 block holds them (bytes 185 and 184).</summary>
+        public byte ParallelMode { get; set; }
+
+        public byte DataRGBCode { get; set; }
+
+        /// <summary>The GCLK phase (in DCLK units).</summary>
+        public uint GclkPhase { get; set; }
+
+        /// <summary>Whether the LEDs light from the first gray level.</summary>
+        public bool LightFrom1stGrayEnable { get; set; }
+
+        /// <summary>The points one driver chip drives.</summary>
+        public uint PointCountPerDriver { get; set; }
     }
 }

@@ -15,5 +15,24 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
             get { return (bool)GetValue(IsErrorProperty); }
             set { SetValue(IsErrorProperty, value); }
         }
+
+        /// <summary>
+        /// The width of the description column, and the unit shown after the value.
+        /// </summary>
+        public static readonly DependencyProperty DescWidthProperty = DependencyProperty.Register(nameof(DescWidth), typeof(GridLength), typeof(NovaTextBlock));
+
+        public GridLength DescWidth
+        {
+            get { return (GridLength)GetValue(DescWidthProperty); }
+            set { SetValue(DescWidthProperty, value); }
+        }
+
+        public static readonly DependencyProperty UnitProperty = DependencyProperty.Register(nameof(Unit), typeof(string), typeof(NovaTextBlock));
+
+        public string Unit
+        {
+            get { return (string)GetValue(UnitProperty); }
+            set { SetValue(UnitProperty, value); }
+        }
     }
 }

@@ -926,10 +926,10 @@ namespace Chip_C8485_Pro.ExtendProperties
                 registers.Count < 10 ||
                 CommonConstValue.Instance.ReceiverCardInstance == null ||
                 CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo == null) return;
-            int scanDesign = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
-            int gray = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
+            int scanDesign = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
+            int gray = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             byte rem = (byte)(3 - Math.Log(gray, 2));
-            int num1 = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
+            int num1 = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             byte rp = (byte)Math.Log(num1 / (double)32, 2);
             // Stores scan type minus one; scan type 16 becomes 15.
             registers[(int)RegisterIndex.REGISTER_1].R = UIntOperation.SetBitsValue(registers[(int)RegisterIndex.REGISTER_1].R, 11, 8, (ushort)((scanDesign - 1) & 0x3F));

@@ -25,7 +25,7 @@ using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Data;
 using Nova.PDLayer.Plugins.ChipCommon.Datas;
 using Nova.PDLayer.Plugins.ChipCommon.Decode;
-using Nova.PDLayer.Plugins.ChipCommon.Factory;
+using ChipCommon.Factory;
 using Nova.PDLayer.Plugins.ChipCommon.FocusMap.Enum;
 using Nova.PDLayer.Plugins.ChipCommon.RegisterSetting;
 using Nova.PDLayer.Plugins.ChipCommon.UI;
@@ -89,7 +89,7 @@ namespace Chip_C8485_Pro.SupportFrequency
                 // returned only when part of that chain is null.
                 if (_receiverCard != null && _receiverCard.ConstData != null && _receiverCard.ConstData.CapabilityParam != null)
                 {
-                    m_blackField = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                    m_blackField = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
                 }
                 return m_blackField;
             }
@@ -495,7 +495,7 @@ namespace Chip_C8485_Pro.SupportFrequency
             AnalysisChipRelatedDataV2_1(readScanBoardParam, ref card);
             if (card != null && card.ConstData != null && card.ConstData.CapabilityParam != null)
             {
-                Blackfield = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                Blackfield = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
             }
         }
         public override void SaveRegisterDataToReceiver(ReceiverCard receiverCard, int selectIndex = -1)
@@ -651,7 +651,7 @@ namespace Chip_C8485_Pro.SupportFrequency
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)caculator.GetRefNumPerVs(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.GrayDepth = (uint)caculator.GetGrayDepth(_receiverCard);
             // The ushort cast keeps only the low 16 bits. For example, 70000 would become 4464.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)caculator.GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)caculator.GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint)caculator.GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = caculator.GetBrightEfficiency();
             return true;

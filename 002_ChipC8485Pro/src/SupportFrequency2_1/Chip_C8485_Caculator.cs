@@ -129,7 +129,7 @@ namespace Chip_C8485_Pro.SupportFrequency2_1
 
             // 2^15 - 1 = 32767 stays under UInt16.MaxValue, so the cap only guards against a
             // larger depth.
-            _receiverCard.ConstData.CapabilityParam.MaxGamma = (uint)(Math.Pow(2, grayDepth) - 1 > UInt16.MaxValue ? UInt16.MaxValue : Math.Pow(2, grayDepth) - 1);
+            receiverCard.ConstData.CapabilityParam.MaxGamma = (uint)(Math.Pow(2, grayDepth) - 1 > UInt16.MaxValue ? UInt16.MaxValue : Math.Pow(2, grayDepth) - 1);
 
             return grayDepth;
         }

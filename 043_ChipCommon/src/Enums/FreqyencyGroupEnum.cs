@@ -77,5 +77,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
         /// </summary>
         Driver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
+        /// </summary>
+        CHIP = PerformanceParam,
     }
 }

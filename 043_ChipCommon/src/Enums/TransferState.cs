@@ -69,7 +69,7 @@ namespace ChipCommon.Enums
         /// (Distribution), the gamma changed (Gamma); MaxBright takes the highest preset rate as the
         /// cabinet's maximum.
         /// </summary>
-        TransferSetting,
+        TransferSetting = SwitchPDName + 1,
         ScanSetting,
         Distribution,
         Gamma,
@@ -78,6 +78,11 @@ namespace ChipCommon.Enums
         /// <summary>Set up to send its parameters to the connected cards.</summary>
         Connected,
 
+        /// <summary>The selected preset's frame rate changed (FrequencyChanged) or its decode chip
+        /// did (FrequencyDecodeChanged): the chip saves the preset's page and recomputes it.</summary>
+        FrequencyChanged,
+        FrequencyDecodeChanged,
+
         // The names a chip plug-in gives the same states: its first set-up (Initialize), sending
         // to the connected cards (Send) or by the smart setting (SmartSend), and saving with the
         // highest preset rate as the cabinet's maximum (Save).
@@ -85,5 +90,12 @@ namespace ChipCommon.Enums
         Send = Connected,
         SmartSend = TransferSetting,
         Save = MaxBright,
+
+        // The names C8485 gives the same states: its first set-up (InitParam), a changed gamma
+        // table (LUTChangeing), and a preset added, with the highest preset rate as the
+        // cabinet's maximum (AddItem).
+        InitParam = Init,
+        LUTChangeing = Gamma,
+        AddItem = MaxBright,
     }
 }

@@ -88,5 +88,11 @@ namespace ChipCommon.Interfaces
         // the second (V) channel, the cascade gain and coupling settings.
         Device = All,
         S = V,
+
+        // The names C8485 writes: END (past the last channel) for a register common to the
+        // channels, which every channel takes, and TableRegisters for the colour channels of its
+        // register table.
+        END = All,
+        TableRegisters = RGB,
     }
 }
