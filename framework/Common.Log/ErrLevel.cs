@@ -36,5 +36,8 @@ namespace Common.Log
         DebugInfo = Debug,
         Normal = Information,
         SystemError = Error,
+        NormalErr = Error,
+        Low = Warning,
+        Established = Error,
     }
 }

@@ -27,6 +27,11 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The name an ICND chip gives the 32-group drive (three times the shift units).</summary>
         BACKLIGHT_YC = SD32,
+        /// <summary>The name an FM chip gives the 32-group drive (three times the shift units).</summary>
+        FM6565E_ND_Pro_ThirtyTwoShiftClkSixteenScan = SD32,
+
+        /// <summary>The C-board module, as DP3368_CBB names the 32-group drive (three times the shift units).</summary>
+        CboardModule = SD32,
 
         /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
         WS2816C32 = SD32,

@@ -17,6 +17,17 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
         }
 
         /// <summary>
+        /// The tip shown beside the value (e.g. the formula it comes from).
+        /// </summary>
+        public static readonly DependencyProperty DescTipProperty = DependencyProperty.Register(nameof(DescTip), typeof(string), typeof(NovaTextBlock));
+
+        public string DescTip
+        {
+            get { return (string)GetValue(DescTipProperty); }
+            set { SetValue(DescTipProperty, value); }
+        }
+
+        /// <summary>
         /// The width of the description column, and the unit shown after the value.
         /// </summary>
         public static readonly DependencyProperty DescWidthProperty = DependencyProperty.Register(nameof(DescWidth), typeof(GridLength), typeof(NovaTextBlock));

@@ -79,6 +79,11 @@ namespace ChipCommon.Enums
         Driver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
         /// </summary>
         CHIP = PerformanceParam,

@@ -91,6 +91,13 @@ namespace ChipCommon.Enums
         SmartSend = TransferSetting,
         Save = MaxBright,
 
+        // The names DP3368_CBB gives the same steps (the arms of its InitParam that DP3370S has).
+        OpenDev = TransferSetting,
+        ShowTestPattern = ScanSetting,
+        AfterLocation = Distribution,
+        PowerOn = Gamma,
+        ParamSetting = MaxBright,
+
         // The names C8485 gives the same states: its first set-up (InitParam), a changed gamma
         // table (LUTChangeing), and a preset added, with the highest preset rate as the
         // cabinet's maximum (AddItem).
