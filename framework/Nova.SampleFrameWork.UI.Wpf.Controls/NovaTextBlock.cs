@@ -45,24 +45,5 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
             get { return (string)GetValue(DescTipProperty); }
             set { SetValue(DescTipProperty, value); }
         }
-
-        /// <summary>
-        /// The width of the description column, and the unit shown after the value.
-        /// </summary>
-        public static readonly DependencyProperty DescWidthProperty = DependencyProperty.Register(nameof(DescWidth), typeof(GridLength), typeof(NovaTextBlock));
-
-        public GridLength DescWidth
-        {
-            get { return (GridLength)GetValue(DescWidthProperty); }
-            set { SetValue(DescWidthProperty, value); }
-        }
-
-        public static readonly DependencyProperty UnitProperty = DependencyProperty.Register(nameof(Unit), typeof(string), typeof(NovaTextBlock));
-
-        public string Unit
-        {
-            get { return (string)GetValue(UnitProperty); }
-            set { SetValue(UnitProperty, value); }
-        }
     }
 }
