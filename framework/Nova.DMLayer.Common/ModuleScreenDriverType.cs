@@ -36,5 +36,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The C-board module, as DP3368_CBB names the 32-group drive (three times the shift units).</summary>
         CboardModule = SD32,
+
+        /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
+        WS2816C32 = SD32,
     }
 }

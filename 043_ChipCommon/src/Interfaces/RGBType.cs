@@ -123,5 +123,11 @@ namespace ChipCommon.Interfaces
         // the display mode and the failed-LED switch) writes the colour channels R, G and B; V
         // keeps the correction gains and sync flags.
         Other = RGB,
+
+        // The names C8485 writes: END (past the last channel) for a register common to the
+        // channels, which every channel takes, and TableRegisters for the colour channels of its
+        // register table.
+        END = All,
+        TableRegisters = RGB,
     }
 }
