@@ -120,11 +120,16 @@ namespace ScanBoardAccessor
         }
 
         /// <summary>
-        /// Captured once when the instance is created, so a later change to
-        /// SendScanBoardParameters.Instance.Accessor is not seen here. SendNomalBright and
-        /// SendGammaInfo read the live accessor instead.
+        /// The accessor SetCommand hands this instance; until it does (an instance made before the
+        /// connection was chosen), the connection's accessor in use.
         /// </summary>
-        public IDataAccessor dataAccessor = SendScanBoardParameters.Instance.Accessor;
+        public IDataAccessor dataAccessor
+        {
+            get { return _dataAccessor ?? SendScanBoardParameters.Instance.Accessor; }
+            set { _dataAccessor = value; }
+        }
+
+        private IDataAccessor _dataAccessor;
         public List<ThirdGenProtocolLib.PackageRequestV3> binPackAge = new List<ThirdGenProtocolLib.PackageRequestV3>();
         public bool isSaveFile = false;
         public byte[] RGBdata = new byte[4];
@@ -697,7 +702,7 @@ namespace ScanBoardAccessor
                         if (!IsConnected(isPublicD, listEquip, ref res)) return PackageResult.DeviceError;
                         foreach (var item in binPackAge)
                         {
-                            res = dataAccessor.SendData(item, true, null, false, 30000, false);
+                            res = dataAccessor.SendData(item, isPublicD, listEquip, isBroad, 30000, false);
                             if (res != PackageResult.TransferSuccess) break;
                         }
                         SaveCommand();
@@ -1220,7 +1225,7 @@ namespace ScanBoardAccessor
                     if (!IsConnected(isPublicD, listEquip, ref res)) return PackageResult.DeviceError;
                     foreach (var item in binPackAge)
                     {
-                        res = dataAccessor.SendData(item, true, null, false ,30000, false);
+                        res = dataAccessor.SendData(item, isPublicD, listEquip, isBroad, 30000, false);
                         if (res != PackageResult.TransferSuccess) break;
                     }
                     if (!IsConnected(isPublicD, listEquip, ref res)) return PackageResult.DeviceError;
@@ -1366,7 +1371,7 @@ namespace ScanBoardAccessor
                 if (!IsConnected(isPublicD, listEquip, ref res)) return PackageResult.DeviceError;
                 foreach (var item in binPackAge)
                 {
-                    res = dataAccessor.SendData(item, true, null, false, 30000, false);
+                    res = dataAccessor.SendData(item, isPublicD, listEquip, isBroad, 30000, false);
                     // The whole accumulated list is written again after every packet, so the file
                     // grows with each packet.
                     SaveCommand("Freq_RealSendThree.txt");
@@ -2667,7 +2672,7 @@ namespace ScanBoardAccessor
 
                     foreach (var item in binPackAge)
                     {
-                        res = dataAccessor.SendData(item, true, null, false, 30000, false);
+                        res = dataAccessor.SendData(item, isPublicD, listEquip, isBroad, 30000, false);
                         if (res != PackageResult.TransferSuccess) break;
                     }
                     if (!IsConnected(isPublicD, listEquip, ref res)) return PackageResult.DeviceError;

@@ -47,7 +47,17 @@ namespace ScanBoardAccessor
     {
         private CabinetConvertHelper.RecviverCardReadParam _receiverCardReadParam;
 
-        public IDataAccessor dataAccessor = SendScanBoardParameters.Instance.Accessor;
+        /// <summary>
+        /// The accessor SetCommand hands this instance; until it does (an instance made before the
+        /// connection was chosen), the connection's accessor in use.
+        /// </summary>
+        public IDataAccessor dataAccessor
+        {
+            get { return _dataAccessor ?? SendScanBoardParameters.Instance.Accessor; }
+            set { _dataAccessor = value; }
+        }
+
+        private IDataAccessor _dataAccessor;
 
         private ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
 
@@ -242,9 +252,8 @@ namespace ScanBoardAccessor
                             Singleton.NormalSingleton<XCenterService>.Instance.ControllerXCenters.FirstOrDefault(
                                 r => r.Ip == Singleton.NormalSingleton<SelectedEquipmentManager>.Instance.ConnectionDevice),
                             mCode);
-                    // Only an empty result is turned into a failure; a null result falls through
-                    // to the data[0] access below.
-                    if (data != null && data.Count() == 0)
+                    // A missing or empty result is a failure.
+                    if (data == null || data.Count() == 0)
                     {
                         return new PackageReadResult
                         {

@@ -549,11 +549,11 @@ namespace ScanBoardAccessor.Opration
         /// <returns></returns>
         private byte[] GetOETable(Nova.DMLayer.Object.ScanBoard.ReceiverCard scanboard)
         {
-            // Only ChipList[0] is asked for OE data. The selected model index is not used here.
-            if (!(scanboard.ChipList != null && scanboard.ChipList.Count > 0 && scanboard.ChipList[0] is IGetOEData))
+            // The selected chip model is asked for OE data, as everywhere else.
+            if (!(scanboard.ChipList != null && scanboard.ChipList.Count > scanboard.SelectChipModelIndex && scanboard.ChipList[scanboard.SelectChipModelIndex] is IGetOEData))
                 return null;
 
-            var chipOp = scanboard.ChipList[0] as IGetOEData;
+            var chipOp = scanboard.ChipList[scanboard.SelectChipModelIndex] as IGetOEData;
             if (chipOp != null)
             {
                 var oeData = chipOp.GetOEData(false);

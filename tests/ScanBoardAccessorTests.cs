@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common.Params;
+using FourthGenProtocolLib;
+using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.CabinetConstruction;
+using Nova.DMLayer.Object.ScanBoard;
+using Nova.SILayer.CommunicationProtocol;
+using Nova.SILayer.InternalObject;
+using ProtocalLibComomon;
+using ScanBoardAccessor;
+using ScanBoardAccessor.CommonMode;
+using ScanBoardAccessor.Opration;
+using SI.ControllerMode;
+using SI.ControllerMode.Equipment;
+using SI.ControllerMode.XxController;
+using Stubs.Device;
+using ThirdGenProtocolLib;
+using Xunit;
+
+namespace EmbeddedHardwareRobotics.Tests
+{
+    [Collection("Device")]
+    public class ScanBoardAccessorTests : IDisposable
+    {
+        private const uint TestFrame = 0x02000101;
+
+        public ScanBoardAccessorTests()
+        {
+            DeviceStore.Instance.Clear();
+            DeviceStore.Instance.AddDevice(DeviceKind.ReceivingCard, 0, 0, 0);
+            SelectedEquipmentManager.Instance.Clear();
+            SelectedEquipmentManager.Instance.IsXserverNewProtocol = false;
+            Select(EquipmentConnectionMode.ControllerMx);
+        }
+
+        public void Dispose()
+        {
+            SelectedEquipmentManager.Instance.Clear();
+            CommonConstValue.Instance.ReceiverCardInstance = new ReceiverCard();
+        }
+
+        private static void Select(EquipmentConnectionMode mode)
+        {
+            SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = mode;
+            SendScanBoardParameters.Instance.SetCommand();
+        }
+
+        private static byte[] Read(uint address, int length)
+        {
+            return DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
+        }
+
+        /// <summary>
+        /// A cabinet of two modules side by side, 2 x 1 pixels each on data group 0, the right one
+        /// with the higher connect index, with a custom gamma table.
+        /// </summary>
+        private static ReceiverCard TwoModuleCard()
+        {
+            ModuleInfo Module(int offsetX, int connectIndex) => new ModuleInfo
+            {
+                OffsetX = offsetX,
+                PixelCols = 2,
+                PixelRows = 1,
+                ScanType = 1,
+                DriverChipType = 0x0102,
+                TotalPointInTable = 2,
+                ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = 0, ConnectIndex = connectIndex } },
+                ModulePointInfos = new[]
+                {
+                    new ModulePointInfo { X = 0, Y = 0, PositionIndex = 0 },
+                    new ModulePointInfo { X = 1, Y = 0, PositionIndex = 1 },
+                },
+            };
+            var card = new ReceiverCard();
+            card.ChipList.Add(new object());
+            card.ConstData.CabinetConstructionInfo.ModuleInfos = new[] { Module(0, 0), Module(2, 1) };
+            card.ConstData.CabinetConstructionInfo.PropertySet.WidthPixel = 4;
+            card.ConstData.CabinetConstructionInfo.PropertySet.HeightPixel = 1;
+            card.VarData.DisplayParam.BrightPercent = 50;
+            card.VarData.DisplayParam.Gamma.IsCustomGamma = true;
+            card.VarData.DisplayParam.Gamma.RGammaInfo.GammaTable = Enumerable.Range(0, 256).Select(i => (uint)(i * i)).ToArray();
+            return card;
+        }
+
+        [Fact]
+        public void EveryConnectionModeGetsItsProtocol()
+        {
+            Select(EquipmentConnectionMode.DirectConnection);
+            Assert.IsType<FourthGenProtocolLib.DataAccessor>(SendScanBoardParameters.Instance.Accessor);
+            Assert.IsType<ProtocolLibV4Command>(SendScanBoardParameters.Instance.Param);
+            Select(EquipmentConnectionMode.ControllerCx);
+            Assert.IsType<ProtocolLibV4ReadCommand>(SendScanBoardParameters.Instance.ParamRead);
+
+            Select(EquipmentConnectionMode.ControllerMars);
+            Assert.IsType<ThirdGenProtocolLib.DataAccessor>(SendScanBoardParameters.Instance.Accessor);
+            Assert.Same(SendScanBoardParameters.Instance.Accessor, ((ProtocolLibV3Command)SendScanBoardParameters.Instance.Param).dataAccessor);
+
+            SelectedEquipmentManager.Instance.IsXserverNewProtocol = true;
+            Select(EquipmentConnectionMode.ControllerMx);
+            Assert.IsType<DataAccessorMutiCard>(SendScanBoardParameters.Instance.Accessor);
+            Assert.Same(SendScanBoardParameters.Instance.Accessor, ((ProtocolLibV3ReadCommand)SendScanBoardParameters.Instance.ParamRead).dataAccessor);
+        }
+
+        [Fact]
+        public void CommandsMadeBeforeTheConnectionUseItsAccessor()
+        {
+            SendScanBoardParameters.Instance.Accessor = null;
+            var command = new ProtocolLibV3Command();
+            Select(EquipmentConnectionMode.ControllerMars);
+
+            Assert.Equal(PackageResult.TransferSuccess, command.SendTestFrame(0x20));
+            Assert.Equal(0x20, Read(TestFrame, 1)[0]);
+        }
+
+        [Fact]
+        public void CabinetParameterSetSentAsOneBinReadsBack()
+        {
+            // SendScanBord takes the card's chip plug-in, which Mono cannot load (WPF): this runs
+            // its parameter set and the network path's single bin.
+            ReceiverCard card = TwoModuleCard();
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            AllScanBoardObjectSendParam set = ScanBoardOperate.Instance.GetAllScanDBSendData(card, false, false, true, true);
+            ScanBoardOperate.Instance.ScanDBSendPackageList(set);
+            var command = (ProtocolLibV3Command)SendScanBoardParameters.Instance.Param;
+            var packages = ThirdGenerationScanBoardAccessorNew.Instance.ScanBoardRecordNoSendParamsList
+                .Select(r => command.GetPackage(r.ParamsData, r.ScanBdAddr, r.DelayMillisecond, r.OverMillisecond, r.AfterOverMillisecond)).ToList();
+
+            Assert.Equal(PackageResult.Success, SendScanBoardParameters.Instance.Accessor.SendBinData(new BinOperate().GetPackageV3Bin(packages)));
+
+            byte[] block02 = Read(ThirdGenerationAddressMappingScanBoard.ScannerCapabilityParamAddr, 512);
+            Assert.Equal(set.GroupDataList[0].Data, block02);
+            Assert.Equal(set.Gamma, Read(0x05000000, 512));
+            var readBack = new ReceiverCard();
+            readBack.ConstData.CabinetConstructionInfo.ModuleInfos = new[] { new ModuleInfo() };
+            ReceiverCardOperate.Instance.Address200DataToScanBoard(block02, ref readBack, true);
+            Assert.Equal(4, readBack.ConstData.CabinetConstructionInfo.Width);
+            Assert.Equal(0x0102, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType);
+            Assert.Equal(1, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
+        }
+
+        [Fact]
+        public void SingleSettingsLandAtTheirRegisters()
+        {
+            IParamCommand command = SendScanBoardParameters.Instance.Param;
+
+            Assert.Equal(PackageResult.Success, command.SendNomalBright(50));
+            Assert.Equal(PackageResult.Success, command.SendFrequency(3840));
+            Assert.Equal(PackageResult.Success, command.SendCustomGamma(new[] { 0x1234, 0x5678 }));
+
+            Assert.Equal(0x7F, Read(0x02000001, 1)[0]);
+            Assert.Equal(0xF0, Read(0x020001E6, 1)[0]);
+            Assert.Equal(new byte[] { 0xE0, 0x01, 0x00 }, Read(0x0200010D, 3));
+            Assert.Equal(new byte[] { 0x34, 0x12, 0x78, 0x56 }, Read(0x05000000, 4));
+            Assert.Equal(50, CommonConstValue.Instance.ReceiverCardInstance.VarData.DisplayParam.BrightPercent);
+        }
+
+        [Fact]
+        public void SettingsToNoCardReportTheDeviceError()
+        {
+            DeviceStore.Instance.Clear();
+
+            Assert.Equal(PackageResult.DeviceError, SendScanBoardParameters.Instance.Param.SendTestFrame(1));
+            Assert.Equal(PackageResult.ReadFail, SendScanBoardParameters.Instance.ParamRead.ReadVideoSourceFormat().State);
+        }
+
+        [Fact]
+        public void ProgramVersionsReadBackFromTheCard()
+        {
+            byte[] fpga = new byte[256];
+            new byte[] { 1, 0xA, 0, 3 }.CopyTo(fpga, 4);
+            System.Text.Encoding.ASCII.GetBytes("FPGA note").CopyTo(fpga, 8);
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, 0x08000000, fpga);
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, 0x09000000, new byte[] { 0, 0, 0, 0, 2, 0, 0, 1 });
+            var equipment = new MxControllerEquipment(new XxControllerInfo(), new JsonCabinetInfo(), null);
+
+            Assert.True(SendScanBoardParameters.Instance.ParamRead.ReadProgramVerInfo(equipment));
+            Assert.Equal("1.a.0.3", equipment.FPGAVersion);
+            Assert.Equal("FPGA note", equipment.FPGANote);
+            Assert.Equal("2.0.0.1", equipment.MCUVersion);
+        }
+
+        [Fact]
+        public void QueuedCommandsGoToTheCommandLog()
+        {
+            var command = new ProtocolLibV3Command { isSaveFile = true };
+            command.SendTestFrame(7);
+            string log = Path.Combine(command.CommandFile, "ScanBoardAccessorTests.txt");
+            File.Delete(log);
+
+            command.SaveCommand("ScanBoardAccessorTests.txt");
+
+            Assert.Equal(0, Read(TestFrame, 1)[0]);
+            Assert.Contains("Addr:2000101\tData.length:1", File.ReadAllText(log));
+            Assert.Contains("Data:07", File.ReadAllText(log));
+        }
+
+        [Fact]
+        public void RunLineTableFollowsTheModulesConnectOrder()
+        {
+            CabinetConstructionInfo cabinet = TwoModuleCard().ConstData.CabinetConstructionInfo;
+            cabinet.Width = 4;
+
+            int[] table = RunLineDataCalculateOperate.Instance.CalculateTable(cabinet);
+
+            // One scan line, four places, eight logical data groups (common drive): group 0 runs
+            // through the module with the higher connect index first (x 2, 3), then the other
+            // (x 0, 1); the other groups are empty.
+            Assert.Equal(4 * 8, table.Length);
+            Assert.Equal(new[] { 2, 3, 0, 1 }, Enumerable.Range(0, 4).Select(k => table[k * 8]));
+            Assert.All(table.Where((v, i) => i % 8 != 0), v => Assert.Equal(0x50FFFFFF, v));
+        }
+    }
+}
