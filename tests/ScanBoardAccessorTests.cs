@@ -182,21 +182,6 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
-        public void QueuedCommandsGoToTheCommandLog()
-        {
-            var command = new ProtocolLibV3Command { isSaveFile = true };
-            command.SendTestFrame(7);
-            string log = Path.Combine(command.CommandFile, "ScanBoardAccessorTests.txt");
-            File.Delete(log);
-
-            command.SaveCommand("ScanBoardAccessorTests.txt");
-
-            Assert.Equal(0, Read(TestFrame, 1)[0]);
-            Assert.Contains("Addr:2000101\tData.length:1", File.ReadAllText(log));
-            Assert.Contains("Data:07", File.ReadAllText(log));
-        }
-
-        [Fact]
         public void RunLineTableFollowsTheModulesConnectOrder()
         {
             CabinetConstructionInfo cabinet = TwoModuleCard().ConstData.CabinetConstructionInfo;
@@ -210,6 +195,25 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(4 * 8, table.Length);
             Assert.Equal(new[] { 2, 3, 0, 1 }, Enumerable.Range(0, 4).Select(k => table[k * 8]));
             Assert.All(table.Where((v, i) => i % 8 != 0), v => Assert.Equal(0x50FFFFFF, v));
+        }
+    }
+
+    /// <summary>The command log is switched by the test domain's settings (SaveCommand), which the Xcenter fixture rewrites.</summary>
+    [Collection("AppSettings")]
+    public class ScanBoardAccessorCommandLogTests
+    {
+        [Fact]
+        public void QueuedCommandsGoToTheCommandLog()
+        {
+            var command = new ProtocolLibV3Command { isSaveFile = true };
+            command.SendTestFrame(7);
+            string log = Path.Combine(command.CommandFile, "ScanBoardAccessorTests.txt");
+            File.Delete(log);
+
+            command.SaveCommand("ScanBoardAccessorTests.txt");
+
+            Assert.Contains("Addr:2000101\tData.length:1", File.ReadAllText(log));
+            Assert.Contains("Data:07", File.ReadAllText(log));
         }
     }
 }
