@@ -1,5 +1,5 @@
-using Nova.DMLayer.Object.CabinetPropertySet;
 using System.Linq;
+using Nova.DMLayer.Object.CabinetPropertySet;
 
 namespace Nova.DMLayer.Object.CabinetConstruction
 {

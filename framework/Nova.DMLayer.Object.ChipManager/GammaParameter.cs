@@ -32,7 +32,6 @@ namespace Nova.DMLayer.Object.ChipManager
         public bool LowEffect { get; set; }
 
         public uint MaxGammaValue { get; set; }
-    
 
         /// <summary>The 22bit+ gray compensation (NewGammaParam.gamma_comp).</summary>
         public int gamma_comp { get; set; }

@@ -1,7 +1,7 @@
-using Nova.SampleFrameWork.UI.Wpf;
-using Nova.DMLayer.Object.TemperatureCalibration;
 using Common.Public.Enums;
 using System.Collections.Generic;
+using Nova.DMLayer.Object.TemperatureCalibration;
+using Nova.SampleFrameWork.UI.Wpf;
 
 namespace Nova.DMLayer.Object.ScanBoard
 {

@@ -1,6 +1,6 @@
-using Nova.DMLayer.Object.ModuleFlash;
 using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.RegValue;
+using Nova.DMLayer.Object.ModuleFlash;
 
 namespace Nova.DMLayer.Object.ScanBoard
 {

@@ -1,5 +1,5 @@
-using Newtonsoft.Json;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Nova.DMLayer.Object
 {
@@ -16,7 +16,6 @@ namespace Nova.DMLayer.Object
 
         /// <summary>The program's function bytes (bit flags of what it supports).</summary>
         public byte[] FunctionBytes { get; set; }
-    
 
         public ScanCardBasicInfo basicInfo { get; set; }
 

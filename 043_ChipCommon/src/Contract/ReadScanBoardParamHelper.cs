@@ -1,9 +1,9 @@
+using ChipCommon.Model;
 using System.Linq;
 using System;
-using Nova.DMLayer.Object.ScanBoard;
-using Nova.DMLayer.Object.Cabinet;
 using Common.ImageQuality.CommonData;
-using ChipCommon.Model;
+using Nova.DMLayer.Object.Cabinet;
+using Nova.DMLayer.Object.ScanBoard;
 
 namespace ChipCommon.Helper
 {
@@ -23,7 +23,6 @@ namespace ChipCommon.Helper
             register.B = (uint)(bytes[4] | bytes[5] << 8);
             register.V = (uint)(bytes[6] | bytes[7] << 8);
         }
-    
 
         /// <summary>
         /// The precise gray-scale coefficients of a frame-rate preset as read from the card; null

@@ -13,12 +13,12 @@ using Nova.SILayer.CommunicationProtocol;
 using Nova.SILayer.HardwareWrapper;
 using Nova.SILayer.InternalCommon;
 using Nova.SILayer.InternalObject;
-using Nova.Message.Common;
-using ScanBoard = Nova.DMLayer.Object.ScanBoard;
 using ProgramInfo;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Nova.Message.Common;
+using ScanBoard = Nova.DMLayer.Object.ScanBoard;
 
 namespace ScanBoardAccessor.CommonMode
 {

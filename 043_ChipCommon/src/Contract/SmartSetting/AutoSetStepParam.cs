@@ -9,7 +9,6 @@ namespace Common.SmartSetting.CommonData
         public int ScanType { get; set; }
 
         public byte DriverTypePro { get; set; }
-    
 
         /// <summary>The driver chip of the step.</summary>
         public ModuleChipType ChipType { get; set; }
