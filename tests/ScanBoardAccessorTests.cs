@@ -198,7 +198,7 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
-    /// <summary>The command log is switched by the test domain's settings (SaveCommand), which the Xcenter fixture rewrites.</summary>
+    /// <summary>The command log is switched by the test domain's settings (SaveCommand): read with the other settings readers, alone.</summary>
     [Collection("AppSettings")]
     public class ScanBoardAccessorCommandLogTests
     {

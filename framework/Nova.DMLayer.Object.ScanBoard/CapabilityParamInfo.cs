@@ -62,5 +62,14 @@ namespace Nova.DMLayer.Object.ScanBoard
         public uint DclkHighRatio { get; set; }
 
         public uint XbitGrayDepth { get; set; }
+
+        /// <summary>The longest DCLK period (ns) that still reaches the highest frame rate.</summary>
+        public uint TDclkFreMin { get; set; }
+
+        /// <summary>The share of the frame in which the LEDs are lit (0 to 1).</summary>
+        public float BrightEfficiency { get; set; }
+
+        /// <summary>The extra address bits of the scan (row) decoder.</summary>
+        public uint AddrExtend { get; set; }
     }
 }
