@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Common.Params;
+using Nova.DMLayer.Common;
 using FourthGenProtocolLib;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
@@ -63,7 +64,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 OffsetX = offsetX,
                 PixelCols = 2,
                 PixelRows = 1,
-                ScanType = 1,
+                ScanType = (ModuleScanType)1,
                 DriverChipType = 0x0102,
                 TotalPointInTable = 2,
                 ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = 0, ConnectIndex = connectIndex } },
@@ -137,7 +138,7 @@ namespace EmbeddedHardwareRobotics.Tests
             ReceiverCardOperate.Instance.Address200DataToScanBoard(block02, ref readBack, true);
             Assert.Equal(4, readBack.ConstData.CabinetConstructionInfo.Width);
             Assert.Equal(0x0102, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType);
-            Assert.Equal(1, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
+            Assert.Equal((ModuleScanType)1, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
         }
 
         [Fact]
