@@ -24,5 +24,13 @@ namespace Common.Log
         DEBUG3RD = Debug,
         TEST3rd = Debug,
         FATAL_ERROR = Fatal,
+        Exception = Error,
+        High = Error,
+        FATAL = Fatal,
+        FatalError = Fatal,
+        Err = Error,
+        warning = Warning,
+        WARN = Warning,
+        Log_Info = Information,
     }
 }

@@ -50,6 +50,12 @@ namespace Nova.DMLayer.Object
         /// </summary>
         public bool IsDriverChipParamsSendRealTime { get; set; }
 
+        /// <summary>
+        /// Whether parameters are being sent to the cards: the chip pages leave their controls
+        /// alone meanwhile.
+        /// </summary>
+        public bool IsSending { get; set; }
+
         private int _isShowVirtualRColunm = 2;
 
 

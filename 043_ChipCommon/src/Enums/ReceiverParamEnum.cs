@@ -100,5 +100,17 @@ namespace ChipCommon.Enums
         DclkDuty = DclkDcuty,
         RowCtrlEndCbb = RowCtrlEnd,
         BalnkStartTimecbb = BalnkStartTime,
+        DclkUnitCycle = DclkClock,
+        DclkHighRatio = DclkDcuty,
+        频率 = DclkClock,
+        效率 = BrightEfficiency,
+        全部 = FreAndBrightParam,
+        消隐 = BlankTime,
+        消隐起始时间 = BalnkStartTime,
+        行切换点结束点位 = RowChangPointEndLabCbb,
+        行控制结束点位 = RowCtrlEnd,
+        DCLK占空系数 = DclkDcuty,
+        DCLK相位 = DclkPhase,
+        BlanTime = BlankTime,
     }
 }

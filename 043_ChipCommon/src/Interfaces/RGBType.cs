@@ -54,5 +54,20 @@ namespace ChipCommon.Interfaces
         ALL = All,
         COM = All,
         GLOBAL = All,
+
+        // Registers common to the channels (scan and supply settings) and the four channels named
+        // in full write every channel; ALL_Red and GammaBaseValue write the colour channels R, G
+        // and B.
+        Scanning = All,
+        Vdd = All,
+        ALL_RGBVRed = All,
+        ALL_Red = RGB,
+        GammaBaseValue = RGB,
+
+        // The names the chip plug-ins write for the same channels: ColorAllSync and RB write every
+        // channel; Single_B is the single flag bit kept in the V channel (read back from V).
+        ColorAllSync = All,
+        RB = All,
+        Single_B = V,
     }
 }

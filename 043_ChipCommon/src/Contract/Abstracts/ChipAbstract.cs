@@ -72,6 +72,11 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public uint ScanNum { get; set; }
 
+        /// <summary>
+        /// The capability calculation the smart-setting steps run: the chip's own (C#) one.
+        /// </summary>
+        protected IUpdateCapability updateCapability => this;
+
         #region presets
 
         /// <summary>
@@ -80,6 +85,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         /// </summary>
         public virtual void InitParam(TransferState transferState)
         {
+            ScanNum = (uint)System.Math.Max(0, CommonConstValue.Instance.ReceiverCardInstance?.ConstData.CabinetConstructionInfo?.ModuleScanType ?? 0);
             if (FrequencyDefaults.Count == 0)
             {
                 FrequencyDefaults.Add(new AddFrequencyModel { FixedValue = 60 });
