@@ -6,6 +6,25 @@ namespace Common.Log
     public enum PathEnum
     {
         Json,
-        Service
+        Service,
+
+        // The logs the image-quality parts name; every PathEnum goes to the one log.
+        Transfor,
+        DefaultPath,
+        OptitionLog,
+        Base,
+        Temp,
+        RelativeServer,
+        Collection,
+        CollectPath,
+        BllLogPath,
+        Exception,
+        UI,
+        Common,
+        Normal,
+        ImageDebug,
+        log,
+        UserData,
+        LogZero
     }
 }

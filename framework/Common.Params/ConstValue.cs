@@ -58,6 +58,46 @@ namespace Common.Params
         public static Action SwitchLanguage;
 
         /// <summary>
+        /// The program's main window (owner of its wait windows); null until it is shown. Typed
+        /// object so that this class loads where WPF does not (Mono).
+        /// </summary>
+        public static object MainView;
+
+        /// <summary>
+        /// Raised when a chip mode is renamed: the old name, the new name.
+        /// </summary>
+        public static Action<string, string> MutiModeRenameEvent;
+
+        /// <summary>
+        /// Whether the program runs as the cabinet tool (several modes and frame rates in the
+        /// image-quality panel) rather than the stand-alone image-quality tool.
+        /// </summary>
+        public bool IsCabinetTool { get; set; }
+
+        /// <summary>
+        /// True while no image-quality collection runs (pause and resume act only during one).
+        /// </summary>
+        public bool ImageQualityIsStart { get; set; } = true;
+
+        /// <summary>
+        /// Whether a frame rate is ticked in the image-quality panel.
+        /// </summary>
+        public bool IsEnableQualityEnable { get; set; }
+
+        /// <summary>
+        /// Whether the correction is switched on whatever the card's correction type.
+        /// </summary>
+        public bool IsForceAdjust { get; set; }
+
+        /// <summary>
+        /// The addresses of the fine-gray coefficients and magnitudes on cards with a CBB
+        /// (ConstFunctionList.IsSupportScanCbb).
+        /// </summary>
+        public uint GrayCoefficientCBBAddr { get; set; } = 0x37000800;
+
+        public uint GrayMagnitudeCBBAddr { get; set; } = 0x37000201;
+
+        /// <summary>
         /// Whether a value is being typed on a chip page: the chips copy a preset's values to the
         /// other presets only when it is not.
         /// </summary>

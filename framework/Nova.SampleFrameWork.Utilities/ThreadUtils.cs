@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Threading;
 
 namespace Nova.SampleFrameWork.Utilities
@@ -7,13 +8,13 @@ namespace Nova.SampleFrameWork.Utilities
     /// </summary>
     public static class ThreadUtils
     {
-        /// <summary>Waits milliseconds, in slices of step milliseconds.</summary>
-        public static void Delay(int milliseconds, int step)
+        /// <summary>Blocks the calling thread for milliseconds, waking every step.</summary>
+        public static void Delay(int milliseconds, int step = 10)
         {
-            int slice = System.Math.Max(1, step);
-            for (int waited = 0; waited < milliseconds; waited += slice)
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds)
             {
-                Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
+                Thread.Sleep(System.Math.Max(1, System.Math.Min(step, milliseconds - (int)watch.ElapsedMilliseconds)));
             }
         }
     }

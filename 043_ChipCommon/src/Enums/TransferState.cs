@@ -74,5 +74,8 @@ namespace ChipCommon.Enums
         Distribution,
         Gamma,
         MaxBright,
+
+        /// <summary>Set up to send its parameters to the connected cards.</summary>
+        Connected
     }
 }

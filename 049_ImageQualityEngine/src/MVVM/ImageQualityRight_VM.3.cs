@@ -6,10 +6,6 @@ using Common.Params;
 using Common.Public;
 using Common.Public.Models;
 using GalaSoft.MvvmLight.Command;
-using ImageQualityEngine.Manager;
-using ImageQualityEngine.Manager_Coefficient;
-using ImageQualityEngine.Manager_ISequenceAction;
-using ImageQualityEngine.Manager_ISequenceAction.Object;
 using LangStrResource;
 using System;
 using System.Collections.Generic;
@@ -270,7 +266,6 @@ namespace ImageQualityEngine.MVVM
 
         #region 左侧复选、自动、手动、高级复选框选中后，相关采集项绑定属性
 
-        private bool isEnbleEdit = true;
 
         public bool IsEnbleEdit
         {
@@ -461,12 +456,12 @@ namespace ImageQualityEngine.MVVM
                             Y = 0.08,
                             Lum = 291.38
                         };
-                        // The white point starts at the same coordinates and luminance as red.
+                        // The white point starts as the mix of the three points above.
                         O_DefaultColorGamut.WhitePoint = new OneColorPoint()
                         {
-                            X = 0.69,
-                            Y = 0.3,
-                            Lum = 809.06
+                            X = 0.3099,
+                            Y = 0.3262,
+                            Lum = 2897.01
                         };
                     }
                     // The grid is built only once. Later ticks reuse it even if
@@ -627,7 +622,6 @@ namespace ImageQualityEngine.MVVM
         #endregion
 
 
-        private double x;
 
         public double X
         {
@@ -635,7 +629,6 @@ namespace ImageQualityEngine.MVVM
             set { x = value; RaisePropertyChanged("X"); }
         }
 
-        private double y;
 
         public double Y
         {
