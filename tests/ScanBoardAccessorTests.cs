@@ -199,8 +199,7 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
-    /// <summary>The command log is switched by the test domain's settings (SaveCommand): read with the other settings readers, alone.</summary>
-    [Collection("AppSettings")]
+    /// <summary>The command log is switched by the test domain's settings (SaveCommand).</summary>
     public class ScanBoardAccessorCommandLogTests
     {
         [Fact]
