@@ -32,5 +32,13 @@ namespace Common.Log
         warning = Warning,
         WARN = Warning,
         Log_Info = Information,
+        录入数据异常 = Error,
+        DebugInfo = Debug,
+        Normal = Information,
+        SystemError = Error,
+        critical = Fatal,
+        NormalErr = Error,
+        Low = Warning,
+        Established = Error,
     }
 }

@@ -10,11 +10,15 @@ namespace Common.Public.Enums
 
         /// <summary>The DCLK clock (the frequency the page counts from) changed.</summary>
         FrequencyChange,
+        DCLK_Change = FrequencyChange,
 
         /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
         CapDataRecountFrequencyUpdate = 19,
 
         /// <summary>A capability value changed that the data start follows (DCLK phase and duty).</summary>
         CapDataDataStartUpdate = 20,
+
+        /// <summary>A preset's registers changed: the receiving cards' parameters at its frame rate (float) are to be updated.</summary>
+        UpdateScanboardParam,
     }
 }

@@ -164,5 +164,12 @@ namespace SyveTra.GigabitSystem.Common
                 Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
             }
         }
+
+        /// <summary>The text of key in a language table (as GetLanguageString finds it), or defaultText when there is none.</summary>
+        public static string GetLanguageStringDefault(string key, Hashtable langTable, string defaultText)
+        {
+            string text;
+            return GetLanguageString(key, langTable, out text) && text.Length > 0 ? text : defaultText;
+        }
     }
 }

@@ -57,5 +57,30 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
         /// </summary>
         FrequencyGroup_RGB = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, refresh split, PLL, brightness, blanking).
+        /// </summary>
+        Advance = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the third group.
+        /// </summary>
+        Group3 = Grop3,
+
+        /// <summary>
+        /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
+        /// </summary>
+        PllGroup = Bottom,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
+        /// </summary>
+        Driver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
     }
 }

@@ -112,5 +112,35 @@ namespace ChipCommon.Enums
         DCLK占空系数 = DclkDcuty,
         DCLK相位 = DclkPhase,
         BlanTime = BlankTime,
+        BlankStartTimeCbb = BalnkStartTime,
+        RowChangePointEndLat = RowChangPointEndLabCbb,
+        DCLK = DclkClock,
+        DblankStart = BalnkStartTime,
+        RowChangPointEndLab = RowChangPointEndLabCbb,
+        DataTrueSamplePoint = DclkPhase,
+        RefreshRate = FreAndBrightParam,
+        BlankingPoint = BlankTime,
+        DecodeLightUpStart = BalnkStartTime,
+        RowDataDecodeEnd = RowChangPointEndLabCbb,
+        RowSelectStatus = RowCtrlEnd,
+
+        // The names DP3367S gives the parameters it updates or copies to every preset (the 3.0
+        // chip's comments number them 1, 9, 0 and 4, 5, 8, 6).
+        DClockWidth = DrivedDclkMode,
+        DotChangeTime = BlankTime,
+        memberDclkSelect = DclkClock,
+        membtrFrp = BrightEfficiency,
+        VisualDclkSelect_Frp = All,
+        globalDclkSelect = DrivedDclkMode,
+        globalBlankTime = BlankTime,
+        balnkStartTimecbb = BalnkStartTime,
+        rowChangPointEndLabCbb = RowChangPointEndLabCbb,
+        rowCtrlEndCbb = RowCtrlEnd,
+
+        // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
+        BlackTime = BlankTime,
+        BlackTimeUint = BalnkStartTime,
+        Reg3_7To0Name = RowChangPointEndLabCbb,
+        Reg4_7To0Name = RowCtrlEnd,
     }
 }

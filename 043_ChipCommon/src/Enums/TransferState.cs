@@ -76,6 +76,34 @@ namespace ChipCommon.Enums
         MaxBright,
 
         /// <summary>Set up to send its parameters to the connected cards.</summary>
-        Connected
+        Connected,
+
+        // The names a chip plug-in gives the same states: its first set-up (Initialize), sending
+        // to the connected cards (Send) or by the smart setting (SmartSend), and saving with the
+        // highest preset rate as the cabinet's maximum (Save).
+        Initialize = Init,
+        Send = Connected,
+        SmartSend = TransferSetting,
+        Save = MaxBright,
+
+        // The names DP3367S gives the same steps (the arms of its InitParam that DP3370S has): the
+        // 2.x chip's and the 3.0 chip's.
+        DirectTransfer = TransferSetting,
+        ResolutionChangeFinshed = ScanSetting,
+        SwitchAddFrequency = Distribution,
+        AddSave = Gamma,
+        SmartFinished = MaxBright,
+        FullVsFre = TransferSetting,
+        AdjustFrp = ScanSetting,
+        SwitchVsFre = Distribution,
+        SwitchWorkMode = Gamma,
+        SetVsFreMax = MaxBright,
+
+        // The names DP3368_CBB gives the same steps (the arms of its InitParam that DP3370S has).
+        OpenDev = TransferSetting,
+        ShowTestPattern = ScanSetting,
+        AfterLocation = Distribution,
+        PowerOn = Gamma,
+        ParamSetting = MaxBright,
     }
 }

@@ -69,5 +69,34 @@ namespace ChipCommon.Interfaces
         ColorAllSync = All,
         RB = All,
         Single_B = V,
+
+        // The names the chip plug-ins write for the same channels: one channel only (ROnly ...),
+        // the colour channels (RAndGAndB; RGBrightDot, the bad-point registers' colour channels)
+        // and every channel (RAndGAndBAndV).
+        ROnly = R,
+        GOnly = G,
+        BOnly = B,
+        VOnly = V,
+        RAndGAndB = RGB,
+        RGBrightDot = RGB,
+        RAndGAndBAndV = All,
+
+        // A is the fourth channel after R, G and B (RGBA): the V channel.
+        A = V,
+
+        // Device writes a register common to the chip (scan, refresh count) on every channel; S is
+        // the second (V) channel, the cascade gain and coupling settings.
+        Device = All,
+        S = V,
+
+        // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
+        // together) and GB the colour channels; RG the V channel, where it keeps the preset's
+        // own choices (refresh split, custom rate, custom PLL), read back from V.
+        Str = RGB,
+        GB = RGB,
+        RG = V,
+
+        // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
+        AllGroup = RGB,
     }
 }
