@@ -29,7 +29,7 @@ namespace EmbeddedHardwareRobotics.Tests
         public readonly string Root = Path.Combine(Path.GetTempPath(), "cloud-" + Guid.NewGuid().ToString("N"));
         public readonly string Url;
         private readonly CloudServer _server;
-        private readonly string _config = Path.Combine(Application.StartupPath, "config");
+        private readonly string _config = Path.Combine(Application.StartupPath, "Config");
         private readonly bool _configExisted;
 
         public CloudFixture()

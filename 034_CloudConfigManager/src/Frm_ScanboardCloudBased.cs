@@ -228,7 +228,7 @@ namespace CloudConfigManager
         {
             try
             {
-                CloudServerConfigNew config = CloudServerConfigManager.ReadCloudServerConfigInfoNew(System.Windows.Forms.Application.StartupPath + @"\config\CloudServerConfigNew.xml");
+                CloudServerConfigNew config = CloudServerConfigManager.ReadCloudServerConfigInfoNew(System.Windows.Forms.Application.StartupPath + @"\Config\CloudServerConfigNew.xml");
                 managerService = new RcfgxManagerService(config);
                 folderModel = new FolderBrowserModel(isOptmizied, managerService, filter, true);
                 folderModel.ReadTreeStruct(false);//获取云端的树目录信息

@@ -141,7 +141,7 @@ namespace CloudConfigManager
                 {
                     var cloudServerConfig =
                         CloudServerConfigManager.ReadCloudServerConfigInfo(Application.StartupPath +
-                                                                           "\\config\\CloudServerConfig.xml");
+                                                                           "\\Config\\CloudServerConfig.xml");
                     managerService = new RcfgxManagerService(cloudServerConfig.RcfgxHost);
                     nodeFileName.EditorShowing += _name_EditorShowing;
                     var result = managerService.GetHostStates();

@@ -148,7 +148,7 @@ namespace CloudConfigManager
             try
             {
                 //读取配置获取文件管理服务器地址
-                CloudServerConfig cloudConfig = CloudServerConfigManager.ReadCloudServerConfigInfo(System.Windows.Forms.Application.StartupPath + "\\config\\CloudServerConfig.xml");
+                CloudServerConfig cloudConfig = CloudServerConfigManager.ReadCloudServerConfigInfo(System.Windows.Forms.Application.StartupPath + "\\Config\\CloudServerConfig.xml");
                 managerService = new RcfgxManagerService(cloudConfig.RcfgxHost);  //获取管理文件服务
 
                 folderModel = new FolderBrowserModel(managerService, filter, isOptmizied, false, false);
