@@ -34,6 +34,8 @@ namespace EmbeddedHardwareRobotics.Tests
                 Sent.Add(request);
                 return _proxy.SendRequestReadData(request);
             }
+
+            public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
         }
 
         private static readonly ScannerAddr Card = new ScannerAddr { PortName = "COM1", SenderIndex = 1, PortIndex = 2, ScanIndex = 3 };

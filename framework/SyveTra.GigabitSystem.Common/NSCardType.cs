@@ -24,12 +24,13 @@ namespace SyveTra.GigabitSystem.Common
         CARD_MT_COMB8,
         CARD_VT4G_4,
         CARD_VT4U4_4,
-        CARD_VT840_8,
-        CARD_VT4G_8,
-        CARD_VT_4G_8_Ver2,
         CARD_VTR5_4G_32,
         CARD_VTR5_Sync_4G_32_12,
         CARD_VT835_VT835A_4,
         CARD_VT4G_VT6S_32,
+        // The ids 054's load check gives these models (ScreenVerifiy.MaxLoadHandle).
+        CARD_VT4G_8 = 4370,
+        CARD_VT840_8 = 8453,
+        CARD_VT_4G_8_Ver2 = 8477,
     }
 }

@@ -16,5 +16,8 @@ namespace SyveTra.Message.Client
 
         /// <summary>The controllers the service is linked to, by link (port) name.</summary>
         Dictionary<string, EquipmentInfo> EquipmentTable { get; }
+
+        /// <summary>Hands a write over; false when it could not be sent (then no completion comes).</summary>
+        bool SendRequestWriteData(PackageRequestWriteData request);
     }
 }

@@ -30,6 +30,18 @@ namespace SyveTra.Message.Client
         /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
         public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            if (request == null)
+            {
+                return false;
+            }
+            byte[] data = new byte[request.DataLength];
+            Array.Copy(request.Data, data, data.Length);
+            return Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr,
+                request.Address, data) > 0);
+        }
+
         public bool SendRequestReadData(PackageRequestReadData request)
         {
             if (request == null)
