@@ -6,25 +6,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CorrectionCoefAnalysis;
-using CorrectionProtocol;
-using HardwareFileDecoding;
-using HardwareFiles;
-using Nova.Correct.Common;
-using Nova.Database.Coefs;
 using Nova.IO.Port;
 using SyveTra.GigabitSystem.Common;
-using SyveTra.GigabitSystem.Common.MonitorClientManager;
-using SyveTra.GigabitSystem.Common.PollingScannerRegisters;
-using SyveTra.GigabitSystem.Common.SupperDisplayConstruct;
-using SyveTra.GigabitSystem.CorrectionCreator.LightspotCorrection;
-using SyveTra.GigabitSystem.CorrectionCreator.SystemLogCtrl;
-using SyveTra.GigabitSystem.CorrectionCreator.Util;
-using SyveTra.GigabitSystem.DataClass;
-using Nova.LCTAdjustment;
 using Nova.Resource.Language;
 using Nova.Windows.Forms;
-using Nova.Windows.Forms.CrystalButton;
-using TGProtocol;
 
 namespace LightspotCorrectionTool
 {
@@ -202,7 +187,6 @@ namespace LightspotCorrectionTool
        #endregion 
 
         #region pictureBox_Simulate_MouseMove---模拟视图鼠标移动
-        string m_strTipMessage = string.Empty;
         private void pictureBox_Simulate_MouseMove(object sender, MouseEventArgs e)
         {
             if (_iSelectedScanBoard < 0 || null == _lstScanBoardRegionInfo || _lstScanBoardRegionInfo.Count <= _iSelectedScanBoard || e.X < 0 || e.Y < 0)

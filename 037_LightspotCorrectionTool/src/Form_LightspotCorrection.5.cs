@@ -1,30 +1,15 @@
 namespace LightspotCorrectionTool
 {
     using Nova.Control;
-    using Nova.Correct.CommonEnum;
-    using Nova.Correct.CommonEnum.Process;
-    using Nova.Database.CoefsAccessor;
     using SyveTra.CorrectionProtocol;
     using SyveTra.GigabitSystem.ChipDataClass.ChipInterface;
     using SyveTra.GigabitSystem.Common;
-    using SyveTra.GigabitSystem.Common.AccessCorrectionFile;
     using SyveTra.GigabitSystem.Common.Chip;
     using SyveTra.GigabitSystem.Common.HardwareFiles;
-    using SyveTra.GigabitSystem.Common.HardwareFiles.Cabe;
-    using SyveTra.GigabitSystem.CommonUIClass.DisplayConstruct;
-    using SyveTra.GigabitSystem.ConfigAccessor;
     using SyveTra.GigabitSystem.Correction;
-    using SyveTra.GigabitSystem.CorrectionConfig;
-    using SyveTra.GigabitSystem.CorrectionController;
-    using SyveTra.GigabitSystem.FileOperate;
-    using SyveTra.GigabitSystem.Files;
     using SyveTra.GigabitSystem.HWConfigAccessor;
-    using SyveTra.GigabitSystem.LEDConfigAccessor;
     using SyveTra.GigabitSystem.Log;
     using SyveTra.GigabitSystem.MonitorClientManager;
-    using SyveTra.GigabitSystem.PollingScannerRegisters;
-    using SyveTra.GigabitSystem.Resource;
-    using SyveTra.GigabitSystem.ResourceAccessor;
     using SyveTra.GigabitSystem.UI;
     using SyveTra.Message.Client;
     using Nova.Resource.Language;

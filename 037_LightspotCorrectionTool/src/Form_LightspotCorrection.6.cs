@@ -7,16 +7,8 @@ namespace LightspotCorrectionTool
     using System.Windows.Forms;
     using Nova.Message.Common;
     using SyveTra.GigabitSystem.Common;
-    using SyveTra.GigabitSystem.DataClass;
-    using SyveTra.GigabitSystem.BusinessLogic;
-    using LightspotCorrectionTool.CommonClass;
-    using LCTServerBaseProxy.Communication.Proxy;
-    using LightspotCorrectionTool.CustomControl;
-    using SyveTra.GigabitSystem.CorrectionConfig;
-    using SyveTra.GigabitSystem.CorrectionController;
-    using LightspotCorrectionTool.Helper.EventDefine;
+    using System.Collections.Generic;
 
-    using widp = SyveTra.GigabitSystem.CorrectionController.WorkInputDataProcessing;
 
     public partial class Form_LightspotCorrection:Form, ILCTFunctionForm
     {

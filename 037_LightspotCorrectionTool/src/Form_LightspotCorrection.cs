@@ -5,17 +5,12 @@ using System.Windows.Forms;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.GigabitSystem.UI;
 using System.Collections.Generic;
-using Nova.Database.Licences;
-using Nova.Database.CoefsAccessor;
 using System.Drawing.Drawing2D;
 using SyveTra.GigabitSystem.SupperDisplayConstruct;
 using System.Threading;
 using Nova.Control;
 using HardwareFunctionManager;
-using SyveTra.GigabitSystem.Message;
 using SyveTra.GigabitSystem.Log;
-using CoefficientCalculationNameSpace;
-using Models = SyveTra.GigabitSystem.Common.Models;
 using MB.Controls;
 using Nova.Drawing;
 using SyveTra.GigabitSystem.MonitorClientManager;
@@ -25,12 +20,9 @@ using SyveTra.Message.Client;
 using System.Collections;
 using SyveTra.CorrectionProtocol;
 using System.Runtime.InteropServices;
-using SyveTra.GigabitSystem.AllCabinetsCorrection;
-using SyveTra.GigabitSystem.DataClass;
 using SyveTra.GigabitSystem.Correction;
 using SyveTra.Message;
 using Nova.IO.Port;
-using SyveTra.GigabitSystem.ProtocolEnum;
 using SyveTra.GigabitSystem;
 
 namespace LightspotCorrectionTool
@@ -538,7 +530,7 @@ namespace LightspotCorrectionTool
         private string str_SetGammaFailed = "gamma值设置失败，将影响亮点实时调节效果！";
         #endregion
         #region [公开成员]
-        public delegate int SetScreenLum(int lumLevel);
+        public delegate int SetScreenLum(int screenIndex, int lumLevel);
         public delegate void StartLightspotCorrection();
 
         public delegate void CloseLightspotCorrection();

@@ -5,5 +5,8 @@ namespace HardwareFunctionManager.Mode
     {
         /// <summary>10-bit HDR gamma correction on the scan board.</summary>
         ScanHDR10BitGamma,
+
+        /// <summary>18-bit gamma tables, second version.</summary>
+        ScanFunction_18BitGammaV2,
     }
 }

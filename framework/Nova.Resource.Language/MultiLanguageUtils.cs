@@ -35,5 +35,33 @@ namespace Nova.Resource.Language
             }
             return true;
         }
+
+        /// <summary>
+        /// Gives the window and the controls in it the texts of the section named after the window
+        /// (its Name), keyed by control name; a control without an item keeps its text.
+        /// </summary>
+        public static bool UpdateLanguage(string langFileName, System.Windows.Forms.Control window)
+        {
+            Hashtable table;
+            if (!ReadLanguageResource(langFileName, window.Name, out table))
+            {
+                return false;
+            }
+            SetText(window, table);
+            return true;
+        }
+
+        private static void SetText(System.Windows.Forms.Control control, Hashtable table)
+        {
+            string key = control.Name.ToLower();
+            if (table.ContainsKey(key))
+            {
+                control.Text = (string)table[key];
+            }
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                SetText(child, table);
+            }
+        }
     }
 }

@@ -58,5 +58,11 @@ namespace SyveTra.GigabitSystem.ChipMaker
         {
             return Enumerable.Range(0, (int)ChipType.Unknown).Select(code => (ChipType)code).ToList();
         }
+
+        /// <summary>The loaded chip data classes: the types a scan board's ChipPropey may hold, for serializers.</summary>
+        public static Type[] GetExtendPropertyTypeArr()
+        {
+            return GetChipInfoBaseList().Select(chip => chip.GetType()).ToArray();
+        }
     }
 }

@@ -5,5 +5,8 @@ namespace SyveTra.GigabitSystem.Common
     {
         /// <summary>A command that makes the sending card store data.</summary>
         public const int SENDER_SIMPLYFILE_TIMEOUT = 5000;
+
+        /// <summary>A plain register read or write.</summary>
+        public const int SENDER_SIMPLYCOMMAND_TIMEOUT = 3000;
     }
 }

@@ -123,5 +123,11 @@ namespace SyveTra.GigabitSystem.Common
                 Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
             }
         }
+
+        /// <summary>The custom gamma set-up as the scan board's one byte: the grey depth (bits) in the low 5 bits.</summary>
+        public static void CustomGammaInfoToByte(CustomGammaInfo info, out byte data)
+        {
+            data = (byte)(info.GrayBit & 0x1F);
+        }
     }
 }

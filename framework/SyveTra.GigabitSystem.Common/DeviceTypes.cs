@@ -7,5 +7,7 @@ namespace SyveTra.GigabitSystem.Common
     {
         Sender,
         Receiver,
+        /// <summary>The MCTRL600 sending card.</summary>
+        MCTRL600 = Sender,
     }
 }

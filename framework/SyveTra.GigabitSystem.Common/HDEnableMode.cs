@@ -8,5 +8,7 @@ namespace SyveTra.GigabitSystem.Common
         HDR_10BIT_PQ_10BIT,
         HDR_10BIT_PQ_12BIT,
         HD_YUV420_8BIT,
+        /// <summary>Every format at once (the point-correction tool's choice).</summary>
+        ALL,
     }
 }

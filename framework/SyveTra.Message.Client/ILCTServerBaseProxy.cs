@@ -19,5 +19,11 @@ namespace SyveTra.Message.Client
 
         /// <summary>Hands a write over; false when it could not be sent (then no completion comes).</summary>
         bool SendRequestWriteData(PackageRequestWriteData request);
+
+        /// <summary>Hands a write of a file's content over; false when it could not be sent.</summary>
+        bool SendRequestWriteFile(PackageRequestWriteFile request);
+
+        /// <summary>Hands a read into a file over; false when it could not be sent.</summary>
+        bool SendRequestReadFile(PackageRequestReadFile request);
     }
 }

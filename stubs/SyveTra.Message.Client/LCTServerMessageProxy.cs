@@ -5,6 +5,7 @@
 // one store.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Nova.IO.Port;
 using Nova.Message.Common;
@@ -53,6 +54,30 @@ namespace SyveTra.Message.Client
                 request.Data = _store.Read(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr,
                     request.Address, request.DataLength);
                 return request.Data != null;
+            });
+        }
+
+        public bool SendRequestWriteFile(PackageRequestWriteFile request)
+        {
+            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
+        }
+
+        /// <summary>Reads the card's bytes into the request's file (its folder made when missing).</summary>
+        public bool SendRequestReadFile(PackageRequestReadFile request)
+        {
+            return request != null && Answer(request, kind =>
+            {
+                byte[] data = _store.Read(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    request.DataLength);
+                if (data == null)
+                {
+                    return false;
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(request.FileNameWithPath)));
+                File.WriteAllBytes(request.FileNameWithPath, data);
+                return true;
             });
         }
 

@@ -1,0 +1,31 @@
+using System;
+using System.Windows.Forms;
+using SyveTra.GigabitSystem.UI;
+
+namespace LightspotCorrectionTool
+{
+    /// <summary>The "working…" window (039's Form_ProcessingEx) shown modal over the tool while a job runs.</summary>
+    public class Form_Processing : Form_ProcessingEx
+    {
+        /// <summary>Raised when the window has closed.</summary>
+        public event EventHandler ExitEvent;
+
+        /// <summary>Shows text and holds the caller until the window is closed.</summary>
+        public void ShowProcessTextDialog(IWin32Window owner, string text)
+        {
+            ProcessText = text;
+            ShowDialog(owner);
+        }
+
+        public void RefreshText(IWin32Window owner, string text)
+        {
+            ProcessText = text;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            ExitEvent?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyveTra.GigabitSystem.Common.Chip
+{
+    /// <summary>The LS9935 driver chip's PM data, as the scan board keeps it.</summary>
+    public class LS9935Data
+    {
+        public byte[] PmData { get; set; } = new byte[64];
+    }
+}
