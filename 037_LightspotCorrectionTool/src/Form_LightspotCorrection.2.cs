@@ -281,7 +281,7 @@ namespace LightspotCorrectionTool
             int iRow;
             OpenFileDialog opf = new OpenFileDialog
             {
-                InitialDirectory = Environment.SpecialFolder.Desktop.ToString(),
+                InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                 Filter = "(*.db)|*.db",
                 CheckPathExists = true,
             };

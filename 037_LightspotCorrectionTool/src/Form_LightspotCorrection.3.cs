@@ -591,7 +591,7 @@ namespace LightspotCorrectionTool
                                         {
                                             // Slots 0, 4 and 8 of a pixel's 9 coefficients are
                                             // scaled by the edit ratio, so each cabinet keeps its
-                                            // own level; the other six slots get the stored value.
+                                            // own level; the other six slots get the edited value.
                                             if (i == 0 || i == 4 || i == 8)
                                             {
                                                 // Example: a cabinet value of 1000 with a zoom of
@@ -721,7 +721,7 @@ namespace LightspotCorrectionTool
         }
         /// <summary>
         /// Builds one entry per pixel whose R, G or B coefficient differs from the database,
-        /// holding the new/old ratio for each of the 9 slots and the old values.
+        /// holding the new/old ratio for each of the 9 slots and the new values.
         /// </summary>
         private void getCoefChange()
         {
@@ -752,8 +752,8 @@ namespace LightspotCorrectionTool
                             // leaves that slot unchanged.
                             coefChange.dZoom[k] = 1.0;
                         }
-                        //old
-                        coefChange.uCoefs[k] = _coefsDB[iIndex + k];
+                        //new
+                        coefChange.uCoefs[k] = _coefsNew[iIndex + k];
                     }
                     _lstCoefChange.Add(coefChange);
                 }

@@ -229,14 +229,14 @@ namespace LightspotCorrectionTool
                     {
                          "SetGammaBright_Gamma" + fileTail, gamma
                         , "SetRedGammaTable" + fileTail, fileName
-                        , "SetGreenGammaTable" + fileTail, fileName
-                        , "SetBlueGammaTable" + fileTail, fileName
+                        , "SetGreenGammaTable" + fileTail, greenFileName
+                        , "SetBlueGammaTable" + fileTail, blueFileName
                         , "SetHDEnable" + fileTail, hdEnable.ToString()
                         , "SetGammaBright_Bright" + fileTail, bright
                         , "SetCustomInfoData" + fileTail, customGammaData
                         ,"SetExtendRedGammaTable"+ fileTail,extendFileName
-                        ,"SetExtendGreenGammaTable"+ fileTail,extendFileName
-                        ,"SetExtendBlueGammaTable"+ fileTail,extendFileName
+                        ,"SetExtendGreenGammaTable"+ fileTail,extendGreenFileName
+                        ,"SetExtendBlueGammaTable"+ fileTail,extendBlueFileName
                     });
 
             if (!isEnter&&setScreenLum!=null)
@@ -600,16 +600,17 @@ namespace LightspotCorrectionTool
                 }
                 int row = (int)(dataGridView.CurrentRow.Cells["rowNo"].Value);
                 int col = (int)(dataGridView.CurrentRow.Cells["colNo"].Value);
-                // Each grid point takes 9 coefficient slots, and red, green and blue start at
-                // offsets 0, 4 and 8. For example, with m_iCols = 10, row 2 and column 3 give a
-                // base of (2*10+3)*9 = 207, so the green coefficient is at 211.
+                // Each grid point takes 9 coefficient slots; the three grid columns show the slots
+                // m_iSubColorRed, m_iSubColorGreen and m_iSubColorBlue (0, 4 and 8 in coefficient
+                // mode). For example, with m_iCols = 10, row 2 and column 3 give a base of
+                // (2*10+3)*9 = 207, so the G-G coefficient is at 211.
                 int pos = (row * m_iCols + col) * 9;
                 int minValue = 0;
                 int maxValue = 0;
                 switch (e.ColumnIndex)
                 {
                     case 4:
-                        pos += 0;
+                        pos += m_iSubColorRed;
                         // The allowed window is half to one and a half times the average
                         // coefficient of that colour. For example, an average of 400 gives
                         // 200..600.
@@ -617,12 +618,12 @@ namespace LightspotCorrectionTool
                         maxValue = (int)((m_uAvgCoef[m_iSubColorRed]) * 1.5);
                         break;
                     case 5:
-                        pos += 4;
+                        pos += m_iSubColorGreen;
                         minValue = (int)(m_uAvgCoef[m_iSubColorGreen] / 2);
                         maxValue = (int)((m_uAvgCoef[m_iSubColorGreen]) * 1.5);
                         break;
                     default:
-                        pos += 8;
+                        pos += m_iSubColorBlue;
                         minValue = (int)(m_uAvgCoef[m_iSubColorBlue] / 2);
                         maxValue = (int)((m_uAvgCoef[m_iSubColorBlue]) * 1.5);
                         break;

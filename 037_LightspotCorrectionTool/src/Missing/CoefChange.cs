@@ -2,7 +2,7 @@ namespace LightspotCorrectionTool
 {
     /// <summary>
     /// An edited LED: its place, for each of its 9 coefficients the ratio new / stored, and the
-    /// stored values.
+    /// new values.
     /// </summary>
     public class CoefChange
     {
