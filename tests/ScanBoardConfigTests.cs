@@ -36,6 +36,10 @@ namespace EmbeddedHardwareRobotics.Tests
             }
 
             public bool SendRequestWriteData(PackageRequestWriteData request) => _proxy.SendRequestWriteData(request);
+
+            public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
+
+            public bool SendRequestReadFile(PackageRequestReadFile request) => _proxy.SendRequestReadFile(request);
         }
 
         private static readonly ScannerAddr Card = new ScannerAddr { PortName = "COM1", SenderIndex = 1, PortIndex = 2, ScanIndex = 3 };

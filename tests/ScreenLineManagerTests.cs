@@ -43,6 +43,10 @@ namespace EmbeddedHardwareRobotics.Tests
 
             public bool SendRequestReadData(PackageRequestReadData request) => _proxy.SendRequestReadData(request);
 
+            public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
+
+            public bool SendRequestReadFile(PackageRequestReadFile request) => _proxy.SendRequestReadFile(request);
+
             public bool SendRequestWriteData(PackageRequestWriteData request)
             {
                 if (Interlocked.Increment(ref _writes) == 1)
