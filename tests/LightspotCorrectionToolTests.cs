@@ -77,6 +77,9 @@ namespace EmbeddedHardwareRobotics.Tests
             var displays = new Dictionary<string, List<ILEDDisplayInfo>> { { Link, new List<ILEDDisplayInfo> { screen } } };
             var form = new Form_LightspotCorrection(new LCTServerMessageProxy(), displays, new List<PhysicalDisplayInfo>(), Link);
             form.setScreenLum = (index, level) => { lum.Add(level); return 0; };
+            // Under Mono a worker sees InvokeRequired false while the window loads unless its handle
+            // came first: the tool closes its "working" windows from workers during Load.
+            IntPtr handle = form.Handle;
             form.Show();
             return form;
         }
@@ -137,6 +140,8 @@ namespace EmbeddedHardwareRobotics.Tests
         public void OpeningPushesTheCorrectionGammaAndClosingRestoresIt()
         {
             var lum = new List<int>();
+            using (Answerer())
+            {
             var form = Open(Cards(), lum);
             Until(() => Card(1, 0x02000002) == 10 && Card(1, 0x02000001) == 255);
             Assert.Equal(5, Card(0, 0x02000030));   // correction on, 18-bit
@@ -144,6 +149,7 @@ namespace EmbeddedHardwareRobotics.Tests
             Until(() => Card(0, 0x02000002) == 22 && Card(1, 0x02000002) == 22);
             Assert.Equal(new[] { 30, 200 * 100 / 255 }, lum);
             form.Dispose();
+            }
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace SyveTra.Message.Client
                 {
                     return false;
                 }
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(request.FileNameWithPath)));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(request.FileNameWithPath.Replace('\\', Path.DirectorySeparatorChar))));
                 File.WriteAllBytes(request.FileNameWithPath, data);
                 return true;
             });

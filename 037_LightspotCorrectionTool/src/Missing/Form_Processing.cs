@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using SyveTra.GigabitSystem.UI;
 
@@ -10,11 +11,19 @@ namespace LightspotCorrectionTool
         /// <summary>Raised when the window has closed.</summary>
         public event EventHandler ExitEvent;
 
-        /// <summary>Shows text and holds the caller until the window is closed.</summary>
+        /// <summary>
+        /// Shows text and holds the caller until the window is closed, handling the window messages
+        /// meanwhile (the job's end closes it through them, possibly before it has shown).
+        /// </summary>
         public void ShowProcessTextDialog(IWin32Window owner, string text)
         {
             ProcessText = text;
-            ShowDialog(owner);
+            Show(owner);
+            while (!IsDisposed && Visible)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
         }
 
         public void RefreshText(IWin32Window owner, string text)

@@ -30,7 +30,7 @@ namespace SyveTra.GigabitSystem.Common.HardwareFiles
             }
             if (createFolder)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName.Replace('\\', Path.DirectorySeparatorChar))));
             }
             File.WriteAllBytes(fileName, table);
             return true;
