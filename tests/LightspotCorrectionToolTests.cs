@@ -90,7 +90,7 @@ namespace EmbeddedHardwareRobotics.Tests
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "lightspot.db");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.Delete(path);
-            using (var db = new SqliteConnection("Data Source=" + path))
+            using (var db = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
             {
                 db.Open();
                 var command = db.CreateCommand();

@@ -29,7 +29,7 @@ namespace CorrectionCoefAnalysis
             }
             try
             {
-                using (var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadOnly }.ToString()))
+                using (var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadOnly, Pooling = false }.ToString()))
                 {
                     connection.Open();
                     var command = connection.CreateCommand();
@@ -53,7 +53,7 @@ namespace CorrectionCoefAnalysis
                 {
                     return false;
                 }
-                _connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path }.ToString());
+                _connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString());
                 _connection.Open();
                 return true;
             }

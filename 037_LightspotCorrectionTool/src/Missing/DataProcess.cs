@@ -146,7 +146,7 @@ namespace SyveTra.GigabitSystem.Common
                 return connection;
             }
             connection?.Dispose();
-            connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadWrite }.ToString());
+            connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadWrite, Pooling = false }.ToString());
             connection.Open();
             return connection;
         }
