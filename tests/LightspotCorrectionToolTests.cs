@@ -175,9 +175,13 @@ namespace EmbeddedHardwareRobotics.Tests
             {
                 LoadB(form, V4Database());
                 var picture = Find<PictureBox>(form, "pictureBox_Simulate");
-                Call(form, "pictureBox_Simulate_MouseClick", picture, new MouseEventArgs(MouseButtons.Left, 1, 2 * 3 + 1, 1 * 3 + 1, 0));
+                var click = new MouseEventArgs(MouseButtons.Left, 1, 2 * 3 + 1, 1 * 3 + 1, 0);
+                Call(form, "pictureBox_Simulate_MouseClick", picture, click);
                 var grid = Find<DataGridView>(form, "dataGridView_SelectedPoint");
                 Assert.Equal(1, grid.Rows.Count);
+                Call(form, "button_Revocation_Click", null, EventArgs.Empty);   // undo the pick
+                Assert.Equal(0, grid.Rows.Count);
+                Call(form, "pictureBox_Simulate_MouseClick", picture, click);
                 int led = (1 * Cols + 2) * 9;
                 Find<MB.Controls.ColorSlider>(form, "colorSlider_coef").Value = 70;   // 120 % of the averages
                 ushort[] coefs = (ushort[])Field(form, "_coefsNew");
@@ -185,8 +189,6 @@ namespace EmbeddedHardwareRobotics.Tests
                 Assert.Equal(1000 + 18 + 1, coefs[led + 1]);   // off the diagonal: unchanged
                 Call(form, "button_Reset_Click", null, EventArgs.Empty);
                 Assert.Equal(1000 + 18, ((ushort[])Field(form, "_coefsNew"))[led]);
-                Call(form, "button_Revocation_Click", null, EventArgs.Empty);
-                Assert.Equal(0, grid.Rows.Count);
             }
         }
 
