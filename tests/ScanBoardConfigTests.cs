@@ -40,6 +40,14 @@ namespace EmbeddedHardwareRobotics.Tests
             public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
 
             public bool SendRequestReadFile(PackageRequestReadFile request) => _proxy.SendRequestReadFile(request);
+
+            public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn) => _proxy.SendEndRequestSpecialPacke(request, out rtn);
+
+            public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+            public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+            public event EventHandler EquipmentChangeEvent;
         }
 
         private static readonly ScannerAddr Card = new ScannerAddr { PortName = "COM1", SenderIndex = 1, PortIndex = 2, ScanIndex = 3 };

@@ -29,31 +29,17 @@ namespace EmbeddedHardwareRobotics.Tests
         private readonly LCTServerMessageProxy _proxy = new LCTServerMessageProxy();
 
         /// <summary>Answers the first write (the backup save) half a second late, as a slow card would.</summary>
-        private class SlowFirstWriteProxy : ILCTServerBaseProxy
+        private class SlowFirstWriteProxy : LCTServerMessageProxy, ILCTServerBaseProxy
         {
-            private readonly LCTServerMessageProxy _proxy;
             private int _writes;
 
-            public SlowFirstWriteProxy(LCTServerMessageProxy proxy)
-            {
-                _proxy = proxy;
-            }
-
-            public Dictionary<string, EquipmentInfo> EquipmentTable => _proxy.EquipmentTable;
-
-            public bool SendRequestReadData(PackageRequestReadData request) => _proxy.SendRequestReadData(request);
-
-            public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
-
-            public bool SendRequestReadFile(PackageRequestReadFile request) => _proxy.SendRequestReadFile(request);
-
-            public bool SendRequestWriteData(PackageRequestWriteData request)
+            public new bool SendRequestWriteData(PackageRequestWriteData request)
             {
                 if (Interlocked.Increment(ref _writes) == 1)
                 {
                     Thread.Sleep(500);
                 }
-                return _proxy.SendRequestWriteData(request);
+                return base.SendRequestWriteData(request);
             }
         }
 
@@ -103,7 +89,7 @@ namespace EmbeddedHardwareRobotics.Tests
             var results = new List<CompeleteResult>();
             var done = new ManualResetEvent(false);
             var pair = new SenderRedundancyInfo { MasterPortIndex = 0, SlavePortIndex = 1 };
-            new ScreenSave(new SlowFirstWriteProxy(_proxy), Link, (s, e) => { lock (results) results.Add(e.Result); done.Set(); })
+            new ScreenSave(new SlowFirstWriteProxy(), Link, (s, e) => { lock (results) results.Add(e.Result); done.Set(); })
                 .SaveToHardware((NSCardType)Model, new GraphicsDVIPortInfo { GraphicsWidth = 1920, GraphicsHeight = 1080 },
                     new List<ILEDDisplayInfo> { Screen("A", Board(0, 0, 0)) }, new List<SenderRedundancyInfo> { pair });
 

@@ -26,5 +26,35 @@ namespace Common.Log
             {
             }
         }
+
+        public static void WriteLog(string caption, string content, ErrLevel errLevel)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = content, ErrLevel = errLevel });
+        }
+
+        /// <summary>
+        /// An exception's entry; every PathEnum goes to the one log.
+        /// </summary>
+        public static void WriteLog(string caption, Exception ex)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = ErrLevel.Error });
+        }
+
+        /// <summary>Logs where the caller stands: caption and the current call stack.</summary>
+        public static void LogStackTrace(string caption)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = Environment.StackTrace, ErrLevel = ErrLevel.Debug });
+        }
+
+        public static void WriteLog(string caption, Exception ex, ErrLevel errLevel, PathEnum path)
+        {
+            WriteLog(new MsgInfo { Caption = caption, Content = ex.ToString(), ErrLevel = errLevel });
+        }
+
+        /// <summary>An information entry.</summary>
+        public static void WriteInfo(string content, PathEnum path)
+        {
+            WriteLog(new MsgInfo { Content = content, ErrLevel = ErrLevel.Information, FileNamePath = path });
+        }
     }
 }

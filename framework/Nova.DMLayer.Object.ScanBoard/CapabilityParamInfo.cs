@@ -19,5 +19,69 @@ namespace Nova.DMLayer.Object.ScanBoard
         public bool IsHighValid { get; set; }
 
         public GrayModeType GrayModeType { get; set; }
+
+
+        /// <summary>The GCLK unit cycle (equals the DCLK unit cycle unless the chip says otherwise).</summary>
+        public uint GclkUnitCycle { get; set; }
+
+        public uint RefNumPerVs { get; set; }
+
+        public uint SubFields { get; set; }
+
+        public uint ShiftUnitCount { get; set; }
+
+        public uint TotalUnitCount { get; set; }
+
+        public ushort TotalGclkUintCountPerScan { get; set; }
+
+        public uint M1TranCount { get; set; }
+
+        public uint M2TranCount { get; set; }
+
+        public uint LightTime { get; set; }
+
+        public uint LightTimeRation { get; set; }
+
+        public int GclkFreqM { get; set; }
+
+        public int GclkFreqN { get; set; }
+
+        public int GclkFreqDIV { get; set; }
+
+        public uint BlankUintNumPerScan { get; set; }
+
+        public uint RowChangePoint { get; set; }
+
+        public uint CtrlEndPoint { get; set; }
+
+        public uint DclkPhase { get; set; }
+
+        public uint DclkHigh { get; set; }
+
+        /// <summary>The DCLK high time as a percentage of its cycle.</summary>
+        public uint DclkHighRatio { get; set; }
+
+        public uint XbitGrayDepth { get; set; }
+
+        /// <summary>The longest DCLK period (ns) that still reaches the highest frame rate.</summary>
+        public uint TDclkFreMin { get; set; }
+
+        /// <summary>The share of the frame in which the LEDs are lit (0 to 1).</summary>
+        public float BrightEfficiency { get; set; }
+
+        /// <summary>The extra address bits of the scan (row) decoder.</summary>
+        public uint AddrExtend { get; set; }
+
+        /// <summary>The GCLK divider G (the GCLK is M / (N * G * DIV) times the DCLK source).</summary>
+        public int GclkFreqG { get; set; }
+
+        /// <summary>The GCLK units of one scan line's content.</summary>
+        public uint GclkCountPerScan { get; set; }
+
+        /// <summary>The GCLK frequency aimed at, in MHz.</summary>
+        public float TargetGclk { get; set; }
+
+        /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
+        public uint BlankOptPreSet { get; set; }
     }
 }

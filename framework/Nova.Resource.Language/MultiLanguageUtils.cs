@@ -38,7 +38,8 @@ namespace Nova.Resource.Language
 
         /// <summary>
         /// Gives the window and the controls in it the texts of the section named after the window
-        /// (its Name), keyed by control name; a control without an item keeps its text.
+        /// (its Name): an item's key is a control's name; a control without an item keeps its text.
+        /// False, changing nothing, when the file or the section is not there.
         /// </summary>
         public static bool UpdateLanguage(string langFileName, System.Windows.Forms.Control window)
         {
@@ -53,10 +54,10 @@ namespace Nova.Resource.Language
 
         private static void SetText(System.Windows.Forms.Control control, Hashtable table)
         {
-            string key = control.Name.ToLower();
-            if (table.ContainsKey(key))
+            string text = table[control.Name.ToLower()] as string;
+            if (text != null)
             {
-                control.Text = (string)table[key];
+                control.Text = text;
             }
             foreach (System.Windows.Forms.Control child in control.Controls)
             {

@@ -23,5 +23,8 @@ namespace SyveTra.GigabitSystem.Common
         public static readonly string TEMP_EXTEND_GREEN_GAMMA_FILE = TEMP_FOLDER + "TempExtendGreenGamma.tmp";
 
         public static readonly string TEMP_EXTEND_BLUE_GAMMA_FILE = TEMP_FOLDER + "TempExtendBlueGamma.tmp";
+
+        /// <summary>The program's configuration folder (Common.Params.ConstValue.CONFIG_FOLDER).</summary>
+        public static readonly string CONFIG_FOLDER = global::Common.Params.ConstValue.CONFIG_FOLDER;
     }
 }

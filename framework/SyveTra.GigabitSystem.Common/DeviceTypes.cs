@@ -9,5 +9,7 @@ namespace SyveTra.GigabitSystem.Common
         Receiver,
         /// <summary>The MCTRL600 sending card.</summary>
         MCTRL600 = Sender,
+        /// <summary>The receiving card, as the scan-board code names it.</summary>
+        ScanBoard = Receiver,
     }
 }

@@ -31,18 +31,6 @@ namespace SyveTra.Message.Client
         /// <summary>The links the host says are connected; the stand-in finds none by itself.</summary>
         public Dictionary<string, EquipmentInfo> EquipmentTable { get; } = new Dictionary<string, EquipmentInfo>();
 
-        public bool SendRequestWriteData(PackageRequestWriteData request)
-        {
-            if (request == null)
-            {
-                return false;
-            }
-            byte[] data = new byte[request.DataLength];
-            Array.Copy(request.Data, data, data.Length);
-            return Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr,
-                request.Address, data) > 0);
-        }
-
         public bool SendRequestReadData(PackageRequestReadData request)
         {
             if (request == null)
@@ -55,6 +43,12 @@ namespace SyveTra.Message.Client
                     request.Address, request.DataLength);
                 return request.Data != null;
             });
+        }
+
+        public bool SendRequestWriteData(PackageRequestWriteData request)
+        {
+            return request != null && Answer(request, kind => _store.Write(kind, request.DesAddr, request.PortAddr,
+                request.ScanBoardAddr, request.Address, request.Data) > 0);
         }
 
         public bool SendRequestWriteFile(PackageRequestWriteFile request)
@@ -81,6 +75,20 @@ namespace SyveTra.Message.Client
             });
         }
 
+        /// <summary>The stand-in holds no exchange of special packages: there is nothing to end.</summary>
+        public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn)
+        {
+            rtn = 0;
+            return true;
+        }
+
+        // The stand-in's links never drop or change by themselves, so these are never raised.
+        public event ConnectEquipmentEventHandler CompleteConnectEquipment;
+
+        public event NotifyRegisterErrEventHandler NotifyRegisterErrEvent;
+
+        public event EventHandler EquipmentChangeEvent;
+
         /// <summary>
         /// Raises the request's begin handler, lets access do the work on the store for the kind
         /// of card the request addresses, then completes the request: Successful when a card
@@ -101,7 +109,7 @@ namespace SyveTra.Message.Client
             return true;
         }
 
-        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card.</summary>
+        /// <summary>The request's device-type byte: 0 a sending card, 1 a receiving card, 2 a function card, 3 a distributor.</summary>
         protected static bool TryGetKind(byte deviceType, out DeviceKind kind)
         {
             switch (deviceType)
@@ -111,6 +119,12 @@ namespace SyveTra.Message.Client
                     return true;
                 case 1:
                     kind = DeviceKind.ReceivingCard;
+                    return true;
+                case 2:
+                    kind = DeviceKind.FunctionCard;
+                    return true;
+                case 3:
+                    kind = DeviceKind.Distributor;
                     return true;
                 default:
                     kind = DeviceKind.ReceivingCard;

@@ -41,6 +41,41 @@ namespace ChipCommon.Enums
         /// LCT数据更新
         /// </summary>
         [Description("LCT数据更新")]
-        LCTDataUpdate
+        LCTDataUpdate,
+
+        /// <summary>The chip is made from parameters read back from a receiving card.</summary>
+        Receive,
+
+        /// <summary>The chip's presets return to its default frame rate.</summary>
+        ConvertToDefaultFrequence,
+
+        /// <summary>The chip is set up for the brightness and chroma configuration.</summary>
+        Brightchroma_configure,
+
+        /// <summary>
+        /// 切换PD名称: the decode (PD) chip's texts changed; its lists are rebuilt and keep their choices
+        /// </summary>
+        [Description("切换PD名称")]
+        SwitchPDName,
+
+        /// <summary>
+        /// 初始化: a chip's first set-up, which the loader hands a chip it has just created
+        /// </summary>
+        Init = Add,
+
+        /// <summary>
+        /// The smart-setting steps after which a chip re-reads the card: the parameters were sent
+        /// (TransferSetting), the scan was set (ScanSetting), gray scales were distributed
+        /// (Distribution), the gamma changed (Gamma); MaxBright takes the highest preset rate as the
+        /// cabinet's maximum.
+        /// </summary>
+        TransferSetting,
+        ScanSetting,
+        Distribution,
+        Gamma,
+        MaxBright,
+
+        /// <summary>Set up to send its parameters to the connected cards.</summary>
+        Connected
     }
 }
