@@ -57,5 +57,20 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
         /// </summary>
         FrequencyGroup_RGB = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the third group.
+        /// </summary>
+        Group3 = Grop3,
+
+        /// <summary>
+        /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
+        /// </summary>
+        PllGroup = Bottom,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
+        /// </summary>
+        Driver = PerformanceParam,
     }
 }

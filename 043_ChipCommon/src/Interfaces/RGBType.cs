@@ -69,5 +69,13 @@ namespace ChipCommon.Interfaces
         ColorAllSync = All,
         RB = All,
         Single_B = V,
+
+        // A is the fourth channel after R, G and B (RGBA): the V channel.
+        A = V,
+
+        // Device writes a register common to the chip (scan, refresh count) on every channel; S is
+        // the second (V) channel, the cascade gain and coupling settings.
+        Device = All,
+        S = V,
     }
 }
