@@ -32,5 +32,12 @@ namespace Nova.DMLayer.Object.ScanBoard
         public short[] SecondConfigRegister { get; set; }
 
         public short[] FifthConfigRegister { get; set; }
+
+
+        /// <summary>Whether the bad-point (failed LED) elimination is switched on.</summary>
+        public bool IsStarSwipPoint { get; set; }
+
+        /// <summary>The name several chips' register pages give the same switch.</summary>
+        public bool IsCommonStarSwipPoint { get => IsStarSwipPoint; set => IsStarSwipPoint = value; }
     }
 }

@@ -31,5 +31,7 @@ namespace ProtocalLibComomon
         NotSupport = NotSupportCcmd,
         UnSupport = NotSupportCcmd,
         FailDevice = DeviceError,
+        Succ = Success,
+        OK = Success,
     }
 }

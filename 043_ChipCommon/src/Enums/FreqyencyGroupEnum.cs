@@ -59,6 +59,11 @@ namespace ChipCommon.Enums
         FrequencyGroup_RGB = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, refresh split, PLL, brightness, blanking).
+        /// </summary>
+        Advance = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the third group.
         /// </summary>
         Group3 = Grop3,
@@ -72,5 +77,25 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
         /// </summary>
         Driver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
+        /// </summary>
+        Frequency = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, brightness).
+        /// </summary>
+        显示采集参数 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
+        /// </summary>
+        CHIP = PerformanceParam,
     }
 }

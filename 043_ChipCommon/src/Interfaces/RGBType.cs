@@ -70,6 +70,17 @@ namespace ChipCommon.Interfaces
         RB = All,
         Single_B = V,
 
+        // The names the chip plug-ins write for the same channels: one channel only (ROnly ...),
+        // the colour channels (RAndGAndB; RGBrightDot, the bad-point registers' colour channels)
+        // and every channel (RAndGAndBAndV).
+        ROnly = R,
+        GOnly = G,
+        BOnly = B,
+        VOnly = V,
+        RAndGAndB = RGB,
+        RGBrightDot = RGB,
+        RAndGAndBAndV = All,
+
         // A is the fourth channel after R, G and B (RGBA): the V channel.
         A = V,
 
@@ -77,5 +88,46 @@ namespace ChipCommon.Interfaces
         // the second (V) channel, the cascade gain and coupling settings.
         Device = All,
         S = V,
+
+        // C (common) writes a bit the colour channels share, such as CFD325E's open-circuit
+        // protection or ICND1069's test-gain switch: R, G and B (V keeps its own values).
+        C = RGB,
+
+        // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
+        // together) and GB the colour channels; RG the V channel, where it keeps the preset's
+        // own choices (refresh split, custom rate, custom PLL), read back from V.
+        Str = RGB,
+        GB = RGB,
+        RG = V,
+
+        // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
+        AllGroup = RGB,
+
+        // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
+        // line settings the chip keeps beside its colour channels, read back from V.
+        Dea = V,
+
+        // Allchannel (ICND2069S's bad-point registers) writes the colour channels R, G and B.
+        Allchannel = RGB,
+
+        // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
+        // failed-LED switch) writes every channel.
+        WholeRegister = All,
+
+        // Chip (ICND2153S_ND: a field common to the chip's colours, such as the scan count, the test
+        // gain and the failed-LED switch) writes the colour channels R, G and B; V keeps the
+        // correction gains and sync flags.
+        Chip = RGB,
+
+        // Other (ICND2165_ND: a field common to the chip, such as the scan count, the test gain,
+        // the display mode and the failed-LED switch) writes the colour channels R, G and B; V
+        // keeps the correction gains and sync flags.
+        Other = RGB,
+
+        // The names C8485 writes: END (past the last channel) for a register common to the
+        // channels, which every channel takes, and TableRegisters for the colour channels of its
+        // register table.
+        END = All,
+        TableRegisters = RGB,
     }
 }
