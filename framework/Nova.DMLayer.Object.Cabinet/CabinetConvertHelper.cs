@@ -206,7 +206,7 @@ namespace Nova.DMLayer.Object.Cabinet
                             Width = width,
                             Height = height,
                             ScanType = param.ScanCount,
-                            DriverChipType = param.DriverChipID,
+                            DriverChipType = (ChipType)param.DriverChipID,
                             DecType = (DecodeType)param.DecodeType,
                             DecodeTypePro = param.DecodeTypePro,
                         },
@@ -230,7 +230,7 @@ namespace Nova.DMLayer.Object.Cabinet
                 PixelCols = m.ModuleProperty.Width,
                 PixelRows = m.ModuleProperty.Height,
                 ScanType = (ModuleScanType)m.ModuleProperty.ScanType,
-                DriverChipType = m.ModuleProperty.DriverChipType,
+                DriverChipType = (int)m.ModuleProperty.DriverChipType,
                 DecodeChipType = (ModuleDecodeType)(int)m.ModuleProperty.DecType,
                 ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = m.DataGroup } },
             }).ToArray();

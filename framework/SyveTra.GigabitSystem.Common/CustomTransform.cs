@@ -62,7 +62,7 @@ namespace SyveTra.GigabitSystem.Common
                         Width = BitConverter.ToUInt16(data, at + 4),
                         Height = BitConverter.ToUInt16(data, at + 6),
                         ScanType = data[at + 8],
-                        DriverChipType = BitConverter.ToUInt16(data, at + 9),
+                        DriverChipType = (ChipType)BitConverter.ToUInt16(data, at + 9),
                         DecType = (DecodeType)data[at + 11],
                         DecodeTypePro = data[at + 13],
                     },
@@ -163,6 +163,12 @@ namespace SyveTra.GigabitSystem.Common
             {
                 Thread.Sleep(System.Math.Min(slice, milliseconds - waited));
             }
+        }
+
+        /// <summary>The custom gamma set-up as the scan board's one byte: the grey depth (bits) in the low 5 bits.</summary>
+        public static void CustomGammaInfoToByte(CustomGammaInfo info, out byte data)
+        {
+            data = (byte)(info.GrayBit & 0x1F);
         }
 
         /// <summary>The text of key in a language table (as GetLanguageString finds it), or defaultText when there is none.</summary>

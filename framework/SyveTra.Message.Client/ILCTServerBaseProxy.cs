@@ -21,6 +21,9 @@ namespace SyveTra.Message.Client
         /// <summary>Hands a write of a file's content over; false when it could not be sent.</summary>
         bool SendRequestWriteFile(PackageRequestWriteFile request);
 
+        /// <summary>Hands a read into a file over; false when it could not be sent.</summary>
+        bool SendRequestReadFile(PackageRequestReadFile request);
+
         /// <summary>Ends an exchange of special packages; rtn is the service's result code.</summary>
         bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn);
 
@@ -32,6 +35,7 @@ namespace SyveTra.Message.Client
 
         /// <summary>EquipmentTable has changed.</summary>
         event EventHandler EquipmentChangeEvent;
+
         /// <summary>The controllers the service is linked to, by link (port) name.</summary>
         Dictionary<string, EquipmentInfo> EquipmentTable { get; }
     }
