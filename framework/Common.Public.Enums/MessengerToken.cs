@@ -20,5 +20,8 @@ namespace Common.Public.Enums
 
         /// <summary>A preset's registers changed: the receiving cards' parameters at its frame rate (float) are to be updated.</summary>
         UpdateScanboardParam,
+
+        /// <summary>The name ICND2153U gives the DCLK change (clock or edge mode) it tells the main page and window of.</summary>
+        MainAndWindow = FrequencyChange,
     }
 }

@@ -33,6 +33,7 @@ using Controls.MessageBox;
 using Nova.Base.SplashToWPF;
 using Common.Log;
 using System.Threading;
+using ConstValue = Common.Params.ConstValue;
 
 namespace Chip_ICND2153U_Pro.ExtendProperties
 {
@@ -329,7 +330,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 _lowAshUniformity = value;
                 //cmd1[6：5]
                 List<UCPropertyNotifyModel> ucPropertyList006 = new List<UCPropertyNotifyModel> {
-                    new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.V, StartBitIndex= 6, EndBitIndex=5, Value =(int)value}};
+                    new UCPropertyNotifyModel() { Index = 0, RGBType = RGBType.RGB, StartBitIndex= 6, EndBitIndex=5, Value =(int)value}};
                 UCPropertyNotify?.Invoke(ucPropertyList006);
                 RaisePropertyChanged(() => LowAshUniformity);
 
@@ -576,7 +577,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 }
                 _rLineDarkCompensationMode = value;
                 List<UCPropertyNotifyModel> ucPropertyList006 = new List<UCPropertyNotifyModel> {
-                    new UCPropertyNotifyModel() { Index = 6, RGBType = RGBType.V, StartBitIndex= 1, EndBitIndex=1, Value =value?1:0}};
+                    new UCPropertyNotifyModel() { Index = 6, RGBType = RGBType.RGB, StartBitIndex= 1, EndBitIndex=1, Value =value?1:0}};
                 UCPropertyNotify?.Invoke(ucPropertyList006);
                 RaisePropertyChanged(() => RLineDarkCompensationMode);
 
@@ -838,7 +839,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 }
                 _rCouplingOptimizationEnable = value;
                 List<UCPropertyNotifyModel> ucPropertyList006 = new List<UCPropertyNotifyModel> {
-                    new UCPropertyNotifyModel() { Index = 18, RGBType = RGBType.V, StartBitIndex= 6, EndBitIndex=6, Value =value?1:0}};
+                    new UCPropertyNotifyModel() { Index = 18, RGBType = RGBType.RGB, StartBitIndex= 6, EndBitIndex=6, Value =value?1:0}};
                 UCPropertyNotify?.Invoke(ucPropertyList006);
                 RaisePropertyChanged(() => RCouplingOptimizationEnable);
             }
@@ -959,7 +960,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 }
                 _rCouplingOptimizationFirstEnable = value;
                 List<UCPropertyNotifyModel> ucPropertyList006 = new List<UCPropertyNotifyModel> {
-                    new UCPropertyNotifyModel() { Index = 6, RGBType = RGBType.V, StartBitIndex= 4, EndBitIndex=4, Value =value?1:0}};
+                    new UCPropertyNotifyModel() { Index = 6, RGBType = RGBType.RGB, StartBitIndex= 4, EndBitIndex=4, Value =value?1:0}};
                 UCPropertyNotify?.Invoke(ucPropertyList006);
                 RaisePropertyChanged(() => RCouplingOptimizationFirstEnable);
             }
@@ -1415,7 +1416,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                     return;
                 }
                 _lowGrayHighRefMode = value;
-                HighGrayModeToRegValue(RGBType.V, value);
+                HighGrayModeToRegValue(RGBType.RGB, value);
                 RaisePropertyChanged(() => LowGrayHighRefMode);
             }
         }
@@ -1448,7 +1449,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 ucPropertyList11.Add(new UCPropertyNotifyModel()
                 {
                     Index = 22,
-                    RGBType = RGBType.V,
+                    RGBType = RGBType.RGB,
                     StartBitIndex = 2,
                     EndBitIndex = 1,
                     Value = (byte)SetHighGrayValueToReg(value)
@@ -1474,7 +1475,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                     ucPropertyList.Add(new UCPropertyNotifyModel()
                     {
                         Index = 6,
-                        RGBType = RGBType.V,
+                        RGBType = RGBType.RGB,
                         StartBitIndex = 3,
                         EndBitIndex = 3,
                         Value = (byte)(value ? 1 : 0)
@@ -1682,7 +1683,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 ucPropertyList.Add(new UCPropertyNotifyModel()
                 {
                     Index = 20,
-                    RGBType = RGBType.V,
+                    RGBType = RGBType.RGB,
                     StartBitIndex = 3,
                     EndBitIndex = 3,
                     Value = (byte)(value ? 1 : 0)
@@ -1690,7 +1691,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 ucPropertyList.Add(new UCPropertyNotifyModel()
                 {
                     Index = 14,
-                    RGBType = RGBType.V,
+                    RGBType = RGBType.RGB,
                     StartBitIndex = 7,
                     EndBitIndex = 7,
                     Value = (byte)(value ? 1 : 0)
@@ -2125,7 +2126,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 ucPropertyList.Add(new UCPropertyNotifyModel()
                 {
                     Index = 4,
-                    RGBType = RGBType.V,
+                    RGBType = RGBType.RGB,
                     StartBitIndex = 7,
                     EndBitIndex = 7,
                     Value = (byte)(value ? 1 : 0)
@@ -2134,7 +2135,7 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 ucPropertyList.Add(new UCPropertyNotifyModel()
                 {
                     Index = 4,
-                    RGBType = RGBType.V,
+                    RGBType = RGBType.RGB,
                     StartBitIndex = 4,
                     EndBitIndex = 4,
                     Value = (byte)(value ? 1 : 0)
@@ -2590,16 +2591,16 @@ namespace Chip_ICND2153U_Pro.ExtendProperties
                 registers[i].V = regGroups[i].VRed;
             }
             // The register field holds the scan type minus one, so scan type 8 is written as 7.
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)0, 4, 0, (byte)(scanType - 1));//扫描方式
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)2, 7, 3, (byte)scanTypeValue1);
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)2, 2, 1, (byte)scanTypeValue2);
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)5, 7, 0, (byte)regValue0);
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)5, 15, 0, (byte)regValue1);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)0, 4, 0, (byte)(scanType - 1));//扫描方式
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)2, 7, 3, (byte)scanTypeValue1);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)2, 2, 1, (byte)scanTypeValue2);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)5, 7, 0, (byte)regValue0);
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)1, 15, 0, (uint)regValue1);
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)5, 7, 0, (byte)regValue2);//首列耦合优化数值第三版
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)5, 15, 8, (byte)regValue3);//首列耦合优化数值第一版
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)6, 2, 2, (byte)regValue4);//首列耦合优化数值第一版
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)6, 6, 5, (byte)regValue5);//首列耦合优化数值第二版
-            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.V, (ushort)19, 0, 0, (byte)regValue6);//选择亮色补偿数值第三版
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)6, 6, 5, (byte)regValue5);//首列耦合优化数值第二版
+            ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, (ushort)19, 0, 0, (byte)regValue6);//选择亮色补偿数值第三版
             ChipCommon.Helper.WriteRegisterHelper.WriteRegister(registers, RGBType.W, (ushort)6, 0, 0, (byte)regValue7);//选择亮色补偿数值第二版
             // Re-reads the restored registers into every bound property, so the panel shows the
             // defaults before the success message appears.

@@ -19,6 +19,7 @@ using Nova.SILayer.HardwareWrapper;
 using Nova.SampleFrameWork.Common;
 using ScanBoardAccessor;
 using System;
+using ConstValue = Common.Params.ConstValue;
 
 namespace Chip_ICND2153U_Pro.SupportFrequency
 {
@@ -32,7 +33,7 @@ namespace Chip_ICND2153U_Pro.SupportFrequency
         UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp", VsFreqVersion = FreVerionEnum.VS2021V2)]
     public class Chip_ICND2153U : ChipAbstract2<Chip_ICND2153U_Capability>, ICommunication2, IConvertChipReadDataFromScanBoard, ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
         public override float VsFreqVersion => 2.0f;
 
         /// <summary>

@@ -35,6 +35,7 @@ using Nova.DMLayer.Data.Enum;
 using ChipCommon.Extention;
 using Nova.DMLayer.Object.CabinetConstruction;
 using GalaSoft.MvvmLight;
+using KeyAndValue = ChipCommon.Model.KeyAndValue;
 
 namespace Chip_ICND2153U_Pro.SupportFrequency
 {

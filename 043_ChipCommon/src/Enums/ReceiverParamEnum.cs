@@ -142,5 +142,14 @@ namespace ChipCommon.Enums
         BlackTimeUint = BalnkStartTime,
         Reg3_7To0Name = RowChangPointEndLabCbb,
         Reg4_7To0Name = RowCtrlEnd,
+
+        // The names ICND2153U gives the parameters it copies to every preset, and IsDCLK the
+        // DCLK mode (single or double edge) it announces.
+        DCLK_MODE = DrivedDclkMode,
+        IsDCLK = DrivedDclkMode,
+        BLANK_TIME = BlankTime,
+        BLANK_STR_TIME = BalnkStartTime,
+        ROW_CHANGE_POINT_END_LAB = RowChangPointEndLabCbb,
+        ROW_CTRL_END = RowCtrlEnd,
     }
 }

@@ -124,5 +124,12 @@ namespace ChipCommon.Interfaces
         // register table.
         END = All,
         TableRegisters = RGB,
+
+        // The names ICND2153U writes: outs the chip's fields in the colour channels R, G and B (P,
+        // M, GCLKs a part, refresh count); OUT000 and W the V channel, where it keeps the preset's
+        // own choices (refresh split, custom PLL, DCLK edge), correction gains and sync flags.
+        outs = RGB,
+        OUT000 = V,
+        W = V,
     }
 }
