@@ -92,5 +92,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, brightness).
         /// </summary>
         显示采集参数 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its extended group (DCLK, refresh split, PLL, GCLK, line start, frame modes).
+        /// </summary>
+        ExtendGroup0 = PerformanceParam,
     }
 }

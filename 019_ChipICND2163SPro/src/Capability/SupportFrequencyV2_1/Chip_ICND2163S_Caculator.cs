@@ -329,6 +329,19 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         #endregion
 
 
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ChipCommon.Interfaces.ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ChipCommon.Interfaces.ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
+        }
+
         #region 内部成员属性
         private ReceiverCard _receiverCard;
 

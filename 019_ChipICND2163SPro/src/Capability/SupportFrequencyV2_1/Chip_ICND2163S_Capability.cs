@@ -17,6 +17,7 @@ using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
 using Nova.PDLayer.Plugins.ChipCommon.Helper;
 using Nova.SampleFrameWork.UI.Wpf.Controls;
 using Nova.SampleFrameWork.Utilities;
+using NcfPackageUtils = Nova.SampleFrameWork.Utilities.NcfPackageUtils;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -789,13 +790,13 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                 _lineStartTime = value;
                 if (value > RowBlankingTime)
                 {
-                    Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField lineStartTime = ExpandHelper.FindFrequencyControl("LineStartTime", FreqyencyGroupEnum.ExtendGroup0) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField;
+                    Common.Controls.NovaNumberField lineStartTime = ExpandHelper.FindFrequencyControl("LineStartTime", FreqyencyGroupEnum.ExtendGroup0) as Common.Controls.NovaNumberField;
                     // The upper limit is the blanking time in unit cycles, rounded up. Example:
                     // 100 / 8 gives 13.
                     int maxValue = (int)Math.Ceiling((double)receiverCard.ConstData.DecodeParamCBB.BlankTime / (int)receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
                     if (lineStartTime != null)
                     {
-                        NovaNumFiledContrlOperation.SetControlMaxValue(lineStartTime, maxValue);
+                        NovaNumFiledControlOperation.SetControlMaxValue(lineStartTime, maxValue);
                     }
                 }
                 RaisePropertyChanged("LineStartTime");
@@ -1540,8 +1541,8 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             }
 
             //配置寄存器05
-            WriteRegisterHelper.WriteRegister(this.Registers, RGBType.B, 0x05, 7, 0, (uint)PartNumPerRef.Key);//配置的子场数
-            WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.B, 0x05, 7, 0, (uint)PartNumPerRef.Key);
+            WriteRegisterHelper.WriteRegister(this.Registers, RGBType.V, 0x05, 7, 0, (uint)PartNumPerRef.Key);//配置的子场数
+            WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.V, 0x05, 7, 0, (uint)PartNumPerRef.Key);
 
 
 
@@ -1570,18 +1571,18 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                         }
                 }
                 _receiverCard.ConstData.CapabilityParam.SubFields = subField;
-                WriteRegisterHelper.WriteRegister(this.Registers, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex,
+                WriteRegisterHelper.WriteRegister(this.Registers, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex,
                    PartNumPerRefAddr.BitEIndex, GetGclkNumBySubField(subField));//gclk数
-                WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex,
+                WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex,
                     PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex, GetGclkNumBySubField(subField));
             }
             else
             {
                 // In custom mode, the GCLK count field takes the user's custom value instead of a
                 // per-subfield count.
-                WriteRegisterHelper.WriteRegister(this.Registers, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex,
+                WriteRegisterHelper.WriteRegister(this.Registers, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex,
                     PartNumPerRefAddr.BitEIndex, (byte)CustomRefreshRate);
-                WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex,
+                WriteRegisterHelper.WriteReceiverRegister(this._receiverCard, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex,
                     PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex, (byte)CustomRefreshRate);
             }
         }
@@ -1600,17 +1601,17 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                 return;
 
             //配置寄存器05
-            WriteRegisterHelper.WriteRegister(this.Registers, RGBType.B, 0x05, 15, 8, (uint)CustomRefreshRate);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.B, 0x05, 15, 8, (uint)CustomRefreshRate);
+            WriteRegisterHelper.WriteRegister(this.Registers, RGBType.V, 0x05, 15, 8, (uint)CustomRefreshRate);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 0x05, 15, 8, (uint)CustomRefreshRate);
 
             //判断参数为自定义刷新率，则配置gclk数
             if (Registers[0x05].V.GetBitsValue(
 
                 0x07, 0x00) == 255)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex,
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex,
                    (byte)CustomRefreshRate);
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex,
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, (ushort)PartNumPerRefAddr.RegiterIndex, PartNumPerRefAddr.BitSIndex, PartNumPerRefAddr.BitEIndex,
                     (byte)CustomRefreshRate);
             }
         }
@@ -1628,8 +1629,8 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             }
 
             //配置寄存器6
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.B, 0x06, 0x00, 0x00, (byte)(PMN.Key == 255 ? 1 : 0));
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.B, 0x06, 0x00, 0x00, (byte)(PMN.Key == 255 ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 0x06, 0x00, 0x00, (byte)(PMN.Key == 255 ? 1 : 0));
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 0x06, 0x00, 0x00, (byte)(PMN.Key == 255 ? 1 : 0));
 
             byte P, M, N;
             // T is the DCLK frequency in MHz. Below 8 MHz the 8 table is used; otherwise the 16
@@ -1707,11 +1708,11 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         {
             if (Registers != null)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 0x03, 4, 0, (byte)FrequencyDivisionCoeffP);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 0x03, 4, 0, (byte)FrequencyDivisionCoeffP);
             }
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 0x03, 4, 0, (byte)FrequencyDivisionCoeffP);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 0x03, 4, 0, (byte)FrequencyDivisionCoeffP);
             }
         }
 
@@ -1719,11 +1720,11 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         {
             if (Registers != null && Registers.Count > 0)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 0x02, 4, 0, (byte)FrequencyDivisionCoeffM);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 0x02, 4, 0, (byte)FrequencyDivisionCoeffM);
             }
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 0x02, 4, 0, (byte)FrequencyDivisionCoeffM);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 0x02, 4, 0, (byte)FrequencyDivisionCoeffM);
             }
         }
 
@@ -1731,11 +1732,11 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         {
             if (Registers != null && Registers.Count > 0)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 0x04, 1, 0, GclkFreqNToRegValue(FrequencyDivisionCoeffN));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 0x04, 1, 0, GclkFreqNToRegValue(FrequencyDivisionCoeffN));
             }
             if (_receiverCard != null)
             {
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 0x04, 1, 0, GclkFreqNToRegValue(FrequencyDivisionCoeffN));
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 0x04, 1, 0, GclkFreqNToRegValue(FrequencyDivisionCoeffN));
             }
         }
 
@@ -1764,9 +1765,9 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                 return;
 
             // The card register and the local register list are both written so they stay in step.
-            WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.G, (ushort)DoubleFrameRateGrayModeAddress.RegiterIndex, DoubleFrameRateGrayModeAddress.BitSIndex,
+            WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGB, (ushort)DoubleFrameRateGrayModeAddress.RegiterIndex, DoubleFrameRateGrayModeAddress.BitSIndex,
                 DoubleFrameRateGrayModeAddress.BitEIndex, (byte)(DoubleFrameRateGrayMode ? 1 : 0));
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, (ushort)DoubleFrameRateGrayModeAddress.RegiterIndex, DoubleFrameRateGrayModeAddress.BitSIndex,
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, (ushort)DoubleFrameRateGrayModeAddress.RegiterIndex, DoubleFrameRateGrayModeAddress.BitSIndex,
                 DoubleFrameRateGrayModeAddress.BitEIndex, (byte)(DoubleFrameRateGrayMode ? 1 : 0));
 
             var ctl = ExpandHelper.FindFrequencyControl("InsertFrameMode", FreqyencyGroupEnum.ExtendGroup0) as NovaCheckBox;
@@ -1783,7 +1784,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
 
             SetRegValueGroupForOne(receiverCard.ConstData.ChipRegisterGroups[(int)InsertFrameModeAddress.RegiterIndex],
                         InsertFrameModeAddress.BitSIndex, InsertFrameModeAddress.BitEIndex, (byte)(InsertFrameMode ? 1 : 0));
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, (ushort)InsertFrameModeAddress.RegiterIndex, InsertFrameModeAddress.BitSIndex,
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, (ushort)InsertFrameModeAddress.RegiterIndex, InsertFrameModeAddress.BitSIndex,
                 InsertFrameModeAddress.BitEIndex, (byte)(InsertFrameMode ? 1 : 0));
 
             var ctl = ExpandHelper.FindFrequencyControl("DoubleFrameRateGrayMode", FreqyencyGroupEnum.ExtendGroup0) as NovaCheckBox;
@@ -1881,11 +1882,11 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         /// </summary>
         public void SetLineTimeMaxValue()
         {
-            Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField lineStartTime = ExpandHelper.FindFrequencyControl("LineStartTime", FreqyencyGroupEnum.ExtendGroup0) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaNumberField;
+            Common.Controls.NovaNumberField lineStartTime = ExpandHelper.FindFrequencyControl("LineStartTime", FreqyencyGroupEnum.ExtendGroup0) as Common.Controls.NovaNumberField;
             if (lineStartTime != null)
             {
                 // The line start must stay below the row blanking time.
-                NovaNumFiledContrlOperation.SetControlMaxValue(lineStartTime, RowBlankingTime - 1);
+                NovaNumFiledControlOperation.SetControlMaxValue(lineStartTime, RowBlankingTime - 1);
             }
         }
 
