@@ -896,7 +896,7 @@ namespace Chip_ICND2163S_Pro.ExtendProperties
             byte[] data11 = new byte[] { 0xAA, 0x00, 0xAA, 0x00, 0xAA, 0x00, 0x00, 0x00 }; //亮度坏点寄存器11
             byte[] data12 = new byte[] { 0xAA, 0x01, 0xAA, 0x01, 0xAA, 0x01, 0x00, 0x00 }; //亮度坏点寄存器12
             byte[] data13 = new byte[] { 0x02, 0x16, 0x02, 0x16, 0x02, 0x16, 0x00, 0x00 }; //亮度坏点寄存器13
-            byte[] data14 = new byte[] { (byte)CovertToGainRegistorValue(GainStepInfo1, RCurrentGain), 0x1c, (byte)CovertToGainRegistorValue(GainStepInfo1, BCurrentGain), 0x1c, (byte)CovertToGainRegistorValue(GainStepInfo1, GCurrentGain), 0x1c }; //亮度坏点寄存器14
+            byte[] data14 = new byte[] { (byte)CovertToGainRegistorValue(GainStepInfo1, RCurrentGain), 0x1c, (byte)CovertToGainRegistorValue(GainStepInfo1, GCurrentGain), 0x1c, (byte)CovertToGainRegistorValue(GainStepInfo1, BCurrentGain), 0x1c }; //亮度坏点寄存器14
             byte[] data15 = new byte[] { 0x55, 0x00, 0x55, 0x00, 0x55, 0x00, 0x00, 0x00 };  //亮度坏点寄存器15
             byte[] data16_1 = new byte[] { 0x55, 0x01, 0x55, 0x01, 0x55, 0x01, 0x00, 0x00 }; //亮度坏点寄存器16
             SendScanBoardParameters.Instance.Accessor.SendData(new PackageRequestV3() { ScanboardAddr = 0x37204C00, DataThree = data1 });
