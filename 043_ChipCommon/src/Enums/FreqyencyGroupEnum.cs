@@ -97,5 +97,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives its extended group (DCLK, refresh split, PLL, GCLK, line start, frame modes).
         /// </summary>
         ExtendGroup0 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
+        /// </summary>
+        CHIP = PerformanceParam,
     }
 }

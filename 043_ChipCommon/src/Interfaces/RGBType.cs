@@ -113,5 +113,21 @@ namespace ChipCommon.Interfaces
         // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
         // failed-LED switch) writes every channel.
         WholeRegister = All,
+
+        // Chip (ICND2153S_ND: a field common to the chip's colours, such as the scan count, the test
+        // gain and the failed-LED switch) writes the colour channels R, G and B; V keeps the
+        // correction gains and sync flags.
+        Chip = RGB,
+
+        // Other (ICND2165_ND: a field common to the chip, such as the scan count, the test gain,
+        // the display mode and the failed-LED switch) writes the colour channels R, G and B; V
+        // keeps the correction gains and sync flags.
+        Other = RGB,
+
+        // The names C8485 writes: END (past the last channel) for a register common to the
+        // channels, which every channel takes, and TableRegisters for the colour channels of its
+        // register table.
+        END = All,
+        TableRegisters = RGB,
     }
 }
