@@ -12,6 +12,9 @@ namespace Common.Public.Enums
         FrequencyChange,
         DCLK_Change = FrequencyChange,
 
+        /// <summary>The name ICND3065_ND gives the DCLK clock change (and with it the DCLK phase list) it announces.</summary>
+        KU_2021_80_SYNC_CBB = FrequencyChange,
+
         /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
         CapDataRecountFrequencyUpdate = 19,
 

@@ -19,6 +19,10 @@ namespace Nova.DMLayer.Common
         /// <summary>The CFML1207NDPRO module board (32 data groups).</summary>
         CFML1207NDPRO,
 
+        /// <summary>The ICND3065 module board and its VHUB 1:2 variant (16 data groups, 320 shift units).</summary>
+        ICND_3065,
+        ICND_3065_VHUB_1_2,
+
         /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
         ROW_SERIES = SD32,
 

@@ -34,7 +34,7 @@ namespace Chip_ICND3065_ND_Pro.SmartSettings
             // Capability must be recalculated after the group and shift counts above are set,
             // because LittleRefNumPerVs comes from that calculation.
             SupportFrequency2_1.Chip_ICND3065_ND_Caculator chipIcND3065NdCaculator = new SupportFrequency2_1.Chip_ICND3065_ND_Caculator();
-            chipIcND3065NdCaculator.UpdateCapability(receiverCard, 20, false);
+            chipIcND3065NdCaculator.UpdateCapability<float>(receiverCard, 20f, false);
 
             // 1.0.1 FW版本0.3需要额外填充参数
             receiverCard.ConstData.CapabilityParam.AddrExtend = 0x05;   //20240911-老化台验证11520时，82行显示问题，地址偏移需要修改为5，解决82行显示问题
@@ -56,7 +56,7 @@ namespace Chip_ICND3065_ND_Pro.SmartSettings
             SupportFrequency2_1.Chip_ICND3065_ND_Caculator chipIcND3065NdCaculator = new SupportFrequency2_1.Chip_ICND3065_ND_Caculator();
             // This path passes 60 to UpdateCapability, while setup and the pre-save update pass
             // 20. The driver-type fields are not filled in again here.
-            chipIcND3065NdCaculator.UpdateCapability(receiverCard, 60, false);
+            chipIcND3065NdCaculator.UpdateCapability<float>(receiverCard, 60f, false);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.B, 1, 0x06, 0x00, (uint)chipIcND3065NdCaculator.LittleRefNumPerVs);
             byte scanType = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.B, 0, 0x06, 0x00, (uint)(scanType - 1));
@@ -69,7 +69,7 @@ namespace Chip_ICND3065_ND_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterDistributionFinish(ReceiverCard receiverCard)
         {
             SupportFrequency2_1.Chip_ICND3065_ND_Caculator chipIcND3065NdCaculator = new SupportFrequency2_1.Chip_ICND3065_ND_Caculator();
-            chipIcND3065NdCaculator.UpdateCapability(receiverCard, 60, false);
+            chipIcND3065NdCaculator.UpdateCapability<float>(receiverCard, 60f, false);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.B, 1, 0x06, 0x00, (uint)chipIcND3065NdCaculator.LittleRefNumPerVs);
             // The value written is the same scan type minus one as the other paths, with the cast
             // done inline.
@@ -83,7 +83,7 @@ namespace Chip_ICND3065_ND_Pro.SmartSettings
         public static void UpdateScanParamBeforeReturnScanSetting(ReceiverCard receiverCard)
         {
             SupportFrequency2_1.Chip_ICND3065_ND_Caculator chipIcND3065NdCaculator = new SupportFrequency2_1.Chip_ICND3065_ND_Caculator();
-            chipIcND3065NdCaculator.UpdateCapability(receiverCard, 20, false);
+            chipIcND3065NdCaculator.UpdateCapability<float>(receiverCard, 20f, false);
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.B, 1, 0x06, 0x00, (uint)chipIcND3065NdCaculator.LittleRefNumPerVs);
             byte scanType = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.B, 0, 0x06, 0x00, (uint)(scanType - 1));

@@ -44,7 +44,7 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
          IConvertChipReadDataFromScanBoard,
         ICommonCbbInterface
     {
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
 
 
         /// <summary>

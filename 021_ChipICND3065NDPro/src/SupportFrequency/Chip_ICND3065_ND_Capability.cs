@@ -559,7 +559,7 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             }
 
 
-            this.PMNEnable = (byte)(this.Registers[2].V.GetBitsValue(1, 1));
+            this.PMNEnable = (byte)(this.Registers[6].V.GetBitsValue(1, 1));
         }
 
         private void UpdateSelectedPMN()
@@ -682,22 +682,22 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
                 return;
             }
 
-            this.Registers.WriteRegister(RGBType.RED, 5, 7, 0, (uint)this.PartNumPerRef.Key);
-            this._receiverCard.WriteReceiverRegister(RGBType.RED, 5, 7, 0, (uint)this.PartNumPerRef.Key);
+            this.Registers.WriteRegister(RGBType.V, 5, 7, 0, (uint)this.PartNumPerRef.Key);
+            this._receiverCard.WriteReceiverRegister(RGBType.V, 5, 7, 0, (uint)this.PartNumPerRef.Key);
 
-            // Key 6 is the custom entry, so the green field gets the custom refresh count instead
+            // Key 6 is the custom entry, so the colour fields get the custom refresh count instead
             // of the count derived from the sub-field number.
             if (this.PartNumPerRef.Key != 6)
             {
                 byte temp = Convert.ToByte(this.PartNumPerRef.Value);
                 this._receiverCard.ConstData.CapabilityParam.SubFields = temp;
-                this.Registers.WriteRegister(RGBType.GREEN, 5, 7, 0, (uint)temp.GetGclkNumBySubField());
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 5, 7, 0, (uint)temp.GetGclkNumBySubField());
+                this.Registers.WriteRegister(RGBType.RGB, 5, 7, 0, (uint)temp.GetGclkNumBySubField());
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 5, 7, 0, (uint)temp.GetGclkNumBySubField());
             }
             else
             {
-                this.Registers.WriteRegister(RGBType.GREEN, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
+                this.Registers.WriteRegister(RGBType.RGB, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
             }
         }
 
@@ -709,15 +709,15 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             }
 
 
-            this.Registers.WriteRegister(RGBType.RED, 5, 15, 8, (uint)(byte)this.CustomRefreshRate);
-            this._receiverCard.WriteReceiverRegister(RGBType.RED, 5, 15, 8, (uint)(byte)this.CustomRefreshRate);
+            this.Registers.WriteRegister(RGBType.V, 5, 15, 8, (uint)(byte)this.CustomRefreshRate);
+            this._receiverCard.WriteReceiverRegister(RGBType.V, 5, 15, 8, (uint)(byte)this.CustomRefreshRate);
 
-            // The custom count is copied into the green field only while the custom part count is
+            // The custom count is copied into the colour fields only while the custom part count is
             // selected. In other modes SavePartNumPerRef owns that field.
             if (this.Registers[5].V.GetBitsValue(7, 0) == 6)
             {
-                this.Registers.WriteRegister(RGBType.GREEN, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
+                this.Registers.WriteRegister(RGBType.RGB, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 5, 7, 0, (uint)(byte)this.CustomRefreshRate);
             }
         }
 
@@ -729,8 +729,8 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             }
 
 
-            this.Registers.WriteRegister(RGBType.RED, 6, 1, 1, (uint)(byte)this.PMNEnable);
-            this._receiverCard.WriteReceiverRegister(RGBType.RED, 6, 1, 1, (uint)(byte)this.PMNEnable);
+            this.Registers.WriteRegister(RGBType.V, 6, 1, 1, (uint)(byte)this.PMNEnable);
+            this._receiverCard.WriteReceiverRegister(RGBType.V, 6, 1, 1, (uint)(byte)this.PMNEnable);
 
             // A nonzero switch selects the enhance tables. Every later PMN lookup depends on this
             // choice.
@@ -754,8 +754,8 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             }
 
             // Bit 0 of register 6 marks the custom PMN entry. UpdateSelectedPMN reads it back.
-            this.Registers.WriteRegister(RGBType.RED, 6, 0, 0, (byte)(this.PMN.Key == 20 ? 1 : 0));
-            this._receiverCard.WriteReceiverRegister(RGBType.RED, 6, 0, 0, (byte)(this.PMN.Key == 20 ? 1 : 0));
+            this.Registers.WriteRegister(RGBType.V, 6, 0, 0, (byte)(this.PMN.Key == 20 ? 1 : 0));
+            this._receiverCard.WriteReceiverRegister(RGBType.V, 6, 0, 0, (byte)(this.PMN.Key == 20 ? 1 : 0));
 
 
             // These defaults, P = 7, M = 1 and N = 4 (R = 1.75), apply when no table row matches
@@ -836,20 +836,20 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             // Q is stored as its log2, so Q = 8 writes 3. This is the inverse of UpdateGrayDataQ.
             uint windowDataQ = (uint)Math.Log(this.GrayDataQ, 2);
 
-            this.Registers.WriteRegister(RGBType.GREEN, 31, 1, 0, windowDataQ);
-            this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 31, 1, 0, windowDataQ);
+            this.Registers.WriteRegister(RGBType.RGB, 31, 1, 0, windowDataQ);
+            this._receiverCard.WriteReceiverRegister(RGBType.RGB, 31, 1, 0, windowDataQ);
         }
 
         private void SaveP()
         {
             if (this.Registers != null)
             {
-                this.Registers.WriteRegister(RGBType.GREEN, 3, 4, 0, (uint)this._p);
+                this.Registers.WriteRegister(RGBType.RGB, 3, 4, 0, (uint)this._p);
             }
 
             if (this._receiverCard != null)
             {
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 3, 4, 0, (uint)this._p);
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 3, 4, 0, (uint)this._p);
             }
         }
 
@@ -857,12 +857,12 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
         {
             if (this.Registers != null && this.Registers.Count > 0)
             {
-                this.Registers.WriteRegister(RGBType.GREEN, 2, 4, 0, (uint)this._m);
+                this.Registers.WriteRegister(RGBType.RGB, 2, 4, 0, (uint)this._m);
             }
 
             if (this._receiverCard != null)
             {
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 2, 4, 0, (uint)this._m);
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 2, 4, 0, (uint)this._m);
             }
         }
 
@@ -873,12 +873,12 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
 
             if (this.Registers != null)
             {
-                this.Registers.WriteRegister(RGBType.GREEN, 4, 1, 0, temp);
+                this.Registers.WriteRegister(RGBType.RGB, 4, 1, 0, temp);
             }
 
             if (this._receiverCard != null)
             {
-                this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 4, 1, 0, temp);
+                this._receiverCard.WriteReceiverRegister(RGBType.RGB, 4, 1, 0, temp);
             }
         }
         #endregion
@@ -1000,8 +1000,8 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             CommonConstValue.Instance.IsCaculateChipParam = true;
             this._caculator.UpdateCapability<Nova.DMLayer.Common.ModuleChipType>(this._receiverCard, freq, false);
             // The little-refresh count from the calculator is written to register 1, bits 6..0.
-            this.Registers.WriteRegister(RGBType.GREEN, 1, 6, 0, (uint)this._caculator.LittleRefNumPerVs);
-            this._receiverCard.WriteReceiverRegister(RGBType.GREEN, 1, 6, 0, (uint)this._caculator.LittleRefNumPerVs);
+            this.Registers.WriteRegister(RGBType.RGB, 1, 6, 0, (uint)this._caculator.LittleRefNumPerVs);
+            this._receiverCard.WriteReceiverRegister(RGBType.RGB, 1, 6, 0, (uint)this._caculator.LittleRefNumPerVs);
             try
             {
                 // The refresh rate is refreshes per frame times the frame rate. For example, 32 at

@@ -410,6 +410,23 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency2_1
             return true;
         }
 
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetGclkNumPerScan(ReceiverCard receiverCard)
+        {
+            return (int)GetGclkNumPerScanfloat(receiverCard);
+        }
 
         #endregion
 

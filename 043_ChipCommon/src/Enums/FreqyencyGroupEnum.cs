@@ -97,5 +97,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
         /// </summary>
         CHIP = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Chip = PerformanceParam,
     }
 }

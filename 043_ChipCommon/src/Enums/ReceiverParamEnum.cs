@@ -142,5 +142,10 @@ namespace ChipCommon.Enums
         BlackTimeUint = BalnkStartTime,
         Reg3_7To0Name = RowChangPointEndLabCbb,
         Reg4_7To0Name = RowCtrlEnd,
+
+        // The names ICND3065_ND gives the blanking it copies to every preset and the DCLK phase
+        // (its list follows the DCLK clock) it announces.
+        DecBlankTime = BlankTime,
+        DCLKPHASE = DclkPhase,
     }
 }

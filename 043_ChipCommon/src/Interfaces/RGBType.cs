@@ -129,5 +129,9 @@ namespace ChipCommon.Interfaces
         // register table.
         END = All,
         TableRegisters = RGB,
+
+        // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
+        // chip settings its panel keeps beside the colour channels, read back from V.
+        Index = V,
     }
 }

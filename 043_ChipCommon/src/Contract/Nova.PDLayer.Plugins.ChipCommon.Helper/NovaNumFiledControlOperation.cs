@@ -16,7 +16,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
             }
         }
 
-        public static void SetControlMaxValue(NovaNumberField control, decimal maxValue)
+        public static void SetControlMaxValue(this NovaNumberField control, decimal maxValue)
         {
             if (control != null)
             {
