@@ -107,5 +107,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, line start, brightness).
         /// </summary>
         DisplayPara = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Chip = PerformanceParam,
     }
 }

@@ -151,5 +151,10 @@ namespace ChipCommon.Enums
         BLANK_STR_TIME = BalnkStartTime,
         ROW_CHANGE_POINT_END_LAB = RowChangPointEndLabCbb,
         ROW_CTRL_END = RowCtrlEnd,
+
+        // The names ICND3065_ND gives the blanking it copies to every preset and the DCLK phase
+        // (its list follows the DCLK clock) it announces.
+        DecBlankTime = BlankTime,
+        DCLKPHASE = DclkPhase,
     }
 }

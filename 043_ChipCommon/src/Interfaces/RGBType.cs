@@ -136,5 +136,9 @@ namespace ChipCommon.Interfaces
         outs = RGB,
         OUT000 = V,
         W = V,
+
+        // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
+        // chip settings its panel keeps beside the colour channels, read back from V.
+        Index = V,
     }
 }
