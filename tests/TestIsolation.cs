@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Web.Util;
 using System.Windows.Forms;
 using Xunit.Sdk;
 
@@ -146,23 +145,6 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
-    /// <summary>
-    /// The test's settings stay in force. The test host reads tests/App.config as the test
-    /// AppDomain's configuration file. Mono's System.Web, at its first encoding (HttpUtility.UrlEncode,
-    /// ParseQueryString … as RestSharp encodes query parameters), looks its encoder up in a
-    /// configuration of its own and puts that in place of the AppDomain's for the whole process;
-    /// it reads no AppDomain file, so appSettings is empty from then on. The default encoder, set
-    /// as the assembly loads, is what that lookup gives and leaves the configuration alone.
-    /// </summary>
-    internal static class TestSettings
-    {
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void KeepTheAppDomainsConfiguration()
-        {
-            HttpEncoder.Current = new HttpEncoder();
-        }
-    }
-
     /// <summary>After each test (TestAssembly.cs puts it on the assembly): the windows it left open are closed and its UI threads ended.</summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed class EndUiThreadsAttribute : BeforeAfterTestAttribute
@@ -171,14 +153,5 @@ namespace EmbeddedHardwareRobotics.Tests
         {
             UiThread.EndAll();
         }
-    }
-}
-
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>The C# compiler's mark of a module initializer (.NET 5 has it; net48 does not).</summary>
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
     }
 }

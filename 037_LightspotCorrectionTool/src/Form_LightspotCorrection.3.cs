@@ -6,25 +6,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CorrectionCoefAnalysis;
-using CorrectionProtocol;
-using HardwareFileDecoding;
-using HardwareFiles;
-using Nova.Correct.Common;
-using Nova.Database.Coefs;
 using Nova.IO.Port;
 using SyveTra.GigabitSystem.Common;
-using SyveTra.GigabitSystem.Common.MonitorClientManager;
-using SyveTra.GigabitSystem.Common.PollingScannerRegisters;
-using SyveTra.GigabitSystem.Common.SupperDisplayConstruct;
-using SyveTra.GigabitSystem.CorrectionCreator.LightspotCorrection;
-using SyveTra.GigabitSystem.CorrectionCreator.SystemLogCtrl;
-using SyveTra.GigabitSystem.CorrectionCreator.Util;
-using SyveTra.GigabitSystem.DataClass;
-using Nova.LCTAdjustment;
 using Nova.Resource.Language;
 using Nova.Windows.Forms;
-using Nova.Windows.Forms.CrystalButton;
-using TGProtocol;
 
 namespace LightspotCorrectionTool
 {
@@ -202,7 +187,6 @@ namespace LightspotCorrectionTool
        #endregion 
 
         #region pictureBox_Simulate_MouseMove---模拟视图鼠标移动
-        string m_strTipMessage = string.Empty;
         private void pictureBox_Simulate_MouseMove(object sender, MouseEventArgs e)
         {
             if (_iSelectedScanBoard < 0 || null == _lstScanBoardRegionInfo || _lstScanBoardRegionInfo.Count <= _iSelectedScanBoard || e.X < 0 || e.Y < 0)
@@ -607,7 +591,7 @@ namespace LightspotCorrectionTool
                                         {
                                             // Slots 0, 4 and 8 of a pixel's 9 coefficients are
                                             // scaled by the edit ratio, so each cabinet keeps its
-                                            // own level; the other six slots get the stored value.
+                                            // own level; the other six slots get the edited value.
                                             if (i == 0 || i == 4 || i == 8)
                                             {
                                                 // Example: a cabinet value of 1000 with a zoom of
@@ -737,7 +721,7 @@ namespace LightspotCorrectionTool
         }
         /// <summary>
         /// Builds one entry per pixel whose R, G or B coefficient differs from the database,
-        /// holding the new/old ratio for each of the 9 slots and the old values.
+        /// holding the new/old ratio for each of the 9 slots and the new values.
         /// </summary>
         private void getCoefChange()
         {
@@ -768,8 +752,8 @@ namespace LightspotCorrectionTool
                             // leaves that slot unchanged.
                             coefChange.dZoom[k] = 1.0;
                         }
-                        //old
-                        coefChange.uCoefs[k] = _coefsDB[iIndex + k];
+                        //new
+                        coefChange.uCoefs[k] = _coefsNew[iIndex + k];
                     }
                     _lstCoefChange.Add(coefChange);
                 }

@@ -46,6 +46,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public int GclkFreqN { get; set; }
 
+        /// <summary>The GCLK PLL multiplier P.</summary>
+        public int GclkFreqP { get; set; }
+
         public int GclkFreqDIV { get; set; }
 
         public uint BlankUintNumPerScan { get; set; }
@@ -83,5 +86,35 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The blanking kept free at the end of a field, in microseconds.</summary>
         public uint BlankOptPreSet { get; set; }
+
+        /// <summary>The magnitudes of the precise gray-scale coefficients of the preset last sent.</summary>
+        public byte[] Magnitude { get; set; }
+
+        /// <summary>The OE extension of a scan line and of a refresh (units times the DCLK cycle).</summary>
+        public ushort OeScanExternTime { get; set; }
+
+        public ushort OeRefExternTime { get; set; }
+
+        /// <summary>The GCLK phase (in DCLK units).</summary>
+        public uint GclkPhase { get; set; }
+
+        /// <summary>The GCLK high time (units of its cycle).</summary>
+        public uint GclkHigh { get; set; }
+
+        /// <summary>The points one driver chip drives.</summary>
+        public uint PointCountPerDriver { get; set; }
+
+        /// <summary>How many data lines carry one pixel's colours in parallel (1 to 3), and the
+        /// code of their RGB order, as the card's 02 block holds them (bytes 185 and 184).</summary>
+        public byte ParallelMode { get; set; }
+
+        public byte DataRGBCode { get; set; }
+
+        /// <summary>The GCLK phase (in DCLK units).</summary>
+
+        /// <summary>Whether the LEDs light from the first gray level.</summary>
+        public bool LightFrom1stGrayEnable { get; set; }
+
+        /// <summary>The points one driver chip drives.</summary>
     }
 }

@@ -26,5 +26,18 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         /// <summary>The chip's first configuration registers (four words), kept for the 02 block.</summary>
         public short[] FirstConfigRegister { get; set; }
+
+        public short[] SixthConfigRegister { get; set; }
+
+        public short[] SecondConfigRegister { get; set; }
+
+        public short[] FifthConfigRegister { get; set; }
+
+
+        /// <summary>Whether the bad-point (failed LED) elimination is switched on.</summary>
+        public bool IsStarSwipPoint { get; set; }
+
+        /// <summary>The name several chips' register pages give the same switch.</summary>
+        public bool IsCommonStarSwipPoint { get => IsStarSwipPoint; set => IsStarSwipPoint = value; }
     }
 }

@@ -11,7 +11,7 @@ namespace SyveTra.GigabitSystem.Common
 
         public int ScanType { get; set; }
 
-        public int DriverChipType { get; set; }
+        public ChipType DriverChipType { get; set; }
 
         public DecodeType DecType { get; set; }
 

@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Threading;
+using RSG;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.GigabitSystem.HWConfigAccessor;
 using SyveTra.Message.Client;
@@ -39,6 +42,28 @@ namespace SyveTra.GigabitSystem.PollingScannerRegister
                 return null;
             }
             return new PackInfo { Sender = sender, Port = port, Scanner = scanner };
+        }
+
+        /// <summary>
+        /// Polls every scan board of the screen, on a worker thread, until all answer (OK) or tries
+        /// rounds of 50 ms have passed (Timeout): a board busy storing to its flash does not answer.
+        /// </summary>
+        public Promise<CheckResult> CheckOneScreenScannerState(string portName, ILEDDisplayInfo screen, int tries)
+        {
+            return new Promise<CheckResult>((resolve, reject) => new Thread(() =>
+            {
+                var boards = screen.GetAreaScanBdList(new System.Drawing.Rectangle(System.Drawing.Point.Empty, screen.GetScreenSize()));
+                for (int i = 0; i < tries; i++)
+                {
+                    if (boards.All(b => PollScanner(portName, b.SenderIndex, b.PortIndex, b.ConnectIndex) != null))
+                    {
+                        resolve(CheckResult.OK);
+                        return;
+                    }
+                    Thread.Sleep(50);
+                }
+                resolve(CheckResult.Timeout);
+            }) { IsBackground = true }.Start());
         }
     }
 }

@@ -58,6 +58,23 @@ namespace SyveTra.Message.Client
                     File.ReadAllBytes(request.FileNameWithPath)) > 0);
         }
 
+        /// <summary>Reads the card's bytes into the request's file (its folder made when missing).</summary>
+        public bool SendRequestReadFile(PackageRequestReadFile request)
+        {
+            return request != null && Answer(request, kind =>
+            {
+                byte[] data = _store.Read(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    request.DataLength);
+                if (data == null)
+                {
+                    return false;
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(request.FileNameWithPath.Replace('\\', Path.DirectorySeparatorChar))));
+                File.WriteAllBytes(request.FileNameWithPath, data);
+                return true;
+            });
+        }
+
         /// <summary>The stand-in holds no exchange of special packages: there is nothing to end.</summary>
         public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn)
         {

@@ -57,5 +57,60 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, brightness).
         /// </summary>
         FrequencyGroup_RGB = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, refresh split, PLL, brightness, blanking).
+        /// </summary>
+        Advance = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the third group.
+        /// </summary>
+        Group3 = Grop3,
+
+        /// <summary>
+        /// The name a chip plug-in gives the bottom group (DCLK duty and the PLL dividers).
+        /// </summary>
+        PllGroup = Bottom,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
+        /// </summary>
+        Driver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
+        /// </summary>
+        Frequency = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, brightness).
+        /// </summary>
+        显示采集参数 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its extended group (DCLK, refresh split, PLL, GCLK, line start, frame modes).
+        /// </summary>
+        ExtendGroup0 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
+        /// </summary>
+        CHIP = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, line start, brightness).
+        /// </summary>
+        DisplayPara = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Chip = PerformanceParam,
     }
 }

@@ -8,7 +8,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
     /// </summary>
     public static class NovaNumFiledControlOperation
     {
-        public static void SetControlEnableValue(NovaNumberField control, bool isEnabled)
+        public static void SetControlEnableValue(this NovaNumberField control, bool isEnabled)
         {
             if (control != null)
             {
@@ -16,7 +16,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
             }
         }
 
-        public static void SetControlMaxValue(NovaNumberField control, decimal maxValue)
+        public static void SetControlMaxValue(this NovaNumberField control, decimal maxValue)
         {
             if (control != null)
             {
