@@ -23,6 +23,9 @@ namespace Nova.DMLayer.Common
         ICND_3065,
         ICND_3065_VHUB_1_2,
 
+        /// <summary>A HUB module: its shift units are the points of its table (ModuleInfo.TotalPointInTable).</summary>
+        HUB,
+
         /// <summary>The name a CFD chip gives the 32-group drive (three times the shift units).</summary>
         ROW_SERIES = SD32,
 

@@ -1995,9 +1995,9 @@ namespace Chip_ICND3150S_Pro.ExtendProperties
             // The cast truncates toward zero. For example, SubFields 2 gives 3 - 1 = 2, SubFields
             // 8 gives 3 - 3 = 0, and SubFields 3 gives 3 - 1.585 = 1.415, stored as 1.
             byte shortScanTemp = (byte)(3- Math.Log(shortScan, 2));//0:1/16行为线，1:1/8行为线 2:1/4行为线 3:1/2行为线
-            int middleGrayCount = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;// 中灰图层数
-            // For example, SubFields 64 gives log2(64 / 32) = 1, and SubFields 128 gives 2. Both
-            // this and shortScanTemp come from the same SubFields value.
+            int middleGrayCount = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.RefNumPerVs;// 中灰图层数
+            // The refresh count, as the timing page writes it: 64 gives log2(64 / 32) = 1, and
+            // 128 gives 2.
             byte middleGrayCountTemp = (byte)Math.Log(middleGrayCount / 32.0, 2);
 
             // SetBitsValue returns the updated word, so each result must be assigned back. The

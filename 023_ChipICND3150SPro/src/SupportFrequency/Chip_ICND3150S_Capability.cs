@@ -877,6 +877,14 @@ namespace Chip_ICND3150S_Pro.SupportFrequency
             base.SetScanCountToRegister(registers, 1, 11, 8);
         }
 
+        /// <summary>
+        /// The form the chip and the pages call: a frame rate below 0 means the preset's own.
+        /// </summary>
+        public override void UpdateCapability(float vsfreq = -1.0f)
+        {
+            if (vsfreq < 0) UpdateCapability(); else UpdateCapability((object)vsfreq);
+        }
+
         public object UpdateCapability(params object[] param)
         {
             float currntFre = 60;

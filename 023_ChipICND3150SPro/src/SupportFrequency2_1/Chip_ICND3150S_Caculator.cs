@@ -126,7 +126,7 @@ namespace Chip_ICND3150S_Pro.SupportFrequency2_1 {
             receiverCard.ConstData.CapabilityParam.MaxGamma = GetMaxGamma(receiverCard);
             receiverCard.ConstData.CapabilityParam.GrayDepth = GetGrayDepth(receiverCard);
             receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan =
-                (uint) (ushort) GetTotalGclkUnitNumPerScan();
+                (ushort) GetTotalGclkUnitNumPerScan();
             receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint) GetTotalUnitNumPerSubfield();
             receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             return true;

@@ -140,5 +140,11 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
+        // current and the low-power mode) writes the colour channels R, G and B, read back from R;
+        // Err is the V channel, where it keeps the low-power gains and their reference current.
+        X = RGB,
+        Err = V,
     }
 }
