@@ -40,5 +40,6 @@ namespace Common.Log
         NormalErr = Error,
         Low = Warning,
         Established = Error,
+        Serious = Error,
     }
 }

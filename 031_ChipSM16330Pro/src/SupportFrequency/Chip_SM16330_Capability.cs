@@ -1073,7 +1073,7 @@ namespace Chip_SM16330_Pro.SupportFrequency
 
             
 
-            int blankOptPreSet = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+            int blankOptPreSet = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
             int refNumPerVs = (int)_receiverCard.ConstData.CapabilityParam.RefNumPerVs;
             int scanType = (int)_receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             int gCountPerScan = (int)_receiverCard.ConstData.CapabilityParam.GclkCountPerScan;

@@ -439,7 +439,7 @@ namespace Chip_SM16330_Pro.SupportFrequency2_1
 
             // The ushort cast keeps only the low 16 bits. A negative result such as -1 is stored
             // as 65535.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint) (ushort) GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort) GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint) GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             return true;

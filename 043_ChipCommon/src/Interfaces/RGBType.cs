@@ -140,5 +140,11 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // The names SM16330 writes: CommonStartSwipPoint a field common to the colours (in RGB
+        // mode a colour's own register) in R, G and B; Site the V channel, where it keeps the
+        // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
+        CommonStartSwipPoint = RGB,
+        Site = V,
     }
 }
