@@ -146,5 +146,11 @@ namespace ChipCommon.Interfaces
         // Err is the V channel, where it keeps the low-power gains and their reference current.
         X = RGB,
         Err = V,
+
+        // The names SM16330 writes: CommonStartSwipPoint a field common to the colours (in RGB
+        // mode a colour's own register) in R, G and B; Site the V channel, where it keeps the
+        // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
+        CommonStartSwipPoint = RGB,
+        Site = V,
     }
 }
