@@ -9,6 +9,11 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public float BlankTimeSend { get; set; }
 
+        /// <summary>
+        /// The blanking start time sent in the cbb block (ns; the chip divides it by 8 DCLK cycles).
+        /// </summary>
+        public float BalnkStartTimecbbSend { get; set; }
+
         public int RowChangPointEndLabCbb { get; set; }
 
         public int RowCtrlEnd { get; set; }

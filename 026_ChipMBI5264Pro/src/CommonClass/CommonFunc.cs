@@ -43,7 +43,7 @@ namespace Chip_MBI5264_Pro.CommonClass
         {
             // The check reads the shared card instance, while the values are written to the const
             // data that was passed in.
-            if (CommonConstValue.Instance.ReceiverCardInstance.ConstData.
+            if ((ModuleDriverType)CommonConstValue.Instance.ReceiverCardInstance.ConstData.
                                         CabinetConstructionInfo.ModuleDriverTypePro != default(ModuleDriverType))
             {
                 if (receiverConstData == null)

@@ -188,7 +188,7 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
             // updated _refNumPerVs.
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)GetRefNumPerVs(_receiverCard);
             // The ushort cast keeps only the low 16 bits, so negative or oversized results wrap.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             _receiverCard.ConstData.CapabilityParam.GclkUnitCycle = _receiverCard.ConstData.CapabilityParam.DclkUnitCycle;
             return true;

@@ -2993,7 +2993,7 @@ namespace Chip_MBI5264_Pro.ViewModel
 
             // The file name is the driver prefix followed by opType, for example
             // "MBI5264_Default1.txt" under the common data folder.
-            string filePath = ConstValue.COMMONDATA_PATH + (_driverTypePro == 0 ? "\\MBI5264_Default" + opType + ".txt" : "\\FM6864_Default" + opType + ".txt");
+            string filePath = ChipCommon.ConstValue.ChipCommonData + (_driverTypePro == 0 ? "\\MBI5264_Default" + opType + ".txt" : "\\FM6864_Default" + opType + ".txt");
             // The file is expected to hold 16 words of 8 bytes each: four little-endian ushorts
             // per word, for R, G, B and V. A missing or unreadable file gives an empty array, and
             // the method then returns false.

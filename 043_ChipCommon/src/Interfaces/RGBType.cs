@@ -140,5 +140,17 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
+        // the V channel (its gain sync flag); AllReg and Mbi5041 (the scan count, gray depth and
+        // other fields common to the chip) every channel; Green_Vreg a switch common to the
+        // colours (cabinet reset, failed-LED elimination, read back from R): R, G and B.
+        RedReg = R,
+        GreenReg = G,
+        BlueReg = B,
+        Red_Vreg = V,
+        AllReg = All,
+        Mbi5041 = All,
+        Green_Vreg = RGB,
     }
 }
