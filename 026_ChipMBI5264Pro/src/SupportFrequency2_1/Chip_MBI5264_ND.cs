@@ -193,7 +193,7 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
             // to offset 64.
             data[64] = (byte)(receiver.ConstData.DecodeParamCBB.BalnkStartTimecbbSend / 8f /
                        receiver.ConstData.CapabilityParam.DclkUnitCycle);
-            data[65] = (byte)((byte)(receiver.ConstData.DecodeParamCBB.BalnkStartTimecbbSend / 8f /
+            data[65] = (byte)((int)(receiver.ConstData.DecodeParamCBB.BalnkStartTimecbbSend / 8f /
                                 receiver.ConstData.CapabilityParam.DclkUnitCycle) >> 8);
             // Offset 123 is set to 0x06 only in the bad-point packet.
             data[123] = 0x06;
