@@ -142,15 +142,15 @@ namespace ChipCommon.Interfaces
         Index = V,
 
         // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
-        // the V channel (its gain sync flag); AllReg and Mbi5041 (the scan count, gray depth and
-        // other fields common to the chip) every channel; Green_Vreg a switch common to the
-        // colours (cabinet reset, failed-LED elimination, read back from R): R, G and B.
+        // the V channel, where its pages keep their own choices (DCLK unit and duty, gain sync,
+        // custom PLL); AllReg, Mbi5041 and Green_Vreg a field common to the chip's colours (scan
+        // count, gray depth, PLL, cabinet reset, failed-LED switch), read back from R: R, G and B.
         RedReg = R,
         GreenReg = G,
         BlueReg = B,
         Red_Vreg = V,
-        AllReg = All,
-        Mbi5041 = All,
+        AllReg = RGB,
+        Mbi5041 = RGB,
         Green_Vreg = RGB,
     }
 }
