@@ -236,6 +236,11 @@ namespace Nova.DMLayer.Object.Cabinet
             }).ToArray();
             cabinet.Width = cabinet.ModuleInfos.Max(m => m.OffsetX + m.PixelCols);
             cabinet.Height = cabinet.ModuleInfos.Max(m => m.OffsetY + m.PixelRows);
+            foreach (ModuleInfo module in cabinet.ModuleInfos)
+            {
+                module.PixelColsOfEnclosingRectangle = cabinet.Width;
+                module.PixelRowOfEnclosingRectangle = cabinet.Height;
+            }
             cabinet.PropertySet.WidthPixel = cabinet.Width;
             cabinet.PropertySet.HeightPixel = cabinet.Height;
             cabinet.ModuleDriverTypePro = irCabinet.ModuleListInCabinet[0].ModuleProperty.DecodeTypePro;

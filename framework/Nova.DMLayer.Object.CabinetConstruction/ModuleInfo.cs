@@ -40,6 +40,12 @@ namespace Nova.DMLayer.Object.CabinetConstruction
 
         public int PixelRows { get; set; }
 
+        /// <summary>The size in pixels of the rectangle enclosing the cabinet's modules, which a
+        /// module's data chain spans.</summary>
+        public int PixelColsOfEnclosingRectangle { get; set; }
+
+        public int PixelRowOfEnclosingRectangle { get; set; }
+
         /// <summary>The scan count (rows driven in turn by one output).</summary>
         public ModuleScanType ScanType { get; set; }
 

@@ -38,6 +38,9 @@ namespace Nova.DMLayer.Object.ScanBoard
 
         public uint M2TranCount { get; set; }
 
+        /// <summary>Whether the blanking transitions before and after a scan (M1TranCount, M2TranCount) are used.</summary>
+        public bool IsEnabledMxTran { get; set; }
+
         public uint LightTime { get; set; }
 
         public uint LightTimeRation { get; set; }

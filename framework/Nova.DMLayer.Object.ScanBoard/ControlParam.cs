@@ -8,5 +8,8 @@ namespace Nova.DMLayer.Object.ScanBoard
     public class ControlParam
     {
         public ModuleThreshodeParam ModuleThreshodeConfig { get; set; }
+
+        /// <summary>Whether the card waits the shorter synchronisation time at a field's start.</summary>
+        public bool ShortenSynchronizationTime { get; set; }
     }
 }

@@ -10,5 +10,8 @@ namespace Nova.DMLayer.Object.ScanBoard
         ICN2053,
         ICND2055F23,
         ICND2055F5,
+
+        /// <summary>MBS7265 modules, on which the MBS7264 plug-in keeps its page's own titles.</summary>
+        Mbs7265,
     }
 }

@@ -18,7 +18,7 @@ namespace Chip_MBS7264_Pro.CommonClass
     {
       // Nothing is written while the cabinet's module driver type is the enum default, so the
       // receiver card keeps its existing registers in that case.
-      if (CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleDriverTypePro == default(ModuleDriverType))
+      if ((ModuleDriverType)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleDriverTypePro == default(ModuleDriverType))
       return;
       // The driver-type check runs first and reads the shared receiver instance, not this
       // argument, so a null argument only ends the call after that check has passed.

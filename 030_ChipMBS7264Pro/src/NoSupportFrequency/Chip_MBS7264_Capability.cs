@@ -137,7 +137,7 @@ namespace Chip_MBS7264_Pro.NoSupportFrequency
         private void UpdateLanguage()
         {
             // The title override applies to every driver type except Mbs7265.
-            if (CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleDriverTypePro == ModuleDriverTypePro.Mbs7265)
+            if ((ModuleDriverType)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleDriverTypePro == ModuleDriverType.Mbs7265)
             {
                 return;
             }

@@ -83,6 +83,11 @@ namespace ChipCommon.Enums
         FrequencyChanged,
         FrequencyDecodeChanged,
 
+        /// <summary>The cards' parameters are upgraded (Upgrade) or upgraded again (ReUpgrade): the
+        /// chip saves the selected preset's page to the card and recomputes it.</summary>
+        Upgrade,
+        ReUpgrade,
+
         // The names a chip plug-in gives the same states: its first set-up (Initialize), sending
         // to the connected cards (Send) or by the smart setting (SmartSend), and saving with the
         // highest preset rate as the cabinet's maximum (Save).

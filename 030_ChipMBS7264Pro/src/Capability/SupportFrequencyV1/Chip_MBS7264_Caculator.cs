@@ -94,7 +94,7 @@ namespace Chip_MBS7264_Pro.Capability.SupportFrequencyV1
         private void UpdateScanBdProperty()
         {
             // The ushort cast keeps only the low 16 bits, so -1 becomes 65535.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)_totalGclkUnitNumPerScan;
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)_totalGclkUnitNumPerScan;
             _receiverCard.ConstData.CapabilityParam.M1TranCount = (uint)_m1TranCntNum;
             _receiverCard.ConstData.CapabilityParam.M2TranCount = (uint)_m2TranCntNum;
             _receiverCard.ConstData.CapabilityParam.IsEnabledMxTran = true;

@@ -24,7 +24,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Helper
             }
         }
 
-        public static void SetControlMinValue(NovaNumberField control, decimal minValue)
+        public static void SetControlMinValue(this NovaNumberField control, decimal minValue)
         {
             if (control != null)
             {
