@@ -5,6 +5,7 @@ using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using Common.SmartSetting.CommonData;
+using Common.SmartSetting.Interface;
 using GalaSoft.MvvmLight;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
@@ -25,7 +26,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
     /// preset in use. A plug-in overrides the hooks it needs; the defaults do nothing or report
     /// "not supported".
     /// </summary>
-    public abstract class ChipAbstract<T> : ObservableObject, IChipCommon, IReplace02Address, IUpdateCapability, IConvertChipReadDataFromScanBoard
+    public abstract class ChipAbstract<T> : ObservableObject, IChipCommon, IReplace02Address, IUpdateCapability, IConvertChipReadDataFromScanBoard, IChipSmartSettingStepFactory
         where T : class, ICapabilityBase, new()
     {
         [JsonIgnore]
