@@ -19,11 +19,11 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
     /// MBI5251_ND驱动
     /// </summary>
     [ChipPlugin(
-        name: "MBI5251_ND",
-        version: "1",
-        isNeedBackRead: true,
-        verseionAvtivex: "1.0.0.1",
-        pxdDec: "222222",
+        chipName: "MBI5251_ND",
+        chipType: "1",
+        isSupportFrequency: true,
+        frameVersion: "1.0.0.1",
+        chipDesc: "222222",
         MainFrmDllFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.CommonUI.UC_FrequencyContent",
         AddFrequencyFullName = "Nova.PDLayer.Plugins.ChipCommonUI.dll,Nova.PDLayer.Plugins.ChipCommon.AddFrequencyUIs.AddFrequency_CPNZSY2",
         UpdateCapabilityFullName = "ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp",
@@ -34,7 +34,7 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
     {
         #region 解析
 
-        private ReceiverCard _receiverCard = null;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
         /// <summary>
         /// Selects the compressed field-frequency handling (version 2) declared in the plugin
         /// attribute.

@@ -1034,8 +1034,8 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
         /// </summary>
         public void SetControlRed()
         {
-            NovaComboBox dclk = Nova.PDLayer.Plugins.ChipCommon.Helper.ExpandHelper.FindFrequencyControl("DclkClock", FreqyencyGroupEnum.DEFAULTFREQ) as NovaComboBox;
-            NovaComboBox gclk = Nova.PDLayer.Plugins.ChipCommon.Helper.ExpandHelper.FindFrequencyControl("GclkFreq", FreqyencyGroupEnum.DEFAULTFREQ) as NovaComboBox;
+            NovaComboBox dclk = ExpandHelper.FindFrequencyControl("DclkClock", FreqyencyGroupEnum.DEFAULTFREQ) as NovaComboBox;
+            NovaComboBox gclk = ExpandHelper.FindFrequencyControl("GclkFreq", FreqyencyGroupEnum.DEFAULTFREQ) as NovaComboBox;
             if (GclkFreq == null || DclkClock == null || dclk == null || gclk == null || _receiverCard == null || FrequencyModel == null)
                 return;
 

@@ -341,9 +341,9 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency2_1
             // would use the value copied from the card instead.
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)GetRefNumPerVs(_receiverCard);
             
-            // The double cast keeps only the low 16 bits. A negative result such as -1 is stored
+            // The cast keeps only the low 16 bits. A negative result such as -1 is stored
             // as 65535.
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             return true;
         }

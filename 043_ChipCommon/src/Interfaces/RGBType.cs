@@ -140,5 +140,10 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // GCLK_CLK_INPUT (MBI5251_ND: a field common to the chip's colours, such as the scan count,
+        // the refresh split, the gray mode and the failed-LED switch) writes the colour channels R, G
+        // and B, where it is read back from R; V keeps the current gains.
+        GCLK_CLK_INPUT = RGB,
     }
 }
