@@ -118,9 +118,8 @@ namespace Chip_MBI5251_ND_Pro
         //写入坏点寄存器
         public static void SetBadPointRegiser(ReceiverCard receiverCard)
         {
-            // A bad-point array shorter than 16 bytes is skipped; the two 8-byte blocks from
-            // GetBadPoint fill exactly 16 bytes.
-            if (receiverCard == null || receiverCard.ConstData.ChipRegisterBadPoint == null || receiverCard.ConstData.ChipRegisterBadPoint.Length < 16)
+            // The bad-point copy needs a register group for each of the two rows GetBadPoint gives.
+            if (receiverCard == null || receiverCard.ConstData.ChipRegisterBadPoint == null || receiverCard.ConstData.ChipRegisterBadPoint.Length < 2)
                 return;
             ChipCommon.Helper.WriteRegisterHelper.ConvertByteArraysToRegValueGroups(receiverCard.ConstData.ChipRegisterBadPoint, GetBadPoint());
         }

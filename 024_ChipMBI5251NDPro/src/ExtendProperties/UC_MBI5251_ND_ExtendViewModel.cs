@@ -1125,9 +1125,8 @@ namespace Chip_MBI5251_ND_Pro.ExtendProperties
             _gainInfo.RGain = this.RCurrentGain;
             _gainInfo.GGain = this.GCurrentGain;
             _gainInfo.BGain = this.BCurrentGain;
-            // Range 0–64 is reported here, while the step table has 64 entries (0–63) and the
-            // register field is bits 5–0.
-            _gainInfo.MaxGain = 64;
+            // Range 0–63: the step table's 64 entries, the register field bits 5–0.
+            _gainInfo.MaxGain = 63;
             _gainInfo.MinGain = 0;
             return _gainInfo;
         }

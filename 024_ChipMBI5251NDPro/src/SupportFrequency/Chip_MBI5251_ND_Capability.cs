@@ -60,10 +60,6 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
 
         private uint _tMBI515xDhT = 64;
 
-        public AddFrequencyModel FrequencyModel { set; get; }
-
-        public List<Register> Registers { get; set; }
-
         #region ItemSourse
 
         public ObservableCollection<KeyAndValue> RefershMult1_ItemSourse
@@ -593,8 +589,7 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
             {
                 return;
             }
-            // The read takes bits 7..0 of V register 2, which SaveTGclkExtendCycleNum writes to G
-            // register 2 bits 7..0.
+            // Bits 7..0 of V register 2, where SaveTGclkExtendCycleNum writes it.
             TGclkExtendCycleNum = Registers[2].V.GetBitsValue((byte)7, (byte)0);
         }
 
@@ -613,8 +608,7 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
             {
                 return;
             }
-            // The read takes bits 7..0 of V register 4, but SaveTMBI515xDhT writes only bits 6..0
-            // of G register 4.
+            // The read takes bits 7..0 of V register 4, but SaveTMBI515xDhT writes only bits 6..0.
             TMBI515xDhT = Registers[4].V.GetBitsValue((byte)7, (byte)0);
         }
         #endregion
@@ -831,8 +825,8 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
                 return;
 
 
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 1, 6, 0, (uint)DclkDuty);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 1, 6, 0, (uint)DclkDuty);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 1, 6, 0, (uint)DclkDuty);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 1, 6, 0, (uint)DclkDuty);
 
             // DCLK high time is the duty percentage of the DCLK unit cycle, truncated. Example:
             // 50% of 5 gives 2.
@@ -879,8 +873,8 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
             if (_receiverCard == null || Registers == null)
                 return;
 
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 0, 6, 0, (uint)GclkDuty);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 0, 6, 0, (uint)GclkDuty);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 0, 6, 0, (uint)GclkDuty);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 0, 6, 0, (uint)GclkDuty);
 
             // GCLK high time in clocks is the duty percentage of the unit cycle, capped at one
             // below the cycle so a low phase always remains. Example: 50% of 10 gives 5. 100% of
@@ -903,24 +897,24 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
         {
             if (_receiverCard == null || Registers == null)
                 return;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 4, 6, 0, TMBI515xDhT);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 4, 6, 0, TMBI515xDhT);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 4, 6, 0, TMBI515xDhT);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 4, 6, 0, TMBI515xDhT);
         }
 
         private void SaveTGclkExTendSequece()
         {
             if (_receiverCard == null || Registers == null)
                 return;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 3, 7, 0, TGclkExTendSequece);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 3, 7, 0, TGclkExTendSequece);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 3, 7, 0, TGclkExTendSequece);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 3, 7, 0, TGclkExTendSequece);
         }
 
         private void SaveTGclkExtendCycleNum()
         {
             if (_receiverCard == null || Registers == null)
                 return;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 2, 7, 0, TGclkExtendCycleNum);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 2, 7, 0, TGclkExtendCycleNum);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 2, 7, 0, TGclkExtendCycleNum);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 2, 7, 0, TGclkExtendCycleNum);
         }
         #endregion
 
