@@ -117,5 +117,15 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the default frequency group (DCLK and GCLK clocks, gray depth, refresh, brightness).
         /// </summary>
         DEFAULTFREQ = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
+        /// </summary>
+        FREQUENCY_2 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK duty, PLL, GCLK, gray depth, brightness).
+        /// </summary>
+        Local = PerformanceParam,
     }
 }

@@ -145,5 +145,17 @@ namespace ChipCommon.Interfaces
         // the refresh split, the gray mode and the failed-LED switch) writes the colour channels R, G
         // and B, where it is read back from R; V keeps the current gains.
         GCLK_CLK_INPUT = RGB,
+
+        // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
+        // current and the low-power mode) writes the colour channels R, G and B, read back from R;
+        // Err is the V channel, where it keeps the low-power gains and their reference current.
+        X = RGB,
+        Err = V,
+
+        // The names SM16330 writes: CommonStartSwipPoint a field common to the colours (in RGB
+        // mode a colour's own register) in R, G and B; Site the V channel, where it keeps the
+        // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
+        CommonStartSwipPoint = RGB,
+        Site = V,
     }
 }
