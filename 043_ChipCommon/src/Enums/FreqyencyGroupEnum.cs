@@ -114,6 +114,11 @@ namespace ChipCommon.Enums
         Chip = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the default frequency group (DCLK and GCLK clocks, gray depth, refresh, brightness).
+        /// </summary>
+        DEFAULTFREQ = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
         /// </summary>
         FREQUENCY_2 = PerformanceParam,

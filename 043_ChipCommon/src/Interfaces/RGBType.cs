@@ -141,6 +141,11 @@ namespace ChipCommon.Interfaces
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
 
+        // GCLK_CLK_INPUT (MBI5251_ND: a field common to the chip's colours, such as the scan count,
+        // the refresh split, the gray mode and the failed-LED switch) writes the colour channels R, G
+        // and B, where it is read back from R; V keeps the current gains.
+        GCLK_CLK_INPUT = RGB,
+
         // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
         // current and the low-power mode) writes the colour channels R, G and B, read back from R;
         // Err is the V channel, where it keeps the low-power gains and their reference current.
