@@ -57,6 +57,10 @@ namespace Common.Public.Enums
 
         FramChange = 11,
 
+        // Chips whose presets keep their gain sync and current gains in step (ICND3069_ND's
+        // register page copies them to the linked presets' pages for it).
+        CouplingFreq = 12,
+
         // The same versions under the names the loader and the plug-ins give them.
         VS1 = Frequent_5120,
         Old = Frequent_5120,

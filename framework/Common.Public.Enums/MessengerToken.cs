@@ -26,5 +26,8 @@ namespace Common.Public.Enums
 
         /// <summary>The name ICND2153U gives the DCLK change (clock or edge mode) it tells the main page and window of.</summary>
         MainAndWindow = FrequencyChange,
+
+        /// <summary>The name ICND3069_ND gives the DCLK clock change (and with it its PLL list and the DCLK phase list) it announces.</summary>
+        IcndGclkChanged = FrequencyChange,
     }
 }

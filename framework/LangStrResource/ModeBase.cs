@@ -34,6 +34,13 @@ namespace LangStrResource
             return GetLangStrEx(defaultStr, key);
         }
 
+        // Keys the chip pages name with nameof: their text in the current language.
+        public static string chip_EffectFirst => GetLangStrEx("效果优先", nameof(chip_EffectFirst));
+
+        public static string chip_EffectFirst1 => GetLangStrEx("性能优先", nameof(chip_EffectFirst1));
+
+        public static string chip_EffectFirst2 => GetLangStrEx("节能优先", nameof(chip_EffectFirst2));
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string FindLangStr(string key)
         {

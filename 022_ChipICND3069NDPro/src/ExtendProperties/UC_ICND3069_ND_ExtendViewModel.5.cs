@@ -168,7 +168,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                 lstModel.Add(new UCPropertyNotifyModel()
                 {
                     Index = 2,
-                    RGBType = RGBType.RGB,
+                    RGBType = RGBType.V,
                     StartBitIndex = 15,
                     EndBitIndex = 8,
                     Value = value
@@ -208,7 +208,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                 lstModel.Add(new UCPropertyNotifyModel()
                 {
                     Index = 3,
-                    RGBType = RGBType.RGB,
+                    RGBType = RGBType.V,
                     StartBitIndex = 15,
                     EndBitIndex = 8,
                     Value = value
@@ -248,7 +248,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                 lstModel.Add(new UCPropertyNotifyModel()
                 {
                     Index = 4,
-                    RGBType = RGBType.RGB,
+                    RGBType = RGBType.V,
                     StartBitIndex = 15,
                     EndBitIndex = 8,
                     Value = value
@@ -292,7 +292,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                     new UCPropertyNotifyModel()
                     {
                         Index = 0,
-                        RGBType = RGBType.RGB,
+                        RGBType = RGBType.V,
                         StartBitIndex = 1,
                         EndBitIndex = 1,
                         Value =value?1:0

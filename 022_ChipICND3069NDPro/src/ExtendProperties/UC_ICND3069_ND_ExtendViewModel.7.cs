@@ -51,6 +51,15 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                 SetUCPropertyValue(register);
             }
         }
+
+        /// <summary>
+        /// 从接收卡更新数据: the panel takes the card's registers through SetAllRegisterToNormalMode,
+        /// so there is nothing more to do here (as in the other chips' panels).
+        /// </summary>
+        public void UpdateDataFromRecvcard()
+        {
+        }
+
         /// <summary>
         /// 把增益信息值赋值到对应的属性值中
         /// </summary>
@@ -284,12 +293,11 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
             WriteRegisterHelper.WriteRegister(registers, RGBType.All, 11, 7, 6, (byte)minCscanValue);
             WriteRegisterHelper.WriteRegister(registers, RGBType.All, 38, 0, 0, (byte)asyValue);
             WriteRegisterHelper.WriteRegister(registers, RGBType.All, 18, 7, 7, (byte)innerSelValue);
-            // These writes go only to the red channel because the values were read from R or V and
-            // apply only there.
-            WriteRegisterHelper.WriteRegister(registers, RGBType.R, 5, 2, 0, (byte)vscanRedValue);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.R, 5, 15, 6, (byte)vscanHigherValue);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.R, 0, 8, 2, (byte)brightnessValue);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.R, 6, 0, 0, (byte)rgbMuxValue);
+            // The page's own settings go back to the V channel they were read from.
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, 5, 2, 0, (byte)vscanRedValue);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, 5, 15, 6, vscanHigherValue);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, 0, 8, 2, (byte)brightnessValue);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.V, 6, 0, 0, (byte)rgbMuxValue);
 
             // This pushes the restored values back into the UI properties and updates
             // RegisterList.

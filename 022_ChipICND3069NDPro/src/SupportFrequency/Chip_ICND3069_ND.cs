@@ -33,9 +33,9 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
 	public class Chip_ICND3069_ND : ChipAbstract2<Chip_ICND3069_ND_Capability>, ICommunication2, ChipCommon.Interfaces.IConvertChipReadDataFromScanBoard, ICommonCbbInterface
 	{
 		/// <summary>
-		/// Read by the overrides below; those members must not run before it is assigned.
+		/// The card in use, read by the overrides below.
 		/// </summary>
-		private ReceiverCard _receiverCard;
+		private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
 
 		public override float VsFreqVersion => 2.0f;
 
@@ -73,7 +73,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
 			try
 			{
 				//从暂存修改场频编辑器不需要同步
-				if (ConstValue.Instance.IsEditing)
+				if (Common.Params.ConstValue.Instance.IsEditing)
 					return;
 
 				switch (paramEnum)

@@ -485,8 +485,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             // custom refresh value.
             byte tmp = (byte)UIntOperation.GetBitsValue(Registers[5].V, 2, 0);
             PartNumPerRef = this.PartNumPerRef_ItemSourse.FirstOrDefault(x => x.Key == tmp);
-            // The value is read from bits 15..6 but cast to a byte.
-            CustomRefreshRate = (byte)UIntOperation.GetBitsValue(Registers[5].V, 15, 6);
+            CustomRefreshRate = (int)UIntOperation.GetBitsValue(Registers[5].V, 15, 6);
         }
 
         private void UpdateGrayDataQ()
@@ -608,9 +607,9 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             {
                 return;
             }
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.R, 5, 2, 0, (uint)this.PartNumPerRef.Key);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 5, 2, 0, (uint)this.PartNumPerRef.Key);
             // Each value is written both to the cached register list and to the receiver card.
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.R, 5, 2, 0, (uint)this.PartNumPerRef.Key);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 5, 2, 0, (uint)this.PartNumPerRef.Key);
 
             // Key 4 is the custom split, value 1023. It takes the GCLK count from
             // CustomRefreshRate. Other keys derive the count from the split value.
@@ -620,17 +619,17 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
                 _receiverCard.ConstData.CapabilityParam.SubFields = tmp;
                 // The GCLK count is split across two fields: low 8 bits go to register 5 bits
                 // 7..0, and high 2 bits go to register 12 bits 7..6.
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 5, 7, 0, (byte)ChipHelper.GetGclkNumBySubField(tmp));
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 5, 7, 0, (byte)ChipHelper.GetGclkNumBySubField(tmp));
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 12, 7, 6, (byte)(ChipHelper.GetGclkNumBySubField(tmp) >> 8));
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 12, 7, 6, (byte)(ChipHelper.GetGclkNumBySubField(tmp) >> 8));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)ChipHelper.GetGclkNumBySubField(tmp));
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 5, 7, 0, (byte)ChipHelper.GetGclkNumBySubField(tmp));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)(ChipHelper.GetGclkNumBySubField(tmp) >> 8));
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 12, 7, 6, (byte)(ChipHelper.GetGclkNumBySubField(tmp) >> 8));
             }
             else
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 5, 7, 0, (byte)CustomRefreshRate);
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 5, 7, 0, (byte)CustomRefreshRate);
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 12, 7, 6, (byte)((byte)CustomRefreshRate >> 8));
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 12, 7, 6, (byte)((byte)CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)CustomRefreshRate);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 5, 7, 0, (byte)CustomRefreshRate);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 12, 7, 6, (byte)(CustomRefreshRate >> 8));
            }
         }
 
@@ -642,16 +641,16 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             }
             // The custom value is always stored in bits 15..6. It drives the GCLK count only while
             // the split key in bits 2..0 is 4.
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.R, 5, 15, 6, (byte)this.CustomRefreshRate);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.R, 5, 15, 6, (byte)this.CustomRefreshRate);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 5, 15, 6, (uint)this.CustomRefreshRate);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 5, 15, 6, (uint)this.CustomRefreshRate);
 
             // This writes through only while the split key is 4, matching SavePartNumPerRef.
             if (UIntOperation.GetBitsValue(Registers[5].V, 2, 0) == 4)
             {
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 5, 7, 0, (byte)this.CustomRefreshRate);
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 5, 7, 0, (byte)this.CustomRefreshRate);
-                WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 12, 7, 6, (byte)((byte)this.CustomRefreshRate >> 8));
-                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 12, 7, 6, (byte)((byte)this.CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 5, 7, 0, (byte)this.CustomRefreshRate);
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 5, 7, 0, (byte)this.CustomRefreshRate);
+                WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 12, 7, 6, (byte)(this.CustomRefreshRate >> 8));
+                WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 12, 7, 6, (byte)(this.CustomRefreshRate >> 8));
             }
         }
 
@@ -663,8 +662,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             }
             // Key 20 is the custom item. It sets bit 0 of register 6, which UpdateSelectedPMN
             // reads back to reselect custom.
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.R, 6, 0, 0, (byte)(PMN.Key == 20 ? 1 : 0));
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.R, 6, 0, 0, (byte)(PMN.Key == 20 ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 6, 0, 0, (byte)(PMN.Key == 20 ? 1 : 0));
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 6, 0, 0, (byte)(PMN.Key == 20 ? 1 : 0));
             // These are the defaults when the selected ratio has no table entry.
             byte tmpP = 7;
             byte tmpM = 1;
@@ -700,8 +699,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             // Gray data Q is stored as its base-2 exponent in bits 7..6, so 1, 2, 4 and 8 become 0
             // to 3.
             uint n = (uint)Math.Log(GrayDataQ, 2);//条件改写为比特，修改点3
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 11, 7, 6, n);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 11, 7, 6, n);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 11, 7, 6, n);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 11, 7, 6, n);
         }
 
         private void SaveP()
@@ -710,8 +709,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             {
                 return;
             }
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 3, 4, 0, (uint)_p);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 3, 4, 0, (uint)_p);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 3, 4, 0, (uint)_p);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 3, 4, 0, (uint)_p);
         }
 
         private void SaveM()
@@ -720,8 +719,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             {
                 return;
             }
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 2, 4, 0, (uint)_m);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 2, 4, 0, (uint)_m);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 2, 4, 0, (uint)_m);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 2, 4, 0, (uint)_m);
         }
         public void SaveGclk()
         {
@@ -748,8 +747,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             {
                 return;
             }
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 38, 0, 0, (byte)(InterpolationFrameMode ? 1 : 0));
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 38, 0, 0, (byte)(InterpolationFrameMode ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 38, 0, 0, (byte)(InterpolationFrameMode ? 1 : 0));
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 38, 0, 0, (byte)(InterpolationFrameMode ? 1 : 0));
         }
 
         private void SaveDoubleFrameRateGrayMode()
@@ -758,8 +757,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             {
                 return;
             }
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 18, 7, 7, (byte)(DoubleFrameRateGrayMode ? 1 : 0));//条件改写为比特，修改点5                     
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 18, 7, 7, (byte)(DoubleFrameRateGrayMode ? 1 : 0));
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 18, 7, 7, (byte)(DoubleFrameRateGrayMode ? 1 : 0));//条件改写为比特，修改点5                     
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 18, 7, 7, (byte)(DoubleFrameRateGrayMode ? 1 : 0));
         }
 
         /// <summary>
@@ -895,10 +894,10 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
                 fixedValue = vsfreq;
             }
             _caculator.UpdateCapability<ModuleChipType>(this._receiverCard, fixedValue, false);
-            // The small refresh count per frame goes to register 1 bits 6..0 of G after each
-            // recalculation.
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.G, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.G, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
+            // The small refresh count per frame goes to register 1 bits 6..0 of R, G and B after
+            // each recalculation.
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.RGB, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.RGB, 1, 6, 0, (uint)_caculator.LittleRefNumPerVs);
 
             #region 更新控件
             try

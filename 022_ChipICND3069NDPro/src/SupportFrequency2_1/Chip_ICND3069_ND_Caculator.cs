@@ -570,7 +570,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency2_1
 			//Lr,1帧能补的GCLK数
 			_receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)GetRefNumPerVs(_receiverCard);
 			//一个帧的gclk数量=原始的gclk数量－Ref的个数*n/扫描行数
-			_receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+			_receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
 
 			//4, 计算亮度效率
 			_receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
@@ -591,6 +591,24 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency2_1
 			}
 
 			return true;
+		}
+
+		/// <summary>
+		/// The chip has no M1/M2 transfers.
+		/// </summary>
+		int ICommonCaculator.GetM1TranCntNum()
+		{
+			return 0;
+		}
+
+		int ICommonCaculator.GetM2TranCntNum()
+		{
+			return 0;
+		}
+
+		int ICommonCaculator.GetGclkNumPerScan(ReceiverCard receiverCard)
+		{
+			return (int)GetGclkNumPerScanfloat(receiverCard);
 		}
 	}
 }

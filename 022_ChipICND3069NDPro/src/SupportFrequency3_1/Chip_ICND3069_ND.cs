@@ -35,7 +35,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency3_1
         /// <summary>
         /// 接收卡数据
         /// </summary>
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
 
         #region const
 
@@ -177,7 +177,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency3_1
             // The blank time is converted to DCLK unit cycles and rounded up so that blanking is
             // never shorter than requested. It is written little-endian into bytes 64 and 65, so
             // only the low 16 bits are kept.
-            int branking = (int)Math.Ceiling(_receiverCard.ConstData.DecodeParamCBB.BlankTime / _receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
+            int branking = (int)Math.Ceiling(_receiverCard.ConstData.DecodeParamCBB.BlankTime / (double)_receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
             data[64] = (byte)(branking);
             data[65] = (byte)(branking >> 8);
             data[123] = 0x12;

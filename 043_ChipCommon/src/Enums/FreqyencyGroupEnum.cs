@@ -112,5 +112,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
         /// </summary>
         Chip = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Group2 = PerformanceParam,
     }
 }

@@ -96,6 +96,11 @@ namespace ChipCommon.Enums
         /// </summary>
         FreAndBrightParam,
 
+        /// <summary>
+        /// The modules' scan count (the presets' clock limits and efficiency follow it).
+        /// </summary>
+        Scan,
+
         // The names the chip plug-ins give the members above.
         DclkDuty = DclkDcuty,
         RowCtrlEndCbb = RowCtrlEnd,
@@ -156,5 +161,16 @@ namespace ChipCommon.Enums
         // (its list follows the DCLK clock) it announces.
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
+
+        // The names ICND3069_ND gives the parameters it copies to every preset (the blanking start
+        // RowChangePointStartLab) and the global parameters it updates over them.
+        RowChangePointStartLab = BalnkStartTime,
+        ReceiverParamEnum_Dclk = DclkClock,
+        ReceiverParamEnum_BrightEfficiency = BrightEfficiency,
+        ReceiverParamEnum_Scan = Scan,
+        ReceiverParamEnum_BLANK_TIME = BlankTime,
+        ReceiverParamEnum_BalnkStartTimecbb = BalnkStartTime,
+        ReceiverParamEnum_RowChangPointEndLabCbb = RowChangPointEndLabCbb,
+        ReceiverParamEnum_RowCtrlEndCbb = RowCtrlEnd,
     }
 }

@@ -140,5 +140,13 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // The names ICND3069_ND writes: Whole a register common to the chip (test gain switch,
+        // refresh mode) on every channel; Others a setting common to the colours (Iref, bad-point
+        // and hot-swap switches, stripe improvement) on R, G and B; SynEnable the gain sync
+        // switch its panel keeps in the V channel, read back from V.
+        Whole = All,
+        Others = RGB,
+        SynEnable = V,
     }
 }
