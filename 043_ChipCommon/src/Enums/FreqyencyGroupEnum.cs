@@ -117,5 +117,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the group (DCLK, refresh split, PLL, line start, brightness).
         /// </summary>
         Group2 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
+        /// </summary>
+        FREQUENCY_2 = PerformanceParam,
     }
 }

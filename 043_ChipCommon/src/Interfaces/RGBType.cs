@@ -148,5 +148,11 @@ namespace ChipCommon.Interfaces
         Whole = All,
         Others = RGB,
         SynEnable = V,
+
+        // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
+        // current and the low-power mode) writes the colour channels R, G and B, read back from R;
+        // Err is the V channel, where it keeps the low-power gains and their reference current.
+        X = RGB,
+        Err = V,
     }
 }
