@@ -127,5 +127,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives its page's group (DCLK duty, PLL, GCLK, gray depth, brightness).
         /// </summary>
         Local = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
+        /// </summary>
+        ThirdDriver = PerformanceParam,
     }
 }

@@ -160,5 +160,17 @@ namespace ChipCommon.Interfaces
         // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
         CommonStartSwipPoint = RGB,
         Site = V,
+
+        // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
+        // the V channel, where its pages keep their own choices (DCLK unit and duty, gain sync,
+        // custom PLL); AllReg, Mbi5041 and Green_Vreg a field common to the chip's colours (scan
+        // count, gray depth, PLL, cabinet reset, failed-LED switch), read back from R: R, G and B.
+        RedReg = R,
+        GreenReg = G,
+        BlueReg = B,
+        Red_Vreg = V,
+        AllReg = RGB,
+        Mbi5041 = RGB,
+        Green_Vreg = RGB,
     }
 }
