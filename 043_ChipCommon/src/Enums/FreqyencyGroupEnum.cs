@@ -132,5 +132,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
+        /// </summary>
+        FullRefresh = PerformanceParam,
     }
 }
