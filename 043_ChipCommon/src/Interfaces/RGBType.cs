@@ -146,6 +146,14 @@ namespace ChipCommon.Interfaces
         // and B, where it is read back from R; V keeps the current gains.
         GCLK_CLK_INPUT = RGB,
 
+        // The names ICND3069_ND writes: Whole a register common to the chip (test gain switch,
+        // refresh mode) on every channel; Others a setting common to the colours (Iref, bad-point
+        // and hot-swap switches, stripe improvement) on R, G and B; SynEnable the gain sync
+        // switch its panel keeps in the V channel, read back from V.
+        Whole = All,
+        Others = RGB,
+        SynEnable = V,
+
         // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
         // current and the low-power mode) writes the colour channels R, G and B, read back from R;
         // Err is the V channel, where it keeps the low-power gains and their reference current.
