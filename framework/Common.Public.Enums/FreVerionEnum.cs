@@ -57,6 +57,9 @@ namespace Common.Public.Enums
 
         FramChange = 11,
 
+        // The name CFD455C_ND's register page gives the frame-change chips.
+        GSLSR = FramChange,
+
         // The same versions under the names the loader and the plug-ins give them.
         VS1 = Frequent_5120,
         Old = Frequent_5120,

@@ -30,5 +30,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The C-board module, as DP3368_CBB names the 32-group drive (three times the shift units).</summary>
         CboardModule = SD32,
+
+        /// <summary>The CFD455C 240x4 full-point module: 32 data groups with three times the shift units.</summary>
+        CFD455C_240X4_Full_point = SD32,
     }
 }

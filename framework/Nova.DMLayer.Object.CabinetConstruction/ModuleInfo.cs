@@ -50,6 +50,10 @@ namespace Nova.DMLayer.Object.CabinetConstruction
 
         public ModuleDataDirectionType DataDirectionType { get; set; }
 
+        /// <summary>The module's colour order: four 2-bit codes, the data line each of its four
+        /// outputs takes (the cbb block packs them into one byte, the first lowest).</summary>
+        public byte[] RgbCode { get; set; }
+
         /// <summary>The points one driver chip drives; 0 when not given.</summary>
         public int OneChipDriverPointNum { get; set; }
 

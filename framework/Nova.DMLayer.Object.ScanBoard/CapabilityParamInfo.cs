@@ -94,5 +94,14 @@ namespace Nova.DMLayer.Object.ScanBoard
         public ushort OeScanExternTime { get; set; }
 
         public ushort OeRefExternTime { get; set; }
+
+        /// <summary>The GCLK phase (in DCLK units).</summary>
+        public uint GclkPhase { get; set; }
+
+        /// <summary>The points one driver chip drives.</summary>
+        public uint PointCountPerDriver { get; set; }
+
+        /// <summary>The GCLK high time (units of its cycle).</summary>
+        public uint GclkHigh { get; set; }
     }
 }

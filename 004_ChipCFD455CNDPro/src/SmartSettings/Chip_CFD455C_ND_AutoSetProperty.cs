@@ -34,7 +34,7 @@ namespace Chip_CFD455C_ND_Pro.SmartSettings
 
             SupportFrequency2_1.Chip_CFD455C_ND_Caculator caculator =
                 new SupportFrequency2_1.Chip_CFD455C_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 20);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 20f);
             receiverCard.ConstData.CapabilityParam.AddrExtend = 5;
             receiverCard.ConstData.CapabilityParam.PointCountPerDriver = 16 * 20;
             // Reassigned after UpdateCapability, so whatever that call computed for ShiftUnitCount
@@ -58,7 +58,7 @@ namespace Chip_CFD455C_ND_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterScanSetting(ReceiverCard receiverCard)
         {
             SupportFrequency2_1.Chip_CFD455C_ND_Caculator caculator = new SupportFrequency2_1.Chip_CFD455C_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 60);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60f);
             byte index = (byte) receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             // Here index - 1u is unsigned arithmetic, so a ScanType of 0 wraps to uint.MaxValue
             // instead of the 255 produced at setup.
@@ -69,7 +69,7 @@ namespace Chip_CFD455C_ND_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterDistributionFinish(ReceiverCard receiverCard)
         {
             SupportFrequency2_1.Chip_CFD455C_ND_Caculator caculator = new SupportFrequency2_1.Chip_CFD455C_ND_Caculator();
-            caculator.UpdateCapability(receiverCard, 60);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 60f);
             byte index = (byte) receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGBW, 0, 11, 6, index - 1u);
             // Gray depth is written as 14 minus GrayDepth; for example, a GrayDepth of 12 writes
@@ -87,7 +87,7 @@ namespace Chip_CFD455C_ND_Pro.SmartSettings
             SupportFrequency2_1.Chip_CFD455C_ND_Caculator caculator = new SupportFrequency2_1.Chip_CFD455C_ND_Caculator();
             // Rolling back uses 20, the setup value, instead of the 60 used after scan setting and
             // distribution.
-            caculator.UpdateCapability(receiverCard, 20);
+            caculator.UpdateCapability<ModuleChipType>(receiverCard, 20f);
             byte index = (byte) receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             WriteRegisterHelper.WriteReceiverRegister(receiverCard, RGBType.RGBW, 0, 11, 6, index - 1u);
         }

@@ -437,6 +437,19 @@ namespace Chip_CFD455C_ND_Pro.SupportFrequency2_1
             _isOpenLowGrayOptimize = (UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[1].VRed, 0, 0) == 1);  
         }
 
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
+        }
+
         public object UpdateCapability<T>(params object[] param)
         {
             try

@@ -77,5 +77,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver-chip group (DCLK, refresh split, PLL, brightness).
         /// </summary>
         Driver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (DCLK, brightness, multiplier and mixing).
+        /// </summary>
+        AdvancedParameters = PerformanceParam,
     }
 }

@@ -91,5 +91,13 @@ namespace ChipCommon.Interfaces
 
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
+
+        // The names CFD455C_ND writes: RGBW and D (a register common to the channels: scan, refresh
+        // split, gray depth) write every channel; VR and GreenEven (the fourth word: duties, low-gray
+        // optimisation) are the V channel.
+        RGBW = All,
+        D = All,
+        VR = V,
+        GreenEven = V,
     }
 }

@@ -62,6 +62,33 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         public virtual int RowChangPoint { get; set; }
 
         /// <summary>
+        /// Save the row blanking time, the control end point and the row change point to the card.
+        /// </summary>
+        protected void SaveRowBlankingTime()
+        {
+            if (_receiverCard != null)
+            {
+                _receiverCard.ConstData.CapabilityParam.BlankUintNumPerScan = (uint)RowBlankingTime;
+            }
+        }
+
+        protected void SaveCtrEndPoint()
+        {
+            if (_receiverCard != null)
+            {
+                _receiverCard.ConstData.CapabilityParam.CtrlEndPoint = (uint)CtrEndPoint;
+            }
+        }
+
+        protected void SaveRowChangPoint()
+        {
+            if (_receiverCard != null)
+            {
+                _receiverCard.ConstData.CapabilityParam.RowChangePoint = (uint)RowChangPoint;
+            }
+        }
+
+        /// <summary>
         /// Takes the preset's registers and frame rate and computes its capability.
         /// </summary>
         public virtual void Init(object chipTemp, List<Register> regs, AddFrequencyModel frequencyModel, bool isFirst = true)
