@@ -82,5 +82,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (DCLK, brightness, multiplier and mixing).
         /// </summary>
         AdvancedParameters = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
+        /// </summary>
+        Capability = PerformanceParam,
     }
 }

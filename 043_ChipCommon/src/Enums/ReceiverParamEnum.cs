@@ -119,6 +119,10 @@ namespace ChipCommon.Enums
         RowChangPointEndLab = RowChangPointEndLabCbb,
         DataTrueSamplePoint = DclkPhase,
         RefreshRate = FreAndBrightParam,
+        BlankingPoint = BlankTime,
+        DecodeLightUpStart = BalnkStartTime,
+        RowDataDecodeEnd = RowChangPointEndLabCbb,
+        RowSelectStatus = RowCtrlEnd,
 
         // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
         BlackTime = BlankTime,

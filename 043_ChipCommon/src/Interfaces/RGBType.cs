@@ -89,6 +89,13 @@ namespace ChipCommon.Interfaces
         Device = All,
         S = V,
 
+        // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
+        // together) and GB the colour channels; RG the V channel, where it keeps the preset's
+        // own choices (refresh split, custom rate, custom PLL), read back from V.
+        Str = RGB,
+        GB = RGB,
+        RG = V,
+
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
 
