@@ -13,8 +13,10 @@ namespace EmbeddedHardwareRobotics.Tests
     /// The driver-chip plug-in CFD455C_ND as ChipCommon's loader finds it in
     /// bin/Resource/ChipLib/Chip_CFD455C_ND_Dic/. Its chip and capability hold WPF members (pages,
     /// controls), and its register page's sends take the selected chip, so under Mono the tests run
-    /// its smart-setting steps, its calculator (through them) and its cbb helper.
+    /// its smart-setting steps, its calculator (through them) and its cbb helper. In the Device
+    /// collection with the other chip tests: the loader's assembly cache is the process's.
     /// </summary>
+    [Collection("Device")]
     public class ChipCFD455CNDProTests
     {
         private const string Ns = "Chip_CFD455C_ND_Pro.";
