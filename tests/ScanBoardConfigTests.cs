@@ -39,6 +39,8 @@ namespace EmbeddedHardwareRobotics.Tests
 
             public bool SendRequestWriteFile(PackageRequestWriteFile request) => _proxy.SendRequestWriteFile(request);
 
+            public bool SendRequestReadFile(PackageRequestReadFile request) => _proxy.SendRequestReadFile(request);
+
             public bool SendEndRequestSpecialPacke(SpecialPackageRequest request, out int rtn) => _proxy.SendEndRequestSpecialPacke(request, out rtn);
 
             public event ConnectEquipmentEventHandler CompleteConnectEquipment;

@@ -36,8 +36,10 @@ namespace Common.Log
         DebugInfo = Debug,
         Normal = Information,
         SystemError = Error,
+        critical = Fatal,
         NormalErr = Error,
         Low = Warning,
         Established = Error,
+        Serious = Error,
     }
 }

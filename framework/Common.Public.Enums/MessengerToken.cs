@@ -12,6 +12,9 @@ namespace Common.Public.Enums
         FrequencyChange,
         DCLK_Change = FrequencyChange,
 
+        /// <summary>The name ICND3065_ND gives the DCLK clock change (and with it the DCLK phase list) it announces.</summary>
+        KU_2021_80_SYNC_CBB = FrequencyChange,
+
         /// <summary>A capability value changed that the frame rates are recounted from (DCLK clock, efficiency).</summary>
         CapDataRecountFrequencyUpdate = 19,
 
@@ -20,5 +23,8 @@ namespace Common.Public.Enums
 
         /// <summary>A preset's registers changed: the receiving cards' parameters at its frame rate (float) are to be updated.</summary>
         UpdateScanboardParam,
+
+        /// <summary>The name ICND2153U gives the DCLK change (clock or edge mode) it tells the main page and window of.</summary>
+        MainAndWindow = FrequencyChange,
     }
 }

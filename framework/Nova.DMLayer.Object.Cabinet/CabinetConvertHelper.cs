@@ -206,7 +206,7 @@ namespace Nova.DMLayer.Object.Cabinet
                             Width = width,
                             Height = height,
                             ScanType = param.ScanCount,
-                            DriverChipType = param.DriverChipID,
+                            DriverChipType = (ChipType)param.DriverChipID,
                             DecType = (DecodeType)param.DecodeType,
                             DecodeTypePro = param.DecodeTypePro,
                         },
@@ -230,12 +230,17 @@ namespace Nova.DMLayer.Object.Cabinet
                 PixelCols = m.ModuleProperty.Width,
                 PixelRows = m.ModuleProperty.Height,
                 ScanType = (ModuleScanType)m.ModuleProperty.ScanType,
-                DriverChipType = m.ModuleProperty.DriverChipType,
+                DriverChipType = (int)m.ModuleProperty.DriverChipType,
                 DecodeChipType = (ModuleDecodeType)(int)m.ModuleProperty.DecType,
                 ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = m.DataGroup } },
             }).ToArray();
             cabinet.Width = cabinet.ModuleInfos.Max(m => m.OffsetX + m.PixelCols);
             cabinet.Height = cabinet.ModuleInfos.Max(m => m.OffsetY + m.PixelRows);
+            foreach (ModuleInfo module in cabinet.ModuleInfos)
+            {
+                module.PixelColsOfEnclosingRectangle = cabinet.Width;
+                module.PixelRowOfEnclosingRectangle = cabinet.Height;
+            }
             cabinet.PropertySet.WidthPixel = cabinet.Width;
             cabinet.PropertySet.HeightPixel = cabinet.Height;
             cabinet.ModuleDriverTypePro = irCabinet.ModuleListInCabinet[0].ModuleProperty.DecodeTypePro;

@@ -37,28 +37,31 @@ namespace Nova.Resource.Language
         }
 
         /// <summary>
-        /// Sets the texts of the control's children from the section named after the control: an
-        /// item's key is a child control's name. A missing file or section changes nothing.
+        /// Gives the window and the controls in it the texts of the section named after the window
+        /// (its Name): an item's key is a control's name; a control without an item keeps its text.
+        /// False, changing nothing, when the file or the section is not there.
         /// </summary>
-        public static void UpdateLanguage(string langFileName, System.Windows.Forms.Control control)
+        public static bool UpdateLanguage(string langFileName, System.Windows.Forms.Control window)
         {
             Hashtable table;
-            if (ReadLanguageResource(langFileName, control.Name, out table))
+            if (!ReadLanguageResource(langFileName, window.Name, out table))
             {
-                SetTexts(table, control);
+                return false;
             }
+            SetText(window, table);
+            return true;
         }
 
-        private static void SetTexts(Hashtable table, System.Windows.Forms.Control control)
+        private static void SetText(System.Windows.Forms.Control control, Hashtable table)
         {
+            string text = table[control.Name.ToLower()] as string;
+            if (text != null)
+            {
+                control.Text = text;
+            }
             foreach (System.Windows.Forms.Control child in control.Controls)
             {
-                string text = table[child.Name.ToLower()] as string;
-                if (text != null)
-                {
-                    child.Text = text;
-                }
-                SetTexts(table, child);
+                SetText(child, table);
             }
         }
     }

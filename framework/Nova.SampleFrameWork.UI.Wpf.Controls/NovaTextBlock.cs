@@ -17,6 +17,25 @@ namespace Nova.SampleFrameWork.UI.Wpf.Controls
         }
 
         /// <summary>
+        /// The width of the description column, and the unit shown after the value.
+        /// </summary>
+        public static readonly DependencyProperty DescWidthProperty = DependencyProperty.Register(nameof(DescWidth), typeof(GridLength), typeof(NovaTextBlock));
+
+        public GridLength DescWidth
+        {
+            get { return (GridLength)GetValue(DescWidthProperty); }
+            set { SetValue(DescWidthProperty, value); }
+        }
+
+        public static readonly DependencyProperty UnitProperty = DependencyProperty.Register(nameof(Unit), typeof(string), typeof(NovaTextBlock));
+
+        public string Unit
+        {
+            get { return (string)GetValue(UnitProperty); }
+            set { SetValue(UnitProperty, value); }
+        }
+
+        /// <summary>
         /// The tip shown beside the value (e.g. the formula it comes from).
         /// </summary>
         public static readonly DependencyProperty DescTipProperty = DependencyProperty.Register(nameof(DescTip), typeof(string), typeof(NovaTextBlock));

@@ -7,6 +7,8 @@ namespace SyveTra.GigabitSystem.Common
     {
         Sender,
         Receiver,
+        /// <summary>The MCTRL600 sending card.</summary>
+        MCTRL600 = Sender,
         /// <summary>The receiving card, as the scan-board code names it.</summary>
         ScanBoard = Receiver,
     }

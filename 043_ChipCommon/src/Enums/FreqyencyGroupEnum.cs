@@ -84,8 +84,58 @@ namespace ChipCommon.Enums
         AdvancedParameters = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
+        /// </summary>
+        Frequency = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the capability group (DCLK, refresh split, PLL, GCLK).
         /// </summary>
         Capability = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, brightness).
+        /// </summary>
+        显示采集参数 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its extended group (DCLK, refresh split, PLL, GCLK, line start, frame modes).
+        /// </summary>
+        ExtendGroup0 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK duty, GCLK, refresh, gray depth, brightness).
+        /// </summary>
+        CHIP = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the display group (DCLK, refresh split, PLL, GCLK, line start, brightness).
+        /// </summary>
+        DisplayPara = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Chip = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
+        /// </summary>
+        FREQUENCY_2 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK duty, PLL, GCLK, gray depth, brightness).
+        /// </summary>
+        Local = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
+        /// </summary>
+        ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
+        /// </summary>
+        FullRefresh = PerformanceParam,
     }
 }

@@ -124,10 +124,37 @@ namespace ChipCommon.Enums
         RowDataDecodeEnd = RowChangPointEndLabCbb,
         RowSelectStatus = RowCtrlEnd,
 
+        // The names DP3367S gives the parameters it updates or copies to every preset (the 3.0
+        // chip's comments number them 1, 9, 0 and 4, 5, 8, 6).
+        DClockWidth = DrivedDclkMode,
+        DotChangeTime = BlankTime,
+        memberDclkSelect = DclkClock,
+        membtrFrp = BrightEfficiency,
+        VisualDclkSelect_Frp = All,
+        globalDclkSelect = DrivedDclkMode,
+        globalBlankTime = BlankTime,
+        balnkStartTimecbb = BalnkStartTime,
+        rowChangPointEndLabCbb = RowChangPointEndLabCbb,
+        rowCtrlEndCbb = RowCtrlEnd,
+
         // The names DP3368_CBB gives the blanking and row parameters it copies to every preset.
         BlackTime = BlankTime,
         BlackTimeUint = BalnkStartTime,
         Reg3_7To0Name = RowChangPointEndLabCbb,
         Reg4_7To0Name = RowCtrlEnd,
+
+        // The names ICND2153U gives the parameters it copies to every preset, and IsDCLK the
+        // DCLK mode (single or double edge) it announces.
+        DCLK_MODE = DrivedDclkMode,
+        IsDCLK = DrivedDclkMode,
+        BLANK_TIME = BlankTime,
+        BLANK_STR_TIME = BalnkStartTime,
+        ROW_CHANGE_POINT_END_LAB = RowChangPointEndLabCbb,
+        ROW_CTRL_END = RowCtrlEnd,
+
+        // The names ICND3065_ND gives the blanking it copies to every preset and the DCLK phase
+        // (its list follows the DCLK clock) it announces.
+        DecBlankTime = BlankTime,
+        DCLKPHASE = DclkPhase,
     }
 }

@@ -89,6 +89,10 @@ namespace ChipCommon.Interfaces
         Device = All,
         S = V,
 
+        // C (common) writes a bit the colour channels share, such as CFD325E's open-circuit
+        // protection or ICND1069's test-gain switch: R, G and B (V keeps its own values).
+        C = RGB,
+
         // The names FM6565E_ND writes: Str (a field common to the colours: R, G and B change
         // together) and GB the colour channels; RG the V channel, where it keeps the preset's
         // own choices (refresh split, custom rate, custom PLL), read back from V.
@@ -106,5 +110,67 @@ namespace ChipCommon.Interfaces
         D = All,
         VR = V,
         GreenEven = V,
+
+        // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
+        // line settings the chip keeps beside its colour channels, read back from V.
+        Dea = V,
+
+        // Allchannel (ICND2069S's bad-point registers) writes the colour channels R, G and B.
+        Allchannel = RGB,
+
+        // WholeRegister (ICND2055_ND: a register common to the chip, such as the scan count and the
+        // failed-LED switch) writes every channel.
+        WholeRegister = All,
+
+        // Chip (ICND2153S_ND: a field common to the chip's colours, such as the scan count, the test
+        // gain and the failed-LED switch) writes the colour channels R, G and B; V keeps the
+        // correction gains and sync flags.
+        Chip = RGB,
+
+        // Other (ICND2165_ND: a field common to the chip, such as the scan count, the test gain,
+        // the display mode and the failed-LED switch) writes the colour channels R, G and B; V
+        // keeps the correction gains and sync flags.
+        Other = RGB,
+
+        // The names C8485 writes: END (past the last channel) for a register common to the
+        // channels, which every channel takes, and TableRegisters for the colour channels of its
+        // register table.
+        END = All,
+        TableRegisters = RGB,
+
+        // The names ICND2153U writes: outs the chip's fields in the colour channels R, G and B (P,
+        // M, GCLKs a part, refresh count); OUT000 and W the V channel, where it keeps the preset's
+        // own choices (refresh split, custom PLL, DCLK edge), correction gains and sync flags.
+        outs = RGB,
+        OUT000 = V,
+        W = V,
+
+        // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
+        // chip settings its panel keeps beside the colour channels, read back from V.
+        Index = V,
+
+        // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
+        // current and the low-power mode) writes the colour channels R, G and B, read back from R;
+        // Err is the V channel, where it keeps the low-power gains and their reference current.
+        X = RGB,
+        Err = V,
+
+        // The names SM16330 writes: CommonStartSwipPoint a field common to the colours (in RGB
+        // mode a colour's own register) in R, G and B; Site the V channel, where it keeps the
+        // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
+        CommonStartSwipPoint = RGB,
+        Site = V,
+
+        // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
+        // the V channel, where its pages keep their own choices (DCLK unit and duty, gain sync,
+        // custom PLL); AllReg, Mbi5041 and Green_Vreg a field common to the chip's colours (scan
+        // count, gray depth, PLL, cabinet reset, failed-LED switch), read back from R: R, G and B.
+        RedReg = R,
+        GreenReg = G,
+        BlueReg = B,
+        Red_Vreg = V,
+        AllReg = RGB,
+        Mbi5041 = RGB,
+        Green_Vreg = RGB,
     }
 }
