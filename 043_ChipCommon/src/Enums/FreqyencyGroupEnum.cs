@@ -79,6 +79,11 @@ namespace ChipCommon.Enums
         Driver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the performance group (DCLK, brightness, multiplier and mixing).
+        /// </summary>
+        AdvancedParameters = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
         /// </summary>
         Frequency = PerformanceParam,

@@ -103,6 +103,14 @@ namespace ChipCommon.Interfaces
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
 
+        // The names CFD455C_ND writes: RGBW and D (a register common to the channels: scan, refresh
+        // split, gray depth) write every channel; VR and GreenEven (the fourth word: duties, low-gray
+        // optimisation) are the V channel.
+        RGBW = All,
+        D = All,
+        VR = V,
+        GreenEven = V,
+
         // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
         // line settings the chip keeps beside its colour channels, read back from V.
         Dea = V,
