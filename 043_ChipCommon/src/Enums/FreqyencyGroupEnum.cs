@@ -79,6 +79,11 @@ namespace ChipCommon.Enums
         Driver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the performance group (DCLK, brightness, multiplier and mixing).
+        /// </summary>
+        AdvancedParameters = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
         /// </summary>
         Frequency = PerformanceParam,
@@ -112,5 +117,35 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the chip group (DCLK, refresh split, PLL, line start, brightness).
         /// </summary>
         Chip = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the default frequency group (DCLK and GCLK clocks, gray depth, refresh, brightness).
+        /// </summary>
+        DEFAULTFREQ = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Group2 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
+        /// </summary>
+        FREQUENCY_2 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK duty, PLL, GCLK, gray depth, brightness).
+        /// </summary>
+        Local = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
+        /// </summary>
+        ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
+        /// </summary>
+        FullRefresh = PerformanceParam,
     }
 }

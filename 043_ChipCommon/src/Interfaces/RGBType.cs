@@ -103,6 +103,14 @@ namespace ChipCommon.Interfaces
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
 
+        // The names CFD455C_ND writes: RGBW and D (a register common to the channels: scan, refresh
+        // split, gray depth) write every channel; VR and GreenEven (the fourth word: duties, low-gray
+        // optimisation) are the V channel.
+        RGBW = All,
+        D = All,
+        VR = V,
+        GreenEven = V,
+
         // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
         // line settings the chip keeps beside its colour channels, read back from V.
         Dea = V,
@@ -140,5 +148,42 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // GCLK_CLK_INPUT (MBI5251_ND: a field common to the chip's colours, such as the scan count,
+        // the refresh split, the gray mode and the failed-LED switch) writes the colour channels R, G
+        // and B, where it is read back from R; V keeps the current gains.
+        GCLK_CLK_INPUT = RGB,
+
+        // The names ICND3069_ND writes: Whole a register common to the chip (test gain switch,
+        // refresh mode) on every channel; Others a setting common to the colours (Iref, bad-point
+        // and hot-swap switches, stripe improvement) on R, G and B; SynEnable the gain sync
+        // switch its panel keeps in the V channel, read back from V.
+        Whole = All,
+        Others = RGB,
+        SynEnable = V,
+
+        // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
+        // current and the low-power mode) writes the colour channels R, G and B, read back from R;
+        // Err is the V channel, where it keeps the low-power gains and their reference current.
+        X = RGB,
+        Err = V,
+
+        // The names SM16330 writes: CommonStartSwipPoint a field common to the colours (in RGB
+        // mode a colour's own register) in R, G and B; Site the V channel, where it keeps the
+        // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
+        CommonStartSwipPoint = RGB,
+        Site = V,
+
+        // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
+        // the V channel, where its pages keep their own choices (DCLK unit and duty, gain sync,
+        // custom PLL); AllReg, Mbi5041 and Green_Vreg a field common to the chip's colours (scan
+        // count, gray depth, PLL, cabinet reset, failed-LED switch), read back from R: R, G and B.
+        RedReg = R,
+        GreenReg = G,
+        BlueReg = B,
+        Red_Vreg = V,
+        AllReg = RGB,
+        Mbi5041 = RGB,
+        Green_Vreg = RGB,
     }
 }
