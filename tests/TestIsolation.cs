@@ -31,8 +31,8 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         /// <summary>
-        /// Closes every window still open, one at a time and the newest first, and waits for the
-        /// UI threads to end; throws naming what would not close. One at a time: a window closed
+        /// Closes every window still open (on its own thread), one at a time and the newest first,
+        /// and waits for the UI threads to end; throws naming what would not close. One at a time: a window closed
         /// while a box it opened is still up closes inside the box's modal loop, which then takes
         /// the thread's quit for its own, and the thread's message loop runs on with no window.
         /// </summary>
@@ -48,10 +48,12 @@ namespace EmbeddedHardwareRobotics.Tests
                 {
                     try
                     {
-                        if (newest.IsHandleCreated)
+                        if (!newest.IsHandleCreated)
+                            newest.Dispose();
+                        else if (newest.InvokeRequired)
                             newest.BeginInvoke((Action)newest.Close);
                         else
-                            newest.Dispose();
+                            newest.Close();   // a window of the test's own thread, which pumps no messages now
                     }
                     catch (InvalidOperationException)
                     {

@@ -51,11 +51,16 @@ namespace SyveTra.Message.Client
                 request.ScanBoardAddr, request.Address, request.Data) > 0);
         }
 
+        /// <summary>The file is taken as it is when asked: the caller may write the next one at once.</summary>
         public bool SendRequestWriteFile(PackageRequestWriteFile request)
         {
-            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
-                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
-                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
+            if (request == null)
+            {
+                return false;
+            }
+            byte[] data = File.Exists(request.FileNameWithPath) ? File.ReadAllBytes(request.FileNameWithPath) : null;
+            return Answer(request, kind => data != null
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address, data) > 0);
         }
 
         /// <summary>Reads the card's bytes into the request's file (its folder made when missing).</summary>
@@ -70,7 +75,18 @@ namespace SyveTra.Message.Client
                     return false;
                 }
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(request.FileNameWithPath.Replace('\\', Path.DirectorySeparatorChar))));
-                File.WriteAllBytes(request.FileNameWithPath, data);
+                // Written beside it and moved into place, as the caller may be writing the same
+                // file at this moment (a real link answers later than this stand-in does).
+                string part = request.FileNameWithPath + ".part";
+                File.WriteAllBytes(part, data);
+                try
+                {
+                    File.Replace(part, request.FileNameWithPath, null);
+                }
+                catch (FileNotFoundException)
+                {
+                    File.Move(part, request.FileNameWithPath);
+                }
                 return true;
             });
         }
