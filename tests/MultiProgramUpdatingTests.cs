@@ -193,7 +193,13 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(new[] { "X_V1.0.0.3", "X_V1.0.0.0", "X_V2.0.0.1" },
                 common.SortVersion(new List<string> { "X_V1.0.0.3", "X_V2.0.0.1", "X_V1.0.0.0" }));
 
-            // One-byte chips need their DLL; two-byte chips are kept.
+            // One-byte chips need their DLL; two-byte chips are kept. The chip loader reads every
+            // type of the loaded assemblies: in an AppDomain of its own (TestIsolation.cs).
+            OwnDomain.Run(DropsOneByteChipsWithoutADll);
+        }
+
+        private static void DropsOneByteChipsWithoutADll()
+        {
             var chips = new List<ChipSource> { new ChipSource { ChipType = (ChipType)0x21 }, new ChipSource { ChipType = (ChipType)0x22 },
                 new ChipSource { ChipType = (ChipType)0x150 } };
             new IcSelect().RemoveChipWithoutDll(chips);

@@ -147,6 +147,52 @@ namespace EmbeddedHardwareRobotics.Tests
         }
     }
 
+    /// <summary>
+    /// A step of a test run in an AppDomain of its own (the same folder and configuration), which
+    /// is unloaded after it. For a step that makes Mono load every type of the loaded assemblies
+    /// (a chip loader's Assembly.GetTypes()): a type Mono fails to load there stays failed for
+    /// the rest of its AppDomain, and the chip plug-ins' view models would fail in the later tests.
+    /// </summary>
+    public static class OwnDomain
+    {
+        public static void Run(Action step)
+        {
+            AppDomain domain = AppDomain.CreateDomain(step.Method.Name, null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(new Step(step).Run);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>The step, taken to the other AppDomain; its failure comes back as text (an assertion's exception does not cross).</summary>
+        [Serializable]
+        private sealed class Step
+        {
+            private readonly Action _step;
+
+            public Step(Action step)
+            {
+                _step = step;
+            }
+
+            public void Run()
+            {
+                try
+                {
+                    _step();
+                }
+                catch (Exception e)
+                {
+                    throw new InvalidOperationException(e.ToString());
+                }
+            }
+        }
+    }
+
     /// <summary>After each test (TestAssembly.cs puts it on the assembly): the windows it left open are closed and its UI threads ended.</summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed class EndUiThreadsAttribute : BeforeAfterTestAttribute
