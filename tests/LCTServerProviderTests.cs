@@ -155,7 +155,9 @@ namespace EmbeddedHardwareRobotics.Tests
 
                 dialog.Invoke((Action)(() => autoDetect.Checked = false));
                 dialog.Invoke(ok);
-                Assert.NotNull(WaitFor(() => SysConfig.Load().Detect_second == 5 ? "saved" : null));
+                // The window saves the settings once the dialog has returned, then lets it go.
+                Assert.NotNull(WaitFor(() => dialog.IsDisposed ? "saved" : null));
+                Assert.Equal(5, SysConfig.Load().Detect_second);
                 Assert.False(SysConfig.Load().IsAutoDetectController);
             });
         }
