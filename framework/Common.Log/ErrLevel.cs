@@ -41,5 +41,7 @@ namespace Common.Log
         Low = Warning,
         Established = Error,
         Serious = Error,
+        Critical = Fatal,
+        ErrFile = Error,
     }
 }

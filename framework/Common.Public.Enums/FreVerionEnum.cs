@@ -64,6 +64,9 @@ namespace Common.Public.Enums
         // The name CFD455C_ND's register page gives the frame-change chips.
         GSLSR = FramChange,
 
+        // The name MBI5253NewB_ND's register page gives the frame-change chips.
+        V230_Fram_Vsync = FramChange,
+
         // The same versions under the names the loader and the plug-ins give them.
         VS1 = Frequent_5120,
         Old = Frequent_5120,

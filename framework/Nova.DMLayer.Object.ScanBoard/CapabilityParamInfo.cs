@@ -118,6 +118,14 @@ namespace Nova.DMLayer.Object.ScanBoard
         /// <summary>Whether the LEDs light from the first gray level.</summary>
         public bool LightFrom1stGrayEnable { get; set; }
 
+        /// <summary>The GCLK extensions of a scan line (high and low part, in GCLK clocks) and the
+        /// low-gray compensation of the first GCLKs, as the chip's registers hold them.</summary>
+        public uint GradualTransitionOptimizationH { get; set; }
+
+        public uint GradualTransitionOptimizationL { get; set; }
+
+        public uint LowAshCompensationOne { get; set; }
+
         /// <summary>The points one driver chip drives.</summary>
     }
 }

@@ -973,8 +973,8 @@ namespace Chip_MBI5253NewB_ND_Pro.SupportFrequency
 
         public void SetControlRed()
         {
-            var dp = Nova.PDLayer.Plugins.ChipCommon.Helper.ExpandHelper.FindFrequencyControl("DclkClock", ChipCommon.Enums.FreqyencyGroupEnum.Clock) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaComboBox;
-            var Gclkfreq = Nova.PDLayer.Plugins.ChipCommon.Helper.ExpandHelper.FindFrequencyControl("GclkFreq", ChipCommon.Enums.FreqyencyGroupEnum.Clock) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaComboBox;
+            var dp = Nova.PDLayer.Plugins.ChipCommon.ExpandHelper.FindFrequencyControl("DclkClock", ChipCommon.Enums.FreqyencyGroupEnum.Clock) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaComboBox;
+            var Gclkfreq = Nova.PDLayer.Plugins.ChipCommon.ExpandHelper.FindFrequencyControl("GclkFreq", ChipCommon.Enums.FreqyencyGroupEnum.Clock) as Nova.SampleFrameWork.UI.Wpf.Controls.NovaComboBox;
             if (GclkFreq == null || DclkClock == null || dp == null || Gclkfreq == null || _receiverCard == null || FrequencyModel == null)
                 return;
 

@@ -147,5 +147,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
         /// </summary>
         FullRefresh = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the clock group (DCLK and GCLK clocks, gray depth, refresh, brightness).
+        /// </summary>
+        Clock = PerformanceParam,
     }
 }

@@ -185,5 +185,10 @@ namespace ChipCommon.Interfaces
         AllReg = RGB,
         Mbi5041 = RGB,
         Green_Vreg = RGB,
+
+        // AllSame (MBI5253NewB_ND's timing page) writes a register common to the chip (gray depth,
+        // refresh and GCLK multipliers, coupling level) on every channel, as its register panel
+        // writes the same bits with All.
+        AllSame = All,
     }
 }

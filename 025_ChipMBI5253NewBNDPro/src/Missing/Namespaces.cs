@@ -1,0 +1,2 @@
+// Namespaces the part's files name in a using line but take no type from.
+namespace Nova.PDLayer.Plugins.ChipCommon.Model { }
