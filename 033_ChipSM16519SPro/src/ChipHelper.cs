@@ -125,7 +125,7 @@ namespace Chip_SM16519S_Pro
                 data[163] = (byte)receiverCard.ConstData.CapabilityParam.OeRefExternTime;
                 // For example, ShiftUnitCount 10 gives 46+70=116. The value is masked to 15 bits
                 // and then bit 15 is set, so addr=0x8074, data[179]=0x74 and data[180]=0x80.
-                int sOe = ((46 + (receiverCard.ConstData.CapabilityParam.ShiftUnitCount * 7)) & 0x7fff);
+                int sOe = (int)((46 + (receiverCard.ConstData.CapabilityParam.ShiftUnitCount * 7)) & 0x7fff);
                 int addr = sOe | 0x8000;
                 data[168] = 16;
                 data[179] = (byte)addr;

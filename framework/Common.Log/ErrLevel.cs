@@ -41,5 +41,6 @@ namespace Common.Log
         Low = Warning,
         Established = Error,
         Serious = Error,
+        errcomunication = Error,
     }
 }

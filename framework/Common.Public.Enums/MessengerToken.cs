@@ -26,5 +26,9 @@ namespace Common.Public.Enums
 
         /// <summary>The name ICND2153U gives the DCLK change (clock or edge mode) it tells the main page and window of.</summary>
         MainAndWindow = FrequencyChange,
+
+        /// <summary>The names SM16519S gives the DCLK edge-mode change and the efficiency change it announces.</summary>
+        DrivedDclkMode = FrequencyChange,
+        BrightnessEfficiency = CapDataRecountFrequencyUpdate,
     }
 }

@@ -46,5 +46,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
         WS2816C32 = SD32,
+
+        /// <summary>The 237_128 module board, as SM16519S names the 32-group drive (three times the shift units).</summary>
+        Type237_128 = SD32,
     }
 }

@@ -3659,6 +3659,10 @@ namespace Chip_SM16519S_Pro.ExtendProperties
             }
         }
 
+        public void UpdateDataFromRecvcard()
+        {
+        }
+
         #endregion
 
         #region 电流增益接口

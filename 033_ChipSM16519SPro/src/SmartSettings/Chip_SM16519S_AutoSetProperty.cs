@@ -32,7 +32,7 @@ namespace Chip_SM16519S_Pro.SmartSettings
             Chip_SM16519S_Pro.SupportFrequency2_1.Chip_SM16519S_Caculator sm = new Chip_SM16519S_Caculator();
             // The capability must be computed before the register writes below, because they read
             // LittleRefNumPerVs and LittlePeriodCount from this calculator.
-            sm.UpdateCapability<ModuleChipType>(receiverCard, 20, false);
+            sm.UpdateCapability<ModuleChipType>(receiverCard, 20f, false);
 
             receiverCard.ConstData.CapabilityParam.AddrExtend = 0x05;
             receiverCard.ConstData.CapabilityParam.PointCountPerDriver = 320;
@@ -42,8 +42,8 @@ namespace Chip_SM16519S_Pro.SmartSettings
 
             // Register 0x1 holds the refresh count per VS and register 0x21 the period count, each
             // written over bits 7 to 0.
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, sm.LittleRefNumPerVs);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, sm.LittlePeriodCount);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, (uint)sm.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, (uint)sm.LittlePeriodCount);
 
 
             //扫描方式 写到芯片
@@ -60,9 +60,9 @@ namespace Chip_SM16519S_Pro.SmartSettings
             Chip_SM16519S_Pro.SupportFrequency2_1.Chip_SM16519S_Caculator sm = new Chip_SM16519S_Caculator();
             // These steps pass 60 to the calculator while filling modules and returning to scan
             // setting pass 20; the three register writes are otherwise the same.
-            sm.UpdateCapability<bool>(receiverCard, 60, false);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, sm.LittleRefNumPerVs);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, sm.LittlePeriodCount);
+            sm.UpdateCapability<bool>(receiverCard, 60f, false);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, (uint)sm.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, (uint)sm.LittlePeriodCount);
 
             //扫描方式 写到芯片
             byte scanid = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
@@ -73,9 +73,9 @@ namespace Chip_SM16519S_Pro.SmartSettings
         public static bool UpdateScanBoardParamAfterDistributionFinish(ReceiverCard receiverCard)
         {
             Chip_SM16519S_Pro.SupportFrequency2_1.Chip_SM16519S_Caculator sm = new Chip_SM16519S_Caculator();
-            sm.UpdateCapability<bool>(receiverCard, 60, false);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, sm.LittleRefNumPerVs);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, sm.LittlePeriodCount);
+            sm.UpdateCapability<bool>(receiverCard, 60f, false);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, (uint)sm.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, (uint)sm.LittlePeriodCount);
 
             //扫描方式 写到芯片
             byte scanid = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
@@ -89,9 +89,9 @@ namespace Chip_SM16519S_Pro.SmartSettings
         public static void UpdateScanParamBeforeReturnScanSetting(ReceiverCard receiverCard)
         {
             Chip_SM16519S_Pro.SupportFrequency2_1.Chip_SM16519S_Caculator sm = new Chip_SM16519S_Caculator();
-            sm.UpdateCapability<bool>(receiverCard, 20, false);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, sm.LittleRefNumPerVs);
-            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, sm.LittlePeriodCount);
+            sm.UpdateCapability<bool>(receiverCard, 20f, false);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x1, 7, 0, (uint)sm.LittleRefNumPerVs);
+            ChipCommon.Helper.WriteRegisterHelper.WriteReceiverRegister(receiverCard, ChipCommon.Interfaces.RGBType.RGB, 0x21, 7, 0, (uint)sm.LittlePeriodCount);
 
             //扫描方式 写到芯片
             byte scanid = (byte)receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;

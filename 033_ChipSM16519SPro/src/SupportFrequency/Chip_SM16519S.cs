@@ -30,7 +30,7 @@ namespace Chip_SM16519S_Pro.SupportFrequency
         /// <summary>
         /// 接收卡
         /// </summary>
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = Nova.DMLayer.Object.CommonConstValue.Instance.ReceiverCardInstance;
 
         /// <summary>
         /// This reports 2.0 while the plugin attribute declares Version2_1.

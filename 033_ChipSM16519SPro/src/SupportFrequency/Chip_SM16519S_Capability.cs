@@ -22,6 +22,7 @@ using Chip_SM16519S_Pro.SupportFrequency2_1;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Attributes;
+using KeyAndValue = ChipCommon.Model.KeyAndValue;
 
 
 namespace Chip_SM16519S_Pro.SupportFrequency

@@ -357,6 +357,19 @@ namespace Chip_SM16519S_Pro.SupportFrequency2_1
         }
 
         /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
+        }
+
+        /// <summary>
         /// G时钟频率 [20190220]
         /// </summary>
         /// <param name="dclkFreq"></param>

@@ -122,5 +122,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives its page's group (DCLK duty, PLL, GCLK, gray depth, brightness).
         /// </summary>
         Local = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK, PLL P, GCLK, low-gray refresh, brightness).
+        /// </summary>
+        FreqGroup = PerformanceParam,
     }
 }

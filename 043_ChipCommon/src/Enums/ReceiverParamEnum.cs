@@ -156,5 +156,12 @@ namespace ChipCommon.Enums
         // (its list follows the DCLK clock) it announces.
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
+
+        // The names SM16519S gives the row parameters it copies to every preset and the DCLK clock
+        // and brightness efficiency it announces.
+        RowChangPointEndLabTime = RowChangPointEndLabCbb,
+        RowCtrlEndTime = RowCtrlEnd,
+        Dclkfreq = DclkClock,
+        BrightnessEfficiency = BrightEfficiency,
     }
 }

@@ -117,5 +117,12 @@ namespace ChipCommon.Enums
         InitParam = Init,
         LUTChangeing = Gamma,
         AddItem = MaxBright,
+
+        // The names SM16519S gives the same steps (the arms of its InitParam that DP3370S has).
+        OnLineDetect = TransferSetting,
+        Monitor = ScanSetting,
+        ReadFile = Distribution,
+        ConnectMoniotrUpdate = Gamma,
+        SaveFile = MaxBright,
     }
 }

@@ -152,5 +152,15 @@ namespace ChipCommon.Interfaces
         // colour-order row, the RGB-mode flag and the bad-point level, read back from V.
         CommonStartSwipPoint = RGB,
         Site = V,
+
+        // The names SM16519S writes: RedChannel, GreenChannel, BlueChannel and VChannel one
+        // channel, RGBChannel the colour channels R, G and B; CurrentGain the V channel, where it
+        // keeps the gain sync flags and the bad-point gains, read back from V.
+        RedChannel = R,
+        GreenChannel = G,
+        BlueChannel = B,
+        VChannel = V,
+        RGBChannel = RGB,
+        CurrentGain = V,
     }
 }
