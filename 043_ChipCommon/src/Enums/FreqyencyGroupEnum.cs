@@ -139,6 +139,11 @@ namespace ChipCommon.Enums
         Local = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK, PLL P, GCLK, low-gray refresh, brightness).
+        /// </summary>
+        FreqGroup = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,

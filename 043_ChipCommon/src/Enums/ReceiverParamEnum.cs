@@ -162,6 +162,13 @@ namespace ChipCommon.Enums
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
 
+        // The names SM16519S gives the row parameters it copies to every preset and the DCLK clock
+        // and brightness efficiency it announces.
+        RowChangPointEndLabTime = RowChangPointEndLabCbb,
+        RowCtrlEndTime = RowCtrlEnd,
+        Dclkfreq = DclkClock,
+        BrightnessEfficiency = BrightEfficiency,
+
         // The names MBI5251_ND gives the blanking and row parameters it copies to every preset.
         BlankStartTime = BalnkStartTime,
         RowChangePointEndLabWidth = RowChangPointEndLabCbb,

@@ -174,6 +174,16 @@ namespace ChipCommon.Interfaces
         CommonStartSwipPoint = RGB,
         Site = V,
 
+        // The names SM16519S writes: RedChannel, GreenChannel, BlueChannel and VChannel one
+        // channel, RGBChannel the colour channels R, G and B; CurrentGain the V channel, where it
+        // keeps the gain sync flags and the bad-point gains, read back from V.
+        RedChannel = R,
+        GreenChannel = G,
+        BlueChannel = B,
+        VChannel = V,
+        RGBChannel = RGB,
+        CurrentGain = V,
+
         // The names MBI5264_ND writes: RedReg, GreenReg and BlueReg one colour channel each, Red_Vreg
         // the V channel, where its pages keep their own choices (DCLK unit and duty, gain sync,
         // custom PLL); AllReg, Mbi5041 and Green_Vreg a field common to the chip's colours (scan
