@@ -46,5 +46,12 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
         WS2816C32 = SD32,
+
+        /// <summary>Modules driven by these chips, which SM16380SH_ND sets up or refuses scan types for.</summary>
+        IC_SM16159,
+        IC_SM16158SH,
+        IC_DP76920,
+        IC_SM16163,
+        IC_SM16163S,
     }
 }

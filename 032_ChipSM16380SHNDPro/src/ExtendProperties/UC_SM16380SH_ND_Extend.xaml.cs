@@ -1,4 +1,3 @@
-using Chip_SM16380SH_ND_Pro.ViewModel;
 using System.Windows.Controls;
 
 namespace Chip_SM16380SH_ND_Pro.ExtendProperties

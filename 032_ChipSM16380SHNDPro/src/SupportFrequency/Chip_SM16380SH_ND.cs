@@ -41,7 +41,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
     public class Chip_SM16380SH_ND : ChipAbstract2<Chip_SM16380SH_ND_Capability>, ICommunication2,IConvertChipReadDataFromScanBoard,ICommonCbbInterface
     {
         #region Private Properties
-        private ReceiverCard _receiverCard;
+        private ReceiverCard _receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
         private int m_blackField = 0;
         #endregion
 
@@ -62,7 +62,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
             {
                 if (_receiverCard != null && _receiverCard.ConstData != null && _receiverCard.ConstData.CapabilityParam !=null)
                 {
-                    m_blackField = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet; 
+                    m_blackField = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet; 
                 }
                 return m_blackField;
             }
@@ -550,7 +550,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
             {
                 // This reads from _receiverCard, not from the card passed in, even though the null
                 // checks are on the passed card.
-                Blackfield = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+                Blackfield = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
             }
         }
         public override void SaveRegisterDataToReceiver(ReceiverCard receiverCard, int selectIndex = -1)
@@ -727,7 +727,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
         {
             try
             {
-                if (ConstValue.Instance.IsEditing)
+                if (Common.Params.ConstValue.Instance.IsEditing)
                 {
                     return;
                 }
@@ -740,7 +740,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
                             CardParam.ForEach(x => x.BlankTime = CardParam[SelectIndex].BlankTime);
                             break;
                         }
-                    case ReceiverParamEnum.BlankTime:
+                    case ReceiverParamEnum.BalnkStartTime:
                         {
                             CardParam.ForEach(x => x.BalnkStartTimecbb = CardParam[SelectIndex].BalnkStartTimecbb);
                             break;
@@ -807,7 +807,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
             _receiverCard.ConstData.CapabilityParam.GrayDepth = (uint)caculator.GetGrayDepth(_receiverCard);
 
             //寄存器读取的数据不正确 需要重新计算 不应该仅仅读取寄存器里面的数据 
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)caculator.GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)caculator.GetTotalGclkUnitNumPerScan();
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint)caculator.GetTotalUnitNumPerSubfield();
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = caculator.GetBrightEfficiency();
 

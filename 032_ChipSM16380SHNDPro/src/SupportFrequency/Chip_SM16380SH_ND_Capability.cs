@@ -1261,7 +1261,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
             BrightEfficiency = (decimal)(receiverCard.ConstData.CapabilityParam.BrightEfficiency * 100.0f);
             GrayDepth = (int)(receiverCard.ConstData.CapabilityParam.GrayDepth);
 
-            int blankOptPreStep1 = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
+            int blankOptPreStep1 = (int)_receiverCard.ConstData.CapabilityParam.BlankOptPreSet;
             uint shiftUnitCount = _receiverCard.ConstData.CapabilityParam.ShiftUnitCount;
             int scanType = (int)_receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             // Recommended DCLK in MHz: the frame time in ns (1000/vsFreq ms, less BlankOptPreSet

@@ -127,5 +127,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK clock and duty, GCLK, brightness).
+        /// </summary>
+        LedSetAndRgb0 = PerformanceParam,
     }
 }

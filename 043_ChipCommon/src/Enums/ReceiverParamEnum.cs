@@ -156,5 +156,10 @@ namespace ChipCommon.Enums
         // (its list follows the DCLK clock) it announces.
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
+
+        // The names SM16380SH_ND gives the blanking and row parameters it copies to every preset.
+        ShiftTime = BlankTime,
+        ShiftRef = RowChangPointEndLabCbb,
+        ShiftStart = RowCtrlEnd,
     }
 }

@@ -117,5 +117,12 @@ namespace ChipCommon.Enums
         InitParam = Init,
         LUTChangeing = Gamma,
         AddItem = MaxBright,
+
+        // The names SM16380SH_ND gives the same steps (the arms of its InitParam that DP3370S has).
+        LayoutStateChanageToScanSetting = TransferSetting,
+        ScanSettingStateChanageToLayOut = ScanSetting,
+        LayoutStateChanageToAutoSet = Distribution,
+        AutoSerSateChanageToLayout = Gamma,
+        ScanSettingToDisPlayStateChanaged = MaxBright,
     }
 }

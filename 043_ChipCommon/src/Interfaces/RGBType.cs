@@ -164,5 +164,12 @@ namespace ChipCommon.Interfaces
         AllReg = RGB,
         Mbi5041 = RGB,
         Green_Vreg = RGB,
+
+        // The names SM16380SH_ND writes: ShortEffect a switch common to the chip's colours
+        // (open-circuit protection, standby, dynamic save), read back from R: R, G and B;
+        // VBit the V channel; VRedGreenBlue (its bad-point and power-on rows) the colour channels.
+        ShortEffect = RGB,
+        VBit = V,
+        VRedGreenBlue = RGB,
     }
 }
