@@ -79,6 +79,11 @@ namespace ChipCommon.Enums
         Driver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the performance group (DCLK, brightness, multiplier and mixing).
+        /// </summary>
+        AdvancedParameters = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the frequency group (DCLK duty, GCLK, refresh, PMN, gray depth, brightness).
         /// </summary>
         Frequency = PerformanceParam,
@@ -114,6 +119,16 @@ namespace ChipCommon.Enums
         Chip = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives the default frequency group (DCLK and GCLK clocks, gray depth, refresh, brightness).
+        /// </summary>
+        DEFAULTFREQ = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the group (DCLK, refresh split, PLL, line start, brightness).
+        /// </summary>
+        Group2 = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives its frequency group (DCLK and GCLK duty, refresh count, refresh split).
         /// </summary>
         FREQUENCY_2 = PerformanceParam,
@@ -132,5 +147,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives its page's group (DCLK clock and duty, GCLK, brightness).
         /// </summary>
         LedSetAndRgb0 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
+        /// </summary>
+        FullRefresh = PerformanceParam,
     }
 }
