@@ -740,7 +740,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
                             CardParam.ForEach(x => x.BlankTime = CardParam[SelectIndex].BlankTime);
                             break;
                         }
-                    case ReceiverParamEnum.BalnkStartTime:
+                    case ReceiverParamEnum.BlankTime:
                         {
                             CardParam.ForEach(x => x.BalnkStartTimecbb = CardParam[SelectIndex].BalnkStartTimecbb);
                             break;

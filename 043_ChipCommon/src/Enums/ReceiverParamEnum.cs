@@ -101,6 +101,12 @@ namespace ChipCommon.Enums
         /// </summary>
         Scan,
 
+        /// <summary>
+        /// SM16380SH_ND's shift time (it copies the presets' BlankTime under it, and their blank
+        /// start under BlankTime).
+        /// </summary>
+        ShiftTime,
+
         // The names the chip plug-ins give the members above.
         DclkDuty = DclkDcuty,
         RowCtrlEndCbb = RowCtrlEnd,
@@ -162,8 +168,7 @@ namespace ChipCommon.Enums
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
 
-        // The names SM16380SH_ND gives the blanking and row parameters it copies to every preset.
-        ShiftTime = BlankTime,
+        // The names SM16380SH_ND gives the row parameters it copies to every preset.
         ShiftRef = RowChangPointEndLabCbb,
         ShiftStart = RowCtrlEnd,
 
