@@ -52,5 +52,12 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The 237_128 module board, as SM16519S names the 32-group drive (three times the shift units).</summary>
         Type237_128 = SD32,
+
+        /// <summary>Modules driven by these chips, which SM16380SH_ND sets up or refuses scan types for.</summary>
+        IC_SM16159,
+        IC_SM16158SH,
+        IC_DP76920,
+        IC_SM16163,
+        IC_SM16163S,
     }
 }

@@ -149,6 +149,11 @@ namespace ChipCommon.Enums
         ThirdDriver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK clock and duty, GCLK, brightness).
+        /// </summary>
+        LedSetAndRgb0 = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
         /// </summary>
         FullRefresh = PerformanceParam,

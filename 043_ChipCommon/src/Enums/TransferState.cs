@@ -129,5 +129,12 @@ namespace ChipCommon.Enums
         ReadFile = Distribution,
         ConnectMoniotrUpdate = Gamma,
         SaveFile = MaxBright,
+
+        // The names SM16380SH_ND gives the same steps (the arms of its InitParam that DP3370S has).
+        LayoutStateChanageToScanSetting = TransferSetting,
+        ScanSettingStateChanageToLayOut = ScanSetting,
+        LayoutStateChanageToAutoSet = Distribution,
+        AutoSerSateChanageToLayout = Gamma,
+        ScanSettingToDisPlayStateChanaged = MaxBright,
     }
 }
