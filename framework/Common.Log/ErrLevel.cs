@@ -43,5 +43,6 @@ namespace Common.Log
         Serious = Error,
         Critical = Fatal,
         ErrFile = Error,
+        errcomunication = Error,
     }
 }

@@ -139,9 +139,19 @@ namespace ChipCommon.Enums
         Local = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK, PLL P, GCLK, low-gray refresh, brightness).
+        /// </summary>
+        FreqGroup = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK clock and duty, GCLK, brightness).
+        /// </summary>
+        LedSetAndRgb0 = PerformanceParam,
 
         /// <summary>
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).

@@ -101,6 +101,12 @@ namespace ChipCommon.Enums
         /// </summary>
         Scan,
 
+        /// <summary>
+        /// SM16380SH_ND's shift time (it copies the presets' BlankTime under it, and their blank
+        /// start under BlankTime).
+        /// </summary>
+        ShiftTime,
+
         // The names the chip plug-ins give the members above.
         DclkDuty = DclkDcuty,
         RowCtrlEndCbb = RowCtrlEnd,
@@ -161,6 +167,17 @@ namespace ChipCommon.Enums
         // (its list follows the DCLK clock) it announces.
         DecBlankTime = BlankTime,
         DCLKPHASE = DclkPhase,
+
+        // The names SM16519S gives the row parameters it copies to every preset and the DCLK clock
+        // and brightness efficiency it announces.
+        RowChangPointEndLabTime = RowChangPointEndLabCbb,
+        RowCtrlEndTime = RowCtrlEnd,
+        Dclkfreq = DclkClock,
+        BrightnessEfficiency = BrightEfficiency,
+
+        // The names SM16380SH_ND gives the row parameters it copies to every preset.
+        ShiftRef = RowChangPointEndLabCbb,
+        ShiftStart = RowCtrlEnd,
 
         // The names MBI5251_ND gives the blanking and row parameters it copies to every preset.
         BlankStartTime = BalnkStartTime,
