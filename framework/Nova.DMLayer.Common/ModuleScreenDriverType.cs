@@ -46,5 +46,8 @@ namespace Nova.DMLayer.Common
 
         /// <summary>The WS2816C32 module, as C8485 names the 32-group drive.</summary>
         WS2816C32 = SD32,
+
+        /// <summary>The alternately driven screen, as ICND1069L names the 32-group drive (three times the shift units).</summary>
+        Alternately = SD32,
     }
 }

@@ -127,5 +127,10 @@ namespace ChipCommon.Enums
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its settings group (DCLK duty, GCLKs a line, refresh count, gray depth, brightness).
+        /// </summary>
+        Setting = PerformanceParam,
     }
 }

@@ -117,5 +117,12 @@ namespace ChipCommon.Enums
         InitParam = Init,
         LUTChangeing = Gamma,
         AddItem = MaxBright,
+
+        // The names ICND1069L gives the same steps (the arms of its InitParam that DP3370S has).
+        RefreshFields = TransferSetting,
+        ExecResetCode = ScanSetting,
+        ModifyParam = Distribution,
+        FingerResetCode = Gamma,
+        ShuttleUpdateRegister = MaxBright,
     }
 }

@@ -3326,6 +3326,10 @@ namespace Chip_ICND1069L_Pro.ExtendProperties
             }
         }
 
+        public void UpdateDataFromRecvcard()
+        {
+        }
+
         public void ClearReferences()
         {
             // Drops the register list, the other panels and the notice delegate, and removes the

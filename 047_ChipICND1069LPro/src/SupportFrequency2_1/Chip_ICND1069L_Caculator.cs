@@ -359,7 +359,7 @@ namespace Chip_ICND1069L_Pro.SupportFrequency2_1
             _receiverCard.ConstData.CapabilityParam.GrayDepth = (uint)GetGrayDepth(_receiverCard);
 
             //GclkVsyncNumPerScan
-            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (uint)(ushort)GetTotalGclkUnitNumPerScan();
+            _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
 
             //SubFieldTotalScanNumber
             _receiverCard.ConstData.CapabilityParam.TotalUnitCount = (uint)GetTotalUnitNumPerSubfield();
@@ -414,6 +414,19 @@ namespace Chip_ICND1069L_Pro.SupportFrequency2_1
                 Common.Log.LogHelper.WriteLog(new Common.Log.MsgInfo { Caption = "公式计算异常", Content = "Function = GetPMN, ex = $" + ex.StackTrace, ErrLevel = Common.Log.ErrLevel.DEBUG });
                 return 1;//除数取1，避免在除法运算的时候因为为0而出现异常。
             }
+        }
+
+        /// <summary>
+        /// The chip has no M1/M2 transfers.
+        /// </summary>
+        int ICommonCaculator.GetM1TranCntNum()
+        {
+            return 0;
+        }
+
+        int ICommonCaculator.GetM2TranCntNum()
+        {
+            return 0;
         }
     }
 }
