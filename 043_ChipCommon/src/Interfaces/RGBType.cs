@@ -103,6 +103,14 @@ namespace ChipCommon.Interfaces
         // AllGroup (DP3368_CBB's bad-point registers) writes the colour channels R, G and B.
         AllGroup = RGB,
 
+        // The names CFD455C_ND writes: RGBW and D (a register common to the channels: scan, refresh
+        // split, gray depth) write every channel; VR and GreenEven (the fourth word: duties, low-gray
+        // optimisation) are the V channel.
+        RGBW = All,
+        D = All,
+        VR = V,
+        GreenEven = V,
+
         // Dea (ICND1069_ND) is the V channel: the cascade gains, the gain sync switches and the
         // line settings the chip keeps beside its colour channels, read back from V.
         Dea = V,
@@ -140,6 +148,19 @@ namespace ChipCommon.Interfaces
         // Index (ICND3065_ND) is the V channel: the gain sync flags, the correction gains and the
         // chip settings its panel keeps beside the colour channels, read back from V.
         Index = V,
+
+        // GCLK_CLK_INPUT (MBI5251_ND: a field common to the chip's colours, such as the scan count,
+        // the refresh split, the gray mode and the failed-LED switch) writes the colour channels R, G
+        // and B, where it is read back from R; V keeps the current gains.
+        GCLK_CLK_INPUT = RGB,
+
+        // The names ICND3069_ND writes: Whole a register common to the chip (test gain switch,
+        // refresh mode) on every channel; Others a setting common to the colours (Iref, bad-point
+        // and hot-swap switches, stripe improvement) on R, G and B; SynEnable the gain sync
+        // switch its panel keeps in the V channel, read back from V.
+        Whole = All,
+        Others = RGB,
+        SynEnable = V,
 
         // X (ICND3150S: a field common to the chip, such as the failed-LED switch, the reference
         // current and the low-power mode) writes the colour channels R, G and B, read back from R;
