@@ -188,11 +188,10 @@ namespace ChipCommon.Interfaces
 
         // The names ICND1069L writes: StarStart and Config a field common to the chip's colours
         // (scan count, low-gray balance, open-circuit protection, the coupling presets), read back
-        // from R: R, G and B; VR and Advance the V channel, where it keeps the bad-point current
-        // gains and the timing page's refresh count, read back from V.
+        // from R: R, G and B; Advance the V channel (as VR above), where it keeps the bad-point
+        // current gains and the timing page's refresh count, read back from V.
         StarStart = RGB,
         Config = RGB,
-        VR = V,
         Advance = V,
     }
 }
