@@ -7,6 +7,8 @@ using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
 using ScanBoardAccessor;
+using SI.ControllerMode;
+using SI.ControllerMode.Equipment;
 using Stubs.Device;
 using System;
 using System.Collections.Generic;
@@ -21,8 +23,8 @@ namespace EmbeddedHardwareRobotics.Tests
     /// The driver-chip plug-in ICND1069L as ChipCommon's loader finds it in
     /// bin/Resource/ChipLib/Chip_ICND1069L_Dic/. Its chip class derives from the WPF-bound
     /// ChipAbstract and does not load under Mono, so its 02/cbb patches, bad-point blocks and
-    /// smart-setting steps are not run here; the tests go through its timing page (and so its
-    /// calculator) and its register panel's sends.
+    /// smart-setting steps are not run here, nor its timing page (its setters name WPF controls);
+    /// the tests go through its calculator and its register panel's sends.
     /// </summary>
     [Collection("Device")]
     public class ChipICND1069LProTests
@@ -58,51 +60,39 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         /// <summary>
-        /// A 60 Hz preset: PMN R = P / M = 2 (register 2 bits 7..3 and 2..1), the line delays of
-        /// registers 7..9 and the page's choice of 8 refreshes a part (register 1, V).
+        /// A 60 Hz preset: PMN R = M / N = 2 (register 2 bits 7..3 and 2..1), the line delays of
+        /// registers 7..9, 0x20 * 4 = 128 GCLKs a line (register 5), 77 refreshes less one
+        /// (register 1). The program reaches the calculator from the timing page and the chip
+        /// class, whose setters and cast are WPF-bound and do not run under Mono: it runs here as
+        /// they run it.
         /// </summary>
         [Fact]
-        public void TheTimingPageComputesTheCapabilityAndWritesTheRefreshRegisters()
+        public void TheCalculatorFillsTheCardsCapability()
         {
             Assembly plugin = Plugin();
             List<ChipCommon.Model.Register> registers = Registers();
-            foreach (var (index, value) in new[] { (2, 0x12u), (7, 3u), (8, 3u), (9, 1u) })
+            foreach (var (index, value) in new[] { (1, 76u), (2, 0x12u), (5, 0x20u), (7, 3u), (8, 3u), (9, 1u) })
             {
                 registers[index].R = registers[index].G = registers[index].B = value;
             }
-            registers[1].V = 8;
             ReceiverCard card = Card(registers);
-            var page = (ICapabilityBase)ChipPlugins.Create(plugin, Ns + "SupportFrequency.Chip_ICND1069L_Capability");
+            var calculator = (IUpdateCapability)ChipPlugins.Create(plugin, Ns + "SupportFrequency2_1.Chip_ICND1069L_Caculator");
 
-            // While a send is under way the page leaves its (WPF) controls alone, as it must here.
-            CommonConstValue.Instance.IsSending = true;
-            try
-            {
-                page.Init(null, registers, new AddFrequencyModel { FixedValue = 60 });
+            Assert.Equal(true, calculator.UpdateCapability<ModuleChipType>(card, 60f, false));
 
-                // 8 refreshes a part are 0x20 * 4 = 128 GCLKs a line (register 5); 81 GCLK units a
-                // line ((3 * 2 + 128 + 1 * 4 + 3 * 2) / 2 + 9) and 2 line units (5 - 3 - 11 / 2, at
-                // least 2): 77 refreshes in 16.57 ms, with them 81 units a scan; 64 shift units, 403
-                // sub-field units; 128 / 2 GCLKs * 32 scans * 77 * 80 ns lit; a 25 MHz GCLK.
-                CapabilityParamInfo cap = card.ConstData.CapabilityParam;
-                Assert.Equal((64u, 403u, 128u, 77u, (ushort)81), (cap.ShiftUnitCount, cap.TotalUnitCount, cap.GclkCountPerScan, cap.RefNumPerVs, cap.TotalGclkUintCountPerScan));
-                Assert.Equal((9855u, 14u, 5u), (cap.MaxGamma, cap.GrayDepth, cap.GclkUnitCycle));
-                Assert.Equal(0.75694, cap.BrightEfficiency, 5);
-                // The refreshes less one at register 1 bits 6..0, the GCLKs at register 5, on the
-                // card and in the preset; the page's choice stays in V.
-                RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
-                Assert.Equal(new uint[] { 76, 76, 76, 8 }, new[] { groups[1].Red, groups[1].Blue, registers[1].R, registers[1].V });
-                Assert.Equal(new uint[] { 0x20, 0x20, 0x20 }, new[] { groups[5].Red, groups[5].Green, registers[5].B });
+            // 81 GCLK units a line ((3 * 2 + 128 + 1 * 4 + 3 * 2) / 2 + 9) and 2 line units
+            // (5 - 3 - 11 / 2, at least 2): 77 refreshes in 16.57 ms, with them 81 units a scan;
+            // 64 shift units, 403 sub-field units; 128 / 2 GCLKs * 32 scans * 77 * 80 ns lit;
+            // 77 * 32 * 4 - 1 gray levels: 14 bits.
+            CapabilityParamInfo cap = card.ConstData.CapabilityParam;
+            Assert.Equal((64u, 403u, 128u, 77u, (ushort)81), (cap.ShiftUnitCount, cap.TotalUnitCount, cap.GclkCountPerScan, cap.RefNumPerVs, cap.TotalGclkUintCountPerScan));
+            Assert.Equal((9855u, 14u), (cap.MaxGamma, cap.GrayDepth));
+            Assert.Equal(0.75694, cap.BrightEfficiency, 5);
 
-                // Brightness optimisation (register 18 bit 0) keeps the count even, and register 1
-                // holds half of it less one.
-                page.GetType().GetProperty("PhotoOptimize").SetValue(page, 1);
-                Assert.Equal((76u, 37u, 1u), (cap.RefNumPerVs, groups[1].Red, registers[18].R));
-            }
-            finally
-            {
-                CommonConstValue.Instance.IsSending = false;
-            }
+            // Brightness optimisation (register 18 bit 0) keeps the count even.
+            card.ConstData.ChipRegisterGroups[18].Red = 1;
+            calculator.UpdateCapability<ModuleChipType>(card, 60f, false);
+            Assert.Equal((76u, (ushort)83), (cap.RefNumPerVs, cap.TotalGclkUintCountPerScan));
         }
 
         /// <summary>
@@ -124,9 +114,12 @@ namespace EmbeddedHardwareRobotics.Tests
             SendScanBoardParameters.Instance.Accessor = new ThirdGenProtocolLib.DataAccessor();
             byte[] Read(uint address, int length) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
 
-            var panel = (IUCPropertyNotify)ChipPlugins.Create(plugin, Ns + "ExtendProperties.UC_ICND1069L_ExtendViewModel");
+            SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = EquipmentConnectionMode.Normal;
+
+            // The list SetAllRegisterToNormalMode stores (its per-register pass is WPF-bound).
+            object panel = ChipPlugins.Create(plugin, Ns + "ExtendProperties.UC_ICND1069L_ExtendViewModel");
+            panel.GetType().GetField("_registerList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, registers);
             ICommand Command(string name) => (ICommand)panel.GetType().GetProperty(name).GetValue(panel);
-            panel.SetAllRegisterToNormalMode(registers);
 
             Assert.ThrowsAny<Exception>(() => Command("BtnSettingConfig").Execute(null));
             byte[] block = Read(0x37204C00, 128);
