@@ -59,5 +59,8 @@ namespace Nova.DMLayer.Common
         IC_DP76920,
         IC_SM16163,
         IC_SM16163S,
+
+        /// <summary>The alternately driven screen, as ICND1069L names the 32-group drive (three times the shift units).</summary>
+        Alternately = SD32,
     }
 }

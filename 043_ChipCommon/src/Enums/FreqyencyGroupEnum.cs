@@ -154,6 +154,11 @@ namespace ChipCommon.Enums
         LedSetAndRgb0 = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its settings group (DCLK duty, GCLKs a line, refresh count, gray depth, brightness).
+        /// </summary>
+        Setting = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
         /// </summary>
         FullRefresh = PerformanceParam,

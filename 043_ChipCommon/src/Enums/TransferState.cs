@@ -136,5 +136,12 @@ namespace ChipCommon.Enums
         LayoutStateChanageToAutoSet = Distribution,
         AutoSerSateChanageToLayout = Gamma,
         ScanSettingToDisPlayStateChanaged = MaxBright,
+
+        // The names ICND1069L gives the same steps (the arms of its InitParam that DP3370S has).
+        RefreshFields = TransferSetting,
+        ExecResetCode = ScanSetting,
+        ModifyParam = Distribution,
+        FingerResetCode = Gamma,
+        ShuttleUpdateRegister = MaxBright,
     }
 }

@@ -207,5 +207,13 @@ namespace ChipCommon.Interfaces
         ShortEffect = RGB,
         VBit = V,
         VRedGreenBlue = RGB,
+
+        // The names ICND1069L writes: StarStart and Config a field common to the chip's colours
+        // (scan count, low-gray balance, open-circuit protection, the coupling presets), read back
+        // from R: R, G and B; Advance the V channel (as VR above), where it keeps the bad-point
+        // current gains and the timing page's refresh count, read back from V.
+        StarStart = RGB,
+        Config = RGB,
+        Advance = V,
     }
 }
