@@ -41,5 +41,8 @@ namespace Common.Log
         Low = Warning,
         Established = Error,
         Serious = Error,
+        Critical = Fatal,
+        ErrFile = Error,
+        errcomunication = Error,
     }
 }

@@ -139,13 +139,33 @@ namespace ChipCommon.Enums
         Local = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its frequency group (DCLK, PLL P, GCLK, low-gray refresh, brightness).
+        /// </summary>
+        FreqGroup = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the driver group (DCLK, PLL M/N/Div, GCLK, gray depth, brightness).
         /// </summary>
         ThirdDriver = PerformanceParam,
 
         /// <summary>
+        /// The name a chip plug-in gives its page's group (DCLK clock and duty, GCLK, brightness).
+        /// </summary>
+        LedSetAndRgb0 = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives its settings group (DCLK duty, GCLKs a line, refresh count, gray depth, brightness).
+        /// </summary>
+        Setting = PerformanceParam,
+
+        /// <summary>
         /// The name a chip plug-in gives the performance group (gray depth, DCLK, PLL, refresh, blanking, brightness).
         /// </summary>
         FullRefresh = PerformanceParam,
+
+        /// <summary>
+        /// The name a chip plug-in gives the clock group (DCLK and GCLK clocks, gray depth, refresh, brightness).
+        /// </summary>
+        Clock = PerformanceParam,
     }
 }

@@ -122,5 +122,26 @@ namespace ChipCommon.Enums
         InitParam = Init,
         LUTChangeing = Gamma,
         AddItem = MaxBright,
+
+        // The names SM16519S gives the same steps (the arms of its InitParam that DP3370S has).
+        OnLineDetect = TransferSetting,
+        Monitor = ScanSetting,
+        ReadFile = Distribution,
+        ConnectMoniotrUpdate = Gamma,
+        SaveFile = MaxBright,
+
+        // The names SM16380SH_ND gives the same steps (the arms of its InitParam that DP3370S has).
+        LayoutStateChanageToScanSetting = TransferSetting,
+        ScanSettingStateChanageToLayOut = ScanSetting,
+        LayoutStateChanageToAutoSet = Distribution,
+        AutoSerSateChanageToLayout = Gamma,
+        ScanSettingToDisPlayStateChanaged = MaxBright,
+
+        // The names ICND1069L gives the same steps (the arms of its InitParam that DP3370S has).
+        RefreshFields = TransferSetting,
+        ExecResetCode = ScanSetting,
+        ModifyParam = Distribution,
+        FingerResetCode = Gamma,
+        ShuttleUpdateRegister = MaxBright,
     }
 }
