@@ -61,6 +61,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 ImageQualityEngine.Collection.Helper.Instance.GetColorGamutCoefficient(Led, Rec709, true, true, false, false));
             MarsService.Store = store;
             LCTMarsServerProxy.Instance.ResetProxy();
+            MarsCabinets.Forget();
 
             // The window's start: its one-shot scan listener selects the host's device through the
             // device manager.

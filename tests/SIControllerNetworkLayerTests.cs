@@ -199,6 +199,7 @@ namespace EmbeddedHardwareRobotics.Tests
             finally
             {
                 discovery.RemoveEventListener(CustomEventEnum.OnMarsControllerScanCompleted, handler);
+                MarsCabinets.Forget();   // this device's cabinets, for the next scan of the port
             }
             MarsController controller = (MarsController)events.Single().Parames[0];
             Assert.Equal(new[] { "COM1_0_0_0", "COM1_0_0_1", "COM1_0_1_0" }, controller._marsControllerEquipments.Select(e => e.Id2));

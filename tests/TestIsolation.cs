@@ -6,6 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using SI.ControllerMode;
+using SI.MarsProxy.Mars;
+using Singleton;
 using Xunit.Sdk;
 
 namespace EmbeddedHardwareRobotics.Tests
@@ -189,6 +192,25 @@ namespace EmbeddedHardwareRobotics.Tests
                 {
                     throw new InvalidOperationException(e.ToString());
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The process-wide equipment registry (EquipmentManagerService): the cabinets a Mars scan
+    /// registers stay there after the test, and a later scan of another device on the same port
+    /// finds them beside its own.
+    /// </summary>
+    public static class MarsCabinets
+    {
+        /// <summary>Drops the cabinets registered for the stand-in link service's port (keys PortName_sender_output_index).</summary>
+        public static void Forget()
+        {
+            EquipmentManagerService equipments = NormalSingleton<EquipmentManagerService>.Instance;
+            foreach (var table in new[] { equipments.GetEquipmentDic(), equipments.GetEquipmentDicAll() })
+            {
+                foreach (string key in table.Keys.Where(k => k.StartsWith(MarsService.PortName + "_")).ToList())
+                    table.TryRemove(key, out _);
             }
         }
     }
