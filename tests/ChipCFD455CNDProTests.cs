@@ -80,6 +80,24 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(new uint[] { 0x97C0, 0x7C0, 0x7C0, 0x7C0 }, new[] { first.Red, first.Green, first.Blue, first.VRed });
         }
 
+        /// <summary>
+        /// Registers read back from the card decode into the register page: register 1's low-gray
+        /// uniformity (bits 15..14) and gain code (bits 5..0), register 2's pre-drive (bit 4).
+        /// </summary>
+        [Fact]
+        public void DecodesTheRegistersReadBackIntoThePage()
+        {
+            object viewModel = ChipPlugins.Create(Plugin(), Ns + "ExtendProperties.UC_CFD455C_ND_ExtendViewModel");
+            var page = (ChipCommon.Interfaces.IUCPropertyNotify)viewModel;
+            page.UCPropertyNotify = models => { };
+            object Get(string name) => viewModel.GetType().GetProperty(name).GetValue(viewModel);
+
+            page.SetUCPropertyValue(new ChipCommon.Model.Register { Index = 1, R = 2u << 14 | 37, G = 5, B = 0 });
+            page.SetUCPropertyValue(new ChipCommon.Model.Register { Index = 2, R = 1 << 4, G = 0, B = 0 });
+            Assert.Equal(((byte)2, (ushort)37, (ushort)5), ((byte)Get("RLowAshEnhanceUniformity"), (ushort)Get("RCurrentGain"), (ushort)Get("GCurrentGain")));
+            Assert.Equal((true, false), ((bool)Get("RPredriveEnable"), (bool)Get("GPredriveEnable")));
+        }
+
         [Fact]
         public void PatchesTheCbbBlockFromTheCapability()
         {
