@@ -1,4 +1,5 @@
 using ChipCommon.Model;
+using Common.Public.Enums;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
@@ -23,6 +24,19 @@ namespace EmbeddedHardwareRobotics.Tests
     public class ChipDP3367SCBBProTests
     {
         private static readonly Assembly Plugin = ChipPlugins.Load("DP3367S_CBB", "Chip_DP3367S_CBB");
+
+        /// <summary>
+        /// The loader picks the chip type by the frame-rate version asked for: the 2.x pages'
+        /// DP3367S_CBB at V2.0, the 3.0 pages' DP3367S_ND at V3.0.
+        /// </summary>
+        [Fact]
+        public void OffersOneChipTypeForEachFrameRateVersion()
+        {
+            var v2 = ChipPlugins.Attribute(Plugin, "Chip_DP3367SCBB_Pro.SupportFrequency.Chip_DP3367SCBB");
+            var v3 = ChipPlugins.Attribute(Plugin, "Chip_DP3367SCBB_Pro.SupportFrequency3_0.Chip_DP3367SCBB");
+            Assert.Equal((FreVerionEnum.V2, "DP3367S_CBB"), (v2.VsFreqVersion, v2.ChipName));
+            Assert.Equal((FreVerionEnum.Frequent_7680, "DP3367S_ND"), (v3.VsFreqVersion, v3.ChipName));
+        }
 
         [Fact]
         public void ComputesThePresetsCapabilityAtItsFieldRate()
