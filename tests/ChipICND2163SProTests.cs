@@ -79,6 +79,28 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         /// <summary>
+        /// The smart setting's first step (the chip's FilledModuleInfoToScanBoardProperty): the
+        /// chip's config registers, the timing at 20 Hz, then 320 points a driver, 8 data groups
+        /// and the scan count less one at register 0 bits 5..0.
+        /// </summary>
+        [Fact]
+        public void SmartSettingFillsTheCardWithTheChipsDefaultsAndTiming()
+        {
+            ReceiverCard card = Card();
+            Assert.True((bool)ChipPlugins.CallStatic(Plugin(), Ns + "SmartSettings.Chip_ICND2163S_AutoSetProperty", "FilledModuleInfoToScanBoardProperty", card));
+
+            CapabilityParamInfo cap = card.ConstData.CapabilityParam;
+            RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
+            Assert.Equal(new short[] { 0xAA, 0xAA, 0xAA, 0 }, card.Scanboard02Info.FirstConfigRegister);
+            Assert.Equal(new short[] { 0x0155, 0x0155, 0x0155 }, card.Scanboard02Info.SixthConfigRegister);
+            // The calculator's refreshes (capped at 128) less one in register 1.
+            Assert.Equal((128u, 127u), (cap.RefNumPerVs, groups[1].Red));
+            Assert.Equal((320u, 320u, 5u), (cap.PointCountPerDriver, cap.ShiftUnitCount, cap.AddrExtend));
+            Assert.Equal(((ushort)8, (ushort)8), (card.VarData.LogicalDataGroupCount, card.VarData.PhysicalDataGroupCount));
+            Assert.Equal(new uint[] { 31, 31, 31 }, new[] { groups[0].Red, groups[0].Green, groups[0].Blue });
+        }
+
+        /// <summary>
         /// The register panel's bad-point removal (the detection blocks with the panel's gains, the
         /// trigger) and its switch (register 14 and 0x55 / 0x54), sent to the cards. Its closing
         /// message box is WPF, so under Mono the removal ends with an error after the sends.
