@@ -1,4 +1,5 @@
 using ChipCommon.Attributes;
+using ChipCommon.Interfaces;
 using Common.Public.Enums;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
@@ -126,6 +127,24 @@ namespace EmbeddedHardwareRobotics.Tests
             ChipPlugins.CallStatic(plugin, helper, "SetBadPointRegiser", card);
             RegValueGroup p1 = card.ConstData.ChipRegisterBadPoint[0], p2 = card.ConstData.ChipRegisterBadPoint[1];
             Assert.Equal(new uint[] { 0x275B, 0x271B, 0x271B, 0, 0xA5, 0x1A5, 0x25, 0 }, new[] { p1.Red, p1.Green, p1.Blue, p1.VRed, p2.Red, p2.Green, p2.Blue, p2.VRed });
+        }
+
+        /// <summary>
+        /// The register panel's edits go to its host as the register bits they set: the current
+        /// gain at register 0 bits 5..0 of each colour (all three with the sync on), the failed-LED
+        /// switch at bit 13 of the colour channels.
+        /// </summary>
+        [Fact]
+        public void PanelEditsGoOutAsTheRegisterBitsTheySet()
+        {
+            dynamic panel = ChipPlugins.Create(Plugin(), "Chip_MBI5251_ND_Pro.ExtendProperties.UC_MBI5251_ND_ExtendViewModel");
+            var notified = new List<UCPropertyNotifyModel>();
+            panel.UCPropertyNotify = new System.Action<List<UCPropertyNotifyModel>>(notified.AddRange);
+            panel.SynAdjustEnable = true;
+            panel.RCurrentGain = (ushort)27;
+            panel.FailureLEDEliminationEn = true;
+            Assert.Equal(new[] { (0, RGBType.R, 5, 0, 27), (0, RGBType.G, 5, 0, 27), (0, RGBType.B, 5, 0, 27), (0, RGBType.RGB, 13, 13, 1) },
+                notified.Select(m => (m.Index, m.RGBType, m.StartBitIndex, m.EndBitIndex, m.Value)));
         }
     }
 }

@@ -130,5 +130,27 @@ namespace EmbeddedHardwareRobotics.Tests
             RegValueGroup[] badPoint = card.ConstData.ChipRegisterBadPoint;
             Assert.Equal(new uint[] { 0x2081, 0x2081, 0x2081, 0 }, new[] { badPoint[0].Red, badPoint[0].Green, badPoint[0].Blue, badPoint[0].VRed });
         }
+
+        /// <summary>
+        /// The register panel's edits go to its host as the register bits they set: the gain sync
+        /// flag at register 5 V bit 10, the current gain at register 0 bits 5..0 of each colour (all
+        /// three with the sync on), the failed-LED switch at bit 13 of the colour channels, which the
+        /// card in use keeps for its sends.
+        /// </summary>
+        [Fact]
+        public void PanelEditsGoOutAsTheRegisterBitsTheySet()
+        {
+            ReceiverCard card = Card();
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            dynamic panel = ChipPlugins.Create(Plugin(), Ns + "ViewModel.UC_MBI5253NewB_ND_ExtendViewModel");
+            var notified = new List<UCPropertyNotifyModel>();
+            panel.UCPropertyNotify = new System.Action<List<UCPropertyNotifyModel>>(notified.AddRange);
+            panel.SynAdjustEnable = true;
+            panel.RCurrentGain = (ushort)27;
+            panel.FailureLEDEliminationEn = true;
+            Assert.Equal(new[] { (5, RGBType.V, 10, 10, 1), (0, RGBType.R, 5, 0, 27), (0, RGBType.G, 5, 0, 27), (0, RGBType.B, 5, 0, 27), (0, RGBType.RGB, 13, 13, 1) },
+                notified.Select(m => (m.Index, m.RGBType, m.StartBitIndex, m.EndBitIndex, m.Value)));
+            Assert.True(card.Scanboard02Info.IsCommonStarSwipPoint);
+        }
     }
 }
