@@ -80,6 +80,22 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void SmartSettingComputesTheCardAtSixtyHertzAndWritesItsRegisters()
+        {
+            ReceiverCard card = Card();
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            Assert.Equal(true, ChipPlugins.CallStatic(Plugin, "Chip_MBI5264_Pro.SmartSettings.ChipMbi5264NdAutoSetProperty", "UpdateScanBoardParamAfterScanSetting", new object[] { null }));
+
+            CapabilityParamInfo cap = card.ConstData.CapabilityParam;
+            // Gray 14 (from the registers) in the step's 1 part: 32 refreshes of 512 GCLKs, (14 + 16 + 2 + 512) / 16.
+            Assert.Equal((32u, 34u), (cap.RefNumPerVs, cap.GclkCountPerScan));
+            // Then gray 15 and 1 part go to the registers: 16 - 15 into register 0 bit 7 and
+            // register 1 bit 14, 0 into register 1 bit 10; 32 scans less one into register 0 bits 12..8.
+            RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
+            Assert.Equal((0x1F80u, 0x1F80u, 0u), (groups[0].Red, groups[0].Blue, groups[1].Red));
+        }
+
+        [Fact]
         public void BuildsTheCbbBlockAndTheBadPointRows()
         {
             ReceiverCard card = Card();

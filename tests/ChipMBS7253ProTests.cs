@@ -61,6 +61,27 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void SmartSettingComputesTheCardAtSixtyHertzAndWritesTheScanCount()
+        {
+            var card = new ReceiverCard();
+            card.ConstData.ChipRegisterGroups = Enumerable.Range(0, 16).Select(i => new RegValueGroup()).ToArray();
+            card.ConstData.ChipRegisterGroups[0].Red = 0x0008;   // Pn 2
+            card.ConstData.ChipRegisterGroups[3].Red = 0x8780;   // G 2, M 60
+            card.ConstData.ChipRegisterGroups[4].Red = 0x0001;   // N 1, DIV 1
+            card.ConstData.CabinetConstructionInfo.ModuleInfos = new[] { new ModuleInfo { ScanType = (ModuleScanType)16 } };
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+
+            Assert.Equal(true, Plugin.GetType("Chip_MBS7253_Pro.ChipMbs7253AutoSetProperty", true)
+                .GetMethod("UpdateScanBoardParamAfterScanSetting").Invoke(null, new object[] { null, null }));
+
+            CapabilityParamInfo cap = card.ConstData.CapabilityParam;
+            Assert.Equal((15u, 20u, 64u, 35u), (cap.GrayDepth, cap.DclkUnitCycle, cap.RefNumPerVs, cap.GclkCountPerScan));
+            // 16 scans less one in register 0 bits 12..7 of each colour.
+            RegValueGroup group0 = card.ConstData.ChipRegisterGroups[0];
+            Assert.Equal((0x0788u, 0x0780u, 0x0780u), (group0.Red, group0.Green, group0.Blue));
+        }
+
+        [Fact]
         public void SendsTheBadPointRemovalSwitchToTheCards()
         {
             DeviceStore.Instance.Clear();
