@@ -1,4 +1,5 @@
 using ChipCommon.Interfaces;
+using Common.Public.Enums;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
@@ -28,7 +29,15 @@ namespace EmbeddedHardwareRobotics.Tests
     [Collection("Device")]
     public class ChipMBS7252ProTests
     {
-        private static readonly Assembly Plugin = ChipPlugins.Load("MBS7252", "Chip_MBS7252");
+        private static readonly Assembly Plugin = LoadPlugin();
+
+        private static Assembly LoadPlugin()
+        {
+            Assembly plugin = ChipPlugins.Load("MBS7252", "Chip_MBS7252");
+            var attribute = ChipPlugins.Attribute(plugin, "Chip_MBS7252_Pro.SupportFrequency.Chip_MBS7252");
+            Assert.Equal((FreVerionEnum.V2, "MBS7252", true), (attribute.VsFreqVersion, attribute.ChipName, attribute.IsSupportFrequency));
+            return plugin;
+        }
 
         private static object Create(string typeName)
         {

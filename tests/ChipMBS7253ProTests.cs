@@ -1,4 +1,5 @@
 using ChipCommon.Interfaces;
+using Common.Public.Enums;
 using Nova.DMLayer.Common;
 using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
@@ -26,7 +27,15 @@ namespace EmbeddedHardwareRobotics.Tests
     [Collection("Device")]
     public class ChipMBS7253ProTests
     {
-        private static readonly Assembly Plugin = ChipPlugins.Load("MBS7253", "Chip_MBS7253");
+        private static readonly Assembly Plugin = LoadPlugin();
+
+        private static Assembly LoadPlugin()
+        {
+            Assembly plugin = ChipPlugins.Load("MBS7253", "Chip_MBS7253");
+            var attribute = ChipPlugins.Attribute(plugin, "Chip_MBS7253_Pro.SupportFrequencyV3_1.Chip_MBS7253");
+            Assert.Equal((FreVerionEnum.JumpLine, "MBS7253", true), (attribute.VsFreqVersion, attribute.ChipName, attribute.IsSupportFrequency));
+            return plugin;
+        }
 
         private static object Create(string typeName)
         {
