@@ -257,14 +257,6 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
             }
             return true;
         }
-        /// <summary>
-        /// Registers read back from a card go into the selected preset.
-        /// </summary>
-        public override void AnalysisChipRelatedData(Nova.DMLayer.Object.Cabinet.CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, ref ReceiverCard card)
-        {
-            AnalysisChipRelatedDataV2_1(readScanBoardParam, ref card);
-        }
-
         public override List<T> GetPackagesEnterDistributePoint<T>()
         {
             List<T> packages = new List<T>();

@@ -776,14 +776,6 @@ namespace Chip_ICND1069L_Pro.SupportFrequency
         }
 
         /// <summary>
-        /// Registers read back from a card go into the selected preset.
-        /// </summary>
-        public override void AnalysisChipRelatedData(Nova.DMLayer.Object.Cabinet.CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, ref ReceiverCard card)
-        {
-            AnalysisChipRelatedDataV2_1(readScanBoardParam, ref card);
-        }
-
-        /// <summary>
         /// Accepts only what the base class accepts, with the scan type capped at 128; a scan type
         /// of 129 or more is always rejected.
         /// </summary>

@@ -256,10 +256,12 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// Takes the chip's data from parameters read back from a card.
+        /// Takes the chip's data from parameters read back from a card: by default the registers
+        /// go into the selected preset, as AnalysisChipRelatedDataV2_1 does.
         /// </summary>
         public virtual void AnalysisChipRelatedData(CabinetConvertHelper.RecviverCardReadParam readScanBoardParam, ref ReceiverCard card)
         {
+            AnalysisChipRelatedDataV2_1(readScanBoardParam, ref card);
         }
 
         /// <summary>
