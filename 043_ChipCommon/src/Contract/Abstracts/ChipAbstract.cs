@@ -194,11 +194,33 @@ namespace Nova.PDLayer.Plugins.ChipCommon.Abstracts
         }
 
         /// <summary>
-        /// The registers a new preset starts from.
+        /// The registers a new preset starts from, bound to the register page the capability's
+        /// [ChipChild] names: the card's register groups for the first preset, a copy of the last
+        /// preset's after it. Without that page the preset starts with no registers.
         /// </summary>
         public virtual RegisterModel GetDefaultRegister()
         {
-            return new RegisterModel { Registers = new List<Register>() };
+            var registerModel = new RegisterModel { Registers = new List<Register>() };
+            var child = (ChipChildAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(ChipChildAttribute));
+            var pageType = child == null ? null : typeof(T).Assembly.GetType(child.DriveUCFullName);
+            if (pageType == null)
+            {
+                return registerModel;
+            }
+            registerModel.UC_Resister = (UserControl)Activator.CreateInstance(pageType);
+            registerModel.Init();
+            var values = Register.Count == 0
+                ? CommonConstValue.Instance.ReceiverCardInstance.ConstData.ChipRegisterGroups.Select(g => new Register { R = g.Red, G = g.Green, B = g.Blue, V = g.VRed })
+                : Register[Register.Count - 1].Registers.Select(r => new Register { R = r.R, G = r.G, B = r.B, V = r.V });
+            foreach (var register in values.ToList())
+            {
+                register.Index = registerModel.Registers.Count + 1;
+                register.IndexMsg = register.Index.ToString();
+                register.IsScan02Reg = true;
+                registerModel.AddRegister(register);
+            }
+            ((IUCPropertyNotify)registerModel.UC_Resister.DataContext).SetAllRegisterToNormalMode(registerModel.Registers);
+            return registerModel;
         }
 
         private void AddPreset(AddFrequencyModel addFrequencyModel, RegisterModel registers)
