@@ -66,6 +66,26 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void ScanSettingStepComputesAtSixtyHertzAndWritesTheScanAndRefreshRegisters()
+        {
+            var card = Card(32);
+            card.ConstData.CapabilityParam.DclkUnitCycle = 5;
+            card.ConstData.CapabilityParam.GclkFreqM = 5;
+            card.ConstData.CapabilityParam.GclkFreqN = 2;
+            card.ConstData.DecodeParamCBB.BlankTime = 40;
+            card.ConstData.ChipRegisterGroups[2].Red = 100;
+            card.ConstData.ChipRegisterGroups[18].Red = 0x08;
+
+            Assert.True((bool)ChipPlugins.CallStatic(Plugin(), "Chip_DP3370S_Pro.SmartSettings.Chip_DP3370S_AutoSetProperty", "UpdateScanBoardParamAfterScanSetting", card, new DPChipsSetting()));
+            // 131 refreshes at 60 Hz: 130 splits into register 13 bit 7 (1) and register 1 bits 6..0
+            // (2); register 0 bits 6..0 the scan less one, on every channel.
+            RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
+            Assert.Equal((131u, 2u), (card.ConstData.CapabilityParam.RefNumPerVs, card.ConstData.CapabilityParam.GclkUnitCycle));
+            Assert.Equal(new uint[] { 31, 31, 31, 31 }, new[] { groups[0].Red, groups[0].Green, groups[0].Blue, groups[0].VRed });
+            Assert.Equal((2u, 2u, 0x80u, 0x80u), (groups[1].Red, groups[1].VRed, groups[13].Red, groups[13].Blue));
+        }
+
+        [Fact]
         public void PatchesItsTimingIntoTheCbbBlock()
         {
             var plugin = Plugin();
