@@ -36,6 +36,8 @@ namespace EmbeddedHardwareRobotics.Tests
             Assembly plugin = ChipPlugins.Load("ICND2069S", "Chip_ICND2069S");
             var attribute = ChipPlugins.Attribute(plugin, Ns + "SupportFrequency.Chip_ICND2069S");
             Assert.Equal((FreVerionEnum.V2, "ICND2069S"), (attribute.VsFreqVersion, attribute.ChipName));
+            // The refresh-rate adjustment uses the chip's own C# calculator only under this exact name.
+            Assert.Equal("ChipCommon.dll,ChipCommon.Instances.UpdateCapabilityByCharp", attribute.UpdateCapabilityFullName);
             return plugin;
         }
 
