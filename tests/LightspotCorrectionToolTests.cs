@@ -142,12 +142,19 @@ namespace EmbeddedHardwareRobotics.Tests
             var lum = new List<int>();
             using (Answerer())
             {
-            var form = Open(Cards(), lum);
+            LEDDisplayInfo screen = Cards();
+            // The cards' own red and green gamma tables: closing puts each back from its own file.
+            byte[] red = Enumerable.Range(0, 1024).Select(i => (byte)(i * 3 + 2)).ToArray();
+            byte[] green = Enumerable.Range(0, 1024).Select(i => (byte)(i * 7 + 1)).ToArray();
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, DeviceStore.AllCards, 0x03000000, red);
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, DeviceStore.AllCards, 0x03010000, green);
+            var form = Open(screen, lum);
             Until(() => Card(1, 0x02000002) == 10 && Card(1, 0x02000001) == 255);
             Assert.Equal(5, Card(0, 0x02000030));   // correction on, 18-bit
             form.Close();
             Until(() => Card(0, 0x02000002) == 22 && Card(1, 0x02000002) == 22);
             Assert.Equal(new[] { 30, 200 * 100 / 255 }, lum);
+            Until(() => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 1, 0x03010000, green.Length).SequenceEqual(green));
             form.Dispose();
             }
         }
