@@ -95,7 +95,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 {
                     Program("R5", "0A1B", "R5_V1.0.0.2", "1A", "2B"),
                     Program("R5", "0A1B", "R5_V1.1.0.1", "1A", "2B"),
-                    Program("R6", "0C00", "R6_V2.0.0.1", "1A", "2B"),
+                    Program("R6", "0C00", "R6_V0.5.0.1", "1A", "2B"),
                     Program("R7", "0A1B", "R7_V1.0.0.1", "1A", "3C"),
                 },
             };
@@ -107,7 +107,7 @@ namespace EmbeddedHardwareRobotics.Tests
 
             // By the chips alone: other models first, then the card's own by name, newest first.
             Assert.Equal(AutoMatchResult.MatchSuccess, matching.MatchProgram("", modelId, false, 0x2B, 0x1A, package, out files));
-            Assert.Equal(new[] { "R6_V2.0.0.1", "R5_V1.1.0.1", "R5_V1.0.0.2" },
+            Assert.Equal(new[] { "R6_V0.5.0.1", "R5_V1.1.0.1", "R5_V1.0.0.2" },
                 matching.GetDataSourse(files, package).Select(p => p.ProgramName));
 
             Assert.Equal(AutoMatchResult.ModelIdFail, matching.MatchProgram("", 0x0B00, true, 0x2B, 0x1A, package, out files));
