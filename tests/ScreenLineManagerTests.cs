@@ -127,6 +127,8 @@ namespace EmbeddedHardwareRobotics.Tests
             ILEDDisplayInfo sent = Stored(_proxy).Single();
             Assert.Equal("A", sent.UUID);
             Assert.Equal(256, sent.GetScreenSize().Width);
+            // Each output port's load width: 128 on ports 0 and 1.
+            Assert.Equal(new byte[] { 128, 0, 128, 0 }, DeviceStore.Instance.Read(DeviceKind.SendingCard, 0, 0, 0, 0x02000340, 4));
 
             Assert.Equal(ScreenState.CloudScreenFileErr,
                 scrScreen.Send(ConfigFile(Screen(null, Board(0, 0, 0)), Screen(null, Board(1, 0, 0))), _proxy, Link, callBack));
