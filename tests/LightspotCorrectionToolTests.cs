@@ -38,7 +38,7 @@ namespace EmbeddedHardwareRobotics.Tests
 
         private static byte Card(ushort card, uint address) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, card, address, 1)[0];
 
-        /// <summary>Pumps the window messages until done, answering message boxes "No".</summary>
+        /// <summary>Pumps the window messages until done.</summary>
         private static void Until(Func<bool> done)
         {
             var clock = Stopwatch.StartNew();
@@ -49,14 +49,14 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.True(done());
         }
 
-        private static Timer Answerer()
+        private static Timer Answerer(DialogResult answer = DialogResult.No)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
-                    box.DialogResult = DialogResult.No;
+                    box.DialogResult = answer;
                 }
             };
             timer.Start();
@@ -230,6 +230,28 @@ namespace EmbeddedHardwareRobotics.Tests
 
                 Call(form, "button_Solidify_Click", null, EventArgs.Empty);
                 Assert.Equal(new byte[] { 1, 0 }, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 1, 0x02000040, 2));
+            }
+        }
+
+        [Fact]
+        public void SavingToAllCabinetsScalesEachCabinetsOwnCoefficients()
+        {
+            using (Answerer(DialogResult.Yes))
+            using (var form = Open(Cards(), new List<int>()))
+            {
+                string path = V4Database();
+                LoadB(form, path);
+                Call(form, "pictureBox_Simulate_MouseClick", Find<PictureBox>(form, "pictureBox_Simulate"),
+                    new MouseEventArgs(MouseButtons.Left, 1, 2 * 3 + 1, 1 * 3 + 1, 0));
+                Find<MB.Controls.ColorSlider>(form, "colorSlider_coef").Value = 70;
+                Call(form, "button_Save_Click", null, EventArgs.Empty);   // "Yes": every cabinet in the list
+
+                // LED (2, 1) of cabinet A (1000 + 18 + k, as B's) takes B's ratio on its R, G, B slots.
+                Assert.True(CorrectionCoefAnalysis.CorrectionV4DBOperation.OpenDB(path));
+                CorrectionCoefAnalysis.CorrectionV4DBOperation.ReadCoefs("A", SyveTra.CorrectionProtocol.CoefType2.TwoLight, 0, 1, Cols, 1, out ushort[] row);
+                CorrectionCoefAnalysis.CorrectionV4DBOperation.CloseDB();
+                Assert.InRange(row[2 * 9], (ushort)(1.2 * 1063) - 1, (ushort)(1.2 * 1063));
+                Assert.Equal(1000 + 18 + 1, row[2 * 9 + 1]);
             }
         }
     }
