@@ -459,8 +459,8 @@ namespace ImageQualityEngine.MVVM
                         // The white point starts as the mix of the three points above.
                         O_DefaultColorGamut.WhitePoint = new OneColorPoint()
                         {
-                            X = 0.3099,
-                            Y = 0.3262,
+                            X = 0.3128,
+                            Y = 0.3292,
                             Lum = 2897.01
                         };
                     }

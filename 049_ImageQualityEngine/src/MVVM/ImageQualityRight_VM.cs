@@ -347,7 +347,7 @@ namespace ImageQualityEngine.MVVM
                 RedPoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 },
                 GreenPoint = new OneColorPoint { X = 0.17000, Y = 0.73000, Lum = 1796.57 },
                 BluePoint = new OneColorPoint { X = 0.13000, Y = 0.08000, Lum = 291.38 },
-                WhitePoint = new OneColorPoint { X = 0.30990, Y = 0.32620, Lum = 2897.01 },
+                WhitePoint = new OneColorPoint { X = 0.31280, Y = 0.32920, Lum = 2897.01 },
 
             };
             //语言切换，
@@ -827,7 +827,7 @@ namespace ImageQualityEngine.MVVM
             lEDColorGamutInfo.LEDColorGamnut.RedPoint = new OneColorPoint { X = 0.69000, Y = 0.30000, Lum = 809.06 };
             lEDColorGamutInfo.LEDColorGamnut.GreenPoint = new OneColorPoint { X = 0.17000, Y = 0.73000, Lum = 1796.57 };
             lEDColorGamutInfo.LEDColorGamnut.BluePoint = new OneColorPoint { X = 0.13000, Y = 0.08000, Lum = 291.38 };
-            lEDColorGamutInfo.LEDColorGamnut.WhitePoint = new OneColorPoint { X = 0.30990, Y = 0.32620, Lum = 2897.01 };
+            lEDColorGamutInfo.LEDColorGamnut.WhitePoint = new OneColorPoint { X = 0.31280, Y = 0.32920, Lum = 2897.01 };
             lEDColorGamutInfo.Time = DateTime.Now.ToString();
         }
 
