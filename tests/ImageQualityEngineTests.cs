@@ -9,6 +9,7 @@ using ImageQuality;
 using ImageQualityEngine.Collection;
 using Newtonsoft.Json;
 using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
 using ScanBoardAccessor;
 using ScanBoardAccessor.Opration;
@@ -82,6 +83,49 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(900, bright.PeakBrightness);
             Assert.Equal(900, BitConverter.ToUInt16(SoftWareSpace(), 460));
             Assert.Equal(0, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.SelfTestModeAddr, 1)[0]);
+        }
+
+        [Fact]
+        public void TheLowGrayCalibrationSendsTheMGBlockAndItsTablesToTheCard()
+        {
+            // The low-gray (MG) run over the native library's stand-in (stubs/Current_Compensation_LUT),
+            // on a third-generation link: the 4G modes send nothing.
+            Setup();
+            var constData = CommonConstValue.Instance.ReceiverCardInstance.ConstData;
+            var groups = constData.ChipRegisterGroups;
+            // The chip's current limits: group 0 holds the maximum, group 1 the minimum (bits 15..8).
+            constData.ChipRegisterGroups = new[] { new RegValueGroup { VRed = 31u << 8 }, new RegValueGroup { VRed = 1u << 8 } };
+            SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.Hw;
+            try
+            {
+                var dispatch = new DispatchHelper();
+                Assert.True(dispatch.CreateCollect(CollectTypeEnum.LowGrayMG));
+                dispatch.InitCollect(p => { }, 60);
+                object result = null;
+                bool? success = null;
+                dispatch.StartCollect((collector, r, message) => result = r, ok => success = ok);
+
+                Assert.True(success);
+                Func<uint, int, byte[]> card = (address, length) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
+                // The MG block went into the capability data: its switches and the gains of
+                // MGAlgorithmConfig.xml (stored minus 1).
+                Assert.Equal(0xE0, card(ImageQualityCommand.CapabilityAddr + 380, 1)[0]);
+                Assert.Equal(new byte[] { 127, 127, 127 }, card(ImageQualityCommand.CapabilityAddr + 495, 3));
+                // The current table, every gray at the configured maximum current, and the result
+                // holding what was sent: a PAM table of 256 grays a colour, two bytes a low gray.
+                var info = (LowGrayMGInfo)result;
+                Assert.Equal(Enumerable.Repeat((byte)31, 256), card(0x34000000, 256));
+                Assert.Equal(card(0x34000000, 256), info.PWMLUT);
+                Assert.Equal(256, info.PAMLUT_R.Length);
+                Assert.Equal(512, info.PAMLUT.Length);
+                // The screen left the MG mode it was put in.
+                Assert.Equal(0, card(0x02000485, 1)[0]);
+            }
+            finally
+            {
+                SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.DirectConnection;
+                constData.ChipRegisterGroups = groups;
+            }
         }
 
         [Fact]
