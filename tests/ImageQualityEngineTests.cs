@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using CA410;
@@ -91,6 +92,11 @@ namespace EmbeddedHardwareRobotics.Tests
             // The low-gray (MG) run over the native library's stand-in (stubs/Current_Compensation_LUT),
             // on a third-generation link: the 4G modes send nothing.
             Setup();
+            // Mono finds the native library beside the assembly that calls it: xunit runs a shadow copy of it.
+            string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libCurrent_Compensation_LUT.so");
+            string shadow = Path.Combine(Path.GetDirectoryName(typeof(MGCollect).Assembly.Location), "libCurrent_Compensation_LUT.so");
+            if (Path.GetFullPath(shadow) != Path.GetFullPath(library))
+                File.Copy(library, shadow, true);
             var constData = CommonConstValue.Instance.ReceiverCardInstance.ConstData;
             var groups = constData.ChipRegisterGroups;
             // The chip's current limits: group 0 holds the maximum, group 1 the minimum (bits 15..8).
