@@ -1,8 +1,8 @@
 // Stand-in for the client of the LCT server, the Windows service that owns the links to the
-// controllers and carries the program's requests to the cards. Here each request is answered
-// from the stand-in device (Stubs.Device.DeviceStore) on a pool thread, as the service answers
-// later on its own thread. The link name of a request is not checked: every link reaches the
-// one store.
+// controllers and carries the program's requests to the cards. Here each request reaches the
+// stand-in device (Stubs.Device.DeviceStore) when it is sent, in the order a link carries them,
+// and is answered on a pool thread, as the service answers later on its own thread. The link
+// name of a request is not checked: every link reaches the one store.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,17 +106,18 @@ namespace SyveTra.Message.Client
         public event EventHandler EquipmentChangeEvent;
 
         /// <summary>
-        /// Raises the request's begin handler, lets access do the work on the store for the kind
-        /// of card the request addresses, then completes the request: Successful when a card
-        /// answered, Timeout when none did (or the device-type byte names no kind).
+        /// Lets access do the work on the store for the kind of card the request addresses, at
+        /// once, so that a read sent before a write reads what was there before it; then, on a
+        /// pool thread, raises the request's begin handler and completes the request: Successful
+        /// when a card answered, Timeout when none did (or the device-type byte names no kind).
         /// </summary>
         protected bool Answer(PackageBase request, Func<DeviceKind, bool> access)
         {
+            DeviceKind kind;
+            bool answered = TryGetKind(request.DeviceType, out kind) && access(kind);
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 request.BeginRequest?.Invoke(this, new BeginPackageRequestEventArgs(request));
-                DeviceKind kind;
-                bool answered = TryGetKind(request.DeviceType, out kind) && access(kind);
                 request.PackResult = answered ? PackageResults.Successful : PackageResults.Timeout;
                 request.CommResult = CommResults.Successful;
                 request.AckCode = NovaDataProtocol_ACK.ACK_OK;
