@@ -121,7 +121,10 @@ namespace EmbeddedHardwareRobotics.Tests
                 var window = new Frm_LoadProgram(proxy, modulation);
                 window.Shown += (sender, e) => shown.Set();
                 form = window;
-                Application.Run(window);
+                // Modal: its loop ends when the window has closed. Mono's Application.Run waits
+                // for a quit message, which is posted to the window and lost when the window is
+                // gone first.
+                window.ShowDialog();
             });
             try
             {
