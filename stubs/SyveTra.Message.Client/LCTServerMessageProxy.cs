@@ -51,16 +51,12 @@ namespace SyveTra.Message.Client
                 request.ScanBoardAddr, request.Address, request.Data) > 0);
         }
 
-        /// <summary>The file is taken as it is when asked: the caller may write the next one at once.</summary>
+        /// <summary>The file is taken as it is when asked (Answer reaches the card at once): the caller may write the next one then.</summary>
         public bool SendRequestWriteFile(PackageRequestWriteFile request)
         {
-            if (request == null)
-            {
-                return false;
-            }
-            byte[] data = File.Exists(request.FileNameWithPath) ? File.ReadAllBytes(request.FileNameWithPath) : null;
-            return Answer(request, kind => data != null
-                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address, data) > 0);
+            return request != null && Answer(request, kind => File.Exists(request.FileNameWithPath)
+                && _store.Write(kind, request.DesAddr, request.PortAddr, request.ScanBoardAddr, request.Address,
+                    File.ReadAllBytes(request.FileNameWithPath)) > 0);
         }
 
         /// <summary>Reads the card's bytes into the request's file (its folder made when missing).</summary>
