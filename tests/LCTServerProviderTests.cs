@@ -62,12 +62,12 @@ namespace EmbeddedHardwareRobotics.Tests
             }
         }
 
-        /// <summary>The cells of the port's row in the connection list (null when it has none).</summary>
+        /// <summary>The cells of the port's row in the connection list as shown (null when it has none).</summary>
         private static string[] Row(FrmMain window, string port)
         {
             DataGridView grid = Field<DataGridView>(Field<FrmConnectInfo>(window, "_frmConnectInfo"), "dataGridView_ConnectInfo");
             return (string[])window.Invoke((Func<string[]>)(() => grid.Rows.Cast<DataGridViewRow>()
-                .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)).ToArray())
+                .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.FormattedValue)).ToArray())
                 .FirstOrDefault(cells => cells[1] == port)));
         }
 
@@ -96,7 +96,7 @@ namespace EmbeddedHardwareRobotics.Tests
             RunProvider(new SysConfig { IsAutoDetectController = false }, window =>
             {
                 string[] row = WaitFor(() => Row(window, nic.Description));
-                Assert.Equal(new[] { "0000", "1", "Connected" }, row.Skip(2).Take(3));
+                Assert.Equal(new[] { "0000", "1", "Connected", "Reconnect" }, row.Skip(2));
 
                 ResetDevice(2);
                 DataGridView grid = Field<DataGridView>(Field<FrmConnectInfo>(window, "_frmConnectInfo"), "dataGridView_ConnectInfo");

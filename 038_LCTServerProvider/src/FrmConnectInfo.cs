@@ -167,6 +167,8 @@ namespace LCTServerProvider
                         this.dataGridView_ConnectInfo.Rows.Add(1);
                         index = this.dataGridView_ConnectInfo.RowCount - 1;
                         this.dataGridView_ConnectInfo.CurrentCell = this.dataGridView_ConnectInfo.Rows[index].Cells[0];
+                        // Mono's new link cells don't take the column's UseColumnTextForLinkValue: the cell gets the text.
+                        this.dataGridView_ConnectInfo[5, index].Value = _listHeadNames[5];
                     }
 
                     if (FrmMain.CtrllerProcessor.EquipmentTable.ContainsKey(port))
