@@ -253,6 +253,29 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void Download_ScanboardConfig_DoubleClickOnAConfigurationEndsWithOKAndItsPath()
+        {
+            object settings = typeof(Frm_FirmwareInfo).Assembly.GetType("CloudConfigManager.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings.GetType().GetProperty("LastDownloadPath").SetValue(settings, _cloud.Root);
+            Frm_ScanboardConfig dialog = null;
+            DialogResult result = Host(() => dialog = new Frm_ScanboardConfig(TreeNodeType.RcfgxFile), form =>
+            {
+                TreeViewAdv tree = Field<TreeViewAdv>(form, "treeView");
+                Assert.True(Until(() => Rows(tree).Count == 3));
+                Search(form, "p10-b");
+                Assert.True(Until(() => RowsAre(tree, "1 Acme", "2 P10 Indoor", "3 P10-B.rcfgx")));
+                DoubleClick(tree, "3 P10-B.rcfgx");
+                Form folders = Shown(f => f != form);
+                folders.Invoke((Action)(() => ((Button)folders.AcceptButton).PerformClick()));
+                Form info = Shown(f => f is Frm_ConfigDetailInfo);
+                Click(Field<Control>(info, "crystalButton_Load"));
+                Assert.True(Until(() => !form.Visible));
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("P10-B.rcfgx", File.ReadAllText(dialog.RcfgxFilePath));
+        }
+
+        [Fact]
         public void Firmware_LoadCopiesThePackageToTheDownloadFolder()
         {
             string folder = Path.Combine(_cloud.Root, "download");

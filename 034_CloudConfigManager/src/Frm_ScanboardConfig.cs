@@ -258,11 +258,12 @@ namespace CloudConfigManager
 
                     if (frm.ShowDialog() == DialogResult.OK)
                     {
-                        this.DialogResult = DialogResult.OK;
-                        RcfgxFilePath = frm.RcfgxFilePath;
-                        // Must be reset before CloseFrom, otherwise FormClosing would cancel this
-                        // close because the download is still marked as running.
+                        // Must be reset before DialogResult is set (Mono closes the form there),
+                        // otherwise FormClosing would cancel this close because the download is
+                        // still marked as running.
                         enableCloseForm = true;
+                        RcfgxFilePath = frm.RcfgxFilePath;
+                        this.DialogResult = DialogResult.OK;
                         CloseFrom();
                     }
                 }
@@ -317,10 +318,10 @@ namespace CloudConfigManager
             if (frm.ShowDialog() == DialogResult.OK)
             {
                 RcfgxFilePath = frm.FirmwareSavePath;
-                this.DialogResult = DialogResult.OK;
-                // Same as the document path: re-enable closing before CloseFrom, or the close is
-                // cancelled.
+                // Same as the document path: re-enable closing before DialogResult is set, or the
+                // close is cancelled.
                 enableCloseForm = true;
+                this.DialogResult = DialogResult.OK;
                 CloseFrom();
 
             }
