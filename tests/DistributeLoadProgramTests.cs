@@ -86,13 +86,12 @@ namespace EmbeddedHardwareRobotics.Tests
 
         /// <summary>
         /// A program folder: its list (entry 0 names hub.bin for model ID modelHex) and the program
-        /// file. The program folder's Temp is there, as after the page's first send: in a new
-        /// folder Mono fails that send, as its DirectoryInfo, once it has found Temp missing, still
-        /// finds it missing after Create() when the page marks it hidden.
+        /// file. The program's own Temp (ConstValue.TEMP_FOLDER) is not there yet, as in the program as built.
         /// </summary>
         private static string ProgramFolder(string modelHex, byte[] program)
         {
-            Directory.CreateDirectory(ConstValue.TEMP_FOLDER);
+            if (Directory.Exists(ConstValue.TEMP_FOLDER))
+                Directory.Delete(ConstValue.TEMP_FOLDER, true);
             string dir = Path.Combine(Path.GetTempPath(), "distribute-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "FuncCardProgram.xml"), "<FuncCardProgram><Ver field=\"2.0\" />"

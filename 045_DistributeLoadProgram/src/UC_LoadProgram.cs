@@ -510,6 +510,8 @@ namespace DistributeLoadProgram
                 if (dirInfo.Exists == false)
                 {
                     dirInfo.Create();
+                    // Mono's DirectoryInfo still holds the missing folder's state after Create().
+                    dirInfo.Refresh();
                     dirInfo.Attributes = FileAttributes.Hidden;
                 }
                 else if (dirInfo.Attributes != FileAttributes.Hidden)
