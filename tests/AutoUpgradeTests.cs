@@ -20,7 +20,7 @@ namespace EmbeddedHardwareRobotics.Tests
 {
     /// <summary>
     /// The helpers under 001 AutoUpgrade's jobs (its view models are WPF and do not run here).
-    /// FTPURL and ServerAddress in the tests' App.config point the code at an FTP server
+    /// FTPURL, ServerAddress and GatewayAddress in the tests' App.config point the code at an FTP server
     /// (pyftpdlib, Debian's python3-pyftpdlib) and at stubs/UpgradeServer on 127.0.0.1.
     /// </summary>
     public class AutoUpgradeTests : IClassFixture<AutoUpgradeTests.FtpServer>, IDisposable
@@ -225,20 +225,21 @@ namespace EmbeddedHardwareRobotics.Tests
         [Fact]
         public void ChipLibraryPackagesDownloadFromTheGatewayList()
         {
+            string gateway = ConfigurationManager.AppSettings["GatewayAddress"];
             string Package(string name, int status, string file) =>
-                $"{{\"SoftwareId\":3,\"Status\":{status},\"Name\":\"{name}\",\"Version\":\"1.0\",\"Address\":\"{server}/files/{file}\"}}";
+                $"{{\"SoftwareId\":3,\"Status\":{status},\"Name\":\"{name}\",\"Version\":\"1.0\",\"Address\":\"{gateway}/files/{file}\"}}";
             Write(dir, "server/products.json", "[{\"ID\":2,\"Name\":\"CabinetTool\"},{\"ID\":3,\"Name\":\"LCT\"}]");
             Write(dir, "server/dlls.json", "[" + Package("ICA", 1, "a.zip") + "," + Package("ICB", 1, "b.zip") + ","
                 + Package("ICC", 1, "missing.zip") + "," + Package("Beta", 0, "a.zip") + "]");
             Write(dir, "server/files/a.zip", "A");
             Write(dir, "server/files/b.zip", "BB");
-            string Gateway(string api) => HttpHelper.GetHttpResponse(server + "/gateway/apis?vnnox=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(api)));
+            string Gateway(string api) => HttpHelper.GetHttpResponse(gateway + "/gateway/apis?vnnox=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(api)));
             string zips = Path.Combine(dir, "ic") + Path.DirectorySeparatorChar;
             var done = new List<AutoUpgradeVM.DownloadStatus>();
             var downloader = new AutoUpgradeVM.MultiFileDownloader(maxParallelDownloads: 2);
             downloader.DownloadStatusChanged += s => { lock (done) if (s.IsCompleted || s.IsFailed) done.Add(s); };
 
-            using (new UpgradeServer(server, Path.Combine(dir, "server")))
+            using (new UpgradeServer(gateway, Path.Combine(dir, "server")))
             {
                 int id = JsonConvert.DeserializeObject<ProductInfo>(Gateway("v1/pingboss-management-service/dll/software")).ProductList.Single(p => p.Name == "LCT").ID;
                 var list = JsonConvert.DeserializeObject<ICUpdateInfo>(Gateway($"v1/pingboss-management-service/dll/page?%24filter=software_id%20eq%20{id}%20and%20status%20eq%201"));

@@ -31,13 +31,13 @@ namespace AutoUpgrade.ViewModel
         /// <summary>
         /// 获取软件类型URL
         /// </summary>
-        string _softwareTypeURL = "https://ncom.example/gateway/apis?vnnox=";
+        string _softwareTypeURL = ConfigurationManager.AppSettings["GatewayAddress"] + "/gateway/apis?vnnox=";
         string _partsoftwareTypeURL = "v1/pingboss-management-service/dll/software";
 
         /// <summary>
         /// 获取芯片库
         /// </summary>
-        private string _chipLibraryURL = "http://plb.example/gateway/apis?vnnox=";
+        private string _chipLibraryURL = ConfigurationManager.AppSettings["GatewayAddress"] + "/gateway/apis?vnnox=";
         /// <summary>
         /// 获取完整地址：域名+参数
         /// </summary>
@@ -46,7 +46,7 @@ namespace AutoUpgrade.ViewModel
         /// <summary>
         /// b包更新列表
         /// </summary>
-        string _icUpdateListURL = "http://plb.example/gateway/apis?vnnox=";
+        string _icUpdateListURL = ConfigurationManager.AppSettings["GatewayAddress"] + "/gateway/apis?vnnox=";
         /// <summary>
         /// b包更新列表
         /// </summary>
