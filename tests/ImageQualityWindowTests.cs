@@ -11,6 +11,7 @@ using ImageQualityWindow.MVVM;
 using Nova.DeviceManager.MVVM;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.SampleFrameWork.Utilities;
+using ProtocalLibComomon;
 using ScanBoardAccessor;
 using SI.ControllerMode;
 using SI.ControllerMode.Enum;
@@ -49,7 +50,7 @@ namespace EmbeddedHardwareRobotics.Tests
         public void StartSelectsTheHostsDeviceAndADeviceChangeReadsItsGamut()
         {
             // A Mars controller on COM1: sending card 0, port 0 linked, receiving card 0 behind it
-            // holding a gamut coefficient block.
+            // holding a gamut coefficient block, its 22-bit+, gray-coefficient and 18-bit switches on.
             DeviceStore store = DeviceStore.Instance;
             store.Clear();
             store.AddDevice(DeviceKind.SendingCard, 0);
@@ -59,6 +60,9 @@ namespace EmbeddedHardwareRobotics.Tests
             store.Write(DeviceKind.ReceivingCard, 0, 0, 0, 0, new byte[] { 0x01, 0x02 });
             store.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.ColorGamutCoefficientAddr,
                 ImageQualityEngine.Collection.Helper.Instance.GetColorGamutCoefficient(Led, Rec709, true, true, false, false));
+            store.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.XBitEnableAddr, new byte[] { 0x01 });
+            store.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.GrayCoefficientEnableAddr, new byte[] { 0x01 });
+            store.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.Bit18SwitchAddr, new byte[] { 0x05 });
             MarsService.Store = store;
             LCTMarsServerProxy.Instance.ResetProxy();
             MarsCabinets.Forget();
@@ -86,7 +90,12 @@ namespace EmbeddedHardwareRobotics.Tests
                 Assert.Equal(MarsService.PortName, selection.ConnectionDevice);
                 Assert.IsType<ThirdGenProtocolLib.DataAccessor>(SendScanBoardParameters.Instance.Accessor);
 
-                // The device change: the gamut block read from the selected card gives back both
+                // The device change: the window takes each switch state read with NoError.
+                var command = ImageQualityCommon.Instance.ImageQualityCommand;
+                Assert.Equal(Tuple.Create(PackageResult.NoError, true), command.GetScannerXBitEN());
+                Assert.Equal(Tuple.Create(PackageResult.NoError, true), command.GetGrayCoefficientEN());
+                Assert.Equal(Tuple.Create(PackageResult.NoError, true), command.Read18bitSwitc());
+                // The gamut block read from the selected card gives back both
                 // gamuts, with white the mix of the primaries.
                 var block = ImageQualityCommon.Instance.ImageQualityCommand.ReadColorGamutCoefficient(selection.SelectedEquipmentList.Single());
                 Assert.True(block.Item1);

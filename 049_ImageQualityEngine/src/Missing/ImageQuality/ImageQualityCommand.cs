@@ -160,19 +160,19 @@ namespace ImageQuality
         public Tuple<PackageResult, bool> GetScannerXBitEN()
         {
             var read = Read(Selected, XBitEnableAddr, 1);
-            return Tuple.Create(read.Item1 ? PackageResult.Success : PackageResult.ReadFail, read.Item1 && (read.Item2[0] & 1) == 1);
+            return Tuple.Create(read.Item1 ? PackageResult.NoError : PackageResult.ReadFail, read.Item1 && (read.Item2[0] & 1) == 1);
         }
 
         public Tuple<PackageResult, bool> GetGrayCoefficientEN()
         {
             var read = Read(Selected, GrayCoefficientEnableAddr, 1);
-            return Tuple.Create(read.Item1 ? PackageResult.Success : PackageResult.ReadFail, read.Item1 && read.Item2[0] != 0);
+            return Tuple.Create(read.Item1 ? PackageResult.NoError : PackageResult.ReadFail, read.Item1 && read.Item2[0] != 0);
         }
 
         public Tuple<PackageResult, bool> Read18bitSwitc()
         {
             var read = Read(Selected, Bit18SwitchAddr, 1);
-            return Tuple.Create(read.Item1 ? PackageResult.Success : PackageResult.ReadFail, read.Item1 && read.Item2[0] == 5);
+            return Tuple.Create(read.Item1 ? PackageResult.NoError : PackageResult.ReadFail, read.Item1 && read.Item2[0] == 5);
         }
 
         #endregion
