@@ -16,6 +16,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
 using System.Runtime.InteropServices;
 using ThirdGenProtocolLib;
 using Xunit;
@@ -108,6 +111,31 @@ namespace EmbeddedHardwareRobotics.Tests
             var sample = new SampleConfig { IdealGclk = 250 };
             Assert.Equal(0, ChipCaculatorHelper.GetPMNEnum(new ParaConfig { DclkUnitCycleMin = 2, DclkUnitCycleMax = 5 }, pmn, ref sample));
             Assert.Equal((2, 4, 1, 250f), (sample.DclkUnitcycle, sample.M1, sample.N2, sample.Gclk));
+        }
+
+        [Theory]
+        [InlineData("DP3365S_CBB", "Chip_DP3365S_CBB", "Chip_DP3365SCBB_Pro.SupportFrequency.Chip_DP3365SCBB_Capability")]
+        [InlineData("DP3368_CBB", "Chip_DP3368_CBB", "Chip_DP3368CBB_Pro.SupportFrequency.Chip_DP3368CBB_Capability")]
+        [InlineData("ICND1069_ND", "Chip_ICND1069_ND", "Chip_ICND1069_ND_Pro.SupportFrequency.Chip_ICND1069_ND_Capability")]
+        [InlineData("ICND2153S_ND", "Chip_ICND2153S_ND", "Chip_ICND2153S_ND_Pro.SupportFrequency.Chip_ICND2153S_ND_Capability")]
+        [InlineData("ICND2165_ND", "Chip_ICND2165_ND", "Chip_ICND2165_ND_Pro.SupportFrequency.Chip_ICND2165_ND_Capability")]
+        public void TheCapabilityNamesARegisterPageOfItsPlugin(string chipName, string logicalName, string capability)
+        {
+            Assembly plugin = ChipPlugins.Load(chipName, logicalName);
+            string page = plugin.GetType(capability, true).GetCustomAttribute<ChipChildAttribute>().DriveUCFullName;
+
+            // What GetDefaultRegister creates: the plug-in's type of that name, a UserControl made
+            // without arguments. Mono has no WPF to load it, so it is read from the plug-in's file.
+            string file = Nova.DMLayer.Object.CommonConstValue.loadedAssemblies.Single(a => a.Value == plugin).Key;
+            using (var pe = new PEReader(File.OpenRead(file)))
+            {
+                MetadataReader md = pe.GetMetadataReader();
+                TypeDefinition type = md.TypeDefinitions.Select(md.GetTypeDefinition).Single(t => md.GetString(t.Namespace) + "." + md.GetString(t.Name) == page);
+                TypeReference baseType = md.GetTypeReference((TypeReferenceHandle)type.BaseType);
+                Assert.Equal("System.Windows.Controls.UserControl", md.GetString(baseType.Namespace) + "." + md.GetString(baseType.Name));
+                Assert.Contains(type.GetMethods().Select(md.GetMethodDefinition), m => md.GetString(m.Name) == ".ctor"
+                    && (m.Attributes & MethodAttributes.MemberAccessMask) == MethodAttributes.Public && m.GetParameters().Count == 0);
+            }
         }
     }
 
