@@ -1,9 +1,13 @@
+using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
+using Nova.DMLayer.Object;
 using ProtocalLibComomon;
+using ScanBoardAccessor;
+using SI.ControllerMode.Equipment;
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +16,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
     /// <summary>
     /// The extended register page of the DP driver chips: its registers (RegisterList, the
     /// preset's), the failed-LED elimination switch (register 10 bit 1 of every channel) and the
-    /// bad-point command, whose packets a chip's page sends (SendBadPointICparam).
+    /// bad-point command (SendBadPointICparam). It stands with SendScanBoardParameters, through
+    /// which it sends, in the assembly every chip plug-in references.
     /// </summary>
     public class UC_DP_ExtendViewModel : ViewModelBase, IUCPropertyNotify
     {
@@ -54,10 +59,28 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
         public RelayCommand CheckSettingConfig => _checkSettingConfig ?? (_checkSettingConfig = new RelayCommand(SendBadPointICparam));
 
         /// <summary>
-        /// Sends the bad-point switch packets: each chip's page sends its own; the base page has none.
+        /// Sends the page's registers to the cards, packed for every chip of the card in use.
         /// </summary>
         public virtual void SendBadPointICparam()
         {
+            if (SendScanBoardParameters.Instance.Accessor == null)
+            {
+                return;
+            }
+            if (listPackage == null)
+            {
+                listPackage = new List<IPackage>();
+            }
+            List<object> chipModelList = CommonConstValue.Instance.ReceiverCardInstance.ChipList;
+            foreach (IChipCommon chip in chipModelList)
+            {
+                ChipRegisterHelper.GetSpecialNormalGroupPackages2_1(RegisterList, chip, listPackage);
+            }
+            foreach (IPackage package in listPackage)
+            {
+                SendScanBoardParameters.Instance.Accessor.SendData(package, true, (List<AbstractEquipment>)null, false);
+            }
+            listPackage.Clear();
         }
 
         /// <summary>
