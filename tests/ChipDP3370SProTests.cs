@@ -65,6 +65,23 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(131u, capability.RefNumPerVs);
         }
 
+        /// <summary>
+        /// Smart-setting step 1 sets the card to the largest scan the board takes: a chip without a
+        /// script sets no limit of its own, so driver type 1's cap of 32 decides (register 0 bits
+        /// 6..0 the scan less one).
+        /// </summary>
+        [Fact]
+        public void SmartSettingStepOneSetsTheLargestScanTheDriverTypeTakes()
+        {
+            var card = Card(16);
+            card.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverTypePro = 1;
+
+            Assert.True((bool)ChipPlugins.CallStatic(Plugin(), "Chip_DP3370S_Pro.SmartSettings.Chip_DP3370S_AutoSetProperty", "FilledModuleInfoToScanBoardProperty", card, new DPChipsSetting()));
+            RegValueGroup group = card.ConstData.ChipRegisterGroups[0];
+            Assert.Equal((ModuleScanType)32, card.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
+            Assert.Equal(new uint[] { 31, 31, 31, 31 }, new[] { group.Red, group.Green, group.Blue, group.VRed });
+        }
+
         [Fact]
         public void ScanSettingStepComputesAtSixtyHertzAndWritesTheScanAndRefreshRegisters()
         {

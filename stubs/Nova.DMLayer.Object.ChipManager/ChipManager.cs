@@ -20,11 +20,12 @@ namespace Nova.DMLayer.Object.ChipManager
 
         /// <summary>
         /// The chip's properties from its script; without one, a chip that supports none of the
-        /// special layouts and keeps no register groups.
+        /// special layouts, keeps no register groups and sets no scan limit of its own (the largest
+        /// scan count the program offers, 128).
         /// </summary>
         public ChipBaseProp GetChipBaseProp(ModuleChipType chipType)
         {
-            return new ChipBaseProp();
+            return new ChipBaseProp { MaxScanCnt = 128 };
         }
 
         /// <summary>The chip's x-bit settings from its script; null without one.</summary>
