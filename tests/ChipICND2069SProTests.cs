@@ -103,6 +103,11 @@ namespace EmbeddedHardwareRobotics.Tests
                 Assert.Equal(new uint[] { 2, 2, 2, 0 }, new[] { groups[4].Red, groups[4].Green, groups[4].Blue, groups[4].VRed });
                 Assert.Equal((87u, 14u, 86u), (cap.RefNumPerVs, cap.GrayDepth, groups[1].Red));
                 Assert.Equal("25.00", Get<string>("GclkClock"));
+                // R = 1 sets N = 4, kept as code 3, which the calculator reads as 4: GCLK = DCLK,
+                // (134 + 5 + 2) * 10 * 32 + 20 = 45140 a refresh, 45 of them (with N = 3, 60).
+                pmn.SetValue(page, ratios.Single(r => Convert.ToSingle(r.Value) == 1f));
+                Assert.Equal((3u, 45u, 44u), (groups[4].Red, cap.RefNumPerVs, groups[1].Red));
+                Assert.Equal("12.50", Get<string>("GclkClock"));
                 // The preset keeps its own choices in V: the part key and the duty.
                 Assert.Equal((3u, 200u), (groups[5].VRed, groups[0].VRed));
             }

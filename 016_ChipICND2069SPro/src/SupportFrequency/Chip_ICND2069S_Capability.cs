@@ -1187,7 +1187,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         /// </summary>
         /// <param name="regVal">第4行BIT[0:1]</param>
         /// <returns></returns>
-        static byte RegValueToGclkFreqN(byte regVal)
+        internal static byte RegValueToGclkFreqN(byte regVal)
         {
             if (regVal == 3) return 4;
             return regVal;

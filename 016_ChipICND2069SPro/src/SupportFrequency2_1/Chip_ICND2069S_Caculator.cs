@@ -1,6 +1,7 @@
 using System;
 using ChipCommon.Helper;
 using ChipCommon.Interfaces;
+using Chip_ICND2069S_Pro.SupportFrequency;
 using Common.Log;
 using Nova.DMLayer.Object.ScanBoard;
 using Nova.PDLayer.Plugins.ChipCommon;
@@ -68,7 +69,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency2_1
             int gclkLow = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[5].Red, 7, 0);
             int clockNumerator = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[3].Red, 4, 0);
             int clockDivider = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[2].Red, 4, 0);
-            int clockMultiplier = (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0);
+            int clockMultiplier = Chip_ICND2069S_Capability.RegValueToGclkFreqN((byte)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0));
             // The clock ratio is numerator / (divider × multiplier). For example, 10 / (5 × 1) =
             // 2.
             float clockRatio = (float)((double)clockNumerator / (double)(clockDivider * clockMultiplier));
@@ -103,7 +104,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency2_1
             {
                 int clockNumerator = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[3].Red, 4, 0);
                 int clockDivider = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[2].Red, 4, 0);
-                int clockMultiplier = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0);
+                int clockMultiplier = Chip_ICND2069S_Capability.RegValueToGclkFreqN((byte)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0));
                 float clockRatio = (float)((double)clockNumerator / (double)(clockDivider * clockMultiplier));
                 // The available time is the field period minus the optimisation preset and the
                 // wait time, scaled by 125 × 1000. At 60 Hz with a preset of 0 this is (16.67 −
@@ -276,7 +277,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency2_1
             {
                 int clockNumerator = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[3].Red, 4, 0);
                 int clockDivider = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[2].Red, 4, 0);
-                int clockMultiplier = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0);
+                int clockMultiplier = Chip_ICND2069S_Capability.RegValueToGclkFreqN((byte)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[4].Red, 1, 0));
                 float clockRatio = (float)((double)clockNumerator / (double)(clockDivider * clockMultiplier));
                 int blankUnitCount = (int)Math.Ceiling((double)receiverCard.ConstData.DecodeParamCBB.BlankTime / (double)receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
                 // The line-op units are the blank units minus 3 and minus floor(4 / clockRatio).
