@@ -58,21 +58,42 @@ namespace EmbeddedHardwareRobotics.Tests
         public void ACollectionRunsThroughTheDispatcherAndLandsOnTheCard()
         {
             Setup();
+            // A card of gray depth 12 whose chip's gray runs to 4096 (capability 37, 93/94): fine
+            // gray measures the levels of Resource/GrayGamma/nGray_12.txt.
+            Command.SetGrayDepth(12);
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.CapabilityAddr + 93, new byte[] { 0x00, 0x10 });
             var dispatch = new DispatchHelper();
-            // The panel's names for the items; the collectors report themselves under others.
-            Assert.True(dispatch.CreateCollect(CollectTypeEnum.ColourGamut));
+            // The panel's Auto run, under its names for the items; the collectors report
+            // themselves under others, the colour temperature as fine gray's follow-on.
             Assert.True(dispatch.CreateCollect(CollectTypeEnum.Brightness));
+            Assert.True(dispatch.CreateCollect(CollectTypeEnum.GrayLevel));
+            Assert.True(dispatch.CreateCollect(CollectTypeEnum.ColourGamut));
+            Assert.True(dispatch.CreateCollect(CollectTypeEnum.ColorTemperature));
             var weights = dispatch.InitCollect(p => { }, 60);
-            Assert.Equal(new[] { CollectTypeEnum.ColorGamut, CollectTypeEnum.BrightnessUniformity }, weights.Select(w => w.Item1).ToArray());
+            Assert.Equal(new[] { CollectTypeEnum.Gamma, CollectTypeEnum.ColorGamut, CollectTypeEnum.BrightnessUniformity }, weights.Select(w => w.Item1).ToArray());
 
             var results = new List<Tuple<CollectTypeEnum, object>>();
             bool? success = null;
             dispatch.StartCollect((collector, result, message) => results.Add(Tuple.Create(collector.CollectTypeEnum, result)), ok => success = ok);
 
             Assert.True(success);
-            // Run in Index order: the gamut (3) before the brightness (4).
-            Assert.Equal(new[] { CollectTypeEnum.ColourGamut, CollectTypeEnum.Brightness }, results.Select(r => r.Item1).ToArray());
-            var gamut = ((LEDColorGamutInfo)results[0].Item2).LEDColorGamnut;
+            // Run in Index order: fine gray (1), the gamut (3), the brightness (4).
+            Assert.Equal(new[] { CollectTypeEnum.GrayLevel, CollectTypeEnum.ColourGamut, CollectTypeEnum.Brightness }, results.Select(r => r.Item1).ToArray());
+            // Fine gray: the panel's light follows the chip's gray, so the coefficients stay 1.0
+            // (128) until the colour temperature pass moves those at the white levels toward the
+            // white point (0.314, 0.351), bluer than the panel's: blue up, green down, alike at
+            // low and high levels. They went to the card, and the 22-bit tables were made.
+            var fineGray = (LEDFineGrayInfo)results[0].Item2;
+            Assert.Equal(64, fineGray.BMeasure.Length);
+            Assert.Equal(fineGray.BGrayCoeffs, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.GrayCoefficientAddr[2], 64));
+            Assert.Equal(fineGray.GGrayCoeffs, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.GrayCoefficientAddr[1], 64));
+            Assert.Equal(128, fineGray.BGrayCoeffs[2]);
+            Assert.InRange(fineGray.BGrayCoeffs[1], 140, 255);
+            Assert.Equal(fineGray.BGrayCoeffs[1], fineGray.BGrayCoeffs[62]);
+            Assert.InRange(fineGray.GGrayCoeffs[1], 100, 127);
+            Assert.Equal(fineGray.GGrayCoeffs[1], fineGray.GGrayCoeffs[62]);
+            Assert.Equal(2048, fineGray.Coef_Cali_Blue22bit.Length);
+            var gamut = ((LEDColorGamutInfo)results[1].Item2).LEDColorGamnut;
             Assert.Equal(0.69, gamut.RedPoint.X, 3);
             Assert.Equal(0.73, gamut.GreenPoint.Y, 3);
             Assert.Equal(900, gamut.WhitePoint.Lum, 0);
@@ -80,7 +101,7 @@ namespace EmbeddedHardwareRobotics.Tests
             var coefficients = Command.ReadColorGamutCoefficient(null).Item2;
             Assert.Equal((ushort)1300, BitConverter.ToUInt16(coefficients, 4));
             // The brightness: the white luminance into the software space (460/461) and the ABL.
-            var bright = (LEDBrightInfo)results[1].Item2;
+            var bright = (LEDBrightInfo)results[2].Item2;
             Assert.Equal(900, bright.PeakBrightness);
             Assert.Equal(900, BitConverter.ToUInt16(SoftWareSpace(), 460));
             Assert.Equal(0, DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.SelfTestModeAddr, 1)[0]);
@@ -102,7 +123,8 @@ namespace EmbeddedHardwareRobotics.Tests
             // The chip's current limits: group 0 holds the maximum, group 1 the minimum (bits 15..8).
             constData.ChipRegisterGroups = new[] { new RegValueGroup { VRed = 31u << 8 }, new RegValueGroup { VRed = 1u << 8 } };
             SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.Hw;
-            try
+            Func<uint, int, byte[]> card = (address, length) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
+            Func<LowGrayMGInfo> run = () =>
             {
                 var dispatch = new DispatchHelper();
                 Assert.True(dispatch.CreateCollect(CollectTypeEnum.LowGrayMG));
@@ -110,22 +132,36 @@ namespace EmbeddedHardwareRobotics.Tests
                 object result = null;
                 bool? success = null;
                 dispatch.StartCollect((collector, r, message) => result = r, ok => success = ok);
-
                 Assert.True(success);
-                Func<uint, int, byte[]> card = (address, length) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
+                return (LowGrayMGInfo)result;
+            };
+            try
+            {
+                var info = run();
                 // The MG block went into the capability data: its switches and the gains of
                 // MGAlgorithmConfig.xml (stored minus 1).
                 Assert.Equal(0xE0, card(ImageQualityCommand.CapabilityAddr + 380, 1)[0]);
                 Assert.Equal(new byte[] { 127, 127, 127 }, card(ImageQualityCommand.CapabilityAddr + 495, 3));
                 // The current table, every gray at the configured maximum current, and the result
                 // holding what was sent: a PAM table of 256 grays a colour, two bytes a low gray.
-                var info = (LowGrayMGInfo)result;
                 Assert.Equal(Enumerable.Repeat((byte)31, 256), card(0x34000000, 256));
                 Assert.Equal(card(0x34000000, 256), info.PWMLUT);
-                Assert.Equal(256, info.PAMLUT_R.Length);
-                Assert.Equal(512, info.PAMLUT.Length);
+                Assert.Equal(card(0x38003800, 256), info.PAMLUT_B);
+                Assert.Equal(card(0x38003C00, 512), info.PAMLUT);
+                // Each gray's PWM follows its target, the top gray's light in proportion, and the
+                // balanced panel keeps its colours' currents alike.
+                Func<LowGrayMGInfo, int, int> pwm = (mg, gray) => BitConverter.ToUInt16(mg.PAMLUT, 2 * gray);
+                Assert.InRange(pwm(info, 32) / (double)pwm(info, 16), 1.9, 2.1);
+                Assert.Equal(info.PAMLUT_R, info.PAMLUT_B);
                 // The screen left the MG mode it was put in.
                 Assert.Equal(0, card(0x02000485, 1)[0]);
+
+                // Blue at 25 %: the card drives blue's PWM at a quarter in whole counts, so the
+                // lowest grays come out short of blue, and the run raises blue's current.
+                Command.SetRGBBrightness(Tuple.Create(4095u, 4095u, 1024u));
+                var blue = run();
+                Assert.NotEqual(info.PAMLUT_B, blue.PAMLUT_B);
+                Assert.True(blue.PAMLUT_B[1] > blue.PAMLUT_R[1]);
             }
             finally
             {
@@ -233,6 +269,11 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(info.RGrayCoeffs[2], info.BGrayCoeffs[2]);
             Assert.Equal(200, info.Red_Lum_Target[1], 1);
             Assert.Equal(9, info.Magnitudes.Length);
+            // The 22-bit tables: 2048 gray levels up to the top one, at a measured level its
+            // coefficient, between two in proportion.
+            Assert.Equal(2048, info.Coef_Cali_Red22bit.Length);
+            Assert.Equal(info.RGrayCoeffs[1], info.Coef_Cali_Red22bit[512]);
+            Assert.InRange(info.Coef_Cali_Red22bit[768], info.RGrayCoeffs[2] + 1, info.RGrayCoeffs[1] - 1);
 
             var dark = new LEDFineGrayInfo { RMeasure = readings(1), GMeasure = readings(1), BMeasure = new MeasureInfo[1] };
             Assert.False(FineGrayCoefManger.GetFineGrayCoef(ref dark, levels));

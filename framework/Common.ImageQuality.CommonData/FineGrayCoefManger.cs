@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Nova.DMLayer.Common;
@@ -21,6 +22,9 @@ namespace Common.ImageQuality.CommonData
 
         private const int Sections = 9;
 
+        /// <summary>The entries of each colour's 22-bit coefficient table.</summary>
+        private const int Table22BitLength = 2048;
+
         /// <summary>
         /// The gray levels the coefficients are made for: those of the gray file of the depth
         /// (ApplicationConstants.GrayGammaFilePath, nGray_{depth}.txt), where the chip's outputs
@@ -31,8 +35,7 @@ namespace Common.ImageQuality.CommonData
             string file = Path.Combine(ApplicationConstants.GrayGammaFilePath, $"nGray_{grayDepth}.txt");
             if (!File.Exists(file))
                 return new int[0];
-            var levels = File.ReadAllText(file).Split(new[] { ' ', ',', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(int.Parse).ToList();
+            var levels = ReadLevels(file);
             if (isHighValid)
             {
                 levels = levels.Where(l => l <= maxGamma - 1).ToList();
@@ -42,12 +45,20 @@ namespace Common.ImageQuality.CommonData
             return levels.ToArray();
         }
 
+        private static List<int> ReadLevels(string file)
+        {
+            return File.Exists(file) ? File.ReadAllText(file).Split(new[] { ' ', ',', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(int.Parse).ToList() : new List<int>();
+        }
+
         /// <summary>
         /// Makes the coefficients of the readings at the gray levels (the readings in the order of
         /// the levels): the target luminance of a level is the top level's luminance scaled by
         /// level / top level, and its coefficient target / reading. With isCheckStartGrayLevel the
-        /// first skipR/G/B levels of a colour keep 1.0. False when a colour has fewer than two
-        /// readings or its top reading is dark.
+        /// first skipR/G/B levels of a colour keep 1.0. The 22-bit tables hold the coefficients
+        /// (same scale, as ints) at 2048 gray levels spread evenly up to the top level, between two
+        /// measured levels in proportion. False when a colour has fewer than two readings or its
+        /// top reading is dark.
         /// </summary>
         public static bool GetFineGrayCoef(ref LEDFineGrayInfo info, int[] grayLevels, bool isCheckStartGrayLevel = false,
             int skipR = 0, int skipG = 0, int skipB = 0, int grayMax = 0)
@@ -65,6 +76,9 @@ namespace Common.ImageQuality.CommonData
             info.RGrayCoeffs = r.Item2;
             info.GGrayCoeffs = g.Item2;
             info.BGrayCoeffs = b.Item2;
+            info.Coef_Cali_Red22bit = Table22Bit(r.Item2, grayLevels);
+            info.Coef_Cali_Green22bit = Table22Bit(g.Item2, grayLevels);
+            info.Coef_Cali_Blue22bit = Table22Bit(b.Item2, grayLevels);
             info.Magnitudes = Enumerable.Repeat(Magnitude, Sections).ToArray();
             return true;
         }
@@ -86,12 +100,29 @@ namespace Common.ImageQuality.CommonData
             return Tuple.Create(target, coef);
         }
 
+        private static int[] Table22Bit(byte[] coef, int[] levels)
+        {
+            int n = coef.Length;
+            var table = new int[Table22BitLength];
+            for (int k = 0, i = 0; k < table.Length; k++)
+            {
+                double gray = k * (double)levels[n - 1] / (table.Length - 1);
+                while (i < n - 2 && levels[i + 1] < gray)
+                    i++;
+                double span = levels[i + 1] - levels[i];
+                double t = span <= 0 ? 1 : Math.Max(0, Math.Min(1, (gray - levels[i]) / span));
+                table[k] = (int)Math.Round(coef[i] + t * (coef[i + 1] - coef[i]));
+            }
+            return table;
+        }
+
         /// <summary>
-        /// One colour temperature pass: at each white level (the first CaliLength, spread over the
-        /// measured gray levels) the luminances of red, green and blue that mix to the white point
-        /// at the white reading's luminance are worked out from the colours' chromaticities there,
-        /// and each colour's coefficient moves by CaliStep of the way to them. False without
-        /// fine-gray coefficients, white readings or a white point.
+        /// One colour temperature pass: at each white level (the first CaliLength of the white gray
+        /// file, nGray_White.txt) the measured gray level nearest it is corrected: the luminances
+        /// of red, green and blue that mix to the white point at the white reading's luminance
+        /// (scaled in proportion to that gray level) are worked out from the colours'
+        /// chromaticities there, and each colour's coefficient moves by CaliStep of the way to
+        /// them. False without fine-gray coefficients, gray levels, white readings or a white point.
         /// </summary>
         public static bool ColorTemptureCompsention(ref ColorTemptureCompsention compsention, int[] grayLevels)
         {
@@ -100,20 +131,22 @@ namespace Common.ImageQuality.CommonData
             var point = compsention?.ColorCoordinateSet;
             if (info?.RGrayCoeffs == null || info.GGrayCoeffs == null || info.BGrayCoeffs == null
                 || info.RMeasure == null || info.GMeasure == null || info.BMeasure == null
-                || white == null || white.Count == 0 || point == null || point.Length < 2 || point[1] <= 0)
+                || grayLevels == null || white == null || white.Count == 0 || point == null || point.Length < 2 || point[1] <= 0)
             {
                 return false;
             }
             int levels = new[] { info.RGrayCoeffs.Length, info.GGrayCoeffs.Length, info.BGrayCoeffs.Length,
-                info.RMeasure.Length, info.GMeasure.Length, info.BMeasure.Length }.Min();
-            int count = compsention.CaliLength > 0 ? Math.Min(compsention.CaliLength, white.Count) : white.Count;
+                info.RMeasure.Length, info.GMeasure.Length, info.BMeasure.Length, grayLevels.Length }.Min();
+            var whiteLevels = ReadLevels(Path.Combine(ApplicationConstants.GrayGammaFilePath, "nGray_White.txt"));
+            int count = Math.Min(compsention.CaliLength > 0 ? Math.Min(compsention.CaliLength, white.Count) : white.Count, whiteLevels.Count);
             double step = compsention.CaliStep > 0 ? compsention.CaliStep : 1;
             var coefs = new[] { info.RGrayCoeffs, info.GGrayCoeffs, info.BGrayCoeffs };
             var readings = new[] { info.RMeasure, info.GMeasure, info.BMeasure };
             for (int j = 0; j < count && levels > 0; j++)
             {
-                int k = white.Count == 1 ? levels - 1 : (int)Math.Round(j * (levels - 1.0) / (white.Count - 1));
-                var mix = Mix(readings[0][k], readings[1][k], readings[2][k], point[0], point[1], white[j].Lum);
+                int k = Enumerable.Range(0, levels).OrderBy(i => Math.Abs(grayLevels[i] - whiteLevels[j])).First();
+                double lum = whiteLevels[j] > 0 ? white[j].Lum * grayLevels[k] / whiteLevels[j] : white[j].Lum;
+                var mix = Mix(readings[0][k], readings[1][k], readings[2][k], point[0], point[1], lum);
                 if (mix == null)
                     continue;
                 for (int c = 0; c < 3; c++)
