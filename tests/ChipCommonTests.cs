@@ -6,8 +6,10 @@ using ChipCommon.Helper;
 using ChipCommon.Interfaces;
 using ChipCommon.Model;
 using Common.Public.Enums;
+using Nova.DMLayer.Common;
 using Nova.DMLayer.Object.ChipManager;
 using Nova.PDLayer.Plugins.ChipCommon.Abstracts;
+using Nova.SampleFrameWork.Utilities.Helper;
 using Nova.SILayer.HardwareWrapper;
 using SI.ControllerMode;
 using SI.ControllerMode.Equipment;
@@ -16,6 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using ThirdGenProtocolLib;
 using Xunit;
@@ -78,13 +81,37 @@ namespace EmbeddedHardwareRobotics.Tests
             var marker = ArrayChipMarker.Instance;
             Assert.Contains(marker.GetChipInfo(), c => c.ChipName == "Chip_ICND2165");
             Assert.True(ChipFactoryHelper.IsChipExists(260, 0));
-            Assert.True(ChipFactoryHelper.IsChipSupportSmartSetting(258, 0));
+            Assert.True(ChipFactoryHelper.IsChipSupportSmartSetting((int)ModuleChipType.Chip_ICND1069L, 0));
+            Assert.False(ChipFactoryHelper.IsChipSupportSmartSetting(258, 0));
 
             Assert.True(marker.SaveChipInfo(new ChipConfig { ChipName = "Chip_NEW", ChipDisplayName = "NEW" }));
             Assert.Contains(marker.GetChipInfo(), c => c.ChipName == "Chip_NEW");
 
             Assert.Equal("Chip_ICND2055", ChipNameHelper.ChipRealNameToLogicalName("Chip_FM6565"));
             Assert.Equal("Chip_Zeus999A", ChipNameHelper.GetLogicalSameChipName("Chip_CFD977B"));
+        }
+
+        [Fact]
+        public void EveryInstalledChipIsReachableByItsCode()
+        {
+            string Folder(int code) => ChipNameHelper.ChipRealNameToLogicalName((string)new ModuleChipType(code)) + "_Dic";
+            ChipFactoryHelper.GetAllChipAssemblys();
+            var listed = ArrayChipMarker.Instance.Drives.Markers
+                .SelectMany(m => m.Series.SelectMany(s => s.ChipConfigs).Select(c => (Maker: m.Name, Chip: c))).ToList();
+            var folders = Directory.GetDirectories(ConstValue.ChipDllPath).Select(Path.GetFileName).Where(f => f != "Chip_TEST_Dic").ToList();
+            Assert.Equal(33, folders.Count);
+            foreach (string folder in folders)
+            {
+                var plugin = Nova.DMLayer.Object.CommonConstValue.loadedAssemblies.Single(a => a.Key.Contains(folder)).Value;
+                ChipFactoryEnum factory = plugin.GetCustomAttribute<ChipAttribute>().ChipFactory;
+                var entry = listed.Single(e => Folder(e.Chip.ChipCode) == folder);
+                Assert.Equal(factory == ChipFactoryEnum.Unknown ? "Other" : factory.ToString(), entry.Maker);
+                Assert.Contains(entry.Chip, ArrayChipMarker.Instance.GetChipInfo());
+                Assert.True(ChipFactoryHelper.IsChipExists(entry.Chip.ChipCode, entry.Chip.DriverTypePro));
+                // IsChipExists((string)new ModuleChipType(code), false) holds a WPF message box that
+                // Mono cannot compile; its check: the name's logical folder holds a dll.
+                Assert.Contains(FileHelper.GetAllFilePath(ConstValue.ChipDllPath + "\\" + Folder(entry.Chip.ChipCode)), f => f.EndsWith(".dll"));
+            }
         }
 
         [Fact]

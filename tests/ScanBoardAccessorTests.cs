@@ -1,12 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
+using ChipCommon.Factory;
+using ChipCommon.Helper;
 using Common.Params;
 using Nova.DMLayer.Common;
 using FourthGenProtocolLib;
 using Nova.DMLayer.Object;
+using Nova.DMLayer.Object.Cabinet;
 using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.ScanBoard;
+using Nova.SampleFrameWork.Utilities.Helper;
 using Nova.SILayer.CommunicationProtocol;
 using Nova.SILayer.InternalObject;
 using ProtocalLibComomon;
@@ -139,6 +143,15 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(4, readBack.ConstData.CabinetConstructionInfo.Width);
             Assert.Equal(0x0102, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType);
             Assert.Equal((ModuleScanType)1, readBack.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType);
+
+            // The read-back's chip check (ProtocolLibV3ReadCommand.SetReceiverCardParam): the code
+            // the card reports names an installed plug-in, and is in the chip list. IsChipExists(name)
+            // holds a WPF message box that Mono cannot compile; its check: the folder holds a dll.
+            var readParam = new CabinetConvertHelper.RecviverCardReadParam();
+            ReceiverCardDataReadOperate.Instance.ScanBoardParamFromBytes(block02, ref readParam);
+            string chip = ChipNameHelper.ChipRealNameToLogicalName((string)new ModuleChipType(readParam.DriverChipID));
+            Assert.Contains(FileHelper.GetAllFilePath(ChipCommon.ConstValue.ChipDllPath + "\\" + chip + "_Dic"), f => f.EndsWith(".dll"));
+            Assert.True(ChipFactoryHelper.IsChipExists(readParam.DriverChipID, readParam.DriverTypePro));
         }
 
         [Fact]

@@ -4,9 +4,11 @@ namespace Nova.DMLayer.Common
 {
     /// <summary>
     /// A driver chip by its chip code, as the receiving card reports it, with its chip name
-    /// ("Chip_XXX"), which names the chip's plug-in folder. The named chips below are those the
-    /// program refers to by name; their codes are this program's own numbering and match the chip
-    /// list (Config\ChipConfig.xml). A code without a name converts to "Chip_" and its code.
+    /// ("Chip_XXX"), which names the chip's plug-in folder (through ChipNameHelper). The named chips
+    /// below are those the program refers to by name and, from 0x011F, the installed driver-chip
+    /// plug-ins (skipping 0x0127 and 0x012C, other chips' codes that 049 reads); their codes are
+    /// this program's own numbering and match the chip list (Config\ChipConfig.xml). A code
+    /// without a name converts to "Chip_" and its code.
     /// </summary>
     public class ModuleChipType
     {
@@ -43,6 +45,37 @@ namespace Nova.DMLayer.Common
         public static readonly ModuleChipType XZ017B = new ModuleChipType(0x011C, "XZ017B");
         public static readonly ModuleChipType XZ017C = new ModuleChipType(0x011D, "XZ017C");
         public static readonly ModuleChipType XZ8040 = new ModuleChipType(0x011E, "XZ8040");
+        public static readonly ModuleChipType Chip_C8485 = new ModuleChipType(0x011F, "Chip_C8485");
+        public static readonly ModuleChipType Chip_CFD325E = new ModuleChipType(0x0120, "Chip_CFD325E");
+        public static readonly ModuleChipType Chip_CFD455C_ND = new ModuleChipType(0x0121, "Chip_CFD455C_ND");
+        public static readonly ModuleChipType Chip_CFD8385_ND = new ModuleChipType(0x0122, "Chip_CFD8385_ND");
+        public static readonly ModuleChipType Chip_CFD977B = new ModuleChipType(0x0123, "Chip_CFD977B");
+        public static readonly ModuleChipType Chip_DP3365S_CBB = new ModuleChipType(0x0124, "Chip_DP3365S_CBB");
+        public static readonly ModuleChipType Chip_DP3366S_CBB = new ModuleChipType(0x0125, "Chip_DP3366S_CBB");
+        public static readonly ModuleChipType Chip_DP3367S_CBB = new ModuleChipType(0x0126, "Chip_DP3367S_CBB");
+        public static readonly ModuleChipType Chip_DP3368_CBB = new ModuleChipType(0x0128, "Chip_DP3368_CBB");
+        public static readonly ModuleChipType Chip_DP3370S = new ModuleChipType(0x0129, "Chip_DP3370S");
+        public static readonly ModuleChipType Chip_FM6565E_ND = new ModuleChipType(0x012A, "Chip_FM6565E_ND");
+        public static readonly ModuleChipType Chip_ICND1065S_ND = new ModuleChipType(0x012B, "Chip_ICND1065S_ND");
+        public static readonly ModuleChipType Chip_ICND2055 = new ModuleChipType(0x012D, "Chip_ICND2055");
+        public static readonly ModuleChipType Chip_ICND2069S = new ModuleChipType(0x012E, "Chip_ICND2069S");
+        public static readonly ModuleChipType Chip_ICND2153S_ND = new ModuleChipType(0x012F, "Chip_ICND2153S_ND");
+        public static readonly ModuleChipType Chip_ICND2153U = new ModuleChipType(0x0130, "Chip_ICND2153U");
+        public static readonly ModuleChipType Chip_ICND2163S = new ModuleChipType(0x0131, "Chip_ICND2163S");
+        public static readonly ModuleChipType Chip_ICND3065_ND = new ModuleChipType(0x0132, "Chip_ICND3065_ND");
+        public static readonly ModuleChipType Chip_ICND3069_ND = new ModuleChipType(0x0133, "Chip_ICND3069_ND");
+        public static readonly ModuleChipType Chip_ICND3150S = new ModuleChipType(0x0134, "Chip_ICND3150S");
+        public static readonly ModuleChipType Chip_MBI5251_ND = new ModuleChipType(0x0135, "Chip_MBI5251_ND");
+        public static readonly ModuleChipType Chip_MBI5253NewB_ND = new ModuleChipType(0x0136, "Chip_MBI5253NewB_ND");
+        public static readonly ModuleChipType Chip_MBI5264 = new ModuleChipType(0x0137, "Chip_MBI5264");
+        public static readonly ModuleChipType Chip_MBS7252 = new ModuleChipType(0x0138, "Chip_MBS7252");
+        public static readonly ModuleChipType Chip_MBS7253 = new ModuleChipType(0x0139, "Chip_MBS7253");
+        public static readonly ModuleChipType Chip_MBS7264_ND = new ModuleChipType(0x013A, "Chip_MBS7264_ND");
+        public static readonly ModuleChipType Chip_MBS7264 = new ModuleChipType(0x013B, "Chip_MBS7264");
+        public static readonly ModuleChipType Chip_SM16330 = new ModuleChipType(0x013C, "Chip_SM16330");
+        public static readonly ModuleChipType Chip_SM16380SH = new ModuleChipType(0x013D, "Chip_SM16380SH");
+        public static readonly ModuleChipType Chip_SM16519S = new ModuleChipType(0x013E, "Chip_SM16519S");
+        public static readonly ModuleChipType Chip_ICND1069L = new ModuleChipType(0x013F, "Chip_ICND1069L");
 
         public ModuleChipType(int chipCode)
         {

@@ -14,7 +14,9 @@ namespace ChipCommon.Helper
         {
             {"Chip_ICN2065","Chip_ICND2055"},
             {"Chip_FM6565","Chip_ICND2055"},
-            {"Chip_ICND2055S","Chip_ICND2165"},
+            {"Chip_ICND2055S","Chip_ICND2165_ND"},
+            {"Chip_ICND2165","Chip_ICND2165_ND"},
+            {"Chip_ICND1069","Chip_ICND1069_ND"},
             {"Chip_ICND1063","Chip_ICND2263"},
             {"Chip_Zeus999A","Chip_CFD977B"},
             {"Chip_Zeus666A","Chip_CFD535A"},
