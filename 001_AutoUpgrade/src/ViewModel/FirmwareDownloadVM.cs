@@ -45,7 +45,7 @@ namespace AutoUpgrade.ViewModel
                 {
                     // This runs on a worker thread. Each zip under ConstValue.HARDWARE_TEMP,
                     // including subfolders, becomes one row; any earlier rows are dropped first.
-                    LocalFrwFiles.Clear();
+                    Application.Current.Dispatcher.Invoke(new Action(() => LocalFrwFiles.Clear()));
                     List<string> filePaths = Directory.GetFiles(ConstValue.HARDWARE_TEMP, "*.zip", SearchOption.AllDirectories).ToList();
                     foreach (var filePath in filePaths)
                     {
@@ -58,7 +58,7 @@ namespace AutoUpgrade.ViewModel
                             Version = fileInfo.Name.Replace(fileInfo.Extension, "").Split('_').Last(),
                             Operation = LanguageHelper.GetLanguageResource("Use", "使用"),
                         };
-                        LocalFrwFiles.Add(fmware);
+                        Application.Current.Dispatcher.Invoke(new Action(() => LocalFrwFiles.Add(fmware)));
                     }
                     // With no local zips, LocalFileVisible keeps its Collapsed default, so the
                     // not-found tip stays shown.
