@@ -280,7 +280,11 @@ namespace AutoUpgrade.ViewModel
                 {
                     SameWithLocalVisible = Visibility.Visible;
                 }
-            });
+            }).ContinueWith(t =>
+            {
+                logger.Error(t.Exception.GetBaseException().Message);
+                ErrorInfoVisible = Visibility.Visible;
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private string softDir;
