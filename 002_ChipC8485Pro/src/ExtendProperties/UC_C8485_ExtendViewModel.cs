@@ -928,9 +928,9 @@ namespace Chip_C8485_Pro.ExtendProperties
                 CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo == null) return;
             int scanDesign = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             int gray = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
-            byte rem = (byte)(3 - Math.Log(gray, 2));
+            byte rem = (byte)Math.Max(0, 3 - Math.Log(gray, 2));
             int num1 = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
-            byte rp = (byte)Math.Log(num1 / (double)32, 2);
+            byte rp = (byte)Math.Max(0, Math.Log(num1 / (double)32, 2));
             // Stores scan type minus one; scan type 16 becomes 15.
             registers[(int)RegisterIndex.REGISTER_1].R = UIntOperation.SetBitsValue(registers[(int)RegisterIndex.REGISTER_1].R, 11, 8, (ushort)((scanDesign - 1) & 0x3F));
             registers[(int)RegisterIndex.REGISTER_1].G = UIntOperation.SetBitsValue(registers[(int)RegisterIndex.REGISTER_1].G, 11, 8, (ushort)((scanDesign - 1) & 0x3F));
@@ -1153,8 +1153,8 @@ namespace Chip_C8485_Pro.ExtendProperties
                 case 3:
                     {
                         // VRED holds the zero-based selection, so one is added to match Data. A
-                        // value with no matching entry yields null, which the setter dereferences.
-                        ChannelColorSetting = ChannelColorList.FirstOrDefault(s => Convert.ToByte(s.Data) == (byte)UIntOperation.GetBitsValue(register.V, 15, 0) + 1);
+                        // value with no matching entry keeps the current selection.
+                        ChannelColorSetting = ChannelColorList.FirstOrDefault(s => Convert.ToByte(s.Data) == (byte)UIntOperation.GetBitsValue(register.V, 15, 0) + 1) ?? ChannelColorSetting;
                         break;
                     }
                 case 5:
