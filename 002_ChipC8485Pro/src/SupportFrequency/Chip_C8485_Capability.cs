@@ -430,7 +430,7 @@ namespace Chip_C8485_Pro.SupportFrequency
         {
             if (receiverCard == null)
                 return;
-            var value = 0;
+            var value = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[1].Red, 5, 5);
             foreach (KeyAndValue item in DrivedDclkMode_ItemSourse)
             {
                 if (item.Key == value)
