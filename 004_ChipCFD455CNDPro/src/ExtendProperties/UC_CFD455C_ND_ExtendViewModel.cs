@@ -2806,7 +2806,7 @@ namespace Chip_CFD455C_ND_Pro.ExtendProperties
                 // Each step maps to a current fraction: bit 5 weighs 16, bits 4..0 weigh 8, 4, 2,
                 // 1 and 0.5, plus an offset of 8.5, all divided by 40. For example, i=0 gives
                 // 8.5/40 = 0.2125, i=32 gives 24.5/40 = 0.6125, and i=63 gives 40/40 = 1.0. The
-                // percent labels show this fraction as is, so i=63 reads "1.00%".
+                // percent labels show this fraction times 100, so i=63 reads "100.00%".
                 reg.CurrentGain = (float)(((bit96 * 16) + (bit4 * 8) + bit3 * 4 + bit2 * 2 + bit1 + bit0 * 0.5 + 8.5)/40);
                 currentGainStep.GainStepMapping.Add(i, reg);
             }
@@ -2891,7 +2891,7 @@ namespace Chip_CFD455C_ND_Pro.ExtendProperties
                 return;
             }
 
-            RCurrentGainPercent = _currentGainStepInfo.GainStepMapping[rGain].CurrentGain.ToString("f2") + "%";
+            RCurrentGainPercent = (_currentGainStepInfo.GainStepMapping[rGain].CurrentGain * 100).ToString("f2") + "%";
         }
 
         /// <summary>
@@ -2909,7 +2909,7 @@ namespace Chip_CFD455C_ND_Pro.ExtendProperties
                 return;
             }
 
-            GCurrentGainPercent = _currentGainStepInfo.GainStepMapping[gGain].CurrentGain.ToString("f2") + "%";
+            GCurrentGainPercent = (_currentGainStepInfo.GainStepMapping[gGain].CurrentGain * 100).ToString("f2") + "%";
         }
 
         /// <summary>
@@ -2928,7 +2928,7 @@ namespace Chip_CFD455C_ND_Pro.ExtendProperties
                 return;
             }
 
-            BCurrentGainPercent = _currentGainStepInfo.GainStepMapping[bGain].CurrentGain.ToString("f2") + "%";
+            BCurrentGainPercent = (_currentGainStepInfo.GainStepMapping[bGain].CurrentGain * 100).ToString("f2") + "%";
         }
         #endregion
 
