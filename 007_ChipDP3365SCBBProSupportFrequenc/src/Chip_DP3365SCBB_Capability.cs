@@ -45,8 +45,8 @@ namespace Chip_DP3365SCBB_Pro.SupportFrequency
             Chip_DP3365SCBB chip = (Chip_DP3365SCBB)ConstValue.NowSelectChipCommon;
             var index = chip.CardParam.IndexOf(this);
             // An index out of range of the defaults list, including not found, yields null.
-            if (index < 0 || index >= Chip.FrequencyDefaults.Count) return null;
-            return Chip.FrequencyDefaults[index];
+            if (index < 0 || index >= chip.FrequencyDefaults.Count) return null;
+            return chip.FrequencyDefaults[index];
         }
         public void Update(ReceiverCard receiver, AddFrequencyModel model)
         {
