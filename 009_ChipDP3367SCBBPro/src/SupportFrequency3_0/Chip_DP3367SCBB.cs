@@ -531,9 +531,9 @@ namespace Chip_DP3367SCBB_Pro.SupportFrequency3_0
         /// <returns>可支持的最高场频</returns>
         public override double GetRefeshVsFreMax()
         {
-            // Here nGene is 2 only when field 15:14 equals 1. GetDclkTMin uses 2 for any nonzero
-            // value, so the two methods can disagree for the values 2 and 3.
-            int nGene = _receiverCard.ConstData.ChipRegisterGroups[11].VRed.GetBitsValue(15, 14) == 1 ? 2 : 1;
+            // Here nGene is 2 for any nonzero value of field 15:14, the same as GetDclkTMin, so
+            // the two methods agree.
+            int nGene = _receiverCard.ConstData.ChipRegisterGroups[11].VRed.GetBitsValue(15, 14) == 0 ? 1 : 2;
             // Maximum frame rate = 1e9 ns / (period per cycle * cycles per frame + front porch),
             // where the period is 125 / DclkFreMax * 8 / nGene. The result is rounded to two
             // decimals.
