@@ -107,7 +107,7 @@ namespace Chip_DP3370S_Pro.SupportFrequency
                 BrightEfficiency = (decimal)(_receiverCard.ConstData.CapabilityParam.BrightEfficiency * 100);
                 SetControlStatusOfFrequency3_1();
             }
-            catch (DivideByZeroException ex)
+            catch (Exception ex) when (ex is DivideByZeroException || ex is OverflowException)
             {
                 LogHelper.WriteLog(new MsgInfo() { Caption = "DP类芯片计算参数错误", Content = "Function = UpdateCapability, Exception=" + ex.StackTrace, ErrLevel=Common.Log.ErrLevel.Error });
             }
