@@ -746,10 +746,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                     // The level is rebuilt from RegisterList after the notification. This depends
                     // on the UCPropertyNotify handler having already written the bit into the
                     // register. Reordering these steps would rebuild the level from stale bits.
-                    _grayLevelR = (byte) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
+                    _grayLevelR = (int) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].R, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].R, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].R, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].R, 4, 4) * 256);
                     // The combined level is raised here even though its setter did not run. This
                     // keeps the split and combined views in step.
                     RaisePropertyChanged("GrayLevelR");
@@ -772,10 +772,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 20, RGBType = RGBType.R, StartBitIndex = 3, EndBitIndex = 3, Value = value
                         }
                     });
-                    _grayLevelR = (byte) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
+                    _grayLevelR = (int) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].R, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].R, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].R, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].R, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelR");
                 }
             }
@@ -796,10 +796,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 21, RGBType = RGBType.R, StartBitIndex = 2, EndBitIndex = 2, Value = value
                         }
                     });
-                    _grayLevelR = (byte) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
+                    _grayLevelR = (int) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].R, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].R, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].R, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].R, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelR");
                 }
             }
@@ -820,10 +820,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 22, RGBType = RGBType.R, StartBitIndex = 4, EndBitIndex = 4, Value = value
                         }
                     });
-                    _grayLevelR = (byte) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
+                    _grayLevelR = (int) (UIntOperation.GetBitsValue(RegisterList[17].R, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].R, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].R, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].R, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].R, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelR");
                 }
             }
@@ -871,10 +871,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                     });
                     // The green level is rebuilt from the registers after the notify handler has
                     // updated them, just as for red.
-                    _grayLevelG = (byte) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
+                    _grayLevelG = (int) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].G, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].G, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].G, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].G, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelG");
                 }
             }
@@ -895,10 +895,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 20, RGBType = RGBType.G, StartBitIndex = 3, EndBitIndex = 3, Value = value
                         }
                     });
-                    _grayLevelG = (byte) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
+                    _grayLevelG = (int) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].G, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].G, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].G, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].G, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelG");
                 }
             }
@@ -919,10 +919,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 21, RGBType = RGBType.G, StartBitIndex = 2, EndBitIndex = 2, Value = value
                         }
                     });
-                    _grayLevelG = (byte) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
+                    _grayLevelG = (int) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].G, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].G, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].G, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].G, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelG");
                 }
             }
@@ -943,10 +943,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                             Index = 22, RGBType = RGBType.G, StartBitIndex = 4, EndBitIndex = 4, Value = value
                         }
                     });
-                    _grayLevelG = (byte) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
+                    _grayLevelG = (int) (UIntOperation.GetBitsValue(RegisterList[17].G, 5, 0) +
                                           UIntOperation.GetBitsValue(RegisterList[20].G, 3, 3) * 64 +
                                           UIntOperation.GetBitsValue(RegisterList[21].G, 2, 2) * 128 +
-                                          UIntOperation.GetBitsValue(RegisterList[22].G, 2, 2) * 256);
+                                          UIntOperation.GetBitsValue(RegisterList[22].G, 4, 4) * 256);
                     RaisePropertyChanged("GrayLevelG");
                 }
             }
