@@ -30,11 +30,11 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 }
 
                 // The low six bits go to register 17. For example, 75 & 0x3F = 11. The other parts
-                // are taken from the unclamped value, shifted right by 6, 7 and 8.
-                GrayLevelB1 = (byte)(value & 0x3F);
-                GrayLevelB2 = (byte)(value >> 6);
-                GrayLevelB3 = (byte)(value >> 7);
-                GrayLevelB4 = (byte)(value >> 8);
+                // are taken from the clamped value, shifted right by 6, 7 and 8.
+                GrayLevelB1 = (byte)(_grayLevelB & 0x3F);
+                GrayLevelB2 = (byte)(_grayLevelB >> 6);
+                GrayLevelB3 = (byte)(_grayLevelB >> 7);
+                GrayLevelB4 = (byte)(_grayLevelB >> 8);
 
                 RaisePropertyChanged("GrayLevelB");
             }
@@ -61,9 +61,9 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 // The total is rebuilt from the register copies after the notify rather than from
                 // the fields, so it shows whatever the handler left in RegisterList. The parts are
                 // bits 5..0 of register 17 B, plus bit 3 of register 20 B times 64, bit 2 of
-                // register 21 B times 128, and bit 2 of register 22 B times 256. For example, a
+                // register 21 B times 128, and bit 4 of register 22 B times 256. For example, a
                 // low field of 10 with only the register 20 bit set gives 10 + 64 = 74.
-                _grayLevelB = (byte)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 2, 2) * 256u);
+                _grayLevelB = (int)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 4, 4) * 256u);
                 RaisePropertyChanged("GrayLevelB");
             }
         }
@@ -84,7 +84,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 });
                 // This rebuilds the same combined value as the low-field setter, so each part
                 // reports one consistent total no matter which part changed.
-                _grayLevelB = (byte)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 2, 2) * 256u);
+                _grayLevelB = (int)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 4, 4) * 256u);
                 RaisePropertyChanged("GrayLevelB");
             }
         }
@@ -105,7 +105,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 });
                 // This rebuilds the same combined value, read back from the register copies after
                 // the notify.
-                _grayLevelB = (byte)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 2, 2) * 256u);
+                _grayLevelB = (int)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 4, 4) * 256u);
                 RaisePropertyChanged("GrayLevelB");
             }
         }
@@ -126,7 +126,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 });
                 // This rebuilds the same combined value, read back from the register copies after
                 // the notify.
-                _grayLevelB = (byte)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 2, 2) * 256u);
+                _grayLevelB = (int)(UIntOperation.GetBitsValue(RegisterList[17].B, 5, 0) + UIntOperation.GetBitsValue(RegisterList[20].B, 3, 3) * 64u + UIntOperation.GetBitsValue(RegisterList[21].B, 2, 2) * 128u + UIntOperation.GetBitsValue(RegisterList[22].B, 4, 4) * 256u);
                 RaisePropertyChanged("GrayLevelB");
             }
         }
