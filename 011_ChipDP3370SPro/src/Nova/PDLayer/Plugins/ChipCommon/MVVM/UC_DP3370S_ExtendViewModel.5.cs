@@ -452,28 +452,28 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 // 128 = 0.5.
                 if (index >= 25 && index <= 63)
                 {
-                    registorGainMapping.RegistorValue = (byte)(index - 25);
+                    registorGainMapping.RegistorValue = (byte)index;
                     // Step keys are contiguous from 0 to 107, matching TotalStep = 108: raw
                     // indices 25..63 give keys 0..38, 96..127 give 39..70, 171..191 give 71..91
-                    // and 240..255 give 92..107. RegistorValue is the step key, not the raw index.
+                    // and 240..255 give 92..107. RegistorValue is the raw index, not the step key.
                     registorGainMapping.CurrentGain = ((index & 0x3F) + 1) * (((index >> 6) & 3) + 1) / 128.0f;
                     currentGainStepInfo.GainStepMapping.Add(index - 25, registorGainMapping);
                 }
                 else if (index >= 96 && index <= 127)
                 {
-                    registorGainMapping.RegistorValue = (byte)(index - 57);
+                    registorGainMapping.RegistorValue = (byte)index;
                     registorGainMapping.CurrentGain = ((index & 0x3F) + 1) * (((index >> 6) & 3) + 1) / 128.0f;
                     currentGainStepInfo.GainStepMapping.Add(index - 57, registorGainMapping);
                 }
                 else if (index >= 171 && index <= 191)
                 {
-                    registorGainMapping.RegistorValue = (byte)(index - 100);
+                    registorGainMapping.RegistorValue = (byte)index;
                     registorGainMapping.CurrentGain = ((index & 0x3F) + 1) * (((index >> 6) & 3) + 1) / 128.0f;
                     currentGainStepInfo.GainStepMapping.Add(index - 100, registorGainMapping);
                 }
                 else if (index >= 240 && index <= 255)
                 {
-                    registorGainMapping.RegistorValue = (byte)(index - 148);
+                    registorGainMapping.RegistorValue = (byte)index;
                     registorGainMapping.CurrentGain = ((index & 0x3F) + 1) * (((index >> 6) & 3) + 1) / 128.0f;
                     currentGainStepInfo.GainStepMapping.Add(index - 148, registorGainMapping);
                 }
@@ -734,7 +734,7 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
             // written as 15.
             WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, 0, 6, 0, (byte)(scanType - 1));
             WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, 20, 2, 0, (byte)vsyncDelay);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, 29, 6, 0, (byte)engR_Instr_03_modify);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, 29, 6, 6, (byte)engR_Instr_03_modify);
 
             if (_chipSetting.K_MUL == 0)
             {
