@@ -140,8 +140,12 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
         /// </summary>
         private void SendRemoveBadPointsDataV3()
         {
-            // This method has no null check on the accessor, unlike the other send methods.
+            // Like the other send methods, nothing is sent when no accessor is set.
             IDataAccessor accessor = SendScanBoardParameters.Instance.Accessor;
+            if (accessor == null)
+            {
+                return;
+            }
             PackageResult status = accessor.SendData(
                new PackageRequestV3()
                {
