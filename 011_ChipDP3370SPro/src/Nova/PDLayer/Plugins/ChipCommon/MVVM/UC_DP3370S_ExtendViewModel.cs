@@ -342,6 +342,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                     else if (K_ADD == 0 && (value >= K_STEP || RGammaSmoothingLevelLow >= K_STEP))
                     {
                         _rGammaSmoothingLevelLow = (byte)(RGammaSmoothingLevelLow < K_STEP ? K_STEP : RGammaSmoothingLevelLow);
+                        list[1] = new UCPropertyNotifyModel { Index = 5, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValue(value, _rGammaSmoothingLevelLow, STEPR) };
+                        list.Add(new UCPropertyNotifyModel { Index = 19, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValueLow(_rGammaSmoothingLevelLow, STEPR) });
                     }
                     else if (K_ADD == 0 && K_STEP == 2)
                     {
@@ -394,6 +396,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                     else if (K_ADD == 0 && (value >= K_STEP || GGammaSmoothingLevelLow >= K_STEP))
                     {
                         _gGammaSmoothingLevelLow = (byte)(GGammaSmoothingLevelLow < K_STEP ? K_STEP : GGammaSmoothingLevelLow);
+                        list[1] = new UCPropertyNotifyModel { Index = 5, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValue(value, _gGammaSmoothingLevelLow, STEPG) };
+                        list.Add(new UCPropertyNotifyModel { Index = 19, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValueLow(_gGammaSmoothingLevelLow, STEPG) });
                     }
                     else if (K_ADD == 0 && K_STEP == 2)
                     {
@@ -444,6 +448,8 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                     else if (K_ADD == 0 && (value >= K_STEP || BGammaSmoothingLevelLow >= K_STEP))
                     {
                         _bGammaSmoothingLevelLow = (byte)(BGammaSmoothingLevelLow < K_STEP ? K_STEP : BGammaSmoothingLevelLow);
+                        list[1] = new UCPropertyNotifyModel { Index = 5, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValue(value, _bGammaSmoothingLevelLow, STEPB) };
+                        list.Add(new UCPropertyNotifyModel { Index = 19, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 0, Value = SetGammaSmoothingRegValueLow(_bGammaSmoothingLevelLow, STEPB) });
                     }
                     else if (K_ADD == 0 && K_STEP == 2)
                     {
