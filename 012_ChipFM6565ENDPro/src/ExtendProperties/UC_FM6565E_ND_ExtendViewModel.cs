@@ -1426,7 +1426,8 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 // The index selects the output current text, so it must stay within
                 // OutputCurrentStr. That array has 4 entries for driver type 0 and 2 for types 1
                 // and 2, while the two-bit register field can hold 0..3.
-                OutputCurrentR = OutputCurrentStr[value];
+                if (value >= 0 && value < (OutputCurrentStr?.Length ?? 0))
+                    OutputCurrentR = OutputCurrentStr[value];
                 RaisePropertyChanged();
             }
         }
@@ -1458,7 +1459,8 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 });
 
                 // Same bound as the red channel: the index must be within OutputCurrentStr.
-                OutputCurrentG = OutputCurrentStr[value];
+                if (value >= 0 && value < (OutputCurrentStr?.Length ?? 0))
+                    OutputCurrentG = OutputCurrentStr[value];
                 RaisePropertyChanged();
             }
         }
@@ -1490,7 +1492,8 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 });
 
                 // Same bound as the red channel: the index must be within OutputCurrentStr.
-                OutputCurrentB = OutputCurrentStr[value];
+                if (value >= 0 && value < (OutputCurrentStr?.Length ?? 0))
+                    OutputCurrentB = OutputCurrentStr[value];
                 RaisePropertyChanged();
             }
         }
@@ -2478,9 +2481,18 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
                 ModeBase.GetLangStrEx("效果优先", "chip_EffectFirst"),
                 ModeBase.GetLangStrEx("节能优先", "chip_EffectFirst2"),
             };
-            DynamicEnergySaveModeSelectedIndexR = indexR;
-            DynamicEnergySaveModeSelectedIndexG = indexG;
-            DynamicEnergySaveModeSelectedIndexB = indexB;
+            if (RegisterList != null)
+            {
+                DynamicEnergySaveModeSelectedIndexR = indexR;
+                DynamicEnergySaveModeSelectedIndexG = indexG;
+                DynamicEnergySaveModeSelectedIndexB = indexB;
+            }
+            else
+            {
+                RaisePropertyChanged(nameof(DynamicEnergySaveModeSelectedIndexR));
+                RaisePropertyChanged(nameof(DynamicEnergySaveModeSelectedIndexG));
+                RaisePropertyChanged(nameof(DynamicEnergySaveModeSelectedIndexB));
+            }
             // The flag must be cleared again, or every later setter call would re-notify the chip
             // even when nothing changed.
             isEnableLanguage = false;
@@ -2574,6 +2586,8 @@ namespace Chip_FM6565E_ND_Pro.ExtendProperties
             // This needs OutputCurrentStr from InitUIByDriverTypePro, so the constructor must call
             // that first. The backing indices are still 0 at this point, so the first text is
             // shown until registers arrive.
+            if (OutputCurrentStr == null)
+                return;
             OutputCurrentR = OutputCurrentStr[_inflectionVoltageSelectedIndexR];
             OutputCurrentG = OutputCurrentStr[_inflectionVoltageSelectedIndexG];
             OutputCurrentB = OutputCurrentStr[_inflectionVoltageSelectedIndexB];
