@@ -431,7 +431,15 @@ namespace Chip_FM6565E_ND_Pro.SupportFrequency2_1
             }
             // param[1] must be a boxed float, because unboxing any other numeric type throws
             // InvalidCastException.
-            _receiverCard = (ReceiverCard)param[0];
+            ReceiverCard card = (ReceiverCard)param[0];
+            if (card == null
+                || card.ConstData.CabinetConstructionInfo.ModuleInfos == null
+                || card.ConstData.CabinetConstructionInfo.ModuleInfos.Length == 0)
+            {
+                LogHelper.WriteLog(new Common.Log.MsgInfo { Caption = "FM6565E_ND传参错误", Content = "Function = UpdateCapability", ErrLevel = ErrLevel.Low });
+                return null;
+            }
+            _receiverCard = card;
             float vsFreq = (float)param[1];
             this.SetPreNumer(_receiverCard, vsFreq);
 
