@@ -3194,7 +3194,7 @@ namespace Chip_ICND1065S_ND_Pro.ExtendProperties
 
             #region 高级参数  
             WriteRegisterHelper.WriteRegister(registers, RGBType.RGB, 5, 7, 0, (byte)COUPLING_CONTROL_S);
-            WriteRegisterHelper.WriteRegister(registers, RGBType.S, 5, 15, 0, (byte)CascadeGain);
+            WriteRegisterHelper.WriteRegister(registers, RGBType.S, 1, 15, 0, (ushort)CascadeGain);
 
             WriteRegisterHelper.WriteRegister(registers, RGBType.S, 6, 1, 1, (byte)R_MODEL_F);
 
