@@ -930,10 +930,10 @@ namespace Chip_ICND1065S_ND_Pro.SupportFrequency
             this.Chip = chipTemp;
             FrequencyModel = frequencyModel;
 
-            // The standard tables are the default until SavePMNEnhance or UpdatePMNEnable switches
-            // them.
-            PMNRStruct8TypeData = PMNRStruct8Data;
-            PMNRStruct16TypeData = PMNRStruct16Data;
+            // The tables follow the current enhance bit until SavePMNEnhance or UpdatePMNEnable
+            // switches them.
+            PMNRStruct8TypeData = PMNEnable > 0 ? OptimizePMNRStruct8Data : PMNRStruct8Data;
+            PMNRStruct16TypeData = PMNEnable > 0 ? OptimizePMNRStruct16Data : PMNRStruct16Data;
 
             // Item lists are built only on the first init. Later inits only reload the values from
             // the registers.
