@@ -175,6 +175,7 @@ namespace Chip_ICND1065S_ND_Pro.SupportFrequency2_1
                 // reaches the catch. The result is capped at 128 refreshes per field.
                 _refNumPerVs = (int)((t3 - t4) / (t6 * _scanCount + t7));
                 _refNumPerVs = _refNumPerVs > 128 ? 128 : _refNumPerVs;
+                _refNumPerVs = _refNumPerVs < 1 ? 1 : _refNumPerVs;
                 // The little count is one less than the capped refresh count and feeds
                 // GetGrayDepth.
                 _littleRefNumPerVs = _refNumPerVs-1;
