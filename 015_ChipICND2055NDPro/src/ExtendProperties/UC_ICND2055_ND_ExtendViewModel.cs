@@ -2185,8 +2185,8 @@ namespace Chip_ICND2055_ND_Pro.ExtendProperties
 
         /// <summary>
         /// Keeps the list as RegisterList before decoding, because the MaxCoupling read and the
-        /// coupling clamp index into it. Registers are then decoded in list order, which decides
-        /// which fine-tuning state cases 22 and 23 see.
+        /// coupling clamp index into it. The fine-tuning enable register (46) is decoded first so
+        /// that cases 22 and 23 see the chip's state; all registers then follow in list order.
         /// </summary>
         public void SetAllRegisterToNormalMode(List<Register> registers)
         {
@@ -2196,6 +2196,10 @@ namespace Chip_ICND2055_ND_Pro.ExtendProperties
             }
 
             RegisterList = registers;
+            foreach (Register register in registers.Where(r => r != null && r.Index == 46))
+            {
+                this.SetUCPropertyValue(register);
+            }
             foreach (Register register in registers)
             {
                 this.SetUCPropertyValue(register);
