@@ -178,7 +178,12 @@ namespace Chip_ICND2055_ND_Pro.SupportFrequency2_1
 
 				// The usable field time, in 1/125 units per ms, is divided by the cost of one
 				// refresh across all scan lines; the fractional part is truncated.
-				_refNumPerVs = (int)((element1 - element2) / (element3 * _scanCount + element4));
+				float refNum = (element1 - element2) / (element3 * _scanCount + element4);
+				if (float.IsNaN(refNum) || float.IsInfinity(refNum) || refNum < 1)
+				{
+					throw new DivideByZeroException();
+				}
+				_refNumPerVs = (int)Math.Min(refNum, 128f);
 
                 // The count is capped at 128 refreshes per frame. The "little" value is one less
                 // and feeds the gray-depth calculation.
