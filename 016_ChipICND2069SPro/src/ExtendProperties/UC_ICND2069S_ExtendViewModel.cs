@@ -691,8 +691,8 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
                 // Splits the 10-bit value: bits 7-0 go to register 10 bits 7-0 and bits 9-8 to
                 // register 13 bits 7-6. For example, 677 = 0x2A5 sends 0xA5 and 2. Bits above 9
                 // are masked off.
-                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)value & 0x00FF) });
-                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)value & 0x0300) >> 8) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)_couplingToAdjust1A & 0x00FF) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.R, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)_couplingToAdjust1A & 0x0300) >> 8) });
 
                 UCPropertyNotify?.Invoke(transfer);
 
@@ -721,8 +721,8 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
                 }
 
                 List<UCPropertyNotifyModel> transfer = new List<UCPropertyNotifyModel>();
-                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)value & 0x00FF) });
-                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)value & 0x0300) >> 8) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)_couplingToAdjust1G & 0x00FF) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.G, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)_couplingToAdjust1G & 0x0300) >> 8) });
 
                 UCPropertyNotify?.Invoke(transfer);
 
@@ -751,8 +751,8 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
                 }
 
                 List<UCPropertyNotifyModel> transfer = new List<UCPropertyNotifyModel>();
-                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)value & 0x00FF) });
-                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)value & 0x0300) >> 8) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 10, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 0, Value = (UInt16)((UInt16)_couplingToAdjust1B & 0x00FF) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 13, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 6, Value = (UInt16)(((UInt16)_couplingToAdjust1B & 0x0300) >> 8) });
 
                 UCPropertyNotify?.Invoke(transfer);
 
@@ -1144,7 +1144,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
                 _lowAshColorCastCompensation2B = value;
                 List<UCPropertyNotifyModel> transfer = new List<UCPropertyNotifyModel>();
                 transfer.Add(new UCPropertyNotifyModel() { Index = 45, RGBType = RGBType.B, StartBitIndex = 7, EndBitIndex = 4, Value = (UInt16)((UInt16)value & 0x0F) });
-                transfer.Add(new UCPropertyNotifyModel() { Index = 44, RGBType = RGBType.RGB, StartBitIndex = 6, EndBitIndex = 6, Value = (UInt16)(((UInt16)value & 0x10) >> 0x04) });
+                transfer.Add(new UCPropertyNotifyModel() { Index = 44, RGBType = RGBType.B, StartBitIndex = 6, EndBitIndex = 6, Value = (UInt16)(((UInt16)value & 0x10) >> 0x04) });
                 UCPropertyNotify?.Invoke(transfer);
                 RaisePropertyChanged("LowAshColorCastCompensation2B");
             }
@@ -2222,7 +2222,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
             OldGroupB8set[4] = (byte)(OldGroupB8set[4] & 0xFB);
             byte[] set8;
             set8 = new byte[] { OldGroupB8set[0], OldGroupB8set[1], OldGroupB8set[2], OldGroupB8set[3], OldGroupB8set[4], OldGroupB8set[5], 0, 0 };
-            byte[] OldGroupB17 = new byte[] { RCurrentGain, 0x2A, RCurrentGain, 0x2A, RCurrentGain, 0x2A };
+            byte[] OldGroupB17 = new byte[] { RCurrentGain, 0x2A, GCurrentGain, 0x2A, BCurrentGain, 0x2A };
             byte[] OldGroupB18 = new byte[] { 0x55, 0x00, 0x55, 0x00, 0x55, 0x00, 0x00, 0x00 };
             byte[] OldGroupB19 = new byte[] { 0x55, 0x01, 0x55, 0x01, 0x55, 0x01, 0x00, 0x00 };
 
@@ -2460,7 +2460,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
             var R5_7_0          = (byte)UIntOperation.GetBitsValue(registers[5].R, 7, 0);                                                    //外部进行先电流调节
             var R12_7_6         = (byte)UIntOperation.GetBitsValue(registers[12].R, 7, 6);                                                   //外部进行先电流调节
             var V5_7_0          = (byte)UIntOperation.GetBitsValue(registers[5].V, 7, 0);                                                    //去除坏点
-            var V6_15_6         = (byte)UIntOperation.GetBitsValue(registers[6].V, 15, 6);                                                    //去除坏点
+            var V6_15_6         = (uint)UIntOperation.GetBitsValue(registers[6].V, 15, 6);                                                    //去除坏点
             var V6_0_0          = (byte)UIntOperation.GetBitsValue(registers[6].V, 0, 0);                                                    //去除坏点
 
             var resultRegValueGroup = receiverCardtmp.ConstData.ChipRegisterGroups;
@@ -2987,7 +2987,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
 
         /// <summary>
         /// Runs from the constructor, so Iref is still 0 when the first gain table is built and its
-        /// step is 0.08. Tables already present are kept.
+        /// step is 0.06. Tables already present are kept.
         /// </summary>
         private void Init()
         {
@@ -3073,7 +3073,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
         /// <summary>
         /// 255 steps with keys 0 to 254 and register values 1 to 255, matching the gain-plus-one
         /// encoding of register 40. The gain is (i + 1) * step * 0.01, where step is 0.06 when Iref
-        /// equals 110 and 0.08 otherwise. For example, register 125 with 0.08 gives 0.1.
+        /// equals 0 and 0.08 otherwise. For example, register 125 with 0.08 gives 0.1.
         /// </summary>
         public CurrentGainStepInfo CreateDefineCurrentGainStepInfo()
         {
@@ -3083,7 +3083,7 @@ namespace Chip_ICND2069S_Pro.ExtendProperties
             for (int i = 0; i < gainStep.TotalStep; i++)
             {
                 // The step depends only on Iref, so every entry of one table uses the same step.
-                float tmp = Iref == 110 ? 0.06f : 0.08f;
+                float tmp = Iref == 0 ? 0.06f : 0.08f;
 
                 RegistorGainMapping registorGainMapping = new RegistorGainMapping
                 {
