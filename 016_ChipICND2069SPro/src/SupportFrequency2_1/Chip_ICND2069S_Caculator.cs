@@ -196,6 +196,10 @@ namespace Chip_ICND2069S_Pro.SupportFrequency2_1
                 float refreshGapTime = 2 * _dclkUnitCycle;
                 // This uses the _refNumPerVs stored by the last GetRefNumPerVs call, or the value
                 // read from the card in SetPreNumer.
+                if (_refNumPerVs == 0)
+                {
+                    throw new DivideByZeroException();
+                }
                 return (int)(((availableTime - fixedTime) / _refNumPerVs - refreshGapTime) / (_scanCount * _dclkUnitCycle)) - _lineOpUnitNumPerScan;
             }
             catch (DivideByZeroException ex)
