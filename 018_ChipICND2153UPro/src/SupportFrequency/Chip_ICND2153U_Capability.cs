@@ -1054,7 +1054,7 @@ namespace Chip_ICND2153U_Pro.SupportFrequency
             }
 
             var p = ExpandHelper.FindFrequencyControl("P", FreqyencyGroupEnum.DisplayPara) as NovaNumberField;
-            var m = ExpandHelper.FindFrequencyControl("M", FreqyencyGroupEnum.DisplayPara) as NovaNumberField;
+            var m = ExpandHelper.FindFrequencyControl("M", FreqyencyGroupEnum.DisplayPara) as NovaComboBox;
 
             if (p != null && m != null)
             {
