@@ -156,6 +156,7 @@ namespace Chip_ICND2153U_Pro.SupportFrequency2_1
 
             // 如果大于最大值
             muliplyGamma = muliplyGamma > 65535 ? 65535 : muliplyGamma;
+            muliplyGamma = muliplyGamma < 0 ? 0 : muliplyGamma;
 
             int grayDepth;
             // Each threshold is 2^n - 1, so the depth is the bit count needed to hold the value,
@@ -265,6 +266,7 @@ namespace Chip_ICND2153U_Pro.SupportFrequency2_1
                 var template1 = 125f * (_fieldPeriod - _blankOptPreSet - _fieldWaitTime) * 1000;
                 var template2 = 54 * _dclkUnitCycle;
                 var template3 = 2 * _dclkUnitCycle;
+                if (_refNumPerVs == 0) throw new DivideByZeroException();
                 // 计算 - 不要四舍五入
                 return (int)(((template1 - template2) / _refNumPerVs - template3) / _scanCount / _dclkUnitCycle - _lineOpUnitNumPerScan);
             }
@@ -490,6 +492,13 @@ namespace Chip_ICND2153U_Pro.SupportFrequency2_1
             // Must run first: it sets the field period, scan count, DCLK cycle, blanking and
             // line-OE values that every later step reads.
             SetPreNumer(_receiverCard, vsFreq);
+            if (_receiverCard == null
+                || _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos == null
+                || _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos.Length == 0)
+            {
+                Common.Log.LogHelper.WriteLog(new Common.Log.MsgInfo { Caption = "ICND2153U传参错误", Content = "Function = UpdateCapability" });
+                return null;
+            }
             _shiftNumPerSubField = ChipCaculatorHelper.GetShiftUnitCount(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.ShiftUnitCount = (uint)_shiftNumPerSubField;
             // Runs before _R is assigned, so this step must not depend on the PMN ratio.
