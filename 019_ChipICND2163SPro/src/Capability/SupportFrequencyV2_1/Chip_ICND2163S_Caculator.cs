@@ -67,8 +67,8 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                 // both are capped at 256.
                 if (UIntOperation.GetBitsValue(reg, 6, 6) == 1) //两行模式
                 {
-                    value = value / 2;
                     _refNumPerVs = _refNumPerVs > 256 ? 256 : _refNumPerVs;
+                    value = _refNumPerVs / 2;
                     value = value > 256 ? 256 : value;
                 }
                 else
@@ -76,9 +76,9 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                     reg = receiverCard.ConstData.ChipRegisterGroups[25].Red;
                     if (UIntOperation.GetBitsValue(reg, 1, 1) == 1)
                     {
-                        // The byte cast keeps the decremented count within 0..255 before the 128
-                        // cap.
-                        _refNumPerVs = (byte)(_refNumPerVs - 1);
+                        // Counts above 256 are held at 255; otherwise the byte cast keeps the
+                        // decremented count within 0..255 before the 128 cap.
+                        _refNumPerVs = _refNumPerVs > 256 ? 255 : (byte)(_refNumPerVs - 1);
                         value = _refNumPerVs;
                     }  
                     _refNumPerVs = _refNumPerVs > 128 ? 128 : _refNumPerVs;
