@@ -432,7 +432,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
 
         /// <summary>
         /// Rebuilds gclkTuple with every N/M pair whose GCLK rate lies within the allowed band and
-        /// passes the per-scan count check. A cycle above 8 widens the search to M up to 8 and
+        /// passes the per-scan count check. A DCLK above 8 MHz widens the search to M up to 8 and
         /// raises the upper limit from 80 to 88 MHz.
         /// </summary>
         public void InitGclkRateList(double dclkRate)
@@ -445,7 +445,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             int    stepCount     = 12;
             int    m             = 4;
 
-            if (dclkRate > 8)
+            if (125 / dclkRate > 8)
             {
                 stepCount = 11;
                 m = 8;
@@ -467,7 +467,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             }
 
             // The argument is the DCLK unit cycle, and this line turns it into a clock in MHz. The
-            // "dclkRate > 8" test above still sees the cycle count. Example: a cycle of 10 gives
+            // test above converts the cycle the same way. Example: a cycle of 10 gives
             // 12.5 MHz; then N=3 and M=2 give 12.5*3/2 = 18.75 MHz.
             dclkRate = 125 / dclkRate;
 
@@ -485,7 +485,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
                         continue;
 
                     //2.3检查单个subfield内计数器的最大计数值 所取得GclkClock
-                    double tempValue = _receiverCard.ConstData.CapabilityParam.GclkCountPerScan / Convert.ToDouble(nl / ms);
+                    double tempValue = _receiverCard.ConstData.CapabilityParam.GclkCountPerScan / (Convert.ToDouble(nl) / ms);
 
                     if (_receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan < tempValue)
                         continue;//过滤不符合条件的组合
@@ -818,6 +818,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             {
                 InitDclkClockItemSourse();
                 InitDclkPhaseItemSourse();
+                UpdateDclkClock();
 
                 InitPMNItemSourse();
                 InitPartNumPerRefItemSourse();
