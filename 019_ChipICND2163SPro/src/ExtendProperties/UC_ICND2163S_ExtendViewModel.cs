@@ -680,6 +680,7 @@ namespace Chip_ICND2163S_Pro.ExtendProperties
 
         public void Dispose()
         {
+            ConstValue.SwitchLanguage -= UpdateSwitchLanguage;
             GC.SuppressFinalize(this);
         }
 
@@ -1051,7 +1052,7 @@ namespace Chip_ICND2163S_Pro.ExtendProperties
             BlackScreenEnergySavingR_ItemSource = new ObservableCollection<ComboBoxDataSet>(items);
             RaisePropertyChanged("BlackScreenEnergySavingR_ItemSource");
             // BlackEnergySaving is null until registers have been loaded once.
-            BlackEnergySaving.RePropertyChanged();
+            BlackEnergySaving?.RePropertyChanged();
             CommonConstValue.Instance.IsDriverChipParamsSendRealTime = flag;
         }
         /// <summary>
