@@ -204,6 +204,7 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency2_1
                 // The refresh count is capped at 128. _littleRefNumPerVs below is one less and
                 // feeds GetGrayDepth.
                 _refNumPerVs = _refNumPerVs > 128 ? 128 : _refNumPerVs;
+                _refNumPerVs = _refNumPerVs < 1 ? 1 : _refNumPerVs;
                 _littleRefNumPerVs = _refNumPerVs - 1;
                 return _refNumPerVs;
             }
