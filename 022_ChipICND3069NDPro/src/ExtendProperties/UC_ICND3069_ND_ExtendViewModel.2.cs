@@ -470,7 +470,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
 
         /// <summary>
         /// Second-stage red coupling time. The low byte goes to register 0x16, and the bits
-        /// selected by 0x700 are shifted down and placed in the field at bits 4..3 of register 0x9.
+        /// selected by 0x300 are shifted down and placed in the field at bits 4..3 of register 0x9.
         /// </summary>
         public int EnableCouplingToAdjust2TimeR
         {
@@ -491,14 +491,14 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                         EndBitIndex = 0,
                         Value = (ushort)(value & 0xff)
                     });
-                    // The value taken here comes from bits 10..8 of the input. For 0x5A3 it is 5.
+                    // The value taken here comes from bits 9..8 of the input. For 0x5A3 it is 1.
                     regList.Add(new UCPropertyNotifyModel()
                     {
                         Index = 0x9,
                         RGBType = RGBType.R,
                         StartBitIndex = (4),
                         EndBitIndex = 3,
-                        Value = (ushort)((value & 0x700) >> 8)
+                        Value = (ushort)((value & 0x300) >> 8)
                     });
                 }
                 UCPropertyNotify?.Invoke(regList);
@@ -534,7 +534,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                         RGBType = RGBType.G,
                         StartBitIndex = (4),
                         EndBitIndex = 3,
-                        Value = (ushort)((value & 0x700) >> 8)
+                        Value = (ushort)((value & 0x300) >> 8)
                     });
                 }
                 UCPropertyNotify?.Invoke(regList);
@@ -571,7 +571,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                         RGBType = RGBType.B,
                         StartBitIndex = (4),
                         EndBitIndex = 3,
-                        Value = (ushort)((value & 0x700) >> 8)
+                        Value = (ushort)((value & 0x300) >> 8)
                     });
                 }
                 UCPropertyNotify?.Invoke(regList);
