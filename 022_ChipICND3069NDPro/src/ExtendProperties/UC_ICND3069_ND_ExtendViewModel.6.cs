@@ -176,9 +176,9 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                     mapping.TryGetValue((byte)UIntOperation.GetBitsValue(register.R, 7, 5), out ashuniformity);
                     this.LowAshUniformity = ashuniformity;
 
-                    // R bits 2..0 decide HighRefreshMode only while bit 7 of RegisterList[17].R is
+                    // R bits 2..0 decide HighRefreshMode only while bit 7 of RegisterList[19].R is
                     // clear.
-                    if (UIntOperation.GetBitsValue(RegisterList[17].R, 7, 7) != 1)
+                    if (UIntOperation.GetBitsValue(RegisterList[19].R, 7, 7) != 1)
                     {
                         // Raw values below 4 give mode 0, and 4..7 give raw - 2. For example, 4
                         // gives 2 and 7 gives 5.
