@@ -900,9 +900,9 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                 _couplingToAdjust1A = value;
 
                 #region 判断是否小于最大值
-                // A request above _maxCoupling is replaced by MaxCoupling. That read recomputes
+                // A request above MaxCoupling is replaced by MaxCoupling. That read recomputes
                 // the limit from the registers and refreshes _maxCoupling.
-                if (_couplingToAdjust1A > _maxCoupling)
+                if (_couplingToAdjust1A > MaxCoupling)
                 {
                     // Both the field and the local value are updated, so the register writes below
                     // carry the limited number rather than the request.
