@@ -206,7 +206,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
 		{
 			base.UpdateScanParamBeforeReturnScanSetting(card);
 
-			Chip_ICND3069_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+			Chip_ICND3069_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
 		}
 		#endregion
 	}
