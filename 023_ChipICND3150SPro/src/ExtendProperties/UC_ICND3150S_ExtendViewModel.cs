@@ -1994,7 +1994,7 @@ namespace Chip_ICND3150S_Pro.ExtendProperties
             var shortScan = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             // The cast truncates toward zero. For example, SubFields 2 gives 3 - 1 = 2, SubFields
             // 8 gives 3 - 3 = 0, and SubFields 3 gives 3 - 1.585 = 1.415, stored as 1.
-            byte shortScanTemp = (byte)(3- Math.Log(shortScan, 2));//0:1/16行为线，1:1/8行为线 2:1/4行为线 3:1/2行为线
+            byte shortScanTemp = (byte)Math.Max(0.0, 3- Math.Log(shortScan, 2));//0:1/16行为线，1:1/8行为线 2:1/4行为线 3:1/2行为线
             int middleGrayCount = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.RefNumPerVs;// 中灰图层数
             // The refresh count, as the timing page writes it: 64 gives log2(64 / 32) = 1, and
             // 128 gives 2.
