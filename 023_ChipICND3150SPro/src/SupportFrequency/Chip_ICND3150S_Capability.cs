@@ -524,7 +524,8 @@ namespace Chip_ICND3150S_Pro.SupportFrequency
             if (receiverCard == null)
                 return;
             // Uses integer division, so 3 high counts out of 8 give 37, not 37.5.
-            DclkDuty = (int)(receiverCard.ConstData.CapabilityParam.DclkHigh * 100 / receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
+            _dclkDuty = (int)(receiverCard.ConstData.CapabilityParam.DclkHigh * 100 / receiverCard.ConstData.CapabilityParam.DclkUnitCycle);
+            RaisePropertyChanged("DclkDuty");
         }
         /// <summary>
         /// 保存DCLK时钟占空比
@@ -778,7 +779,8 @@ namespace Chip_ICND3150S_Pro.SupportFrequency
                 GclkPhase = _gclkPhase_ItemSourse[0];
             }
             // Uses float division before truncating, so 3 of 8 counts gives 37.
-            GclkDuty = (int)(((float)receiverCard.ConstData.CapabilityParam.GclkHigh / (float)receiverCard.ConstData.CapabilityParam.GclkUnitCycle) * 100);
+            _gclkDuty = (int)(((float)receiverCard.ConstData.CapabilityParam.GclkHigh / (float)receiverCard.ConstData.CapabilityParam.GclkUnitCycle) * 100);
+            RaisePropertyChanged("GclkDuty");
         }
         /// <summary>
         /// 保存GCLK初始相位
