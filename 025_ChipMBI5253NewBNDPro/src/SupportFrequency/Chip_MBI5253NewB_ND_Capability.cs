@@ -55,7 +55,7 @@ namespace Chip_MBI5253NewB_ND_Pro.SupportFrequency
             set
             {
                 _refershMult_ItemSourse = value;
-                RaisePropertyChanged("PartNumPerRef_ItemSourse");
+                RaisePropertyChanged("RefershMult1_ItemSourse");
             }
         }
 
