@@ -64,8 +64,9 @@ namespace Chip_MBI5264_Pro.SmartSettings
             receiverCard.ConstData.CapabilityParam.SubFields = 1;
             receiverCard.ConstData.CapabilityParam.GclkCountPerScan = 138;
 
-            // Registers are synchronized only after the calculation, so they reflect the
-            // recalculated capability values.
+            // Registers are synchronized before the calculation, so it reads the values set above,
+            // and again afterwards, so they reflect the recalculated capability values.
+            SynCapabilityParamToRegister(receiverCard);
             frequencyTemp.UpdateCapability<bool>(new object[] { receiverCard, 60f, false });
 
             #region 计算公共属性
