@@ -133,8 +133,8 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
             var refnum = _refnumList.FirstOrDefault(item => item.Item1 == _graytemp && item.Item2 == _subtemp);
             // Also refreshes the cached _refNumPerVs that GetTotalGclkUnitNumPerScan uses.
             // Unmatched combinations give 128.
-            _refNumPerVs = refnum == null ? 0 : refnum.Item3;
-            return _refNumPerVs == 0 ? 128 : _refNumPerVs;
+            _refNumPerVs = refnum == null || refnum.Item3 == 0 ? 128 : refnum.Item3;
+            return _refNumPerVs;
 
         }
 
