@@ -217,7 +217,7 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
             {
                 PMNValueTemp = 12.5f;
             }
-            if (PMNValueTemp <= 8.33)
+            if (Math.Round(PMNValueTemp, 2) <= 8.33)
             {
                 EachPmn(8, 12, CommonFunc.PMNRStruct4to8Data);
 
