@@ -143,6 +143,7 @@ namespace Chip_MBI5264_Pro.ViewModel
                 GCurrentGain = (byte)register.G.GetBitsValue(5, 0);
                 BCurrentGain = (byte)register.B.GetBitsValue(5, 0);
                 SynAdjustEnable = register.V.GetBitsValue(15, 15) == 1;
+                FailureLEDEliminationEn = register.R.GetBitsValue(13, 13) == 1;
                 // Every page in ListTransfer has its own view-model behind UC_Resister. This
                 // copies the flag to each of them, and each copy goes through the setter and sends
                 // its own notification.
@@ -165,8 +166,6 @@ namespace Chip_MBI5264_Pro.ViewModel
                 RLowAshUniformityImproved1 = (byte)((_rLowAshUniformityImproved1High << 1) | register.R.GetBitsValue(15, 15));
                 GLowAshUniformityImproved1 = (byte)((_gLowAshUniformityImproved1High << 1) | register.G.GetBitsValue(15, 15));
                 BLowAshUniformityImproved1 = (byte)((_bLowAshUniformityImproved1High << 1) | register.B.GetBitsValue(15, 15));
-
-                FailureLEDEliminationEn = register.R.GetBitsValue(13, 13) == 1;
             }
             else if (register.Index == 2)
             {
