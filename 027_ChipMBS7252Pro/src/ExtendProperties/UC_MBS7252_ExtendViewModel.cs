@@ -779,8 +779,8 @@ namespace Chip_MBS7252_Pro.ExtendProperties
                 if (value == _VDDR)
                     return;
                 // The gain band is re-chosen from the new VDD before the VDD bit is sent. Here the
-                // raw RCurrentGain code is passed as gain and GainR as the channel gain.
-                SetGainSettingReg(value, RCurrentGain, GainR, RGBType.R);
+                // VrextR percentage is passed as gain and GainR as the channel gain.
+                SetGainSettingReg(value, VrextR, GainR, RGBType.R);
                 _VDDR = value;
                 var newModel = new List<UCPropertyNotifyModel>() { new UCPropertyNotifyModel() { Index = 11, RGBType = RGBType.R, StartBitIndex = 12, EndBitIndex = 12, Value = value } };
                 UCPropertyNotify?.Invoke(newModel);
@@ -795,7 +795,7 @@ namespace Chip_MBS7252_Pro.ExtendProperties
             {
                 if (value == _VDDG)
                     return;
-                SetGainSettingReg(value, GCurrentGain, GainG, RGBType.G);
+                SetGainSettingReg(value, VrextG, GainG, RGBType.G);
                 _VDDG = value;
                 var newModle = new List<UCPropertyNotifyModel>() { new UCPropertyNotifyModel() { Index = 11, RGBType = RGBType.G, StartBitIndex = 12, EndBitIndex = 12, Value = value } };
                 UCPropertyNotify?.Invoke(newModle);
@@ -811,7 +811,7 @@ namespace Chip_MBS7252_Pro.ExtendProperties
                 if (value == _VDDB)
                     return;
                 _VDDB = value;
-                SetGainSettingReg(value, BCurrentGain, GainB, RGBType.B);
+                SetGainSettingReg(value, VrextB, GainB, RGBType.B);
                 var newModle = new List<UCPropertyNotifyModel>() { new UCPropertyNotifyModel() { Index = 11, RGBType = RGBType.B, StartBitIndex = 12, EndBitIndex = 12, Value = value } };
                 UCPropertyNotify?.Invoke(newModle);
                 RaisePropertyChanged(nameof(VDDB));
@@ -1370,7 +1370,7 @@ namespace Chip_MBS7252_Pro.ExtendProperties
 
                     byte lowAshValue = (byte)UIntOperation.GetBitsValue(register.V, 1, 0);
                     LowAshUniformityImproved1 = (byte)(UIntOperation.GetBitsValue(register.R, 1, 0) + 1);
-                    register.V = (byte)UIntOperation.SetBitsValue(register.V, 1, 0, lowAshValue);//xde_xaide处理完成后，需要恢复基础数据。
+                    register.V = UIntOperation.SetBitsValue(register.V, 1, 0, lowAshValue);//xde_xaide处理完成后，需要恢复基础数据。
 
                     break;
 
@@ -1601,8 +1601,7 @@ namespace Chip_MBS7252_Pro.ExtendProperties
         /// <summary>
         /// Picks the gain band from the channel gain. With vdd 1 and gain at most 66 there are two
         /// bands, split at 3.7; otherwise there are three, split at 6 and 11. gain is the Vrext
-        /// percentage when called from UpdateIout and the raw current gain code when called from a
-        /// VDD setter. Example: vdd 1, 52.45 % and channel gain 3.15 select SetGainReg(1, 1).
+        /// percentage. Example: vdd 1, 52.45 % and channel gain 3.15 select SetGainReg(1, 1).
         /// </summary>
         private void SetGainSettingReg(int vdd, double gain, double channelGain, RGBType rgbType)
         {
