@@ -1047,14 +1047,14 @@ namespace Chip_MBS7252_Pro.SupportFrequency
             var receiverCardConstData = receiverCard.ConstData;
             if (receiverCard.ConstData == null) return;
             var uCRNN = ExpandHelper.FindFrequencyControl("RefNumPer", FreqyencyGroupEnum.PllGroup) as NovaNumberField;
-            // With progressive frame on, the subfield and depth fields are shifted, and up to 128
+            // With progressive frame on, the subfield and depth fields are shifted, and up to 127
             // full-frame refreshes are allowed. With it off, both fields are reloaded from the
             // register and the limit is 64.
             if (FramePro)
             {
                 PerRefNumer();
                 PreGrayDepth();
-                if (uCRNN != null) NovaNumFiledControlOperation.SetControlMaxValue(uCRNN, 128);
+                if (uCRNN != null) NovaNumFiledControlOperation.SetControlMaxValue(uCRNN, 127);
             }
             else
             {
@@ -1331,13 +1331,13 @@ namespace Chip_MBS7252_Pro.SupportFrequency
                         125.0f / receiverCard.ConstData.CapabilityParam.DclkUnitCycle * M / (N * O), 2);
 
                 _receiverCard.ConstData.CapabilityParam.GclkFreqM =
-                    (byte) _receiverCard.ConstData.ChipRegisterGroups[3].Red.GetBitsValue(11, 5);
+                    (byte) _receiverCard.ConstData.ChipRegisterGroups[4].Red.GetBitsValue(6, 0);
                 _receiverCard.ConstData.CapabilityParam.GclkFreqN =
-                    (byte) _receiverCard.ConstData.ChipRegisterGroups[4].Red.GetBitsValue(4, 0);
+                    (byte) _receiverCard.ConstData.ChipRegisterGroups[4].Red.GetBitsValue(11, 7);
                 _receiverCard.ConstData.CapabilityParam.GclkFreqG =
-                    (byte) Math.Pow(2, 3 - _receiverCard.ConstData.ChipRegisterGroups[3].Red.GetBitsValue(15, 14));
+                    (byte) Math.Pow(2, 3 - _receiverCard.ConstData.ChipRegisterGroups[4].Red.GetBitsValue(13, 12));
                 _receiverCard.ConstData.CapabilityParam.GclkFreqDIV =
-                    (byte) (_receiverCard.ConstData.ChipRegisterGroups[5].Red.GetBitsValue(9, 8) + 1);
+                    (byte) (_receiverCard.ConstData.ChipRegisterGroups[2].Red.GetBitsValue(10, 8) + 1);
 
                 var GclkRate = _receiverCard.ConstData.CapabilityParam.GclkFreqM * 1f /
                                (_receiverCard.ConstData.CapabilityParam.GclkFreqN *
