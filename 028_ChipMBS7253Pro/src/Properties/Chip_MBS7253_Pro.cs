@@ -178,6 +178,8 @@ namespace Chip_MBS7253_Pro.CommonClass
                     return false;
                 if (pmnr.N == 0)
                     return false;
+                if (pmnr.DIV == 0)
+                    return false;
                 return true;
             }
 
