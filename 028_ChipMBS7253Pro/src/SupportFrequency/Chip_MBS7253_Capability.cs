@@ -504,6 +504,7 @@ namespace Chip_MBS7253_Pro.SupportFrequency
             receiverCard.ConstData.CapabilityParam.DclkPhase = (uint)DclkPhase;
             // Reapplies the stored duty ratio so DclkHigh is recomputed for the new cycle length.
             DclkDuty = (int)receiverCard.ConstData.CapabilityParam.DclkHighRatio;
+            SaveDclkDuty();
         }
 
         /// <summary>
@@ -2092,7 +2093,7 @@ namespace Chip_MBS7253_Pro.SupportFrequency
                 return;
             }
 
-            LineStartTime = (int)UIntOperation.GetBitsValue(Registers[2].V, 15, 0);
+            LineStartTime = (int)UIntOperation.GetBitsValue(Registers[3].V, 15, 0);
         }
         # endregion
 
@@ -2579,7 +2580,7 @@ namespace Chip_MBS7253_Pro.SupportFrequency
             // The list is rebuilt to translate the custom entry, then reselected by key. Writing
             // the field directly avoids re-saving the registers.
             this.InitPMNList();
-            pMN = PMN_ItemSourse.FirstOrDefault(item => item.Key == temp);
+            pMN = PMN_ItemSourse?.FirstOrDefault(item => item.Key == temp);
             RaisePropertyChanged("PMN");
         }
         #endregion
