@@ -1698,8 +1698,10 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequency
             this.grayDepth = 3 - (int)(receiverConstData.ChipRegisterGroups[0].Red.GetBitsValue(6, 5)) + 13;
 
             GrayEnable = (receiverConstData.ChipRegisterGroups[2].Red.GetBitsValue(12, 12) <= 0) ? 0 : 1;
-            FramePro = receiverConstData.ChipRegisterGroups[2].VRed.GetBitsValue(12, 12) != 0;
-            FrameUltra = receiverConstData.ChipRegisterGroups[2].VRed.GetBitsValue(13, 13) != 0;
+            this.framePro = receiverConstData.ChipRegisterGroups[2].VRed.GetBitsValue(12, 12) != 0;
+            this.RaisePropertyChanged("FramePro");
+            this.frameUltra = receiverConstData.ChipRegisterGroups[2].VRed.GetBitsValue(13, 13) != 0;
+            this.RaisePropertyChanged("FrameUltra");
 
             M = (byte)receiverConstData.ChipRegisterGroups[4].Red.GetBitsValue(6, 0);
             N = (byte)receiverConstData.ChipRegisterGroups[4].Red.GetBitsValue(11, 7);
