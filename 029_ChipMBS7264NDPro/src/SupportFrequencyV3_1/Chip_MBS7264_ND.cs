@@ -222,7 +222,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequencyV3_1
             // sent with them; the bad-point list has 8 entries to match the 8 groups.
             _receiverCard.ConstData.LatRamPowerOn = new byte[] { 4, 5, 6, 7, 8, 9, 11, 12, 31, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 27 };
             _receiverCard.ConstData.LatRamDisplay = new byte[] { 4, 5, 6, 7, 8, 9, 11, 12, 31, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 27 };
-            _receiverCard.ConstData.LatRamBadPoint = new byte[] { 4, 6, 14, 15, 19, 14, 15, 6 };
+            _receiverCard.ConstData.LatRamBadPoint = new byte[] { 4, 6, 14, 15, 19, 6, 14, 15 };
             // Each packet is built separately from ScanboardCbbData, so the display, bad-point and
             // power-on edits never share a buffer.
             _receiverCard.Scanboard02Info.SendDataDisplay =
