@@ -163,9 +163,9 @@ namespace Chip_MBS7264_Pro.Capability.SupportFrequencyV1
             float B = 33 + (_shiftNumPerSubField + 8) * _dclkUnitCycle / 2 + 4 * (_dclkUnitCycle + 1);
             float C = _dclkUnitCycle + _dclkUnitCycle;
 
-            // _dclkUnitCycle / 2 is integer division (5 gives 2). Convert.ToInt32 rounds to the
+            // _dclkUnitCycle / 2f keeps the half (5 gives 2.5). Convert.ToInt32 rounds to the
             // nearest even value, unlike the truncating (int) casts elsewhere.
-            return Convert.ToInt32((((A - B) / _scanCount - C) / 16f - (_dclkUnitCycle + 1)) / (_dclkUnitCycle / 2));
+            return Convert.ToInt32((((A - B) / _scanCount - C) / 16f - (_dclkUnitCycle + 1)) / (_dclkUnitCycle / 2f));
         }
 
         /// <summary>
