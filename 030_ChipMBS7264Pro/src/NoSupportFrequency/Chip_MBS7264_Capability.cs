@@ -1049,8 +1049,9 @@ namespace Chip_MBS7264_Pro.NoSupportFrequency
             // Depth is decoded as 3 - bits 6..5 + 13. The backing field is set directly to avoid
             // the setter's save and UI side effects.
             grayDepth = (3 - (int)this.receiverConstData.ChipRegisterGroups[0].Red.GetBitsValue(6, 5)) + 13;
-            // Gray enable is read from bit 15 of group 7.
-            GrayEnable = this.receiverConstData.ChipRegisterGroups[7].Red.GetBitsValue(15, 15) > 0 ? 1 : 0;
+            // Gray enable is read from bit 12 of group 2.
+            this.grayEnable = this.receiverConstData.ChipRegisterGroups[2].Red.GetBitsValue(12, 12) > 0 ? 1 : 0;
+            RaisePropertyChanged("GrayEnable");
             // With enable on, a decoded 14 or 15 is shown one higher, matching the minus-one
             // applied by SaveGrayDepth.
             if (this.grayEnable > 0 && (GrayDepth == 14 || GrayDepth == 15))
