@@ -936,6 +936,8 @@ namespace Chip_SM16330_Pro.SupportFrequency
         {
             Chip = (Chip_SM16330)chipTemp;
             FrequencyModel = frequencyModel;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
             // Option lists are built only on the first call. Later calls reuse them and refresh
             // only the selected values.
             if (isFirst)
@@ -954,6 +956,8 @@ namespace Chip_SM16330_Pro.SupportFrequency
         {
             Chip = (Chip_SM16330)(object)ChipCommon.ConstValue.NowSelectChipCommon;
             FrequencyModel = model;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
             UpdateReceiverCardToUIParam();
             UpdateCapability();
         }
@@ -965,6 +969,7 @@ namespace Chip_SM16330_Pro.SupportFrequency
             UpdateDclkClock();
             UpdateDclkPhase();
             UpdateDclkDuty();
+            InitLowGrayHighRefItemSourse();
             UpdateLowGrayHighRefLab();
             UpdateRefreshNum();
             UpdateFreqDivFactorP();
