@@ -100,10 +100,10 @@ namespace Chip_SM16330_Pro.SupportFrequency2_1
                     (int)UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[9].Red, 7, 0) * 4;
                 int gclkNumPerVs = (int)_receiverCard.ConstData.CapabilityParam.RefNumPerVs;
 
-                // gclkCpsPulseVal / gclkCpsPeriodVal is integer division and drops the remainder,
-                // for example 40 / 3 = 13. The time terms over _fieldPeriod * 10^6 then scale the
+                // gclkCpsPulseVal / gclkCpsPeriodVal keeps the fractional part,
+                // for example 40 / 3 = 13.33. The time terms over _fieldPeriod * 10^6 then scale the
                 // result down.
-                brightEfficiency = (float)(gclkCpsPulseVal / gclkCpsPeriodVal * _scanCount * gclkNumPerVs * 8 * _dclkUnitCycle / (_fieldPeriod * Math.Pow(10, 6)));
+                brightEfficiency = (float)((double)gclkCpsPulseVal / gclkCpsPeriodVal * _scanCount * gclkNumPerVs * 8 * _dclkUnitCycle / (_fieldPeriod * Math.Pow(10, 6)));
             }
             catch (DivideByZeroException divArgExc)
             {
@@ -173,9 +173,9 @@ namespace Chip_SM16330_Pro.SupportFrequency2_1
                 return 0;
             }
 
-            // The returned value is not the same as the field set above. With t1H1L 2.5 and pulse
-            // 3.5, the field becomes 3 + 4 = 7, while this returns (int)6.0 = 6.
-            return (int)(t1H1LVal + gclkCpsPulseVal);
+            // The returned value is the same as the field set above. With t1H1L 2.5 and pulse
+            // 3.5, the field becomes 3 + 4 = 7, and this returns 7.
+            return _gclkUnitNumPerScan;
         }
 
         /// <summary>
