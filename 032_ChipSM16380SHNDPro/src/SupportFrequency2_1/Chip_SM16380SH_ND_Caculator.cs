@@ -124,8 +124,8 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency2_1
                 temp = (int)(Math.Ceiling((23f * data_group_line / (2 - UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[5].Red, 2, 2)) + 6 + UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[5].Red, 1, 0)) / data_group_line) - UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[27].Red, 3, 0));//消隐时间(单位:GCLK内部时钟)
 
                 temp2 = (float)(UIntOperation.GetBitsValue(_receiverCard.ConstData.ChipRegisterGroups[28].Red, 7, 0) * 4) / data_group_line;//数据发送时间(单位:GCLK内部时钟)
-                // The field gets the sum of both parts rounded up separately, while the return
-                // value truncates their unrounded sum.
+                // The field and the return value both get the sum of both parts rounded up
+                // separately.
                 _gclkUnitNumPerScan = (int)Math.Ceiling(temp) + (int)Math.Ceiling(temp2);
             }
             catch (DivideByZeroException me)
@@ -134,7 +134,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency2_1
                 return 0;
             }
 
-            return (int)(temp + temp2);
+            return _gclkUnitNumPerScan;
         }
 
         /// <summary>
