@@ -3391,14 +3391,14 @@ namespace Chip_SM16519S_Pro.ExtendProperties
         /// </summary>
         public bool getsmart()
         {
-            // Smart energy save counts as on only when all four bits agree: group 7 bit 7 and
-            // group 8 bit 7 are clear, and group 9 bit 5 and group 16 bit 6 are set. Single-&
+            // Smart energy save counts as on only when all four bits agree: group 7 bit 7,
+            // group 8 bit 7 and group 16 bit 6 are clear, and group 9 bit 5 is set. Single-&
             // evaluates every read.
             var group7Cleared = UIntOperation.GetBitsValue(_recieverConstData.ChipRegisterGroups[7].Red, 7, 7) == 0;
             var group8Cleared = UIntOperation.GetBitsValue(_recieverConstData.ChipRegisterGroups[8].Red, 7, 7) == 0;
             var group9Set = UIntOperation.GetBitsValue(_recieverConstData.ChipRegisterGroups[9].Red, 5, 5) == 1;
-            var group16Set = UIntOperation.GetBitsValue(_recieverConstData.ChipRegisterGroups[16].Red, 6, 6) == 1;
-            return group7Cleared & group8Cleared & group9Set & group16Set;
+            var group16Cleared = UIntOperation.GetBitsValue(_recieverConstData.ChipRegisterGroups[16].Red, 6, 6) == 0;
+            return group7Cleared & group8Cleared & group9Set & group16Cleared;
         }
 
         /// <summary>
