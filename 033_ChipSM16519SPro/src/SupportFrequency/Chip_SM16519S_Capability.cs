@@ -688,7 +688,7 @@ namespace Chip_SM16519S_Pro.SupportFrequency
 
             // A phase left over from a longer cycle is clamped to the last valid phase. For
             // example, phase 12 with a new cycle of 10 becomes 9.
-            if (DclkFreq_ItemSourse.Count > 0 && dclkPhaseBefore > DclkPhase_ItemSourse[DclkPhase_ItemSourse.Count - 1])
+            if (DclkPhase_ItemSourse.Count > 0 && dclkPhaseBefore > DclkPhase_ItemSourse[DclkPhase_ItemSourse.Count - 1])
                 {
                 dclkPhaseBefore = DclkPhase_ItemSourse[DclkPhase_ItemSourse.Count - 1];
                 }
@@ -1402,7 +1402,7 @@ namespace Chip_SM16519S_Pro.SupportFrequency
             var gclkItem = ExpandHelper.FindFrequencyControl("GclkFreq", FreqyencyGroupEnum.FreqGroup) as NovaTextBlock;
             var dclkfreqItem = ExpandHelper.FindFrequencyControl("DclkFreq", FreqyencyGroupEnum.FreqGroup) as NovaComboBox;
 
-            if (gclkItem != null)
+            if (gclkItem != null && DclkFreq != null)
                 {
                 var gclkvalue = DclkFreq.DispalyName.Substring(0, this.DclkFreq.DispalyName.Length - 3);
                 float result = _caculator.GetGclkFreqNum(_receiverCard, float.Parse(gclkvalue));
