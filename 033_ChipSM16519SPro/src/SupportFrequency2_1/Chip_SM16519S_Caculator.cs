@@ -88,15 +88,6 @@ namespace Chip_SM16519S_Pro.SupportFrequency2_1
             // gives 3. A zero unit cycle gives a non-finite double here, not an exception.
             _blackingTime = (int)Math.Ceiling((double)_receiverCard.ConstData.DecodeParamCBB.BlankTime / _dclkUnitCycle);
             _blankOptPreSet = _receiverCard.ConstData.CapabilityParam.BlankOptPreSet / 1000.0f;
-            // 场频2.1.5情况下 ，需要处理OE外延和柔性外延特别处理
-            if (ConstFunctionList.Instance.IsSupportScanP615)
-            {
-               // Both extern times are computed from the stored RefNumPerVs and
-               // TotalGclkUintCountPerScan, so they reflect the previous capability pass, not the
-               // one now starting.
-               _receiverCard.ConstData.CapabilityParam.OeScanExternTime = GetOeScanExternTime(_fieldPeriod);
-                _receiverCard.ConstData.CapabilityParam.OeRefExternTime = GetOeRefExternTime(_fieldPeriod);
-            }
         }
 
         public ushort GetOeScanExternTime(float vsFreq)
@@ -434,6 +425,12 @@ namespace Chip_SM16519S_Pro.SupportFrequency2_1
             _receiverCard.ConstData.CapabilityParam.GclkCountPerScan = (uint)GetGclkUnitNumPerScan(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.RefNumPerVs = (uint)GetRefNumPerVs(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.TotalGclkUintCountPerScan = (ushort)GetTotalGclkUnitNumPerScan();
+            // 场频2.1.5情况下 ，需要处理OE外延和柔性外延特别处理
+            if (ConstFunctionList.Instance.IsSupportScanP615)
+            {
+                _receiverCard.ConstData.CapabilityParam.OeScanExternTime = GetOeScanExternTime(_fieldPeriod);
+                _receiverCard.ConstData.CapabilityParam.OeRefExternTime = GetOeRefExternTime(_fieldPeriod);
+            }
             _receiverCard.ConstData.CapabilityParam.BrightEfficiency = GetBrightEfficiency();
             _receiverCard.ConstData.CapabilityParam.GrayDepth = GetGrayDepth(_receiverCard);
             _receiverCard.ConstData.CapabilityParam.GclkUnitCycle = _receiverCard.ConstData.CapabilityParam.DclkUnitCycle;
