@@ -145,11 +145,14 @@ namespace CloudConfigManager
                             lb_faileLinkTip.Visible = true;
                         }));
                     }
-                    // The model is bound and the handler attached from the worker thread, not
-                    // through Invoke. Each successful load adds one more CheckStateChanged
+                    // The model is bound and the handler attached on the UI thread through
+                    // Invoke. Each successful load adds one more CheckStateChanged
                     // subscription, so after one retry the handler runs twice per click.
-                    treeView.Model = new SortedTreeModel(FolderModel);
-                    nodeCheckBox.CheckStateChanged += new EventHandler<TreePathEventArgs>(NodeCheckBox_CheckStateChanged);
+                    Invoke(new Action(() =>
+                    {
+                        treeView.Model = new SortedTreeModel(FolderModel);
+                        nodeCheckBox.CheckStateChanged += new EventHandler<TreePathEventArgs>(NodeCheckBox_CheckStateChanged);
+                    }));
                 }
                 catch (Exception ex)
                 {
