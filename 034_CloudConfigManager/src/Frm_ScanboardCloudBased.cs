@@ -122,6 +122,10 @@ namespace CloudConfigManager
                 //增加等待窗体句柄被创建，再继续执行
                 while (!this.IsHandleCreated)
                 {
+                    if (this.IsDisposed || !this.Visible)
+                    {
+                        return;
+                    }
                     System.Threading.Thread.Sleep(10);
                 }
 
@@ -247,7 +251,10 @@ namespace CloudConfigManager
                     SaveRcfgxSign(folderModel.FileCache);
                 }
 
-                treeView.Model = new SortedTreeModel(folderModel);
+                this.Invoke(new Action(() =>
+                {
+                    treeView.Model = new SortedTreeModel(folderModel);
+                }));
                 // Removing the handler before adding it keeps one subscription when Load runs
                 // again.
                 this.treeView.DoubleClick -= TreeView_DoubleClick;
@@ -265,7 +272,7 @@ namespace CloudConfigManager
         /// </summary>
         private void InitManufacturer()
         {
-            if ((this.comboBox_Manufacturer != null) && (this.comboBox_Manufacturer.Items != null))
+            if ((this.comboBox_Manufacturer != null) && (this.comboBox_Manufacturer.Items != null) && (folderModel != null) && (folderModel.ManufacturerList != null))
             {
                 // Items are cleared first so a repeated load does not list each manufacturer
                 // twice. Name is displayed and ID is kept as the value.
@@ -956,7 +963,7 @@ namespace CloudConfigManager
             foreach (var currentRcfgxInfo in _allRcfgxInfoList)
             {
                 _allRcfgxNameList.Add(currentRcfgxInfo.Name);
-                if (currentRcfgxInfo.FileContent.Lamp_Number_List != null)
+                if (currentRcfgxInfo.FileContent != null && currentRcfgxInfo.FileContent.Lamp_Number_List != null)
                 {
                     _allModuleIDSignList.AddRange(currentRcfgxInfo.FileContent.Lamp_Number_List);
                 }
