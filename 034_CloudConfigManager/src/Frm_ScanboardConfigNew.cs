@@ -152,12 +152,15 @@ namespace CloudConfigManager
                 managerService = new RcfgxManagerService(cloudConfig.RcfgxHost);  //获取管理文件服务
 
                 folderModel = new FolderBrowserModel(managerService, filter, isOptmizied, false, false);
-                treeView.Model = new SortedTreeModel(folderModel);
-                // The handler is removed before it is added because Load can run again from the
-                // search button. Without the removal, each reload would add one more DoubleClick
-                // subscription.
-                treeView.DoubleClick -= TreeView_DoubleClick;
-                treeView.DoubleClick += TreeView_DoubleClick;
+                this.Invoke(new Action(() =>
+                {
+                    treeView.Model = new SortedTreeModel(folderModel);
+                    // The handler is removed before it is added because Load can run again from the
+                    // search button. Without the removal, each reload would add one more DoubleClick
+                    // subscription.
+                    treeView.DoubleClick -= TreeView_DoubleClick;
+                    treeView.DoubleClick += TreeView_DoubleClick;
+                }));
 
                 //初始化屏幕带筛选框
                 this.InitializeContentMenuStrip(folderModel.ScreenBand);
@@ -211,6 +214,8 @@ namespace CloudConfigManager
             // The tree view node is matched to the cached data node by ID, searching from the ROOT
             // list. clickNode can be null if the ID is not in the cache.
             RcfgxTreeNodeV2 clickNode = FindClickTreeNode(treeNode, tree);
+            if (clickNode == null)
+                return;
             if (clickNode.NodeType != TreeNodeType.Folder)
             {
                 //显示rcfgx文件
