@@ -190,11 +190,11 @@ namespace Common.Controls
             // The wheel steps only while the box has keyboard focus. At either limit, the event is
             // marked handled.
             if (!IsFocused) return;//只有焦点激活状态才处理
-            if (e.Delta > 0 && d < MaxValue)
+            if (e.Delta > 0 && d <= (MaxValue - ValueModifyRange))
             {
                 Value = d + ValueModifyRange;
             }
-            else if (e.Delta < 0 && d > MinValue)
+            else if (e.Delta < 0 && d >= (MinValue + ValueModifyRange))
                 Value = d - ValueModifyRange;
             else
                 e.Handled = true;
