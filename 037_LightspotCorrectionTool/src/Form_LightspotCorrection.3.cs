@@ -245,6 +245,8 @@ namespace LightspotCorrectionTool
             _iScreenRows = sSise.Height;
 
             _lstScanBoardRegionInfo = _allCommPortLedDisplayDic[_selectedPortName][_iSelectScreen].GetAreaScanBdList(new Rectangle(new Point(0, 0), sSise));
+            if (_lstScanBoardRegionInfo == null || _iSelectedScanBoard >= _lstScanBoardRegionInfo.Count)
+                _iSelectedScanBoard = 0;
 
             // Switching screens drops the loaded database and all selections, because coefficient
             // tables belong to one screen.
@@ -766,9 +768,7 @@ namespace LightspotCorrectionTool
             for (int i = 0; i < dataGridView_SelectedPoint.Rows.Count; i++)
             {
                 int col = (int)dataGridView_SelectedPoint.Rows[i].Cells["colNo"].Value;
-                col -= GetScreenPoint().X;
                 int row = (int)dataGridView_SelectedPoint.Rows[i].Cells["rowNo"].Value;
-                row -= GetScreenPoint().Y;
                 ushort r = 0;
                 if (!ushort.TryParse(dataGridView_SelectedPoint.Rows[i].Cells["rCoef"].Value.ToString(), out r))
                     return;
@@ -778,8 +778,8 @@ namespace LightspotCorrectionTool
                 ushort b = 0;
                 if (!ushort.TryParse(dataGridView_SelectedPoint.Rows[i].Cells["bCoef"].Value.ToString(), out b))
                     return;
-                // The index uses the screen width, not m_iCols.
-                int iIndex = row * _iScreenCols + col;
+                // The index uses m_iCols, the same as when the row was added.
+                int iIndex = row * m_iCols + col;
                 if (_coefsNew.Length < (iIndex + 1) * 9)
                     return;
                 _coefsNew[9 * iIndex + m_iSubColorRed] = r;
