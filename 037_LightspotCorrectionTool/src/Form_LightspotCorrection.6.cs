@@ -329,6 +329,7 @@ namespace LightspotCorrectionTool
             {//没有圈选到点
                 _tabAffirm.Hide();
                 _frmDisplay.removeRect();
+                _isSimulateMouseDown = false;
                 return;
             }
             // The drag flag is cleared about 100 ms later on a worker thread rather than at once;
