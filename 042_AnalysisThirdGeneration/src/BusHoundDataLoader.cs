@@ -168,14 +168,16 @@ namespace AnalysisThirdGeneration
                     data = data.Substring(0, index);
                 }
 
-                // Only checks that the marker appears somewhere, not that it comes first. If
+                // The marker that appears first decides the direction. If
                 // neither marker is found, DataContent stays null.
-                if (data.ToLower().Contains("55aa"))
+                int outIndex = data.ToLower().IndexOf("55aa");
+                int inIndex = data.ToLower().IndexOf("aa55");
+                if (outIndex != -1 && (inIndex == -1 || outIndex < inIndex))
                 {
                     oneData.PType = PhaseType.Out;
                     oneData.DataContent = PubMethod.StringHexToByte(data);
                 }
-                else if (data.ToLower().Contains("aa55"))
+                else if (inIndex != -1)
                 {
                     oneData.PType = PhaseType.In;
                     oneData.DataContent = PubMethod.StringHexToByte(data);
