@@ -128,20 +128,18 @@ namespace ChipCommon.Factory
                     && oneFrequencyPreGrayScale?.ColorManageData?.Length > 0)
                 {
                     // Data longer than 100 bytes is cut to the first 100 bytes. Shorter data
-                    // replaces the buffer by reference, so the writes below change the calibration
-                    // object's own array.
+                    // is copied into the start of the default buffer.
                     if (oneFrequencyPreGrayScale.ColorManageData.Length > colorData.Length)
                     {
                         Array.Copy(oneFrequencyPreGrayScale.ColorManageData, 0, colorData, 0, colorData.Length);
                     }
                     else
                     {
-                        colorData = oneFrequencyPreGrayScale.ColorManageData;
+                        Array.Copy(oneFrequencyPreGrayScale.ColorManageData, 0, colorData, 0, oneFrequencyPreGrayScale.ColorManageData.Length);
                     }
 
                     // Colour temperature is stored little-endian at 0x62 and 0x63; for example,
-                    // 6500 (0x1964) writes 0x64 then 0x19. Gamut data shorter than 100 bytes
-                    // throws here.
+                    // 6500 (0x1964) writes 0x64 then 0x19.
                     int orignaltemp = GetOrignalTempture(oneFrequencyPreGrayScale);
                     colorData[0x62] = (byte)orignaltemp;
                     colorData[0x63] = (byte)(orignaltemp >> 8);
