@@ -186,7 +186,7 @@ namespace ChipCommon.Helper
             float leastError = ADMIN_ERROR;
             float error;
             //1.遍历固定Dclk
-            for (int dclkUnitCycle = paraConfig.DclkUnitCycleMin; dclkUnitCycle < paraConfig.DclkUnitCycleMax; ++dclkUnitCycle)
+            for (int dclkUnitCycle = paraConfig.DclkUnitCycleMin; dclkUnitCycle <= paraConfig.DclkUnitCycleMax; ++dclkUnitCycle)
             {
                 foreach (byte n2 in pmnConfig.N2EnumTable)
                 {
