@@ -322,9 +322,19 @@ namespace ChipCommon.Helper
             {
                 case EquipmentConnectionMode.ReceiveDevice:
                 case EquipmentConnectionMode.OldReceiveDevice:
+                    if (chipCommon.ChipPlugin.VsFreqVersion == FreVerionEnum.V3)
+                    {
+                        listPackage.Add(new PackageRequestV4 { DataFour = data, TagAddr = 0xa2, Offset = (int)(0x400 + chipCommon.SelectIndex * AddrInterval) });
+                    }
+                    else if (chipCommon.ChipPlugin.VsFreqVersion == FreVerionEnum.V2)
+                    {
+                        listPackage.Add(new PackageRequestV4 { DataFour = data, TagAddr = 0xa9, Offset = (int)GetScanAddr2(chipCommon) + 2048 });
+                    }
+                    listPackage.Add(new PackageRequestV4 { DataFour = data, TagAddr = 0x1C });
+                    break;
                 case EquipmentConnectionMode.OnlineReceiveDevice:
                 case EquipmentConnectionMode.OnlineOldReceiveDevice:
-                    // In every receive mode these two packets are queued first, whatever
+                    // In every online receive mode these two packets are queued first, whatever
                     // VsFreqVersion is, and they always use the V3 request type.
                     listPackage.Add(new PackageRequestV3() { DataThree = data, ScanboardAddr = 0x1B000000 });
                     listPackage.Add(new PackageRequestV3() { DataThree = data, ScanboardAddr = 0x3720_0E80 });
