@@ -180,7 +180,7 @@ namespace ChipCommon.Helper
             {
                 hignBitInfo = grayScaleInfo.GrayBitInfoList[0];
                 lowBitInfo = grayScaleInfo.GrayBitInfoList[1];
-                for (int i = 2; i < grayScaleInfo.GrayBitInfoList.Count; i++)
+                for (int i = 2; i + 1 < grayScaleInfo.GrayBitInfoList.Count; i++)
                 {
                     if (grayScaleInfo.GrayBitInfoList[i].OeWidthValue == hignBitInfo.OeWidthValue
                         && grayScaleInfo.GrayBitInfoList[i + 1].OeWidthValue > lowBitInfo.OeWidthValue)
@@ -1233,7 +1233,7 @@ namespace ChipCommon.Helper
         private static Int32 GetMaxOEOfBZone(GrayScaleInfoBase temp)
         {
             Int32 returnValue = 1;
-            for (int i = 2; i < temp.GrayBitInfoList.Count; i++)
+            for (int i = 0; i < temp.GrayBitInfoList.Count; i++)
             {
                 if (IsBelongToBZone(temp.GrayBitInfoList[i].OeWidthValue) && temp.GrayBitInfoList[i].OeWidthValue > returnValue)
                 {
