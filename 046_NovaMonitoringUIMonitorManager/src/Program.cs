@@ -98,7 +98,7 @@ namespace Nova.Monitoring.UI.MonitorManager
                     return;
 
                 var dirInfo = new DirectoryInfo(logDir);
-                var dirFileArr = dirInfo.GetFiles();
+                var dirFileArr = dirInfo.GetFiles("*.dmp");
 
                 if (dirFileArr != null && dirFileArr.Length > 0 && dirFileArr.Length > remainFileMaxCount)
                 {
@@ -108,8 +108,8 @@ namespace Nova.Monitoring.UI.MonitorManager
                     foreach (var dirFile in sortDirFileList)
                     {
                         // Only files past the newest remainFileMaxCount are deleted: with the
-                        // default 2, indexes 0 and 1 stay. This covers every file in Log, not only
-                        // dumps.
+                        // default 2, indexes 0 and 1 stay. This covers only the dump files in
+                        // Log.
                         if (sortDirFileList.IndexOf(dirFile) > (remainFileMaxCount - 1))
                             File.Delete(dirFile.FullName);
                     }
