@@ -1034,7 +1034,7 @@ namespace Chip_ICND1069L_Pro.ExtendProperties
                 {
                     this._couplingOptimizationFirstR =(byte) MaxCoupling;
                 }
-                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Red, 7, 0, value) });
+                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Red, 7, 0, this._couplingOptimizationFirstR) });
                 this.RaisePropertyChanged(nameof(CouplingOptimizationFirstR));
             }
         }
@@ -1052,7 +1052,7 @@ namespace Chip_ICND1069L_Pro.ExtendProperties
                 {
                     this._couplingOptimizationFirstG =  (byte)MaxCoupling;
                 }
-                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Green, 7, 0, value) });
+                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Green, 7, 0, this._couplingOptimizationFirstG) });
                 this.RaisePropertyChanged(nameof(CouplingOptimizationFirstG));
             }
         }
@@ -1070,7 +1070,7 @@ namespace Chip_ICND1069L_Pro.ExtendProperties
                 {
                     this._couplingOptimizationFirstB = (byte)MaxCoupling;
                 }
-                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Blue, 7, 0, value) });
+                Utils.NotifyModels(this, new UCPropertyNotifyModel[] { Utils.NotifyModel(6, RGBType.Blue, 7, 0, this._couplingOptimizationFirstB) });
                 this.RaisePropertyChanged(nameof(CouplingOptimizationFirstB));
             }
         }
@@ -2018,7 +2018,7 @@ namespace Chip_ICND1069L_Pro.ExtendProperties
             }
             else
             {
-                return (ushort)(regValue - 32);
+                return (ushort)(regValue < 32 ? 0 : regValue - 32);
             }
         }
 
