@@ -1091,7 +1091,7 @@ namespace Chip_ICND1069L_Pro.SupportFrequency
         {
             // A recompute only happens when the frequency passed in is this model's fixed
             // frequency and the card's selected chip has the same mode name as this chip.
-            if (_receiverCard.ConstData.CabinetConstructionInfo != null && vsfreq == FrequencyModel.FixedValue && _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos != null)
+            if (_receiverCard.ConstData.CabinetConstructionInfo != null && FrequencyModel != null && vsfreq == FrequencyModel.FixedValue && _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos != null)
             {
                 IChipCommon selectedChip = _receiverCard.ChipList?[_receiverCard.SelectChipModelIndex] as IChipCommon;
                 IChipCommon curChip = this.Chip;
