@@ -406,7 +406,9 @@ namespace Chip_ICND1069L_Pro.SupportFrequency2_1
             {
                 int m = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[2].Red, 7, 3);
                 int n = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[2].Red, 2, 1);
-                // Unlike the other readers, zero fields are not replaced by 1 here.
+                // As in the other readers, zero fields are replaced by 1 here.
+                m = (m == 0) ? 1 : m;
+                n = (n == 0) ? 1 : n;
                 return (float)m / n;
             }
             catch (Exception ex)
