@@ -77,7 +77,7 @@ namespace SI.ControllerMode.Device
             Stream r = null;
             try
             {
-                r = new FileStream(strFilePath, FileMode.Open);
+                r = new FileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 XmlSerializer x = new XmlSerializer(typeof(List<ScanBordInfo>));
                 // DTD processing is off and no resolver is set, so the XML cannot pull in external
                 // entities.
