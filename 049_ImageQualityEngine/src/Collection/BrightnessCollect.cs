@@ -30,7 +30,7 @@ namespace ImageQualityEngine.Collection
         /// Replaced by the card's capability data in PrepareData. RestoreData refuses to write back
         /// anything shorter than 512 bytes.
         /// </summary>
-        private byte[] _backUpData = new byte[512];//备份接收卡数据-恢复时需要重新写入
+        private byte[] _backUpData = null;//备份接收卡数据-恢复时需要重新写入
 
         private int _totalCollectTime = 5;
         private MeasureInfo _brightnessMeasure = new MeasureInfo();
@@ -124,6 +124,7 @@ namespace ImageQualityEngine.Collection
             {
                 try
                 {
+                    CollectState = CollectStateEnum.Ready;
                     // Manual mode skips measuring and uploads the luminance passed as pars[0] to
                     // InitCollect.
                     if (!isAutoCollect)
@@ -146,7 +147,7 @@ namespace ImageQualityEngine.Collection
                             }
                         }
                     }
-                    CollectState = CollectStateEnum.Collected;
+                    if (CollectState != CollectStateEnum.Collected) CollectState = CollectStateEnum.Error;
                 }
                 catch (Exception ex)
                 {
@@ -356,9 +357,8 @@ namespace ImageQualityEngine.Collection
                 }
 
                 timeouts++;
-                // Collection is abandoned only once three or more attempts have been made and the
-                // latest read itself succeeded. A failed read only increments the counter and the
-                // loop goes on.
+                // Collection is abandoned once three or more attempts have been made. When the
+                // latest read itself succeeded, the values read are logged first.
                 if (!breakWhile && timeouts >= 3)
                 {
                     if (readData.Item1)
@@ -370,6 +370,7 @@ namespace ImageQualityEngine.Collection
                         });
                         return false;
                     }
+                    return false;
                 }
                 Thread.Sleep(ImageQualityConstConfigValue.Instance.InstructThreadTime);
                 if (breakWhile) break;
