@@ -57,7 +57,7 @@ namespace ImageQualityEngine.Collection
         public float CollectHz { get; set; }
 
         //回退数据
-        private byte[] _backUpData = new byte[512];
+        private byte[] _backUpData = null;
         private byte[] _softwareData = new byte[512];
         public LEDColorGamutInfo _colorGamutInfo = new LEDColorGamutInfo();
 
@@ -102,8 +102,9 @@ namespace ImageQualityEngine.Collection
                         }
                         else
                         {
-                            UpLoadClolorGamut();
-                            CollectState = CollectStateEnum.Successed;
+                            RestoreData();
+                            res = UpLoadClolorGamut();
+                            CollectState = res ? CollectStateEnum.Successed : CollectStateEnum.Failed;
                         }
                     }
                     else
@@ -583,8 +584,8 @@ namespace ImageQualityEngine.Collection
 
             bool bFlag = false;
             int iTime = 0;
-            // The frame is resent on each pass. The three-attempt limit is checked only after a
-            // successful read, and a matching 0xFF byte ends the loop early. White needs bytes
+            // The frame is resent on each pass. The three-attempt limit applies whether or not the
+            // read succeeds, and a matching 0xFF byte ends the loop early. White needs bytes
             // 371, 372 and 373 all at 0xFF.
             do
             {
@@ -624,6 +625,12 @@ namespace ImageQualityEngine.Collection
                 if (!bFlag && iTime >= 3 && response.Item1)
                 {
                     LogHelper.WriteLog(new MsgInfo { Content = string.Format("超过3次获取{0}色域值异常，获取值：{1},{2},{3}", colorType, response.Item2[371], response.Item2[372], response.Item2[373]), FileNamePath = PathEnum.DefaultPath });
+                    return false;
+                }
+
+                if (!bFlag && iTime >= 3 && !response.Item1)
+                {
+                    LogHelper.WriteLog(new MsgInfo { Content = $"CollectSelectColor >> 获取接收卡性能参数失败！", FileNamePath = PathEnum.DefaultPath, ErrLevel = ErrLevel.Error });
                     return false;
                 }
 
