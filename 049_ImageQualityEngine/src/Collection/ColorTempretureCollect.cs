@@ -195,8 +195,8 @@ namespace ImageQualityEngine.Collection
                                 }
                                 else
                                     _isOverWriteWhite = false;
-                                isAllow = true;
                             }
+                            isAllow = true;
                         };
                         _slaveCollect.StartCollectAsync(action1, isAutoCollect, null);
                         // Polls every 100 ms until the slave callback sets isAllow.
@@ -299,6 +299,12 @@ namespace ImageQualityEngine.Collection
             {
                 CollectProgress?.Invoke(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg =LangStrResource.ModeBase.GetLangStrEx( " 获取18BitGamma表失败!", "img_Get18bitGammaFailed") });
                 LogHelper.WriteLog(new MsgInfo { Content = "PrepareData >> 获取18BitGamma表失败!", FileNamePath = PathEnum.OptitionLog, ErrLevel = ErrLevel.High });
+                ImageQualityCommon.Instance.ImageQualityCommand.SetFineGrayHitScreenSwitch(false, null);
+                if (BackUpData != null && BackUpData.Length >= 512)
+                {
+                    ImageQualityCommon.Instance.ImageQualityCommand.SetGrayCoefficientEN(BackUpData[370], null, false);
+                }
+                ImageQualityCommon.Instance.ImageQualityCommand.SetScannerXBitEN(false, null, false);
                 return false;
             }
 
