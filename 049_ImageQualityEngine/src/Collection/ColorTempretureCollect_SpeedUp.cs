@@ -175,9 +175,9 @@ namespace ImageQualityEngine.Collection
                 // and ColTemComColTemCom, so a freed block must not be passed to them again.
                 Marshal.FreeHGlobal(intPtr);
                 LogHelper.WriteLog("ColorTempretureCollect_SpeedUp.Collection", ex, ErrLevel.FATAL, PathEnum.Base);
+                return false;
             }
-            // Also reached after a caught exception, so an error inside the try still reports
-            // success.
+            // Reached only when the try block completes without an exception.
             return true;
         }
         /// <summary>
