@@ -80,6 +80,10 @@ namespace ImageQualityEngine.Collection
         /// </summary>
         protected Tuple<double, double, double> _lastGrayLum;
         private LED_parameters lED_Parameters2;
+        /// <summary>
+        /// 上传是否成功
+        /// </summary>
+        private bool _isUpLoadSuccess;
 
         /// <summary>
         /// 采集结束回调
@@ -243,6 +247,7 @@ namespace ImageQualityEngine.Collection
                         RestoreData();
                         if (result)
                         {
+                            _isUpLoadSuccess = true;
                             UpLoadData();
                             if (_slaveCollect != null)
                             {
@@ -291,7 +296,7 @@ namespace ImageQualityEngine.Collection
                                 }
                             }
                             else {
-                                CollectState = CollectStateEnum.CollectFinish;
+                                CollectState = _isUpLoadSuccess ? CollectStateEnum.CollectFinish : CollectStateEnum.CollectError;
                             }
                         }
                         else
@@ -495,6 +500,12 @@ namespace ImageQualityEngine.Collection
 
             // The last, highest entry of the table is the full-scale level. This needs PrepareData
             // to have filled _hitPictureGammaArray.
+            if (_hitPictureGammaArray == null || _hitPictureGammaArray.Length == 0)
+            {
+                CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime, ProcessMsg = ModeBase.GetLangStrEx("灰度采集表为空!", "img_GrayTableIsNull") });
+                LogHelper.WriteLog(new MsgInfo() { Content = $"Collection >> 根据灰度级数和芯片高低有效性获取的灰度采集表为空!！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                return false;
+            }
             _lastGrayLum = CollectRGBLastGray(_hitPictureGammaArray[_hitPictureGammaArray.Length - 1]);
             if (_lastGrayLum == null)
             {
@@ -927,6 +938,7 @@ namespace ImageQualityEngine.Collection
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("采集的数据为空！", "img_CollectDataIsNull") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 采集的数据为空！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                _isUpLoadSuccess = false;
                 return;
             }
             _fineGrayInfo.RMeasure = _rMeasureList.ToArray();
@@ -939,6 +951,7 @@ namespace ImageQualityEngine.Collection
                 SaveMeasureDataToFile();
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("生成精细灰度系数失败！", "img_GenerateMagicDataFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 生成精细灰度系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                _isUpLoadSuccess = false;
                 return;
             }
             SaveMeasureDataToFile();
@@ -950,12 +963,14 @@ namespace ImageQualityEngine.Collection
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传精细灰度系数失败！", "img_UpMagicGrayFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传精细灰度系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                _isUpLoadSuccess = false;
                 return;
             }
             if (ImageQualityCommon.Instance.ImageQualityCommand.UpLoadGrayMagnitude(_fineGrayInfo.Magnitudes) != PackageResult.Success)
             {
                 CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                 LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传Magnitude系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                _isUpLoadSuccess = false;
                 return;
             }
             if (ConstFunctionList.Instance.IsSupportScanCbb)
@@ -965,6 +980,7 @@ namespace ImageQualityEngine.Collection
                 {
                     CollectProgress?.Invoke(new ProcessDataModel() { ProcessValue = _totalCollectTime + _colorTempCollectTime, ProcessMsg = ModeBase.GetLangStrEx("上传Magnitude系数失败！", "img_UpMgDataFailed") });
                     LogHelper.WriteLog(new MsgInfo() { Content = $"UpLoadData >> 上传Magnitude系数失败！", FileNamePath = PathEnum.RelativeServer, ErrLevel = ErrLevel.Warning });
+                    _isUpLoadSuccess = false;
                     return;
                 }
             }
@@ -1154,8 +1170,8 @@ namespace ImageQualityEngine.Collection
                     Vgamma = 2.8f;
                 }
             }
-            // When the full 512-byte block is present, gamma is taken as byte 0 divided by 10,
-            // which replaces the decoded value above.
+            // When the full 512-byte block is present, brightness is taken from it; gamma keeps
+            // the decoded value above.
             if (_backUpData != null && _backUpData.Length >= 512)
             { //使用gamma亮度条件
                 // Brightness below 0xff is used directly. At 0xff, the 16-bit value in bytes 503
@@ -1168,7 +1184,6 @@ namespace ImageQualityEngine.Collection
                 {
                     Vbrightn = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                 }
-                Vgamma = _backUpData[0] / 10f;
             }
             // The low-effective flag and GammaMax are decoded from the backup again, the same way
             // PrepareData decodes them.
