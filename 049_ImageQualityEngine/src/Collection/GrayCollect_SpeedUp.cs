@@ -53,6 +53,7 @@ namespace ImageQualityEngine.Collection
         /// UpLoadData and the slave collector work from it, not from ptr.
         /// </summary>
         private LED_parameters lED_Parameters2;
+        private bool _upLoadFailed = false;
 
         /// <summary>
         /// Runs the whole flow on the thread pool: prepare, measure, restore, upload, then the
@@ -66,6 +67,10 @@ namespace ImageQualityEngine.Collection
             {
                 try
                 {
+                    if (ptr == IntPtr.Zero)
+                    {
+                        ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(LED_parameters)));
+                    }
                     if (PrepareData())
                     {
                         var result = Collection();
@@ -133,6 +138,10 @@ namespace ImageQualityEngine.Collection
                             {
                                 CollectState = CollectStateEnum.Succeed;
                             }
+                            if (_upLoadFailed)
+                            {
+                                CollectState = CollectStateEnum.Failed;
+                            }
                         }
                         else
                         {
@@ -181,6 +190,7 @@ namespace ImageQualityEngine.Collection
                     // Every native call ends before this point, so the block is released only
                     // after the last use of ptr in this run.
                     Marshal.FreeHGlobal(ptr);
+                    ptr = IntPtr.Zero;
                 }
                 // May pass a null _fineGrayInfo when preparation or measurement failed.
                 action?.Invoke(this, _fineGrayInfo, ModeBase.GetLangStrEx("灰度采集结束!", "img_GrayCollectComp"));
@@ -210,6 +220,11 @@ namespace ImageQualityEngine.Collection
                 }
                 // Reads the block back so that the values changed by LLCPareCollectLUT are kept.
                 this.lED_Parameters2 = Marshal.PtrToStructure<LED_parameters>(ptr);
+                var standerGray = this.lED_Parameters2.standerlut.Take(this.lED_Parameters2.standerlutsize).ToArray();
+                if (!CollectData(standerGray, standerGray, standerGray, true))
+                {
+                    return false;
+                }
                 // Copies only the entries the native side reported. A size of 0 gives an empty
                 // array.
                 int[] lutR = new int[addLutRedSize];
@@ -228,7 +243,7 @@ namespace ImageQualityEngine.Collection
                     lutB[i] = (int)addLutBlue[i];
                 }
                 // Runs with isFirst false, so the twice-construct and Cail path is taken.
-                CollectData(lutR, lutG, lutB, false);
+                return CollectData(lutR, lutG, lutB, false);
             }
             catch (Exception ex)
             {
@@ -238,7 +253,7 @@ namespace ImageQualityEngine.Collection
                     FileNamePath = PathEnum.Collection
                 });
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -459,6 +474,7 @@ namespace ImageQualityEngine.Collection
         /// </summary>
         protected override void UpLoadData()
         {
+            _upLoadFailed = false;
             if (this._fineGrayInfo == null)
             {
                 this._fineGrayInfo = new LEDFineGrayInfo();
@@ -512,6 +528,7 @@ namespace ImageQualityEngine.Collection
                     ProcessValue = _totalCollectTime + _colorTempCollectTime,
                     ProcessMsg = ModeBase.GetLangStrEx("上传精细灰度系数失败！", "img_UpMagicGrayFailed")
                 });
+                _upLoadFailed = true;
                 LogHelper.WriteLog(new Common.Log.MsgInfo()
                 {
                     Content = "UpLoadData >> 上传精细灰度系数失败！",
@@ -540,6 +557,7 @@ namespace ImageQualityEngine.Collection
                             ErrLevel = ErrLevel.Error
                         });
                         // On a magnitude failure the method returns without the success message.
+                        _upLoadFailed = true;
                         return;
                     }
                 }
@@ -559,6 +577,7 @@ namespace ImageQualityEngine.Collection
                             FileNamePath = PathEnum.Collection,
                             ErrLevel = ErrLevel.Error
                         });
+                        _upLoadFailed = true;
                         return;
                     }
                 }
