@@ -48,8 +48,8 @@ namespace ImageQualityEngine
         List<GrayLineDataModel> meauureModels = new List<GrayLineDataModel>();
 
         /// <summary>
-        /// A model whose ColorType is None resets the chart. It empties the pending queue, the
-        /// stored points and all four lines, and it is not queued itself.
+        /// A model whose ColorType is None resets the chart. It empties the pending queue and all
+        /// four lines, and it is queued so that the drawing task empties the stored points.
         /// </summary>
         public void SetChat(GrayLineDataModel grayLineDataModel)
         {
@@ -60,8 +60,9 @@ namespace ImageQualityEngine
                     lock (quenues)
                     {
                         quenues.Clear();
+                        // The drawing task clears the stored points when it takes this model.
+                        quenues.Enqueue(grayLineDataModel);
                     }
-                    this.meauureModels.Clear();
                     // Invoke is used because SetChat can be called off the UI thread.
                     this.Dispatcher.Invoke(() =>
                     {
@@ -104,7 +105,14 @@ namespace ImageQualityEngine
                         {
                             lock (quenues)
                             {
-                                newModel = quenues.Dequeue();
+                                if (quenues.Count > 0)
+                                    newModel = quenues.Dequeue();
+                            }
+                            if (newModel != null && newModel.ColorType == LEDColorType.None)
+                            {
+                                // A reset model from SetChat empties the stored points on this thread.
+                                this.meauureModels.Clear();
+                                newModel = null;
                             }
                             if (newModel != null)
                             {
@@ -384,9 +392,9 @@ namespace ImageQualityEngine
                 else
                 {
                     byte[] param = result.Item2;
-                    // Only a first byte of 255 or 254 leads to the custom Gamma warning. Any other
-                    // value, or a failed read, applies the switch without asking.
-                    if (param[0] != 255 && param[0] != 254)
+                    // Only turning the switch on with a first byte of 255 or 254 leads to the custom
+                    // Gamma warning. Any other case, or a failed read, applies the switch without asking.
+                    if ((param[0] != 255 && param[0] != 254) || cb_mg.IsChecked != true)
                     {
                         Action();
                     }
