@@ -339,16 +339,18 @@ namespace ImageQualityEngine.MVVM
                 // With no target, DCI-P3 (key 5) is selected first. A target must match one of the
                 // keys in the list, because otherwise SelectColourGamut is null and the next line
                 // throws.
+                KeyAndValue presetEntry = null;
+                ColorGamut presetGamut = null;
                 if (targetColor == null)
                     SelectColourGamut = ColourGamut_ItemSource.FirstOrDefault(x => x.Key == 5);
                 else
                 {
-                    SelectColourGamut = ColourGamut_ItemSource.FirstOrDefault(x => x.Key == targetColor.Key);
-                    // The target's gamut replaces the value of the list entry only after the
-                    // setter has already loaded and sent the entry's original values. The chart
-                    // points below are then moved to the target, but the grid rows still show the
-                    // original values.
-                    SelectColourGamut.Value = targetColor.Value;
+                    presetEntry = ColourGamut_ItemSource.FirstOrDefault(x => x.Key == targetColor.Key);
+                    // The list entry holds the target's gamut while the setter loads and sends it.
+                    // The preset value is put back once the chart points below are set.
+                    presetGamut = presetEntry.Value as ColorGamut;
+                    presetEntry.Value = targetColor.Value;
+                    SelectColourGamut = presetEntry;
                 }
                 // Same 400-pixel chart scale as in the SelectColourGamut setter.
                 System.Windows.Point pointGamut = new System.Windows.Point
@@ -366,6 +368,8 @@ namespace ImageQualityEngine.MVVM
                   ((ColorGamut)SelectColourGamut.Value).BluePoint.Y * 400);
                 B_TargetGamut = pointGamut;
                 B_TargetGamutFX = pointGamut;
+                if (presetEntry != null)
+                    presetEntry.Value = presetGamut;
                 // The name box is cleared so that each session starts without a name.
                 ColorDisName = null;
             }
