@@ -90,6 +90,8 @@ namespace ImageQualityEngine.MVVM
 
         Common.ImageQuality.CommonData.LEDColorGamutInfo lEDColorGamutInfo = null;
 
+        private Task gamutTask = Task.FromResult(0);
+
         public Common.ImageQuality.CommonData.LEDColorGamutInfo LedColorGamutInfo
         {
             get
@@ -300,9 +302,9 @@ namespace ImageQualityEngine.MVVM
                 {
                     // The setter returns at once and the controller work runs on a thread-pool
                     // task, so the selection and Action fire before the coefficients are read or
-                    // uploaded; nothing awaits or cancels an earlier task, and two quick
-                    // selections can finish in either order.
-                    Task.Run(() =>
+                    // uploaded; each task is chained after the previous one, so quick
+                    // selections reach the controller in the order they were made.
+                    gamutTask = gamutTask.ContinueWith(_ =>
                     {
                         // The read result is not used, and SelectedEquipmentList[0] assumes at
                         // least one piece of equipment is selected; an empty list throws inside
@@ -386,7 +388,7 @@ namespace ImageQualityEngine.MVVM
                                 ColorCoverage = (rate.Item2 * 100).ToString("N2") + " %";
                             }
                         }
-                    });
+                    }, TaskScheduler.Default);
 
                     // Stores the matching item from ColourGamut_ItemSource, not the passed
                     // instance, so the combo box sees an element of its own list; if Init has not
@@ -522,9 +524,10 @@ namespace ImageQualityEngine.MVVM
             if (s.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
 
-            // The wait window is closed only if the export returns normally; an exception in the
-            // conversion or the write leaves it open.
+            // The wait window is closed whether the export returns normally or throws.
             Splasher.Show(typeof(WaitWindow));
+            try
+            {
             Splasher.Status = ModeBase.GetLangStrEx("正在导出文件...", "CabinetStr_Exporting");
 
             // Each ColorAssessMode row becomes one table row, so the report holds the twenty-four
@@ -532,8 +535,11 @@ namespace ImageQualityEngine.MVVM
             var m_dtTable = Nova.SampleFrameWork.Utilities.DataTableUtils.ToDataTable(ColorAss);
 
             NpoiHelper.Test(s.FileName, m_dtTable);
-            
-            Splasher.Close();
+            }
+            finally
+            {
+                Splasher.Close();
+            }
         }
 
         private string colorCoverage;//色彩覆盖率
@@ -640,8 +646,14 @@ namespace ImageQualityEngine.MVVM
         /// </summary> 
         public void Circulation(int time)
         {
-            // State and buttons are reset before the selection check, so if nothing is selected
-            // the buttons stay disabled after the warning.
+            // The selection is checked before state and buttons are reset, so a missing
+            // selection leaves the buttons as they were.
+            if (SelectColourGamut == null)
+            {
+                NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("请选择评估色彩", "img_plsSelectEvaClr"), NovaMessageBoxImage.Warning);
+                return;
+            }
+
             Stop = false;
             IsClose = false;
 
@@ -650,13 +662,6 @@ namespace ImageQualityEngine.MVVM
             time = time * 1000;//乘以1000转换成毫秒
 
             DemonstrationEnable = false;//进入色彩评估演示按钮置灰
-
-
-            if (SelectColourGamut == null)
-            {
-                NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("请选择评估色彩", "img_plsSelectEvaClr"), NovaMessageBoxImage.Warning);
-                return;
-            }
 
             Task.Run(() =>
             {
