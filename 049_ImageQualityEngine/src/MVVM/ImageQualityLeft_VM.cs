@@ -866,7 +866,7 @@ namespace ImageQualityEngine.MVVM
                         // An indicator counts as holding data as follows. Gamut: a blue point
                         // exists. Brightness: BeforeCorrectBrightness is non-zero. Gray:
                         // FineGrayInfo is present.
-                        if ((IECC.ColorGamutInfo.LEDColorGamnut != null && IECC.ColorGamutInfo.LEDColorGamnut.BluePoint != null) && controlVm.IsColourGamutSelect)
+                        if ((IECC.ColorGamutInfo?.LEDColorGamnut != null && IECC.ColorGamutInfo.LEDColorGamnut.BluePoint != null) && controlVm.IsColourGamutSelect)
                         {
                             controlVm.IsColourGamutSelect = false;
                         }
@@ -888,7 +888,7 @@ namespace ImageQualityEngine.MVVM
                     {
                         var IECC = CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality[item] as ImageEngineCollectInfo;
                         var controlVm = item.UserControl.DataContext as ImageQualityRight_VM;
-                        if ((IECC.ColorGamutInfo.LEDColorGamnut != null && IECC.ColorGamutInfo.LEDColorGamnut.BluePoint != null) && controlVm.IsColourGamutSelect)
+                        if ((IECC.ColorGamutInfo?.LEDColorGamnut != null && IECC.ColorGamutInfo.LEDColorGamnut.BluePoint != null) && controlVm.IsColourGamutSelect)
                         {
                             controlVm.ColorGamutAddDate = "---";
                         }
@@ -1504,9 +1504,9 @@ namespace ImageQualityEngine.MVVM
 
             foreach (var item in CollectModels)
             {
-                // Finds saved data by the integer part of CollectHz alone, and the first match
-                // wins. Example: 59.94 and 59.5 both match 59.
-                var value = CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality.FirstOrDefault(t => (int)(t.Key as CollectModel).CollectHz == (int)item.CollectHz);
+                // Finds saved data by mode name and the integer part of CollectHz, and the first
+                // match wins. Example: 59.94 and 59.5 of one mode both match 59.
+                var value = CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality.FirstOrDefault(t => (t.Key as CollectModel).ModeName == item.ModeName && (int)(t.Key as CollectModel).CollectHz == (int)item.CollectHz);
                 if (value.Value == null)
                     continue;
                 else
@@ -1749,6 +1749,11 @@ namespace ImageQualityEngine.MVVM
                         // fails, the dialog is not opened.
                         if (!ConstValue.Instance.IsCabinetTool)
                         {
+                            if (NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList == null || NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList.Count == 0)
+                            {
+                                NovaMessageBox.Show(ModeBase.GetLangStrEx("请先选择设备。", "img_PlsSelectDeviceFirst"), NovaMessageBoxImage.Warning);
+                                return;
+                            }
                             //获取模块jitter是否打开
                             var jitter = ImageQualityCommon.Instance.ImageQualityCommand.ReadScanBoardCapabilityParamData(NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList?.ElementAtOrDefault(0), 1280);
                             var softSpace = ImageQualityCommon.Instance.ImageQualityCommand.ReadScanSoftWareSpace(NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList[0]);
