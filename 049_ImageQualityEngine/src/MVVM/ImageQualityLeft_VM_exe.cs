@@ -81,7 +81,7 @@ namespace ImageQualityEngine.MVVM
                         imageQualityRight_VM = item.UserControl.DataContext as ImageQualityRight_VM;
                         // These checks read the single shared imageEngineCollectInfo, not per-rate
                         // data, so one stored result affects every completed rate in the list.
-                        if (imageEngineCollectInfo.ColorGamutInfo.LEDColorGamnut != null
+                        if (imageEngineCollectInfo.ColorGamutInfo?.LEDColorGamnut != null
                             && imageEngineCollectInfo.ColorGamutInfo.LEDColorGamnut.BluePoint != null
                             && imageQualityRight_VM.IsColourGamutSelect)
                         {
@@ -103,7 +103,7 @@ namespace ImageQualityEngine.MVVM
                     foreach (var item in collectList.Where(x => x.IsComplete == true))
                     {
                         imageQualityRight_VM = item.UserControl.DataContext as ImageQualityRight_VM;
-                        if (imageEngineCollectInfo.ColorGamutInfo.LEDColorGamnut != null
+                        if (imageEngineCollectInfo.ColorGamutInfo?.LEDColorGamnut != null
                             && imageEngineCollectInfo.ColorGamutInfo.LEDColorGamnut.BluePoint != null && imageQualityRight_VM.IsColourGamutSelect)
                         {
                             imageQualityRight_VM.ColorGamutAddDate = "---";
@@ -512,6 +512,7 @@ namespace ImageQualityEngine.MVVM
                 }
             }
 
+            imageEngineCollectInfo = new ImageEngineCollectInfo();
             ConstValue_ImageQuality.RetrurnResult?.Invoke(new Tuple<int, object, ImageEngineCollectInfo>(1, null, null));
             return ((ImageQualityRight_VM)SelectCollectModel.UserControl.DataContext).Init(null, null);
         }
