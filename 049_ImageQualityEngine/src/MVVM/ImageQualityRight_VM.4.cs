@@ -62,6 +62,10 @@ namespace ImageQualityEngine.MVVM
                             value.Value = LedColorGamutInfo.LEDColorGamnut;
                         }
 
+                        if (value.Value != null && value.Value.GetType() != typeof(ColorGamut))
+                        {
+                            value.Value = JsonHelper.FromJson<ColorGamut>(value.Value.ToString());
+                        }
                         if (value.Value != null && LedColorGamutInfo != null)
                         {
                             if (LedColorGamutInfo.LEDColorGamnut != null && string.IsNullOrEmpty(LedColorGamutInfo.LEDColorGamnut.Name))
@@ -214,9 +218,9 @@ namespace ImageQualityEngine.MVVM
                                                 // Bytes 448 and 449 hold the target colour
                                                 // temperature as a little-endian 16-bit value. For
                                                 // example, 6500 = 0x1964 gives buff[448] = 0x64 and
-                                                // buff[449] = 0x19. intTuple is used here without a
-                                                // null check, even though the guard above allows for
-                                                // null.
+                                                // buff[449] = 0x19. When intTuple is null, nothing is
+                                                // written.
+                                                if (intTuple == null) return;
                                                 buff[448] = (byte)intTuple.Item2;
                                                 buff[449] = (byte)(((int)intTuple.Item2)>>8);
                                                 if(ImageQualityCommon.Instance.ImageQualityCommand.SendDataToScanSoftWareSpace(buff)
@@ -418,9 +422,8 @@ namespace ImageQualityEngine.MVVM
                         //导入，更新数据源
                         if ((msg != "采集") && (msg != "手动"))
                         {
-                            // The config's item source is read before the config itself is
-                            // null-checked on the next line. An import with no config throws here.
-                            if (((ImageEngineCollectInfo)result).ImageQualityConfig.ColourGamut_ItemSource == null)
+                            // An import with no config skips this step.
+                            if (((ImageEngineCollectInfo)result).ImageQualityConfig != null && ((ImageEngineCollectInfo)result).ImageQualityConfig.ColourGamut_ItemSource == null)
                             {
                                 ColourGamut_ItemSource = InitGolorGamutItemSource();
                                 ((ImageEngineCollectInfo)result).ImageQualityConfig.ColourGamut_ItemSource = ColourGamut_ItemSource;
