@@ -92,10 +92,10 @@ namespace ImageQualityEngine.MVVM
                 //pixel on情况下适用gamma亮度系数参数
                 var isPixelGammaOn = _correctedChips?.Item1 == true && (_correctedChips.Item2?.ElementAtOrDefault(467) ?? 0) >> 7 == 1;
                 var bit22 = ConstFunctionList.Instance.IsSupportNew22bit ? SelectBitDepth : 18;
-                // Unlike the neighbouring lines, this cast has no null fallback. When new 22-bit
-                // support is on, byte 466 must be readable from the software space.
-                var comp1 = ConstFunctionList.Instance.IsSupportNew22bit ? (int)(_correctedChips.Item2?.ElementAtOrDefault(466)) : 0;
-                var lowgraySet1 = _correctedChips.Item2?.ElementAtOrDefault(465) ?? 2;
+                // When new 22-bit support is on, byte 466 is read from the software space, with 0
+                // used when it cannot be read.
+                var comp1 = ConstFunctionList.Instance.IsSupportNew22bit ? (int)(_correctedChips?.Item2?.ElementAtOrDefault(466) ?? 0) : 0;
+                var lowgraySet1 = _correctedChips?.Item2?.ElementAtOrDefault(465) ?? 2;
                 if (isPixelGammaOn)
                 {
                     gammalum = (_correctedChips.Item2?.ElementAtOrDefault(467) ?? 10) & 0x7F;
@@ -231,9 +231,9 @@ namespace ImageQualityEngine.MVVM
                 info.ChipRegisterGroups = list.ToArray();
                 // The gain value read from the board is passed as the chip type argument.
                 var gamma1 = GammaOperate.GetGammaTable((ModuleChipType) brightgain, info);
-                // The buffer is sized before the null check. A null table therefore throws here
-                // instead of being skipped.
-                var convert16 = new byte[gamma1.Length * 2];
+                // The buffer is sized before the null check. A null table gives an empty buffer
+                // and no table is sent.
+                var convert16 = new byte[(gamma1?.Length ?? 0) * 2];
                 if (gamma1 != null)
                 {
                     for (var i = 0; i < gamma1.Length; i++)
@@ -245,7 +245,7 @@ namespace ImageQualityEngine.MVVM
 
                 // When byte 0 is 254 or 255 it is not treated as a gamma value, so no 16-bit table
                 // is sent. The gray depth is still restored afterwards.
-                if (_backUpData[0] != 255 && _backUpData[0] != 254)
+                if (gamma1 != null && _backUpData[0] != 255 && _backUpData[0] != 254)
                 {
                     ImageQualityCommon.Instance.ImageQualityCommand.Set16BitGammaTable(
                     new Tuple<byte[], byte[], byte[]>(convert16, convert16, convert16), LEDColorType.NOVA_NULL);
