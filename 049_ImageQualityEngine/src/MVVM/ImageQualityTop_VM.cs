@@ -574,9 +574,11 @@ namespace ImageQualityEngine.MVVM
                         }
                         catch (Exception ex)
                         {
-                            // Any failure, including a duplicate entry, is only logged. No message
-                            // is shown to the user.
+                            // Any failure, including a duplicate entry, is logged, the wait window
+                            // is closed and the error is shown to the user.
                             LogHelper.WriteLog("ImageQualityTop_VM.ExportImageQulityFiles", ex);
+                            Splasher.Close();
+                            NovaMessageBox.Show(ex.Message, Controls.MessageBox.NovaMessageBoxImage.Error);
                         }
                     });
                 }
@@ -715,11 +717,11 @@ namespace ImageQualityEngine.MVVM
             ReceiverCard card = CommonConstValue.Instance.ReceiverCardInstance;
             for (int i = 0; i < card.ChipList.Count; i++)
             {
-                iChip = card.ChipList[i] as IChipCommon;
                 // Only the chip at the card's current selection is reinitialised. The other chips
-                // are read but left as they are.
+                // are left as they are.
                 if (i == card.SelectChipModelIndex)
                 {
+                    iChip = card.ChipList[i] as IChipCommon;
                     iChip.InitParam(ChipCommon.Enums.TransferState.Connected);
                 }
             }
