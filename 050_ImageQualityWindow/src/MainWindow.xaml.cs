@@ -471,10 +471,10 @@ namespace ImageQualityWindow
                     PreciseGrayscaleCoef preciseGrayscaleCoef = null;
                     LEDFineGrayInfo lEDFineGrayInfo = null;
 
-                    // Returning here skips Splasher.Close, so a file that fails to load leaves the
-                    // wait window visible.
+                    // The wait window is closed before returning when the file fails to load.
                     if (!ImageQualityHelper.LoadImageQualityFile(openFileDialog.FileName, ref preciseGrayscaleCoef, ref lEDFineGrayInfo))
                     {
+                        Splasher.Close();
                         return;
                     }
 
@@ -891,9 +891,9 @@ namespace ImageQualityWindow
             {
                 if (SendScanBoardParameters.Instance.Param.SolidParam(true, null, false, new byte[] { 0, 1, 0, 0 }) != 0)
                 {
+                    Splasher.Close();
                     NovaMessageBox.ShowError(ModeBase.GetLangStrEx("固化失败。", "CabinetStr_SolidifyFail"));
-                    // Returning here leaves the wait splash open, because nothing in this method
-                    // closes it.
+                    // The wait splash is closed before returning.
                     return;
                 }
             }
@@ -902,6 +902,7 @@ namespace ImageQualityWindow
             {
                 if (SendScanBoardParameters.Instance.Param.SolidParam(true, null, false, new byte[] { 5 }) != 0)//固化接收卡
                 {
+                    Splasher.Close();
                     NovaMessageBox.ShowError(ModeBase.GetLangStrEx("固化失败。", "CabinetStr_SolidifyFail"));
                     return;
                 }
@@ -909,10 +910,14 @@ namespace ImageQualityWindow
 
             if (SendScanBoardParameters.Instance.Param.SolidParam(true) != 0)//固化软件空间数据
             {
+                Splasher.Close();
                 NovaMessageBox.ShowError(ModeBase.GetLangStrEx("固化失败。", "CabinetStr_SolidifyFail"));
             }
             else
+            {
+                Splasher.Close();
                 NovaMessageBox.Show(ModeBase.GetLangStrEx("固化成功。", "CabinetStr_SolidifySucess"), NovaMessageBoxImage.Information);
+            }
         }
 
         /// <summary>
