@@ -253,12 +253,12 @@ namespace MultiProgramUpdating.BLL
                     //如果是内蒙特殊扫描板，需要IC和固件的组合去匹配
                     foreach (ChipSupportsItem icItem in scannerConfig.ChipSupports)
                     {
-                        // For these models, ScanBdVersion must have been read. The remark text
-                        // must contain the package path's second segment for a package to be
-                        // accepted.
+                        // For these models, the remark read into ScanBdVersion (empty when none
+                        // was read) must contain the package path's second segment for a package
+                        // to be accepted.
                         if (modelId == _idDh7508 || modelId == _idDh7512 || modelId == _idMrv532)
                         {
-                            string scanBdRemark = ScanBdVersion.Remark;
+                            string scanBdRemark = ScanBdVersion?.Remark ?? string.Empty;
                             MatchIcDependName(scanBdRemark, decode, (int)Il6162Type.Decode, scannerConfig, icItem, ref decodeFile);
                             MatchIcDependName(scanBdRemark, driver, (int)Il6162Type.Drive, scannerConfig, icItem, ref driverFile);
                         }
