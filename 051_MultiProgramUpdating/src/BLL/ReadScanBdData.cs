@@ -86,8 +86,8 @@ namespace MultiProgramUpdating.BLL
         {
             //支持的功能
             data = MarsDataSend.ReceiveCommandByScanner(serverProxy, scanBoardPositionNew, AddressMappingScanner.NcpIsolateAddr, "IsSupportNcp", AddressMappingScanner.NcpIsolateAddr_length);
-            // The feature list is expected to be exactly one byte, whatever the configured length.
-            if (data == null || data.Length != 1)
+            // The feature list is expected to match the configured length.
+            if (data == null || data.Length != AddressMappingScanner.NcpIsolateAddr_length)
             {
                 SystemLogCtrl.Error("回读到数据异常");
                 return false;
