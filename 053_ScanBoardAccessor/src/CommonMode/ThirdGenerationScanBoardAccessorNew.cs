@@ -759,10 +759,9 @@ namespace ScanBoardAccessor.CommonMode
         /// <returns></returns>
         private List<PackageBase> GetOETablePackage(ScanBoardObjectAccessParams accessParam, AllScanBoardObjectSendParam sendData, ScanBoard.ScanBoardPosition scanBd)
         {
-            // An empty list is returned when IsOEData is false. When it is true, NewOEData must
-            // not be null, because oeData.Length is read before the null check further down.
+            // An empty list is returned when IsOEData is false or NewOEData is null.
             List<PackageBase> packages = new List<PackageBase>();
-            if (sendData.IsOEData)
+            if (sendData.IsOEData && sendData.NewOEData != null)
             {
                 byte[] oeData = sendData.NewOEData;
                 // The OE table allows a 10000 ms timeout, and its second copy through the new OE
@@ -1043,10 +1042,10 @@ namespace ScanBoardAccessor.CommonMode
 
                 }
 
-                // The P-extend, decode, A and B packets built above are recorded but then
-                // discarded from the returned list. Only the CBB packets are returned, while all
-                // of them remain in the record lists.
-                return GetCbbRamTablePackage(accessParam, sendData, scanBd);
+                // The P-extend, decode, A and B packets built above are returned together with
+                // the CBB packets, matching the record lists.
+                packages.AddRange(GetCbbRamTablePackage(accessParam, sendData, scanBd));
+                return packages;
             }
             else /***传统7道扫描板***/
             {
