@@ -204,11 +204,13 @@ namespace ScanBoardAccessor.Opration
             using (MemoryStream memStr = new MemoryStream())
             {
                 //header.
+                memStr.SetLength(16);
                 memStr.Seek(16, SeekOrigin.Begin);
+                int written = 0;
                 for (int i = 0; i < blocks.Count; i++)
                 {
-                    // Null or empty blocks are logged and skipped, yet the count written at bytes
-                    // 3..4 is blocks.Count, which still includes them.
+                    // Null or empty blocks are logged and skipped, and the count written at bytes
+                    // 3..4 covers only the blocks actually written.
                     if (blocks[i] == null || blocks[i]?.DataFour == null || !blocks[i]?.DataFour.Any() == true)
                     {
                         //packageList  block 为null
@@ -218,6 +220,7 @@ namespace ScanBoardAccessor.Opration
 
                     byte[] temp = GetOneBlockData(blocks[i]);
                     memStr.Write(temp, 0, temp.Length);
+                    written++;
                 }
 
                 tlvBinArray = memStr.ToArray();
@@ -227,8 +230,8 @@ namespace ScanBoardAccessor.Opration
                 tlvBinArray[1] = (byte)(cmd >> 8);
                 // cmd is a ushort, so this third command byte is always zero.
                 tlvBinArray[2] = (byte)(cmd >> 16);
-                tlvBinArray[3] = (byte)(blocks.Count);
-                tlvBinArray[4] = (byte)(blocks.Count >> 8);
+                tlvBinArray[3] = (byte)(written);
+                tlvBinArray[4] = (byte)(written >> 8);
 
                 //crc
                 ushort crc = CaculateCRC(tlvBinArray, 16, len - 16, 0x5555);
