@@ -84,9 +84,9 @@ namespace ScanBoardAccessor.Opration
                     return null;
                 }
                 uint[] tab = JsonConvert.DeserializeObject<uint[]>(obj1.ToString());
-                // This check covers every depth and XBit setting, unlike GetGammaTable, which
-                // leaves XBit tables unscaled. Example: 16383 becomes 65532.
-                if ((SendScanBoardParameters.Instance.Param as ProtocolLibV4Command) != null)  //新协议LedSender6引擎Gamma表要求及值乘以4
+                // Like GetGammaTable, only non-XBit tables are multiplied by 4 under the V4
+                // command. Example: 16383 becomes 65532.
+                if ((SendScanBoardParameters.Instance.Param as ProtocolLibV4Command) != null && !isXBit)  //新协议LedSender6引擎Gamma表要求及值乘以4
                 {
                     tab = tab.ToList().Select(r => r * 4).ToArray();
                 }
@@ -233,9 +233,9 @@ namespace ScanBoardAccessor.Opration
 
                 uint[] tab = GetGammaTable((ModuleChipType)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].DriverChipType, param);
                 // Value comes from the global gamma setting, not from a caller argument. A null
-                // table still produces a GammaInfo, and it is stored and logged.
+                // table still produces a GammaInfo and is logged, but it is not stored.
                 GammaInfo gammaInfo = new GammaInfo { Value = (float)param.Gamma, GammaTable = tab };//8bit 
-                if (gammaInfo != null && param.Bit == SourceBitDepth.Bit8 && CommonConstValue.Instance.ReceiverCardInstance?.VarData?.DisplayParam?.Gamma?.RGammaInfo != null)
+                if (gammaInfo != null && tab != null && param.Bit == SourceBitDepth.Bit8 && CommonConstValue.Instance.ReceiverCardInstance?.VarData?.DisplayParam?.Gamma?.RGammaInfo != null)
                 {
                     CommonConstValue.Instance.ReceiverCardInstance.VarData.DisplayParam.Gamma.RGammaInfo = gammaInfo;
                     CommonConstValue.Instance.ReceiverCardInstance.VarData.DisplayParam.Gamma.GGammaInfo = gammaInfo;
