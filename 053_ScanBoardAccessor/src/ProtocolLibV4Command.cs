@@ -469,7 +469,7 @@ namespace ScanBoardAccessor
                 var data = new byte[6] {
                     (byte)6,
                     (byte)(1),
-                    (byte)(curImageConfig.ImageQualityConfig.IsO22bit ? 1 : 0),
+                    (byte)(curImageConfig.ImageQualityConfig?.IsO22bit == true ? 1 : 0),
                     (byte)(0),
                      ((byte)(card.ConstData.CapabilityParam.IsHighValid? 1:0)),
                     (byte)(card.ConstData.CapabilityParam.XbitGrayDepth)
@@ -975,7 +975,7 @@ namespace ScanBoardAccessor
             {
                 // The detect-point registers are written at offset 0x6FE of tag 0x1C, only when
                 // the reference data (RefNumPerVs * 6 bytes) fits below that offset.
-                if (card.DetectPointConfig.IsOpenDetectPoint && card.DetectPointConfig.RegisterData != null && card.DetectPointConfig.RegisterData.Length != 0 && card.ConstData.CapabilityParam.RefNumPerVs * 6 <= 0x6FE)
+                if (card.DetectPointConfig != null && card.DetectPointConfig.IsOpenDetectPoint && card.DetectPointConfig.RegisterData != null && card.DetectPointConfig.RegisterData.Length != 0 && card.ConstData.CapabilityParam.RefNumPerVs * 6 <= 0x6FE)
                 {
                     SendPackage(this.GetPackage(icData, 0x1C, withoffsetConst), isPublicD, listEquip, isBroad);
                     return this.SendPackage(this.GetPackage(card.DetectPointConfig.RegisterData, 0x1C, 0x6FE), isPublicD, listEquip, isBroad);
