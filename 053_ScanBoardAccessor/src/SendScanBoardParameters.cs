@@ -149,14 +149,14 @@ namespace ScanBoardAccessor
             set
             {
                 // Capped at 4 and then snapped down to a 0.05 step. For example, 2.37 keeps a
-                // tenths remainder of 0.7, which is at least 0.05, so it becomes 2.3 + 0.05 =
+                // tenths remainder of 0.7, which is at least 0.5, so it becomes 2.3 + 0.05 =
                 // 2.35; 2.33 becomes 2.3.
                 if (value > 4)
                 {
                     value = 4;
                 }
                 value = (float)Math.Round(value, 2);
-                if (Math.Abs((value * 10 - (int)(value * 10))) >= 0.05)
+                if (Math.Abs((value * 10 - (int)(value * 10))) >= 0.5)
                 {
                     _gammaValue = (float)((int)(value * 10) / 10f + 0.05);
                 }
