@@ -204,7 +204,8 @@ namespace ScreenLineManager.ReadWrite
                      senderProp.ModalID == (int)NSCardType.CARD_VT_COMB8 ||
                      senderProp.ModalID == (int)NSCardType.CARD_MT_COMB8 ||
                      senderProp.ModalID == (int)NSCardType.CARD_VT4G_4 ||
-                     senderProp.ModalID == (int)NSCardType.CARD_VT4U4_4))
+                     senderProp.ModalID == (int)NSCardType.CARD_VT4U4_4 ||
+                     senderProp.ModalID == 4866))
                 {
                     // 3D on these card types halves the limit again, after the HDR reduction.
                     if (loadInfo.Is3DState)
