@@ -665,9 +665,9 @@ namespace SI.ControllerNetworkLayer.XCenter
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param["idList"] = idList;
                     param["bin"] = bin;
-                    // The value sent under "notRefreshCard" is isRefreshCard as passed, with no
-                    // inversion; with the default of true the body carries notRefreshCard: true.
-                    param["notRefreshCard"] = isRefreshCard;
+                    // The value sent under "notRefreshCard" is the inverse of isRefreshCard; with
+                    // the default of true the body carries notRefreshCard: false.
+                    param["notRefreshCard"] = !isRefreshCard;
                     string paramStr = Frame.Utilities.Helper.JsonUtils.ToJson(param);
 
                     // Timeout of 600000 ms, ten minutes, because the BIN is written to every card
