@@ -74,7 +74,7 @@ namespace SI.ControllerNetworkLayer
 	            // Parses the version without the leading "V", so "V1.1" gives 1.1 and passes, and
 	            // "V1.0" fails. The value is read as a double, so "V1.10" is 1.1 and "V1.9" counts
 	            // as greater than it.
-	            if (double.TryParse(version.Substring(1), out result) && result >= 1.1)
+	            if (double.TryParse(version.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) && result >= 1.1)
 	            {
 	                return true;
 	            }
