@@ -2246,7 +2246,7 @@ namespace Chip_SM16330_Pro.ExtendProperties
             switch (index)
             {
                 case 3:
-                    ChannelColorSetting = ChannelColorList.FirstOrDefault(s => Convert.ToByte(s.Data) == (byte)UIntOperation.GetBitsValue(register.V, 15, 0) + 1);
+                    ChannelColorSetting = ChannelColorList.FirstOrDefault(s => Convert.ToByte(s.Data) == (byte)UIntOperation.GetBitsValue(register.V, 15, 0) + 1) ?? ChannelColorSetting;
                     break;
 
                 // The mode-dependent cases below test IsRGBMode, so group 6 must be decoded before
