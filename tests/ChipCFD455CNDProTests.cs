@@ -120,5 +120,14 @@ namespace EmbeddedHardwareRobotics.Tests
             patch.Invoke(null, new object[] { shortData, card });
             Assert.All(shortData, b => Assert.Equal(0, b));
         }
+
+        [Fact]
+        public void TheRegisterPageShowsTheCurrentGainAsAPercentage()
+        {
+            object page = System.Activator.CreateInstance(Plugin().GetType(Ns + "ExtendProperties.UC_CFD455C_ND_ExtendViewModel", true));
+            // Full gain (63) drives the full current: 40 / 40.
+            page.GetType().GetProperty("RCurrentGain").SetValue(page, (ushort)63);
+            Assert.Equal("100.00%", page.GetType().GetProperty("RCurrentGainPercent").GetValue(page));
+        }
     }
 }
