@@ -714,16 +714,16 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
             set
             {
                 _grayLevelR = value;
-                // The stored field is clamped to MaxGrayLevel. The sub-field setters below still
-                // receive parts of the passed value.
+                // The stored field is clamped to MaxGrayLevel. The sub-field setters below
+                // receive parts of the clamped value.
                 if (_grayLevelR > MaxGrayLevel)
                 {
                     _grayLevelR = MaxGrayLevel;
                 }
-                GrayLevelR1 = (byte)(value & 0b0000000000111111);
-                GrayLevelR2 = (byte)(value >> 6);
-                GrayLevelR3 = (byte)(value >> 7);
-                GrayLevelR4 = (byte)(value >> 8);
+                GrayLevelR1 = (byte)(_grayLevelR & 0b0000000000111111);
+                GrayLevelR2 = (byte)(_grayLevelR >> 6);
+                GrayLevelR3 = (byte)(_grayLevelR >> 7);
+                GrayLevelR4 = (byte)(_grayLevelR >> 8);
                 RaisePropertyChanged("GrayLevelR");
             }
         }
@@ -846,10 +846,10 @@ namespace Nova.PDLayer.Plugins.ChipCommon.MVVM
                 {
                     _grayLevelG = MaxGrayLevel;
                 }
-                GrayLevelG1 = (byte)(value & 0b0000000000111111);
-                GrayLevelG2 = (byte)(value >> 6);
-                GrayLevelG3 = (byte)(value >> 7);
-                GrayLevelG4 = (byte)(value >> 8);
+                GrayLevelG1 = (byte)(_grayLevelG & 0b0000000000111111);
+                GrayLevelG2 = (byte)(_grayLevelG >> 6);
+                GrayLevelG3 = (byte)(_grayLevelG >> 7);
+                GrayLevelG4 = (byte)(_grayLevelG >> 8);
                 RaisePropertyChanged("GrayLevelG");
             }
         }
