@@ -98,7 +98,7 @@ namespace Chip_DP3365SCBB_Pro.SupportFrequency
                 // 85.
                 BrightEfficiency = (decimal)(_receiverCard.ConstData.CapabilityParam.BrightEfficiency * 100f);
             }
-            catch (DivideByZeroException ex)
+            catch (Exception ex) when (ex is DivideByZeroException || ex is OverflowException)
             {
                 LogHelper.WriteLog(new MsgInfo()
                 {
