@@ -895,10 +895,10 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
             this.Chip = chipTemp;
             this.FrequencyModel = frequencyModel;
 
-            // Init always starts from the plain tables. The enhance switch read from the card
-            // replaces them only through the PMNEnable setter.
-            this.PMNRStruct8TypeData = PMNRStruct8Data;
-            this.PMNRStruct16TypeData = PMNRStruct16Data;
+            // The tables follow the current enhance switch until the PMNEnable setter switches
+            // them.
+            this.PMNRStruct8TypeData = this.PMNEnable > 0 ? this.OptimizePMNRStruct8Data : PMNRStruct8Data;
+            this.PMNRStruct16TypeData = this.PMNEnable > 0 ? this.OptimizePMNRStruct16Data : PMNRStruct16Data;
 
             if (isFirst)
             {
