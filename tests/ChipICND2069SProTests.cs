@@ -143,6 +143,8 @@ namespace EmbeddedHardwareRobotics.Tests
             Set("GCurrentGainErr", (byte)0x22);
             Set("BCurrentGainErr", (byte)0x33);
             Set("RCurrentGain", (byte)0x44);
+            Set("GCurrentGain", (byte)0x45);
+            Set("BCurrentGain", (byte)0x46);
 
             SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = EquipmentConnectionMode.TCPV3;
             try
@@ -155,7 +157,7 @@ namespace EmbeddedHardwareRobotics.Tests
                 // Register 20 with bits 1..0 at 01 (then 10), register 43 with bit 2 set (then clear).
                 Assert.Equal(new byte[] { 0x01, 0x01, 0x05, 0x02, 0x09, 0x03, 0, 0, 0x14, 0, 0x14, 0, 0x14, 0, 0, 0 }, blocks.Skip(0x38).Take(16));
                 Assert.Equal(new byte[] { 0x02, 0x01, 0x06, 0x02, 0x0A, 0x03, 0, 0, 0x10, 0, 0x10, 0, 0x10, 0, 0, 0 }, blocks.Skip(0x68).Take(16));
-                Assert.Equal(new byte[] { 0x44, 0x2A, 0x44, 0x2A, 0x44, 0x2A }, blocks.Skip(0x78).Take(6));
+                Assert.Equal(new byte[] { 0x44, 0x2A, 0x45, 0x2A, 0x46, 0x2A }, blocks.Skip(0x78).Take(6));
                 Assert.Equal(new byte[] { 0x02 }, Read(0x0100009E, 1));
 
                 // The switch: register 20 bit 1, the card's flag and 0x55 (on) or 0x54 (off).
