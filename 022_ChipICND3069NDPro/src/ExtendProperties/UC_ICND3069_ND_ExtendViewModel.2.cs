@@ -26,9 +26,8 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                     return;
 
                 _couplingToAdjust1G = value;
-                // The raw input is stored first and then clamped. The comparison uses
-                // _maxCoupling, while the replacement value comes from MaxCoupling.
-                if (_couplingToAdjust1G > _maxCoupling)
+                // The raw input is stored first and then clamped to MaxCoupling.
+                if (_couplingToAdjust1G > MaxCoupling)
                 {
                     // The parameter itself is overwritten as well as the field, so the register
                     // split below uses the clamped value. Without this, the hardware would receive
@@ -81,7 +80,7 @@ namespace Chip_ICND3069_ND_Pro.ExtendProperties
                     return;
 
                 _couplingToAdjust1B = value;
-                if (_couplingToAdjust1B > _maxCoupling)
+                if (_couplingToAdjust1B > MaxCoupling)
                 {
                     value = (ushort)MaxCoupling;
                     _couplingToAdjust1B = (ushort)MaxCoupling;
