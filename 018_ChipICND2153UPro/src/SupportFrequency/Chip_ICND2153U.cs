@@ -293,8 +293,7 @@ namespace Chip_ICND2153U_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            // The chip update uses this plugin's own card, not the card argument passed in.
-            Chip_ICND2153U_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_ICND2153U_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
