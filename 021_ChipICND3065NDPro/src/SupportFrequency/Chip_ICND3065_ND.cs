@@ -223,7 +223,7 @@ namespace Chip_ICND3065_ND_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            SmartSettings.Chip_ICND3065_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            SmartSettings.Chip_ICND3065_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
