@@ -509,7 +509,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency3_1
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            SmartSettings.Chip_ICND3069_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            SmartSettings.Chip_ICND3069_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
         #endregion
     }
