@@ -174,5 +174,27 @@ namespace EmbeddedHardwareRobotics.Tests
                 SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = EquipmentConnectionMode.DirectConnection;
             }
         }
+
+        /// <summary>
+        /// A coupling value above the limit (as read from registers 12 and 5) is held at the limit,
+        /// and the limit is what goes to registers 10 and 13 for every colour.
+        /// </summary>
+        [Fact]
+        public void ThePanelSendsTheCouplingHeldAtItsLimit()
+        {
+            Assembly plugin = Plugin();
+            var panel = (IUCPropertyNotify)ChipPlugins.Create(plugin, Ns + "ExtendProperties.UC_ICND2069S_ExtendViewModel");
+            var notified = new List<UCPropertyNotifyModel>();
+            panel.GetType().GetProperty("MaxCoupling").SetValue(panel, 300);
+            panel.UCPropertyNotify = models => notified.AddRange(models);
+
+            foreach (string colour in new[] { "R", "G", "B" })
+            {
+                panel.GetType().GetProperty("CouplingToAdjust1" + colour).SetValue(panel, 1000);
+                Assert.Equal(300, panel.GetType().GetProperty("CouplingToAdjust1" + colour).GetValue(panel));
+            }
+            // 300 = 0x12C: 0x2C to register 10 and 1 to register 13 bits 7..6.
+            Assert.Equal(new[] { (10, 0x2C), (13, 1), (10, 0x2C), (13, 1), (10, 0x2C), (13, 1) }, notified.Select(n => (n.Index, (int)n.Value)));
+        }
     }
 }
