@@ -87,8 +87,8 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(true, ChipPlugins.CallStatic(Plugin, "Chip_MBI5264_Pro.SmartSettings.ChipMbi5264NdAutoSetProperty", "UpdateScanBoardParamAfterScanSetting", new object[] { null }));
 
             CapabilityParamInfo cap = card.ConstData.CapabilityParam;
-            // Gray 14 (from the registers) in the step's 1 part: 32 refreshes of 512 GCLKs, (14 + 16 + 2 + 512) / 16.
-            Assert.Equal((32u, 34u), (cap.RefNumPerVs, cap.GclkCountPerScan));
+            // The step's gray 15 in 1 part: 32 refreshes of 1024 GCLKs, (14 + 16 + 2 + 1024) / 16.
+            Assert.Equal((32u, 66u), (cap.RefNumPerVs, cap.GclkCountPerScan));
             // Then gray 15 and 1 part go to the registers: 16 - 15 into register 0 bit 7 and
             // register 1 bit 14, 0 into register 1 bit 10; 32 scans less one into register 0 bits 12..8.
             RegValueGroup[] groups = card.ConstData.ChipRegisterGroups;
