@@ -3285,7 +3285,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
             int scanRate = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             // 3 - log2(SubFields), truncated to a byte: SubFields 1 gives 3, 2 gives 2, 4 gives 1
             // and 8 gives 0. Only the low two bits are written.
-            byte scanRateDefault = (byte)(3 - Math.Log(scanRate, 2));
+            byte scanRateDefault = (byte)Math.Max(0.0, 3 - Math.Log(scanRate, 2));
 
             int agitprop = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             // log2(SubFields / 32), truncated to a byte: 32 gives 0, 64 gives 1, 128 gives 2 and
@@ -3358,7 +3358,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
 
             var scanType = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CabinetConstructionInfo.ModuleInfos[0].ScanType;
             int scanRate = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
-            byte scanRateDefault = (byte)(3 - Math.Log(scanRate, 2));
+            byte scanRateDefault = (byte)Math.Max(0.0, 3 - Math.Log(scanRate, 2));
 
             int agitprop = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             byte agitpropDefault = (byte)(Math.Log(agitprop / 32d, 2));
