@@ -617,10 +617,9 @@ namespace Chip_MBS7252_Pro.SupportFrequency
             {
                 gclkPeriod = 12.5f;
             }
-            // Frequencies at or below 8.33 MHz, which means divisors 16 to 31, get PMN presets
-            // 8..12. Divisors 8 to 15 get presets 1..6. For divisor 15, 125/15 = 8.333 is above
-            // 8.33, so it falls in the second group.
-            if(gclkPeriod <= 8.33)
+            // Frequencies at or below 8.33 MHz, which means divisors 15 to 31, get PMN presets
+            // 8..12. Divisors 8 to 14 get presets 1..6.
+            if(Math.Round(gclkPeriod, 2) <= 8.33)
             {
                 EachPmn(8, 12, CommonFunc.PMNRStruct4to8Data);
             }
