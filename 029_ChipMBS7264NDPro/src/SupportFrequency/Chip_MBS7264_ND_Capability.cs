@@ -2170,7 +2170,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequency
             if (PMN_ItemSourse != null)
                 PMN_ItemSourse.Clear();
 
-            if (gclkcycle <= 8.33)
+            if (Math.Round(gclkcycle, 2) <= 8.33)
             {
                 this.EachPmn(0x0f, 0x15, CommonFunc.PMNRStruct4to8Data);
             }
