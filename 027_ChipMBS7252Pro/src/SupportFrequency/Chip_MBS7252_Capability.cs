@@ -408,6 +408,7 @@ namespace Chip_MBS7252_Pro.SupportFrequency
             // holds a phase outside 0..cycle-1.
             receiverCard.ConstData.CapabilityParam.DclkPhase = (uint) DclkPhase;
             DclkDuty = (int) receiverCard.ConstData.CapabilityParam.DclkHighRatio;
+            SaveDclkDuty();
         }
 
         /// <summary>
