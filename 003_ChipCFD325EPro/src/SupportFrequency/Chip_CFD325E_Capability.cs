@@ -191,10 +191,9 @@ namespace Chip_CFD325E_Pro.SupportFrequency
             receiverCard.ConstData.CapabilityParam.DclkPhase = (uint)DclkPhase;
 
 
-            // Reapplies the stored ratio so DclkHigh is recomputed for the new unit cycle; the
-            // setter returns early when the ratio is unchanged, so DclkHigh is not rewritten in
-            // that case.
+            // Reapplies the stored ratio so DclkHigh is recomputed for the new unit cycle.
             DclkDuty = (int)receiverCard.ConstData.CapabilityParam.DclkHighRatio;
+            SaveDclkDuty();
         }
 
         #region Phase
