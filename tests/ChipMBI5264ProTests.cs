@@ -80,6 +80,21 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void ASubFieldCountOutsideTheTableCountsAsOneHundredAndTwentyEightRefreshes()
+        {
+            ReceiverCard card = Card();
+            card.ConstData.CapabilityParam.SubFields = 3;
+            var calculator = (IUpdateCapability)Activator.CreateInstance(Plugin.GetType("Chip_MBI5264_Pro.SupportFrequency2_1.Chip_MBI5264_ND_Caculator", true));
+            Assert.Equal(true, calculator.UpdateCapability<bool>(card, 50f));
+
+            CapabilityParamInfo cap = card.ConstData.CapabilityParam;
+            // ((125 * 19.9 ms - 108 * 10) / 128 - 20) / 32 / 10, less 19 line operations; 128 refreshes
+            // of 256 GCLKs (18 units of 80 ns) in 20 ms.
+            Assert.Equal((128u, (ushort)41), (cap.RefNumPerVs, cap.TotalGclkUintCountPerScan));
+            Assert.Equal(0.262144f, cap.BrightEfficiency, 5);
+        }
+
+        [Fact]
         public void SmartSettingComputesTheCardAtSixtyHertzAndWritesItsRegisters()
         {
             ReceiverCard card = Card();
