@@ -124,5 +124,34 @@ namespace EmbeddedHardwareRobotics.Tests
                 SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = EquipmentConnectionMode.DirectConnection;
             }
         }
+
+        /// <summary>
+        /// The register panel keeps register 1's V word whole in the list it is given, and picks the
+        /// gain band from the Vrext percentage: code 100 is 52.45 %, with resistance 3 a channel
+        /// gain of 3.15, so VDD 1 selects the two-band split (register 4 bits 15..14 = 1).
+        /// </summary>
+        [Fact]
+        public void TheRegisterPanelKeepsRegisterOneAndPicksTheGainBandFromThePercentage()
+        {
+            CommonConstValue.Instance.ReceiverCardInstance = Card();
+            dynamic viewModel = Create("Chip_MBS7252_Pro.ExtendProperties.UC_MBS7252_ExtendViewModel");
+            var registers = Enumerable.Range(1, 16).Select(i => new ChipCommon.Model.Register { Index = i }).ToList();
+            registers[0].V = 0xAB02;
+            viewModel.SetAllRegisterToNormalMode(registers);
+            Assert.Equal(0xAB02u, (uint)registers[0].V);
+
+            var notified = new List<UCPropertyNotifyModel>();
+            ((IUCPropertyNotify)viewModel).UCPropertyNotify = models => notified.AddRange(models);
+            viewModel.ResistanceR = 3;
+            viewModel.RCurrentGain = (byte)100;
+            viewModel.ResistanceG = 3;
+            viewModel.GCurrentGain = (byte)100;
+            Assert.Equal((52.45, 3.15), ((double)viewModel.VrextR, (double)viewModel.GainR));
+            notified.Clear();
+            viewModel.VDDR = 1;
+            viewModel.VDDG = 1;
+            Assert.Equal(new[] { (RGBType.R, 1), (RGBType.G, 1) },
+                notified.Where(m => m.Index == 4 && m.StartBitIndex == 15).Select(m => (m.RGBType, m.Value)));
+        }
     }
 }
