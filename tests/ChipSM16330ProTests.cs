@@ -62,17 +62,17 @@ namespace EmbeddedHardwareRobotics.Tests
             CapabilityParamInfo cap = card.ConstData.CapabilityParam;
 
             calculator.UpdateCapability<ModuleChipType>(card, 60f, false);
-            // 64 shift units; (3 * 2 + 4 * 2) / P + 40 / P = 16 GCLK units a scan; 64 refreshes
+            // 64 shift units; (2 * 2 + 3 * 2) / P and 40 / P each rounded up, 4 + 14 = 18 GCLK units a scan; 64 refreshes
             // (the gray size, no overclock); 403 sub-field units, 96 units a scan left.
-            Assert.Equal((64u, 16u, 64u, 403u, (ushort)96), (cap.ShiftUnitCount, cap.GclkCountPerScan, cap.RefNumPerVs, cap.TotalUnitCount, cap.TotalGclkUintCountPerScan));
-            // 64 * 40 / 1 - 1 gray levels: 12 bits; 40 / P (13) * 32 scans * 64 * 8 * 80 ns of 16.67 ms.
+            Assert.Equal((64u, 18u, 64u, 403u, (ushort)96), (cap.ShiftUnitCount, cap.GclkCountPerScan, cap.RefNumPerVs, cap.TotalUnitCount, cap.TotalGclkUintCountPerScan));
+            // 64 * 40 / 1 - 1 gray levels: 12 bits; 40 / P (13.33) * 32 scans * 64 * 8 * 80 ns of 16.67 ms.
             Assert.Equal((2559u, 12u), (cap.MaxGamma, cap.GrayDepth));
-            Assert.Equal(0.12780, cap.BrightEfficiency, 5);
+            Assert.Equal(0.13107, cap.BrightEfficiency, 5);
 
-            // Overclocked (register 19 bit 5): as many refreshes of (16 + 5) * 32 DCLKs as fit.
+            // Overclocked (register 19 bit 5): as many refreshes of (18 + 5) * 32 DCLKs as fit.
             card.ConstData.ChipRegisterGroups[19].Red = 1 << 5;
             calculator.UpdateCapability<ModuleChipType>(card, 60f, false);
-            Assert.Equal(307u, cap.RefNumPerVs);
+            Assert.Equal(280u, cap.RefNumPerVs);
         }
 
         /// <summary>
