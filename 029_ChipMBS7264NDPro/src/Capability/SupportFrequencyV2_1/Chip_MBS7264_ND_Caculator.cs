@@ -101,7 +101,7 @@ namespace Chip_MBS7264_ND_Pro.Capability.SupportFrequencyV2_1
         {
             float field = 125f * (_fieldPeriod - _fieldWaitTime) * 1000f;
             float shift = 33 + (_receiverCard.ConstData.CapabilityParam.ShiftUnitCount + 8) * _dclkUnitCycle / 2 + 4 * (_dclkUnitCycle + 1);
-            return Convert.ToInt32((((field - shift) / _scanCount - 2 * _dclkUnitCycle) / 16f - (_dclkUnitCycle + 1)) / (_dclkUnitCycle / 2));
+            return Convert.ToInt32((((field - shift) / _scanCount - 2 * _dclkUnitCycle) / 16f - (_dclkUnitCycle + 1)) / (_dclkUnitCycle / 2f));
         }
 
         /// <summary>
