@@ -1674,7 +1674,7 @@ namespace Chip_MBS7264_ND_Pro.SupportFrequency
         {
             // A refresh runs only when the frame rate passed in equals this model's fixed value
             // and the module info exists.
-            if (!(this._receiverCard.ConstData.CabinetConstructionInfo != null && vsfreq == this.FrequencyModel.FixedValue) || this._receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos == null)
+            if (!(this._receiverCard.ConstData.CabinetConstructionInfo != null && this.FrequencyModel != null && vsfreq == this.FrequencyModel.FixedValue) || this._receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos == null)
             {
                 return;
             }
