@@ -1301,7 +1301,7 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
 
             // Only recalculates for the frequency this object's model is fixed to; other
             // frequencies are ignored.
-            if (vsfreq != FrequencyModel.FixedValue)
+            if (FrequencyModel == null || vsfreq != FrequencyModel.FixedValue)
             {
                 return;
             }
