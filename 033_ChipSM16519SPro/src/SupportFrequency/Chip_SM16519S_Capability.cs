@@ -1214,7 +1214,7 @@ namespace Chip_SM16519S_Pro.SupportFrequency
             // Recalculation happens only when module info exists and the incoming frame rate
             // equals the model's fixed value. It is also skipped while sending or while chip
             // parameters are being calculated elsewhere.
-            if (!(_receiverCard.ConstData.CabinetConstructionInfo != null && _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos != null && vsfreq == FrequencyModel.FixedValue) || CommonConstValue.Instance.IsSending || CommonConstValue.Instance.IsCaculateChipParam)
+            if (!(_receiverCard.ConstData.CabinetConstructionInfo != null && _receiverCard.ConstData.CabinetConstructionInfo.ModuleInfos != null && FrequencyModel != null && vsfreq == FrequencyModel.FixedValue) || CommonConstValue.Instance.IsSending || CommonConstValue.Instance.IsCaculateChipParam)
                 {
                 return;
                 }
