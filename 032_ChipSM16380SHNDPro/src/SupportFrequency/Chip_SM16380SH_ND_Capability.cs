@@ -1135,6 +1135,8 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
             Chip = (Chip_SM16380SH_ND)chipTemp;
             Registers = regs;
             FrequencyModel = frequencyModel;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
 
             // The option lists are built only on the first call; later calls reuse them and only
             // re-read values from the card.
@@ -1155,6 +1157,8 @@ namespace Chip_SM16380SH_ND_Pro.SupportFrequency
         {
             Chip = (Chip_SM16380SH_ND)ConstValue.NowSelectChipCommon;
             FrequencyModel = model;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
             UpdateReceiverCardToUIParam();
             UpdateCapability();
         }
