@@ -897,6 +897,8 @@ namespace Chip_ICND1069L_Pro.SupportFrequency
             this._registers = regs;
             this.Chip = (Chip_ICND1069L)chipTemp;
             this.FrequencyModel = frequencyModel;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
             if (isFirst)
             {
                 InitDclkClockItemSourse();
@@ -911,6 +913,8 @@ namespace Chip_ICND1069L_Pro.SupportFrequency
         {
             this.Chip = (Chip_ICND1069L)ChipCommon.ConstValue.NowSelectChipCommon;
             this.FrequencyModel = model;
+            if (receiverCard == null)
+                receiverCard = CommonConstValue.Instance.ReceiverCardInstance;
             UpdateReceiverCardToUIParam();
             UpdateCapability();
         }
