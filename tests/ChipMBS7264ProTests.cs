@@ -78,6 +78,19 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(false, calculator.UpdateCapability<bool>(card));
         }
 
+        /// <summary>
+        /// An odd DCLK unit cycle (125 / 5 = 25 MHz, in the timing page's list) keeps its half
+        /// cycle in the units a subfield holds: 8079.8 / 2.5, not / 2.
+        /// </summary>
+        [Fact]
+        public void AnOddDclkUnitCycleKeepsItsHalfInTheUnitCount()
+        {
+            ReceiverCard card = Card(5);
+            var calculator = (IUpdateCapability)ChipPlugins.Create(Plugin(), "Chip_MBS7264_Pro.Capability.SupportFrequencyV1.Chip_MBS7264_Caculator");
+            Assert.Equal(true, calculator.UpdateCapability<bool>(card, 60f));
+            Assert.Equal(3232u, card.ConstData.CapabilityParam.TotalUnitCount);
+        }
+
         [Fact]
         public void SmartSettingFixesTheTimingThenComputesItAndWritesTheScanCount()
         {
