@@ -100,6 +100,10 @@ namespace CloudConfigManager
                 // This matters if the task finishes before the form is shown.
                 while (!IsHandleCreated)
                 {
+                    if (IsDisposed || !Visible)
+                    {
+                        return;
+                    }
                     Thread.Sleep(0);
                 }
                 Invoke(new Action(() =>
