@@ -33,7 +33,7 @@ namespace ScanBoardConfig
             Stream stream = null;
             try
             {
-                stream = new FileStream(strFilePath, FileMode.Open);
+                stream = new FileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 var serializer = new XmlSerializer(typeof(DataPackage));
                 dataPackage = (DataPackage)serializer.Deserialize(stream);
                 return true;
@@ -64,7 +64,7 @@ namespace ScanBoardConfig
             Stream stream = null;
             try
             {
-                stream = new FileStream(strFilePath, FileMode.Open);
+                stream = new FileStream(strFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 var serializer = new XmlSerializer(typeof(List<ScanBordInfo>));
                 scanBordInfoList = (List<ScanBordInfo>)serializer.Deserialize(stream);
                 return true;
