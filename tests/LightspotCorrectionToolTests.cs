@@ -200,6 +200,26 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void OnAScreenOffTheDesktopOriginTheSliderEditsTheClickedLed()
+        {
+            using (Answerer())
+            {
+                LEDDisplayInfo screen = Cards();
+                screen.X = 1;
+                using (var form = Open(screen, new List<int>()))
+                {
+                    LoadB(form, V4Database());
+                    Call(form, "pictureBox_Simulate_MouseClick", Find<PictureBox>(form, "pictureBox_Simulate"),
+                        new MouseEventArgs(MouseButtons.Left, 1, 2 * 3 + 1, 1 * 3 + 1, 0));
+                    Find<MB.Controls.ColorSlider>(form, "colorSlider_coef").Value = 70;
+                    ushort[] coefs = (ushort[])Field(form, "_coefsNew");
+                    Assert.Equal((ushort)(1.2 * 1063), coefs[(1 * Cols + 2) * 9]);
+                    Assert.Equal(1000 + 17, coefs[(1 * Cols + 1) * 9]);   // its left neighbour: unchanged
+                }
+            }
+        }
+
+        [Fact]
         public void EditedCoefficientsGoToTheCardsTheDatabaseAndTheFlash()
         {
             using (Answerer())
