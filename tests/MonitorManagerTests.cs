@@ -116,5 +116,21 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Contains("worker crash 046", SystemLogText());
             Assert.Matches(@"^M_\d{8}_\d{6}\.dmp$", Path.GetFileName(Assert.Single(Directory.GetFiles(LogDir))));
         }
+
+        [Fact]
+        public void ACrashKeepsTheLogFilesBesideTheDumps()
+        {
+            EmptyLogDir();
+            string[] logs = { "a.log", "b.log", "c.log" };
+            foreach (string log in logs)
+                File.WriteAllText(Path.Combine(LogDir, log), log);
+
+            Member("CurrentDomain_UnhandledException").Invoke(null, new object[]
+            {
+                null, new UnhandledExceptionEventArgs(new InvalidOperationException("crash 046"), true)
+            });
+
+            Assert.All(logs, log => Assert.True(File.Exists(Path.Combine(LogDir, log))));
+        }
     }
 }
