@@ -796,8 +796,8 @@ namespace ImageQualityEngine.Collection
                 }
             }
 
-            // With a full 512-byte backup, the gamma decoded above is replaced by the raw byte
-            // divided by 10.
+            // With a full 512-byte backup, the count is taken from it; the gamma keeps the value
+            // decoded above.
             if (BackUpData != null && BackUpData.Length >= 512)
             {
                 // Byte 12 is the count; 255 means it continues with a 16-bit extension in bytes
@@ -810,7 +810,6 @@ namespace ImageQualityEngine.Collection
                 {
                     cnt_max = BackUpData[12] + ((BackUpData[504] << 8) | (BackUpData[503]));
                 }
-                Gamma_value = (float)(BackUpData[0]) / 10.0F;
             }
 
             uint[] bitTargetDatas = Helper.Instance.Get22BitGammaTable(_isLowEffective, _maxGammaValue, _grayDepth, Gamma_value, cnt_max);
