@@ -114,7 +114,7 @@ namespace ImageQualityEngine.Collection
         /// <summary>
         /// 采集结果备份
         /// </summary>
-        protected byte[] _backUpData = new byte[512];
+        protected byte[] _backUpData = null;
 
         /// <summary>
         /// 采集到R的LinePoint集合
