@@ -203,6 +203,28 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void AStopBeforeTheCardIsReadLeavesItsSettings()
+        {
+            // Stopped while the brightness collector waits to start, nothing was read to restore.
+            Setup(prepareWait: 300);
+            Command.SetGrayDepth(12);
+            Command.SetGrayCoefficientEN(3);
+            var dispatch = new DispatchHelper();
+            dispatch.CreateCollect(CollectTypeEnum.Brightness);
+            dispatch.InitCollect(p => { }, 60);
+            bool? success = null;
+            var run = new Thread(() => dispatch.StartCollect(null, ok => success = ok));
+            run.Start();
+            Thread.Sleep(100);
+            dispatch.SetCollectStatus(CollectStatus.Ready);
+            Assert.True(run.Join(5000));
+            Assert.False(success);
+            Func<uint, byte> card = address => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, 1)[0];
+            Assert.Equal(12, card(ImageQualityCommand.GrayDepthAddr));
+            Assert.Equal(3, card(ImageQualityCommand.GrayCoefficientEnableAddr));
+        }
+
+        [Fact]
         public void ASavedResultReadsBackUnderItsModeAndFrameRate()
         {
             // Saved with the card as JSON, a result's key is its text: it must read back as the key.
