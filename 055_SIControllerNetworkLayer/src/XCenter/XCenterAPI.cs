@@ -150,9 +150,9 @@ namespace SI.ControllerNetworkLayer.XCenter
                 }
 
                 var version = 1.0;
-                // TryParse uses the current culture, so under a culture with a comma decimal
-                // separator "1.1" may not parse and the method returns false.
-                if (double.TryParse(val.Substring(1), out version) && version >= 1.1)
+                // Parsed with the invariant culture, so the dot is the decimal mark whatever
+                // the locale.
+                if (double.TryParse(val.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out version) && version >= 1.1)
                 {
                     return true;
                 }
