@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ChipCommon.Factory;
@@ -193,6 +194,48 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal("1.a.0.3", equipment.FPGAVersion);
             Assert.Equal("FPGA note", equipment.FPGANote);
             Assert.Equal("2.0.0.1", equipment.MCUVersion);
+        }
+
+        [Fact]
+        public void GammaSnapsDownToItsStepAndAMissingTableKeepsTheCardsGamma()
+        {
+            ReceiverCard card = TwoModuleCard();
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            uint[] table = card.VarData.DisplayParam.Gamma.RGammaInfo.GammaTable;
+            float kept = SendScanBoardParameters.Instance.GammaValue;
+            try
+            {
+                // Gamma goes in steps of 0.05, cut down: 2.31 is 2.3, 2.37 is 2.35.
+                SendScanBoardParameters.Instance.GammaValue = 2.31f;
+                Assert.Equal(2.3f, SendScanBoardParameters.Instance.GammaValue);
+                Assert.Equal(2.3f, card.VarData.DisplayParam.Gamma.RGammaInfo.Value);
+                SendScanBoardParameters.Instance.GammaValue = 2.37f;
+                Assert.Equal(2.35f, SendScanBoardParameters.Instance.GammaValue);
+            }
+            finally
+            {
+                SendScanBoardParameters.Instance.GammaValue = kept;
+            }
+
+            // The chip has no script, so no 18-bit table comes back: the card keeps its own.
+            Assert.Null(GammaOperate.Get18BitV2GammaTable(false, 65535, 16).GammaTable);
+            Assert.Same(table, card.VarData.DisplayParam.Gamma.RGammaInfo.GammaTable);
+        }
+
+        [Fact]
+        public void FourthGenerationBinCountsOnlyTheBlocksItHolds()
+        {
+            var block = new PackageRequestV4 { DataFour = new byte[] { 7 }, TagAddr = 0x11 };
+            byte[] bin = new BinOperate().GetTlvBinPage(new List<PackageRequestV4> { block, new PackageRequestV4 { TagAddr = 0x12 } });
+            Assert.True(StoreDataAccessor.TryParseBin(bin, out var records));
+            Assert.Single(records);
+            Assert.Equal(1, BitConverter.ToUInt16(bin, 3));
+
+            // Only empty blocks: a bin of the header alone, holding none.
+            bin = new BinOperate().GetTlvBinPage(new List<PackageRequestV4> { new PackageRequestV4 { DataFour = new byte[0] } });
+            Assert.True(StoreDataAccessor.TryParseBin(bin, out records));
+            Assert.Empty(records);
+            Assert.Equal(0, BitConverter.ToUInt16(bin, 3));
         }
 
         [Fact]
