@@ -175,5 +175,16 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(OverLoadState.OverLoad, verify.GetLoadingOver(spread, areas, property, new LoadInfo(), out _, out _));
             Assert.Equal(OverLoadState.Nomal, verify.GetLoadingOver(spread, areas, property, new LoadInfo { IsFreeRouting = true }, out _, out _));
         }
+
+        [Fact]
+        public void ScreenVerifiy_ThreeDHalvesTheE6PortLimit()
+        {
+            // 2048 x 1024 pixels on one port: under the E6's 5 x 659722 at 60 Hz, over half of it in 3D.
+            var screen = new List<ILEDDisplayInfo> { Screen("A", Board(0, 0, 0, 2048, 1024)) };
+            CustomTransform.SenderPortLoadArea(screen, out List<SenderPortLoadedAreaInfo> areas);
+            var e6 = new SenderProperty { ModalID = 4866 };
+            Assert.Equal(OverLoadState.Nomal, new ScreenVerifiy().GetLoadingOver(screen, areas, e6, new LoadInfo(), out _, out _));
+            Assert.Equal(OverLoadState.OverLoadBy3D, new ScreenVerifiy().GetLoadingOver(screen, areas, e6, new LoadInfo { Is3DState = true }, out _, out _));
+        }
     }
 }
