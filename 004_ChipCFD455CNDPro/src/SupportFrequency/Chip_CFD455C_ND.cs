@@ -89,7 +89,7 @@ namespace Chip_CFD455C_ND_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            Chip_CFD455C_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_CFD455C_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
