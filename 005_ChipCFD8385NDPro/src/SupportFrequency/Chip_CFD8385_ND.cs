@@ -264,8 +264,7 @@ namespace Chip_CFD8385_ND_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            // Acts on the stored card, not the card argument.
-            Chip_CFD8385_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_CFD8385_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
