@@ -194,9 +194,7 @@ namespace Chip_CFD977B_ND_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            // The card parameter goes to the base, while the auto-set helper receives
-            // _receiverCard.
-            Chip_CDF977B_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_CDF977B_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
