@@ -239,7 +239,7 @@ namespace Chip_FM6565E_ND_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            Chip_FM6565E_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_FM6565E_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
