@@ -206,9 +206,7 @@ namespace Chip_ICND1065S_ND_Pro.SupportFrequency
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
 
-            // The chip-specific update works on the stored _receiverCard, not on the card
-            // argument.
-            Chip_ICND1065S_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(this._receiverCard);
+            Chip_ICND1065S_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
 
         #endregion
