@@ -215,7 +215,7 @@ namespace Chip_MBI5251_ND_Pro.SupportFrequency
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
 
-            SmartSettings.Chip_MBI5251_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            SmartSettings.Chip_MBI5251_ND_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
         #endregion
     }
