@@ -278,8 +278,7 @@ namespace Chip_MBI5264_Pro.SupportFrequency2_1
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            // Uses the stored receiver, not the card argument.
-            ChipMbi5264NdAutoSetProperty.UpdateScanParamBeforeReturnScanSetting(receiver);
+            ChipMbi5264NdAutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
     }
 }
