@@ -254,7 +254,7 @@ namespace Chip_SM16519S_Pro.SupportFrequency
         public override void UpdateScanParamBeforeReturnScanSetting(ReceiverCard card)
         {
             base.UpdateScanParamBeforeReturnScanSetting(card);
-            Chip_SM16519S_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(_receiverCard);
+            Chip_SM16519S_AutoSetProperty.UpdateScanParamBeforeReturnScanSetting(card);
         }
         #endregion
 
