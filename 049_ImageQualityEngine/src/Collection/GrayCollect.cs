@@ -83,7 +83,7 @@ namespace ImageQualityEngine.Collection
         /// <summary>
         /// 上传是否成功
         /// </summary>
-        private bool _isUpLoadSuccess;
+        protected bool _isUpLoadSuccess;
 
         /// <summary>
         /// 采集结束回调

@@ -53,7 +53,6 @@ namespace ImageQualityEngine.Collection
         /// UpLoadData and the slave collector work from it, not from ptr.
         /// </summary>
         private LED_parameters lED_Parameters2;
-        private bool _upLoadFailed = false;
 
         /// <summary>
         /// Runs the whole flow on the thread pool: prepare, measure, restore, upload, then the
@@ -138,7 +137,7 @@ namespace ImageQualityEngine.Collection
                             {
                                 CollectState = CollectStateEnum.Succeed;
                             }
-                            if (_upLoadFailed)
+                            if (!_isUpLoadSuccess)
                             {
                                 CollectState = CollectStateEnum.Failed;
                             }
@@ -474,7 +473,7 @@ namespace ImageQualityEngine.Collection
         /// </summary>
         protected override void UpLoadData()
         {
-            _upLoadFailed = false;
+            _isUpLoadSuccess = true;
             if (this._fineGrayInfo == null)
             {
                 this._fineGrayInfo = new LEDFineGrayInfo();
@@ -528,7 +527,7 @@ namespace ImageQualityEngine.Collection
                     ProcessValue = _totalCollectTime + _colorTempCollectTime,
                     ProcessMsg = ModeBase.GetLangStrEx("上传精细灰度系数失败！", "img_UpMagicGrayFailed")
                 });
-                _upLoadFailed = true;
+                _isUpLoadSuccess = false;
                 LogHelper.WriteLog(new Common.Log.MsgInfo()
                 {
                     Content = "UpLoadData >> 上传精细灰度系数失败！",
@@ -557,7 +556,7 @@ namespace ImageQualityEngine.Collection
                             ErrLevel = ErrLevel.Error
                         });
                         // On a magnitude failure the method returns without the success message.
-                        _upLoadFailed = true;
+                        _isUpLoadSuccess = false;
                         return;
                     }
                 }
@@ -577,7 +576,7 @@ namespace ImageQualityEngine.Collection
                             FileNamePath = PathEnum.Collection,
                             ErrLevel = ErrLevel.Error
                         });
-                        _upLoadFailed = true;
+                        _isUpLoadSuccess = false;
                         return;
                     }
                 }
