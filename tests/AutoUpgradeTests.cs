@@ -170,6 +170,16 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void ChipLibraryMergeFailsWhenAFileInASubfolderIsLocked()
+        {
+            string files = Path.Combine(dir, "files"), install = Path.Combine(dir, "install");
+            Write(files, "Resource/ChipLib/x.dll", "new");
+            Write(install, "Resource/ChipLib/x.dll", "old");
+            using (File.Open(Path.Combine(install, "Resource/ChipLib/x.dll"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.False(CommonMethod.MergeDirectories(files, install));
+        }
+
+        [Fact]
         public void HttpChecksForAnUpgradeAndResumesTheInstallerDownload()
         {
             byte[] setup = Bytes(70000);

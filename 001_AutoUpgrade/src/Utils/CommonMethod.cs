@@ -505,7 +505,7 @@ namespace AutoUpgrade.Utils
                 try
                 {
                     // 递归合并子目录
-                    MergeDirectories(subDir, destSubDir);
+                    if (!MergeDirectories(subDir, destSubDir)) return false;
                 }
                 catch (Exception ex)
                 {
