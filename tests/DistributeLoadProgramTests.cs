@@ -219,6 +219,25 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void LoadProgram_WhenNoDistributorTakesTheFile_EndsTheLoad()
+        {
+            Store.Clear();
+            Store.AddDevice(DeviceKind.SendingCard, 0);
+            string dir = ProgramFolder("1A", new byte[] { 1, 2, 3 });
+            RunPage((form, page) =>
+            {
+                form.Invoke((Action)(() => page.ProgramPath = dir));
+                Click(form, page, "crystalButton_Update");
+                Answer(DialogResult.Yes);
+                Assert.Contains("发送FPGA程序文件失败!", Answer(DialogResult.OK));
+                // A later load is not refused, and the bar is down.
+                Click(form, page, "crystalButton_Update");
+                Assert.Contains("确认需要更改分线器的程序吗?", Answer(DialogResult.No));
+                Assert.False((bool)form.Invoke((Func<bool>)(() => Field<ProgressBar>(page, "progressBar_down").Visible)));
+            });
+        }
+
+        [Fact]
         public void LoadProgram_WithABadModelInTheList_SendsNothing()
         {
             ResetDevice();

@@ -1503,6 +1503,8 @@ namespace DistributeLoadProgram
                             CompleteLoadProgram(null, null);
                         }
                         DeleteTempDirectory();
+                        _bRefreshing = false;
+                        VisibleProgressBar(false);
                     }
                     else if (e.Request.Tag == StaticTag.LoadProPage_SetDistributeSaveFPGAToGloden)
                     {
@@ -1624,6 +1626,8 @@ namespace DistributeLoadProgram
                             CompleteLoadProgram(null, null);
                         }
                         DeleteTempDirectory();
+                        _bRefreshing = false;
+                        VisibleProgressBar(false);
                     }
                 }
             }
@@ -1952,6 +1956,8 @@ namespace DistributeLoadProgram
                     tempInfo = "程序文件发送失败!";
                 }
                 CustomMessageBox.ShowTopMostCustomMessageBox(this.ParentForm, tempInfo, "", MessageBoxButtons.OK, MessageBoxIconType.Warning);
+                _bRefreshing = false;
+                return;
             }
             VisibleProgressBar(true);
         }
