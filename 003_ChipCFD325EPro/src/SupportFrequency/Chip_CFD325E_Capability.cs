@@ -426,6 +426,9 @@ namespace Chip_CFD325E_Pro.SupportFrequency
             }
             receiverCard.ConstData.CapabilityParam.GclkPhase = (uint)GclkPhase;          
 
+            // Reapplies the stored duty so GclkHigh is recomputed for the new unit cycle.
+            GclkDuty = (int)UIntOperation.GetBitsValue(receiverCard.ConstData.ChipRegisterGroups[2].VRed, 6, 0);
+            SaveGclkDuty();
         }
 
         /// <summary>
