@@ -3326,7 +3326,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
 
 
             WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 3, startBit: 11, endBit: 5, value: (uint)addressHC);
-            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBit: 11, endBit: (11 + 47), value: (uint)addressHC);
+            WriteRegisterHelper.WriteReceiverRegister(CommonConstValue.Instance.ReceiverCardInstance, RGBType.Scanning, index: 3, startBit: 11, endBit: 5, value: (uint)addressHC);
 
             // 设置PWM启动时间
             WriteRegisterHelper.WriteRegister(registers, RGBType.Scanning, index: 4, startBit: 4, endBit: 0, value: (uint)pwmStartTime);
