@@ -223,6 +223,43 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void XMChipParameterImageTakesTheCommonDataGroup()
+        {
+            var card = new ReceiverCard();
+            card.ConstData.CabinetConstructionInfo.ModuleDriverChipType = ModuleChipType.Chip_XM10480G.ChipCode;
+            card.ConstData.CabinetConstructionInfo.ModuleInfos = new[] { 16, 16, 3 }
+                .Select(g => new ModuleInfo { ModuleGroupInfoArr = new[] { new ModuleGroupInfo { DataGroupInCabinet = g } } }).ToArray();
+            byte[] data = new byte[512];
+
+            ScanBoardAccessor.Helper.ToArray(card, ref data);
+
+            Assert.Equal(16, data[60]);
+        }
+
+        [Fact]
+        public void HighBitDepthGammaInABundleIsOnlyQueued()
+        {
+            CommonConstValue.Instance.ReceiverCardInstance = new ReceiverCard();
+            var command = (ProtocolLibV3Command)SendScanBoardParameters.Instance.Param;
+            command.isSaveFile = true;
+            command.binPackAge.Clear();
+            ConstFunctionList.Instance.IsSupportHighBitDepth = true;
+            try
+            {
+                Assert.Equal(PackageResult.TransferSuccess, command.SendGamma(2.8, true));
+            }
+            finally
+            {
+                ConstFunctionList.Instance.IsSupportHighBitDepth = false;
+                command.isSaveFile = false;
+            }
+
+            PackageRequestV3 first = command.binPackAge[0];
+            Assert.Equal(15, command.binPackAge.Count);
+            Assert.Equal(new byte[first.DataThree.Length], Read(first.ScanboardAddr, first.DataThree.Length));
+        }
+
+        [Fact]
         public void FourthGenerationBinCountsOnlyTheBlocksItHolds()
         {
             var block = new PackageRequestV4 { DataFour = new byte[] { 7 }, TagAddr = 0x11 };

@@ -1498,8 +1498,8 @@ namespace ScanBoardAccessor
                     {
                         return PackageResult.ErrorFrame;
                     }
-                    // The high-bit-depth table is returned early. In save mode the table is added
-                    // to binPackAge and the whole bundle is sent at once, immediately.
+                    // The high-bit-depth table is returned early. In save mode the table is only
+                    // added to binPackAge, to go out with the rest of the bundle.
                     if (!isSaveFile)
                     {
                         return dataAccessor.SendBinData(list.ToBinPackage(), true);
@@ -1510,7 +1510,7 @@ namespace ScanBoardAccessor
                         {
                             binPackAge.Add(item);
                         }
-                        return dataAccessor.SendBinData(binPackAge.ToBinPackage(), true);
+                        return PackageResult.TransferSuccess;
                     }
 
                 }
