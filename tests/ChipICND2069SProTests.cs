@@ -118,6 +118,41 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         /// <summary>
+        /// At 12.5 MHz (8 to 16) and at 25 MHz (16 up) each offered ratio stays chosen and is saved
+        /// as itself, and only the custom entry sets register 6 bit 0.
+        /// </summary>
+        [Fact]
+        public void EachChosenRatioIsSavedAsItselfAndOnlyTheCustomEntryMarksRegister6()
+        {
+            Assembly plugin = Plugin();
+            List<ChipCommon.Model.Register> registers = Registers();
+            ReceiverCard card = Card(registers);
+            var page = (ICapabilityBase)ChipPlugins.Create(plugin, Ns + "SupportFrequency.Chip_ICND2069S_Capability");
+            PropertyInfo Property(string name) => page.GetType().GetProperty(name);
+            CommonConstValue.Instance.IsSending = true;
+            try
+            {
+                page.Init(new object(), registers, new AddFrequencyModel { FixedValue = 60 });
+                foreach (int divider in new[] { 10, 5 })
+                {
+                    Property("DclkClock").SetValue(page, new KeyAndValue { Key = divider });
+                    foreach (KeyAndValue ratio in ((IEnumerable<KeyAndValue>)Property("PMN_ItemSourse").GetValue(page)).ToList())
+                    {
+                        Property("PMN").SetValue(page, ratio);
+                        Assert.Equal(ratio.Value, ((KeyAndValue)Property("PMN").GetValue(page)).Value);
+                        Assert.Equal(Convert.ToSingle(ratio.Value) == 255 ? 1u : 0u, registers[6].V & 1);
+                        if (Convert.ToSingle(ratio.Value) != 255)
+                            Assert.Equal(Convert.ToSingle(ratio.Value), (float)card.ConstData.CapabilityParam.GclkFreqP / (card.ConstData.CapabilityParam.GclkFreqM * card.ConstData.CapabilityParam.GclkFreqN));
+                    }
+                }
+            }
+            finally
+            {
+                CommonConstValue.Instance.IsSending = false;
+            }
+        }
+
+        /// <summary>
         /// The register panel's bad-point removal (register 20, the detection blocks, the trigger)
         /// and its switch, sent to the cards over a V3 link. Its closing message box is WPF, so under
         /// Mono the command ends with an error after the sends.

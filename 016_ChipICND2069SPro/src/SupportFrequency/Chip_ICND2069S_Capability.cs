@@ -709,7 +709,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
                 {
                     // This produces 2.5 to 5.5 in steps of 0.5.
                     r = 2.5f + 0.5f * i;
-                    PMN_ItemSourse.Add(new KeyAndValue { Key = i + 14, Value = r, DispalyName = r.ToString() });
+                    PMN_ItemSourse.Add(new KeyAndValue { Key = i + 6, Value = r, DispalyName = r.ToString() });
                 }
 
             }
@@ -718,7 +718,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
                 var rList = new float[] { 0.5f, 0.625f, 0.75f, 1, 1.25f, 1.5f, 2f, 2.5f };
                 foreach (var r in rList)
                 {
-                    PMN_ItemSourse.Add(new KeyAndValue { Key = 0, Value = r, DispalyName = r.ToString() });
+                    PMN_ItemSourse.Add(new KeyAndValue { Key = PMN_ItemSourse.Count, Value = r, DispalyName = r.ToString() });
                 }
             }
 
