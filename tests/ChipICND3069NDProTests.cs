@@ -90,6 +90,39 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal((86u, 42u, 14u), (interpolated.ConstData.CapabilityParam.RefNumPerVs, interpolated.ConstData.ChipRegisterGroups[1].Red, interpolated.ConstData.CapabilityParam.GrayDepth));
         }
 
+        /// <summary>
+        /// At DCLK 125/16 MHz the timing page offers ratios up to 12; 11 and 12 go to register 3 as
+        /// P = 11 and 12 (M = 1) and read back as themselves.
+        /// </summary>
+        [Fact]
+        public void TheTimingPageWritesAndReadsBackTheRatiosElevenAndTwelve()
+        {
+            Assembly plugin = Plugin();
+            ReceiverCard card = Card();
+            card.ConstData.CapabilityParam.DclkUnitCycle = 16;
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            var registers = Enumerable.Range(0, 40).Select(i => new ChipCommon.Model.Register { Index = i + 1, R = 0, G = 0, B = 0, V = 0 }).ToList();
+            var page = (ICapabilityBase)ChipPlugins.Create(plugin, "Chip_ICND3069_ND_Pro.SupportFrequency.Chip_ICND3069_ND_Capability");
+            PropertyInfo pmn = page.GetType().GetProperty("PMN");
+            CommonConstValue.Instance.IsSending = true;
+            try
+            {
+                page.Init(new object(), registers, new ChipCommon.Model.AddFrequencyModel { FixedValue = 60 });
+                var ratios = (IEnumerable<ChipCommon.Model.KeyAndValue>)page.GetType().GetProperty("PMN_ItemSourse").GetValue(page);
+                foreach (float r in new[] { 11f, 12f })
+                {
+                    pmn.SetValue(page, ratios.Single(x => Convert.ToSingle(x.Value) == r));
+                    Assert.Equal(((uint)r, 1u, (uint)r), (registers[3].R, registers[2].R, card.ConstData.ChipRegisterGroups[3].Red));
+                    page.UpdateReceiverCardToUIParam();
+                    Assert.Equal(r, Convert.ToSingle(((ChipCommon.Model.KeyAndValue)pmn.GetValue(page)).Value));
+                }
+            }
+            finally
+            {
+                CommonConstValue.Instance.IsSending = false;
+            }
+        }
+
         [Fact]
         public void PatchesTheCbbBlockBuildsTheBadPointRegistersAndSendsThem()
         {

@@ -55,7 +55,7 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
             Chip = null;
             _caculator = new Chip_ICND3069_ND_Caculator();
             _receiverConstData = CommonConstValue.Instance.ReceiverCardInstance.ConstData;
-            // The table maps each clock ratio R to a P/M pair, mostly with R = P / M. For example,
+            // The table maps each clock ratio R to a P/M pair with R = P / M. For example,
             // 2.50 = 5 / 2 and 0.875 = 7 / 8. SavePMN looks pairs up by R compared to three
             // decimals, so any R added here must match a value that InitPMNList produces.
             PMNRStruct8Data = new PMNRStruct[]{
@@ -77,8 +77,8 @@ namespace Chip_ICND3069_ND_Pro.SupportFrequency
                 new PMNRStruct(){R=8.00f,P=8,M=1},
                 new PMNRStruct(){R=9.00f,P=9,M=1},
                 new PMNRStruct(){R=10.00f,P=10,M=1},
-                new PMNRStruct(){R=11.00f,P=10,M=1},
-                new PMNRStruct(){R=12.00f,P=10,M=1},
+                new PMNRStruct(){R=11.00f,P=11,M=1},
+                new PMNRStruct(){R=12.00f,P=12,M=1},
             };
             pMN_ItemSourse = new ObservableCollection<KeyAndValue>();
             // Removing the handler before adding it means repeated construction never attaches
