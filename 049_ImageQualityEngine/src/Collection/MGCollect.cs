@@ -1443,9 +1443,8 @@ namespace ImageQualityEngine.Collection
             byte[] PAMLUT_B;
             byte[] LowGray;
 
-            // All three PAM tables read OutLUT entries 0 to 255. OutLUT, which is sized to
-            // LowGrayLength, must therefore hold at least 256 entries or an
-            // IndexOutOfRangeException is thrown.
+            // All three PAM tables read OutLUT entries 0 to 255. OutLUT is sized to
+            // LowGrayLength, so with fewer than 256 low grays the rest of each table stays 0.
             PAMLUT_R = new byte[256];
             PAMLUT_G = new byte[256];
             PAMLUT_B = new byte[256];
@@ -1453,17 +1452,17 @@ namespace ImageQualityEngine.Collection
             // gives 128 bytes. PWM bits above 16 are dropped.
             LowGray = new byte[this.MGConfig.UnfixedItems.LowGrayLength * 2];
 
-            for (int i = 0; i < 256; i++)
+            for (int i = 0; i < 256 && i < MGCollect.OutLUT.Length; i++)
             {
                 PAMLUT_R[i] = (byte)(MGCollect.OutLUT[i].PAM_R & 0XFF);
             }
 
-            for (int i = 0; i < 256; i++)
+            for (int i = 0; i < 256 && i < MGCollect.OutLUT.Length; i++)
             {
                 PAMLUT_G[i] = (byte)(MGCollect.OutLUT[i].PAM_G & 0XFF);
             }
 
-            for (int i = 0; i < 256; i++)
+            for (int i = 0; i < 256 && i < MGCollect.OutLUT.Length; i++)
             {
                 PAMLUT_B[i] = (byte)(MGCollect.OutLUT[i].PAM_B & 0XFF);
             }
