@@ -108,6 +108,26 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void TheBrightnessRunOfA13BitCardAsksItsGammaTableAtTheCardsGamma()
+        {
+            // A 13-bit card (gamut coefficient byte 1 = 5) of gamma 2.25: byte 0 is 22 tenths
+            // with 0x40 for the half step, 0x56. Its 18-bit table is asked for at that gamma
+            // (the table maker prints what it is asked; no chip script makes one here).
+            Setup();
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.ColorGamutCoefficientAddr + 1, new byte[] { 5 });
+            DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, ImageQualityCommand.CapabilityAddr, new byte[] { 0x56 });
+            var dispatch = new DispatchHelper();
+            dispatch.CreateCollect(CollectTypeEnum.Brightness);
+            dispatch.InitCollect(p => { }, 60);
+            var console = Console.Out;
+            var asked = new StringWriter();
+            Console.SetOut(asked);
+            try { dispatch.StartCollect(null, ok => { }); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("\"Gamma\":2.25,", asked.ToString());
+        }
+
+        [Fact]
         public void TheLowGrayCalibrationSendsTheMGBlockAndItsTablesToTheCard()
         {
             // The low-gray (MG) run over the native library's stand-in (stubs/Current_Compensation_LUT),
@@ -135,6 +155,8 @@ namespace EmbeddedHardwareRobotics.Tests
                 Assert.True(success);
                 return (LowGrayMGInfo)result;
             };
+            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resource", "Config", "MGAlgorithmConfig.xml");
+            string xml = File.ReadAllText(config);
             try
             {
                 var info = run();
@@ -162,9 +184,16 @@ namespace EmbeddedHardwareRobotics.Tests
                 var blue = run();
                 Assert.NotEqual(info.PAMLUT_B, blue.PAMLUT_B);
                 Assert.True(blue.PAMLUT_B[1] > blue.PAMLUT_R[1]);
+
+                // 64 low grays: the PAM tables of 256 still go out, the low-gray table of 64.
+                File.WriteAllText(config, xml.Replace("<LowGrayLength>256<", "<LowGrayLength>64<"));
+                var low64 = run();
+                Assert.Equal(card(0x38003800, 256), low64.PAMLUT_B);
+                Assert.Equal(card(0x38003C00, 128), low64.PAMLUT);
             }
             finally
             {
+                File.WriteAllText(config, xml);
                 SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.DirectConnection;
                 constData.ChipRegisterGroups = groups;
             }

@@ -84,8 +84,13 @@ namespace ImageQualityEngine.MVVM
                         brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                     }
 
-                    // Byte 0 holds gamma times ten, so a stored 22 becomes 2.2.
-                    gamma = _backUpData[0] / 10.0f;
+                    // Byte 0 holds gamma tenths in its low 6 bits and bit 6 adds 0.05, so 0x56
+                    // gives 2.25. Above 4, as for the unset 0xFE and 0xFF, 2.8 is kept.
+                    gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
+                    if (gamma > 4)
+                    {
+                        gamma = 2.8f;
+                    }
                 }
 
                 var gammalum = 10;
@@ -175,7 +180,11 @@ namespace ImageQualityEngine.MVVM
                         brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                     }
 
-                    gamma = _backUpData[0] / 10.0f;
+                    gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
+                    if (gamma > 4)
+                    {
+                        gamma = 2.8f;
+                    }
                 }
 
                 // Unlike the enabled branch, this branch indexes _backUpData directly without the
@@ -507,7 +516,11 @@ namespace ImageQualityEngine.MVVM
                                     brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                                 }
 
-                                gamma = _backUpData[0] / 10.0f;
+                                gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
+                                if (gamma > 4)
+                                {
+                                    gamma = 2.8f;
+                                }
                             }
 
                             // In this path the low-gray flag comes from byte 412 equal to 5, not
