@@ -126,7 +126,7 @@ namespace ImageQualityEngine.MVVM
                 // two entries with this key.
                 ImageQualityLeft_VM?.DeleteColourGamut_ItemSource(KeyValue);
                 //计算色域覆盖率
-                var tuple = ColorManagerCoefConvert.GetICCgamutCoverge(new LEDColorGamutInfo() { LEDColorGamnut = lEDColorGamutInfo.LEDColorGamnut, TargetColorGamnut = (ColorGamut)KeyValue.Value });
+                var tuple = ColorManagerCoefConvert.GetICCgamutCoverge(new LEDColorGamutInfo() { LEDColorGamnut = lEDColorGamutInfo?.LEDColorGamnut, TargetColorGamnut = (ColorGamut)KeyValue.Value });
                 // When coverage cannot be computed, the entry keeps whatever display name the
                 // dialog returned, with no percentage.
                 if (tuple != null)
