@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,6 +12,8 @@ using ICSharpCode.SharpZipLib.Zip;
 using Nova.Equipment.Protocol.TGProtocol;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
+using SyveTra.GigabitSystem.HardwareUpdate;
+using SyveTra.GigabitSystem.UI;
 using SyveTra.Message.Client;
 using SyveTra.Message.Server;
 using SyveTra.Ncp.Manager;
@@ -215,6 +218,27 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.Equal(new[] { 0x1234, 0x1234 }, helper.ScannerIdList);
             Assert.Equal(new[] { "V4.6.1.0", "V0.0.0.0" }, helper.ScannVersionInfo.Select(v => v.FpgaVersion));
             Assert.Equal(Card0, helper.FisrstAliveAddr);
+        }
+
+        [Fact]
+        public void AnUpdateReportingItsStart_GoesOnToComplete()
+        {
+            // The update's worker reports its steps while the window ProgramUpdate opens is up.
+            MethodInfo report = typeof(NcpSendHelper).GetMethod("HardwareUpdateResultCallBack", BindingFlags.NonPublic | BindingFlags.Instance);
+            bool done = false;
+            var ui = new Thread(() => done = WithWindow(h =>
+            {
+                Task steps = Task.Run(() =>
+                {
+                    foreach (var step in new[] { StepResultType.StartUpdate, StepResultType.Complete })
+                        report.Invoke(h, new object[] { new StepResultBase { StepResultType = step } });
+                });
+                h.ProcessFrmShow(ShowType.Show, "");
+                return steps.Wait(30000);
+            })) { IsBackground = true };
+            ui.Start();
+            // The window runs on a thread of its own, so a hang fails the test after 30 s.
+            Assert.True(ui.Join(30000) && done);
         }
     }
 }

@@ -472,7 +472,7 @@ namespace SyveTra.Ncp.Manager
                 }));
                 return;
             }
-            ProcessFrmShow(ShowType.Show, StartUpdate);
+            ProcessFrmShow(ShowType.Reset, StartUpdate);
         }
 
         private void Step_TurnToStartUpdate(StepResultBase ResultBase)
