@@ -278,11 +278,7 @@ namespace ImageQualityEngine.Collection
                         gammaPoint = _backUpData[12];
                     else
                         gammaPoint = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
-                    // Byte 0 holds gamma tenths in its low 6 bits and bit 6 adds 0.05, so 0x56
-                    // gives 2.25. Above 4, as for the unset 0xFE and 0xFF, 2.8 is kept.
-                    gammaVal = (_backUpData[0] & 0x3F) / 10f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
-                    if (gammaVal > 4)
-                        gammaVal = 2.8f;
+                    gammaVal = GrayCollect.CardGamma(_backUpData[0]);
                 }
                 // Builds the 18-bit gamma table from the backed-up card parameters: bit 7 of byte
                 // 473 set gives false for the first argument, bytes 93 (low) and 94 (high) form a

@@ -780,21 +780,7 @@ namespace ImageQualityEngine.Collection
             ImageQualityCommon.Instance.ImageQualityCommand.SetScannerXBitEN(true, null, false);
 
             int cnt_max = 107;
-            float Gamma_value;
-            // 0xFE and 0xFF mean the gamma is unset, so 2.8 is used. Otherwise the low 6 bits are
-            // tenths and bit 0x40 adds 0.05. For example, 0x5C gives 28/10 + 0.05 = 2.85.
-            if (BackUpData[0] == 0xFE || BackUpData[0] == 0xFF)
-            {
-                Gamma_value = 2.8F; 
-            }
-            else
-            {
-                Gamma_value = (float)(BackUpData[0] & 0x3F) / 10.0F + ((BackUpData[0] & 0x40) == 0x00 ? 0.0F : 0.05F);
-                if (Gamma_value > 4.0)
-                {
-                    Gamma_value = 2.8F;
-                }
-            }
+            float Gamma_value = GrayCollect.CardGamma(BackUpData[0]);
 
             // With a full 512-byte backup, the count is taken from it; the gamma keeps the value
             // decoded above.

@@ -1092,6 +1092,29 @@ namespace ImageQualityEngine.Collection
         }
 
         /// <summary>
+        /// The gamma a card keeps in byte 0 of its parameter block. Bytes 0xfe and 0xff fall back
+        /// to gamma 2.8. Otherwise the low 6 bits are tenths and bit 6 adds 0.05. For example,
+        /// 0x5C gives 28/10 + 0.05 = 2.85. Above 4, 2.8 is kept too.
+        /// </summary>
+        internal static float CardGamma(byte gammaByte)
+        {
+            float Vgamma;
+            if (gammaByte == 0xfe || gammaByte == 0xff)
+            {
+                Vgamma = 2.8f;
+            }
+            else
+            {
+                Vgamma = (gammaByte & 0x3F) / 10f + ((gammaByte & 0x40) == 0x40 ? 0.05f : 0);
+                if (Vgamma > 4)
+                {
+                    Vgamma = 2.8f;
+                }
+            }
+            return Vgamma;
+        }
+
+        /// <summary>
         /// 恢复数据
         /// </summary>
         protected virtual void RestoreData()
@@ -1155,21 +1178,7 @@ namespace ImageQualityEngine.Collection
             ImageQualityCommon.Instance.ImageQualityCommand.SetGrayDepth(18);
             ImageQualityCommon.Instance.ImageQualityCommand.SetScannerXBitEN(true);
             int Vbrightn = 107;
-            float Vgamma;
-            // Bytes 0xfe and 0xff fall back to gamma 2.8. Otherwise the low 6 bits are tenths and
-            // bit 6 adds 0.05. For example, 0x5C gives 28/10 + 0.05 = 2.85.
-            if (_backUpData[0] == 0xfe || _backUpData[0] == 0xff)
-            {
-                Vgamma = 2.8f;
-            }
-            else
-            {
-                Vgamma = (_backUpData[0] & 0x3F) / 10f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
-                if (Vgamma > 4)
-                {
-                    Vgamma = 2.8f;
-                }
-            }
+            float Vgamma = CardGamma(_backUpData[0]);
             // When the full 512-byte block is present, brightness is taken from it; gamma keeps
             // the decoded value above.
             if (_backUpData != null && _backUpData.Length >= 512)

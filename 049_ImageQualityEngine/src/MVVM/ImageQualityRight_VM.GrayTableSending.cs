@@ -84,13 +84,7 @@ namespace ImageQualityEngine.MVVM
                         brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                     }
 
-                    // Byte 0 holds gamma tenths in its low 6 bits and bit 6 adds 0.05, so 0x56
-                    // gives 2.25. Above 4, as for the unset 0xFE and 0xFF, 2.8 is kept.
-                    gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
-                    if (gamma > 4)
-                    {
-                        gamma = 2.8f;
-                    }
+                    gamma = Collection.GrayCollect.CardGamma(_backUpData[0]);
                 }
 
                 var gammalum = 10;
@@ -180,11 +174,7 @@ namespace ImageQualityEngine.MVVM
                         brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                     }
 
-                    gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
-                    if (gamma > 4)
-                    {
-                        gamma = 2.8f;
-                    }
+                    gamma = Collection.GrayCollect.CardGamma(_backUpData[0]);
                 }
 
                 // Unlike the enabled branch, this branch indexes _backUpData directly without the
@@ -516,11 +506,7 @@ namespace ImageQualityEngine.MVVM
                                     brightgain = _backUpData[12] + ((_backUpData[504] << 8) | _backUpData[503]);
                                 }
 
-                                gamma = (_backUpData[0] & 0x3F) / 10.0f + ((_backUpData[0] & 0x40) == 0x40 ? 0.05f : 0);
-                                if (gamma > 4)
-                                {
-                                    gamma = 2.8f;
-                                }
+                                gamma = Collection.GrayCollect.CardGamma(_backUpData[0]);
                             }
 
                             // In this path the low-gray flag comes from byte 412 equal to 5, not
