@@ -230,10 +230,10 @@ namespace EmbeddedHardwareRobotics.Tests
                 Click(form, page, "crystalButton_Update");
                 Answer(DialogResult.Yes);
                 Assert.Contains("发送FPGA程序文件失败!", Answer(DialogResult.OK));
-                // A later load is not refused, and the bar is down.
+                // The bar goes down (the load's last step), and a later load is not refused.
+                Assert.NotNull(WaitFor(() => (bool)form.Invoke((Func<bool>)(() => Field<ProgressBar>(page, "progressBar_down").Visible)) ? null : "down"));
                 Click(form, page, "crystalButton_Update");
                 Assert.Contains("确认需要更改分线器的程序吗?", Answer(DialogResult.No));
-                Assert.False((bool)form.Invoke((Func<bool>)(() => Field<ProgressBar>(page, "progressBar_down").Visible)));
             });
         }
 
