@@ -178,6 +178,24 @@ namespace EmbeddedHardwareRobotics.Tests
 
             Assert.Equal(PackageResult.DeviceError, SendScanBoardParameters.Instance.Param.SendTestFrame(1));
             Assert.Equal(PackageResult.ReadFail, SendScanBoardParameters.Instance.ParamRead.ReadVideoSourceFormat().State);
+
+            // The failed pre-send of a cabinet set ends its bundle: later settings go out at once.
+            var command = (ProtocolLibV3Command)SendScanBoardParameters.Instance.Param;
+            Assert.Equal(PackageResult.DeviceError, command.SendScanBord());
+            DeviceStore.Instance.AddDevice(DeviceKind.ReceivingCard, 0, 0, 0);
+            Assert.Equal(PackageResult.TransferSuccess, command.SendTestFrame(0x20));
+            Assert.Equal(0x20, Read(TestFrame, 1)[0]);
+        }
+
+        [Fact]
+        public void ACapabilityBlockPastTheAreaIsSkippedInAnIrregularCabinetBin()
+        {
+            var block = new PackageRequestV3 { ScanboardAddr = ThirdGenerationAddressMappingScanBoard.ScannerCapabilityParamAddr, DataThree = new byte[1024] };
+            byte[] bin = new BinOperate().GetPackageV3Bin(new List<PackageRequestV3> { block }).DataThree;
+
+            // The block does not fit the 512-byte area and is skipped, not copied past its end. The
+            // chip check that follows holds a WPF message box, which Mono cannot load.
+            Assert.IsNotType<ArgumentException>(Record.Exception(() => new ProtocolLibV3ReadCommand().AddBinToRcfgx2("{}", bin)));
         }
 
         [Fact]

@@ -323,7 +323,11 @@ namespace ScanBoardAccessor
 
                 LogHelper.WriteLog("SendScanBord-Presend", res.ToString(), ErrLevel.DEBUG3RD);
 
-                if (res != PackageResult.TransferSuccess) return res;
+                if (res != PackageResult.TransferSuccess)
+                {
+                    isSaveFile = false;
+                    return res;
+                }
             }
             else
             {
@@ -2558,6 +2562,7 @@ namespace ScanBoardAccessor
             AllScanBoardObjectSendParam param = NormalSingleton<ScanBoardOperate>.Instance.GetAllScanDBSendData(card, false, isSmart, false, true);
             if (param.RamTable.Count == 0)
             {
+                isSaveFile = false;
                 return PackageResult.NotParam;
             }
 
@@ -2566,6 +2571,7 @@ namespace ScanBoardAccessor
             // decode chip code of 0 is exempt.
             if (chipPropFirst != null && chipConfig != null && chipPropFirst.SupportCbb != chipConfig.IsDecodeTypeCbb && chipConfig.ChipCode != 0)
             {
+                isSaveFile = false;
                 return PackageResult.DecodeChip;
             }
 

@@ -264,9 +264,11 @@ namespace ScanBoardAccessor
                     }
                     byte[] rcfgx2Data = Convert.FromBase64String(data[0].Rcfgx2Data.ToString());
                     string rcfgx2Str = Encoding.UTF8.GetString(rcfgx2Data);
-                    AddBinToRcfgx2(rcfgx2Str,Convert.FromBase64String(data[0].BinData.ToString()));
-                    // Success is reported here even if AddBinToRcfgx2 rejected the chip or decoder
-                    // type and returned null.
+                    // AddBinToRcfgx2 returns null when it rejects the chip or decoder type.
+                    if (AddBinToRcfgx2(rcfgx2Str,Convert.FromBase64String(data[0].BinData.ToString())) == null)
+                    {
+                        return new PackageReadResult { State = PackageResult.ReadFail, Data = null, ReadFailParamType = ReadFailType.ChipOrDecodeTypeErr };
+                    }
                     return new PackageReadResult { State = PackageResult.Success, Data = null, ReadFailParamType = ReadFailType.Unkonw };
                 }
                 else
@@ -370,9 +372,9 @@ namespace ScanBoardAccessor
                     var package = item as PackageRequestV3;
                     if (package.ScanboardAddr.ToString("x").StartsWith("20000"))
                     {
-                        // Packages that would run past 0x2000400 are skipped so the copy never
+                        // Packages that would run past 0x2000200 are skipped so the copy never
                         // overflows the 512-byte buffer.
-                        if (package.ScanboardAddr + package.DataThree.Length <= 0x2000400)
+                        if (package.ScanboardAddr + package.DataThree.Length <= 0x2000200)
                         {
                             Array.Copy(package.DataThree, 0, bin200, package.ScanboardAddr - 0x200_0000, package.DataThree.Length);
 
@@ -501,7 +503,8 @@ namespace ScanBoardAccessor
             int regReadLength = GetChipRegisterReadLength();
             if (regReadLength > 0)
             {
-                if (binDataDic[(uint)(ThirdGenerationAddressMappingScanBoard.Register5359Addres)]?.Length > 0)
+                if (binDataDic.ContainsKey((uint)ThirdGenerationAddressMappingScanBoard.Register5359Addres)
+                    && binDataDic[(uint)(ThirdGenerationAddressMappingScanBoard.Register5359Addres)]?.Length > 0)
                 {
                     _receiverCardReadParam.ChipRegGoupsData = binDataDic[(uint)ThirdGenerationAddressMappingScanBoard.Register5359Addres];
                     LogHelper.WriteLog(new MsgInfo
