@@ -61,9 +61,12 @@ namespace AnalysisThirdGeneration
             while (readOriginallList.Count > ReadIndex)
             {
                 string templine = readOriginallList[ReadIndex++];//获取一行数据
-                // "fe" is matched anywhere in the line, so any line holding "55 aa" and "fe" in
-                // any columns counts as the start of a packet.
-                if (templine.ToLower().Contains("55 aa") && templine.ToLower().Contains("fe"))//是否是发送数据头
+                // A packet starts on a line whose Data column begins with the marker and has the
+                // computer's address fe in its place: the source (fifth byte) after "55 aa", the
+                // destination (sixth byte) after "aa 55". A continuation line holding those bytes
+                // elsewhere stays part of its packet.
+                string head = (PhaseOneLineNew(templine) ?? string.Empty).Replace(" ", "").ToLower();
+                if (head.StartsWith("55aa") && head.Length >= 10 && head.Substring(8, 2) == "fe")//是否是发送数据头
                 {
                     if (bfind)
                     {
@@ -80,7 +83,7 @@ namespace AnalysisThirdGeneration
                     }
                     bfind = true;
                 }
-                else if (templine.ToLower().Contains("aa 55") && templine.ToLower().Contains("fe"))
+                else if (head.StartsWith("aa55") && head.Length >= 12 && head.Substring(10, 2) == "fe")
                 {
                     if (bfind)
                     {
