@@ -1471,7 +1471,7 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
         {
             if (Registers == null)
                 return;
-            LineStartTime = (int)Registers[5].V.GetBitsValue(15, 0);
+            LineStartTime = (int)Registers[4].V.GetBitsValue(15, 0);
         }
 
         public void InitControlEnable()
@@ -1820,10 +1820,12 @@ namespace Chip_ICND2163S_Pro.Capability.SupportFrequencyV2_1
             if (_receiverCard == null || Registers == null || Registers.Count <= 0)
                 return;
 
-            _receiverCard.ConstData.ChipRegisterGroups[5].VRed = _receiverCard.ConstData.ChipRegisterGroups[5].VRed.SetBitsValue(
+            // Register 5's V holds the part key and the custom refresh, so the line start time
+            // takes register 4's V, which nothing else on the page uses.
+            _receiverCard.ConstData.ChipRegisterGroups[4].VRed = _receiverCard.ConstData.ChipRegisterGroups[4].VRed.SetBitsValue(
 
                 15, 0, (uint)LineStartTime);
-            Registers[5].V = Registers[5].V.SetBitsValue(
+            Registers[4].V = Registers[4].V.SetBitsValue(
 
                 15, 0, (uint)LineStartTime);
         }
