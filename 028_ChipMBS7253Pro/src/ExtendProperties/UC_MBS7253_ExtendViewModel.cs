@@ -3289,8 +3289,8 @@ namespace Chip_MBS7253_Pro.ExtendProperties
 
             int agitprop = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
             // log2(SubFields / 32), truncated to a byte: 32 gives 0, 64 gives 1, 128 gives 2 and
-            // 256 gives 3. Only the low two bits are written.
-            byte agitpropDefault = (byte)(Math.Log(agitprop / 32d, 2));
+            // 256 gives 3; below 32 gives 0. Only the low two bits are written.
+            byte agitpropDefault = (byte)Math.Max(0.0, Math.Log(agitprop / 32d, 2));
 
             // Group 3 Red bits 15..14 and 11..5, and group 4 Red bits 4..0, are written back
             // unchanged further down.
@@ -3361,7 +3361,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
             byte scanRateDefault = (byte)Math.Max(0.0, 3 - Math.Log(scanRate, 2));
 
             int agitprop = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.SubFields;
-            byte agitpropDefault = (byte)(Math.Log(agitprop / 32d, 2));
+            byte agitpropDefault = (byte)Math.Max(0.0, Math.Log(agitprop / 32d, 2));
 
             //设置扫描方式
             registers[1].R = UIntOperation.SetBitsValue(registers[1].R, 11, 7, (ushort)((scanType - 1) & 0x3F));
