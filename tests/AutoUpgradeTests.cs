@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -66,6 +67,9 @@ namespace EmbeddedHardwareRobotics.Tests
             Assert.True(FTPHelper.Instance.CheckFTP());
             Assert.Contains("SoftFileList.xml", FTPHelper.Instance.GetFileDirectoriesList("pkg/Bin", 1));
             Assert.Equal(new[] { "LCT Setup.exe", "update.exe" }, FTPHelper.Instance.GetFileList("pkg", "exe").OrderBy(n => n));
+            Assert.Equal(new[] { "pkg/Bin/SoftFileList.xml" }, FTPHelper.Instance.GetAllFiles("pkg/Bin"));
+            // A listing that fails is no empty folder.
+            Assert.ThrowsAny<WebException>(() => FTPHelper.Instance.GetAllFiles("pkg/missing"));
         }
 
         [Fact]

@@ -570,6 +570,7 @@ namespace AutoUpgrade.Utils
             }
             catch(Exception e)
             {
+                throw;
             }
             return strings;
         }
