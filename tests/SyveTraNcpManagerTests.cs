@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Nova.Equipment.Protocol.TGProtocol;
+using Nova.Message.Common;
 using Stubs.Device;
 using SyveTra.GigabitSystem.Common;
 using SyveTra.GigabitSystem.HardwareUpdate;
@@ -103,12 +104,12 @@ namespace EmbeddedHardwareRobotics.Tests
         /// alive. (Under Mono a progress window opened while the last one is closing never returns,
         /// so a job on a worker sends to one position.)
         /// </summary>
-        private T WithWindow<T>(Func<NcpSendHelper, T> job, bool onWorker = false)
+        private T WithWindow<T>(Func<NcpSendHelper, T> job, bool onWorker = false, ILCTServerBaseProxy proxy = null)
         {
             using (var owner = new Form())
             {
                 IntPtr handle = owner.Handle;
-                var helper = new NcpSendHelper(_proxy, Link, owner, null);
+                var helper = new NcpSendHelper(proxy ?? _proxy, Link, owner, null);
                 if (!onWorker)
                 {
                     return job(helper);
@@ -239,6 +240,23 @@ namespace EmbeddedHardwareRobotics.Tests
             ui.Start();
             // The window runs on a thread of its own, so a hang fails the test after 30 s.
             Assert.True(ui.Join(30000) && done);
+        }
+
+        /// <summary>A link whose service has gone: each write throws.</summary>
+        private sealed class GoneLink : LCTServerMessageProxy, ILCTServerBaseProxy
+        {
+            bool ILCTServerBaseProxy.SendRequestWriteData(PackageRequestWriteData request) => throw new IOException("the link service has gone");
+        }
+
+        [Fact]
+        public void ABinSendWhoseLinkThrows_FailsInsteadOfWaitingForever()
+        {
+            string bin = Save("cabinet.bin", Pattern(300, 3));
+            bool? sent = null;
+            var ui = new Thread(() => sent = WithWindow(h => h.SendIntelligentNCPBinFileToScanner(new List<ScanBoardPosition> { Card0 }, bin), proxy: new GoneLink())) { IsBackground = true };
+            ui.Start();
+            Assert.True(ui.Join(30000));
+            Assert.False(sent);
         }
     }
 }

@@ -865,8 +865,7 @@ namespace SyveTra.Ncp.Manager
         /// <summary>
         /// Sends the cabinet bin to one position on a task and blocks on lockerUpdate until the
         /// continuation sets it. The one-second delay gives a card time to settle after an update.
-        /// A fault in the send task makes res.Result throw inside the continuation, and then
-        /// lockerUpdate is never set.
+        /// A fault in the send task counts as a failed send.
         /// </summary>
         public bool SendBinFile(int index, ScanBoardPosition curScanBdPosListForNCP, byte[] array)
         {
@@ -879,7 +878,7 @@ namespace SyveTra.Ncp.Manager
                 return NCPFileHelper.ScannerBinFileSend(false, _serverProxy, _portName, curScanBdPosListForNCP, array);
             }).ContinueWith(res =>
             {
-                sendResult = res.Result;
+                sendResult = !res.IsFaulted && res.Result;
                 CloseProcessForm();
                 lockerUpdate.Set();
             });
@@ -917,7 +916,7 @@ namespace SyveTra.Ncp.Manager
                 return NCPFileHelper.ScannerBinFileSend(true, _serverProxy, _portName, curScanBdPosListForNCP, array);
             }).ContinueWith(res =>
             {
-                sendResult = res.Result;
+                sendResult = !res.IsFaulted && res.Result;
                 CloseProcessForm();
                 lockerUpdate.Set();
             });
@@ -953,7 +952,7 @@ namespace SyveTra.Ncp.Manager
                 return NcpArgsAdjustHelper.ScannerFactSolidSend(_serverProxy, _portName, curScanBdPosListForNCP);
             }).ContinueWith(res =>
             {
-                sendResult = res.Result;
+                sendResult = !res.IsFaulted && res.Result;
                 CloseProcessForm();
                 lockerUpdate.Set();
             });
@@ -995,7 +994,7 @@ namespace SyveTra.Ncp.Manager
                 return NcpArgsAdjustHelper.ScannerArgsAdjustSend(_serverProxy, _portName, curScanBdPosListForNCP, argsAdjustInfoList);
             }).ContinueWith(res =>
             {
-                sendResult = res.Result;
+                sendResult = !res.IsFaulted && res.Result;
                 CloseProcessForm();
                 lockerUpdate.Set();
             });
