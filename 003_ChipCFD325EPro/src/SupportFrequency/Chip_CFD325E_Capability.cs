@@ -389,6 +389,7 @@ namespace Chip_CFD325E_Pro.SupportFrequency
                 SaveGclkClock();
 
                 RaisePropertyChanged("GclkClock");                
+                UpdateCapability();
             }
         }
 
