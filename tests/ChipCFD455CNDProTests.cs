@@ -1,5 +1,6 @@
 using Common.Public.Enums;
 using Nova.DMLayer.Common;
+using Nova.DMLayer.Object;
 using Nova.DMLayer.Object.CabinetConstruction;
 using Nova.DMLayer.Object.RegValue;
 using Nova.DMLayer.Object.ScanBoard;
@@ -96,6 +97,24 @@ namespace EmbeddedHardwareRobotics.Tests
             page.SetUCPropertyValue(new ChipCommon.Model.Register { Index = 2, R = 1 << 4, G = 0, B = 0 });
             Assert.Equal(((byte)2, (ushort)37, (ushort)5), ((byte)Get("RLowAshEnhanceUniformity"), (ushort)Get("RCurrentGain"), (ushort)Get("GCurrentGain")));
             Assert.Equal((true, false), ((bool)Get("RPredriveEnable"), (bool)Get("GPredriveEnable")));
+        }
+
+        /// <summary>
+        /// The timing page without preset registers (as Init leaves it given none): switching low-gray
+        /// optimisation on still sets the card's register 1 V bit 0. Init and the recalculation after
+        /// the switch reach the page's WPF controls, which Mono cannot load.
+        /// </summary>
+        [Fact]
+        public void LowGrayOptimisationReachesTheCardWithoutPresetRegisters()
+        {
+            Assembly plugin = Plugin();
+            ReceiverCard card = Card();
+            card.ConstData.ChipRegisterGroups[1].VRed = 0;
+            CommonConstValue.Instance.ReceiverCardInstance = card;
+            object page = ChipPlugins.Create(plugin, Ns + "SupportFrequency.Chip_CFD455C_ND_Capability");
+
+            Assert.ThrowsAny<System.Exception>(() => page.GetType().GetProperty("LowGrayOptimize").SetValue(page, true));
+            Assert.Equal(1u, card.ConstData.ChipRegisterGroups[1].VRed);
         }
 
         [Fact]

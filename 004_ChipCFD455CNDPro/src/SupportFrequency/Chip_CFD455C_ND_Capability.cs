@@ -662,9 +662,9 @@ namespace Chip_CFD455C_ND_Pro.SupportFrequency
         {
             if (_receiverCard == null || !_receiverCard.ConstData.ChipRegisterGroups.Any())
                 return;
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.GreenEven, 1, 0, 0, (uint)(LowGrayOptimize ? 1 : 0));
             if (Registers == null)
                 return;
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.GreenEven, 1, 0, 0, (uint)(LowGrayOptimize ? 1 : 0));
             WriteRegisterHelper.WriteRegister(Registers, RGBType.GreenEven, 1, 0, 0, (uint)(LowGrayOptimize ? 1 : 0));
         }
       
