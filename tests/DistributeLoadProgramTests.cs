@@ -249,6 +249,12 @@ namespace EmbeddedHardwareRobotics.Tests
                 Answer(DialogResult.Yes);
                 Assert.Contains("程序清单文件解析失败!", Answer(DialogResult.OK));
                 Assert.Contains("程序清单文件中存储的分线器ModleID不正确!", InfoLines(form, page));
+
+                // A list whose entry 0 cannot be read fails too, not with the file name parsed before.
+                File.WriteAllText(Path.Combine(dir, "FuncCardProgram.xml"), "<FuncCardProgram><Ver field=\"2.0\" /><ProgramInfo Name=\"Hub\" /></FuncCardProgram>");
+                Click(form, page, "crystalButton_Update");
+                Answer(DialogResult.Yes);
+                Assert.Contains("程序清单文件解析失败!", Answer(DialogResult.OK));
                 Assert.Equal(new byte[3], Store.Read(DeviceKind.Distributor, 0, 0, 0, ProgramAddr, 3));
             });
         }

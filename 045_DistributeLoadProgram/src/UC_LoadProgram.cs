@@ -487,10 +487,10 @@ namespace DistributeLoadProgram
                 return false;
             }
 
-            // When entry 0 cannot be read, the info is cleared and true is returned, so callers go
-            // on with the file name and model from any earlier parse.
+            // When entry 0 cannot be read, the info is cleared and false is returned, so callers
+            // report the list as unparsed instead of going on with an earlier parse.
             _distributeProgramInfo = null;
-            return true;
+            return false;
         }
 
         /// <summary>
