@@ -323,6 +323,12 @@ namespace ImageQualityEngine.Collection
         /// </summary>
         private int _mGCollectThreadTime = 70;
 
+        /// <summary>
+        /// Arrays pinned by ArrayToIntptr while native code holds their addresses; FreePinnedArrays
+        /// releases them after the native call.
+        /// </summary>
+        private readonly List<GCHandle> _pinnedArrays = new List<GCHandle>();
+
         #endregion
 
         /// <summary>
@@ -486,8 +492,8 @@ namespace ImageQualityEngine.Collection
                 this.ComGainLUT_B_u24[i] = 1024;
             }
 
-            // The native routine receives raw element addresses and writes its results through
-            // them.
+            // The native routine receives raw element addresses, pinned until the results are
+            // copied out, and writes its results through them.
             IntPtr CurrentLUTLength = this.ArrayToIntptr(this.ComGainLUT_Odd);
             IntPtr CurrentLUTLength_R = this.ArrayToIntptr(this.ComGainLUT_Even);
             IntPtr ComGainLUT_RedLength = this.ArrayToIntptr(this.ComGainLUT_R_u24);
@@ -509,6 +515,7 @@ namespace ImageQualityEngine.Collection
             this.ComGainLUT_Odd = this.IntptrToArray(CurrentLUTLength, this.ComGainLUT_Odd.Length);
             this.ComGainLUT_R_u24 = this.IntptrToArray(ComGainLUT_RedLength, this.ComGainLUT_R_u24.Length);
             this.ComGainLUT_G_u24 = this.IntptrToArray(ComGainLUT_GreenLength, this.ComGainLUT_G_u24.Length);
+            this.FreePinnedArrays();
 
             // Sending the PWM tables depends on GeneHardWareLUTFUNC having built the gain and
             // current arrays. Step1 then measures the panel with these tables loaded.
@@ -542,6 +549,7 @@ namespace ImageQualityEngine.Collection
             FullRangMagicGrayOutPut(MaxPWM_256, ref int_PAM_R, ref int_PWM_R, IntPtr_CurrentLUT, IntPtr_ComGainLUT_R_u24, this.MGConfig.UnfixedItems.Current_Control_PWMRange_Bit, iLCC_PWM_Com_Gain_LUT_LayerNum, this.MGConfig.FixedItems.Data_output_length);
             FullRangMagicGrayOutPut(MaxPWM_256, ref int_PAM_R, ref int_PWM_G, IntPtr_CurrentLUT, IntPtr_ComGainLUT_G_u24, this.MGConfig.UnfixedItems.Current_Control_PWMRange_Bit, iLCC_PWM_Com_Gain_LUT_LayerNum, this.MGConfig.FixedItems.Data_output_length);
             FullRangMagicGrayOutPut(MaxPWM_256, ref int_PAM_R, ref int_PWM_B, IntPtr_CurrentLUT, IntPtr_ComGainLUT_B_u24, this.MGConfig.UnfixedItems.Current_Control_PWMRange_Bit, iLCC_PWM_Com_Gain_LUT_LayerNum, this.MGConfig.FixedItems.Data_output_length);
+            this.FreePinnedArrays();
 
             // 5.1最高灰阶
             SetScreenInfo screenValue = SetScreenValue(int_PWM_R, int_PWM_G, int_PWM_B, int_PAM_R, int_PAM_R, int_PAM_R, 1, true);
@@ -625,9 +633,10 @@ namespace ImageQualityEngine.Collection
 
             // The native routine receives only the address of GrayPose element 0. It reads
             // IndexNum entries from there.
-            IntPtr GrayPoseAddress = Marshal.UnsafeAddrOfPinnedArrayElement(this.MGConfig.UnfixedItems.GrayPose, 0);
+            IntPtr GrayPoseAddress = this.ArrayToIntptr(this.MGConfig.UnfixedItems.GrayPose);
 
             GetOriginaLUT(MGCollect.CorrectLUT, MGCollect.OutLUT, GrayPoseAddress, this.MGConfig.UnfixedItems.MaxTimes, this.MGConfig.UnfixedItems.LowGrayLength, this.MGConfig.UnfixedItems.IndexNum);
+            this.FreePinnedArrays();
 
             // After the initial LUT is built, the minimum PAM and PWM come from OutLUT entry 1.
             // They replace the register-based PAM minimum and the configured MinPWM as bounds for
@@ -672,13 +681,14 @@ namespace ImageQualityEngine.Collection
                     stu_Lxy MeasureData = this.GetMeasureData(setScreenInfo);
 
                     /*5、方法中，根据T、R、G、B的测试数据，按比例计算目标坐标；根据Bez曲线得到修正后的各色PAM值；根据测试值与上一个PWM对应的测试值的关系，查找一个合适的PWM；根据一定的公式得到测试XYZ和目标XYZ；然后根据判定标准是否达标（beyond）输出方法*/
-                    IntPtr PoseIndex_Length = Marshal.UnsafeAddrOfPinnedArrayElement(this.MGConfig.UnfixedItems.GrayPose, 0);
+                    IntPtr PoseIndex_Length = this.ArrayToIntptr(this.MGConfig.UnfixedItems.GrayPose);
 
                     // The break method is passed by reference. Its updated value is written back
                     // to the configuration so the next gray starts from it.
                     int iBreakOptType = this.MGConfig.UnfixedItems.BreakCycleMethod;
 
                     LowGrayIterate(MGCollect.OutLUT, MGCollect.CorrectLUT, MeasureData, MGCollect.WTarget_XYZ, this.MinPAM, this.MaxPAM, this.MinPWM, PoseIndex_Length, this.RedData, this.GreenData, this.BlueData, Gray, j, this.MGConfig.UnfixedItems.DeltaE_Eror_Max, MaxIterateTimes, this.MGConfig.UnfixedItems.IterateSpeed, this.MGConfig.UnfixedItems.MaxIterateStep, ref IterateFlag, this.MGConfig.UnfixedItems.MaxTimes, this.MGConfig.UnfixedItems.LowGrayLength, ref iBreakOptType, this.MGConfig.UnfixedItems.MaxCycleTimes);
+                    this.FreePinnedArrays();
                     this.MGConfig.UnfixedItems.BreakCycleMethod = iBreakOptType;
                     
                     // On the first iteration of each gray a target row is logged first. Its DeltaE
@@ -830,7 +840,18 @@ namespace ImageQualityEngine.Collection
 
         private IntPtr ArrayToIntptr(int[] source)
         {
-            return Marshal.UnsafeAddrOfPinnedArrayElement(source, 0);
+            // Pinned so that the garbage collector cannot move the array while native code holds
+            // its address.
+            GCHandle handle = GCHandle.Alloc(source, GCHandleType.Pinned);
+            this._pinnedArrays.Add(handle);
+            return handle.AddrOfPinnedObject();
+        }
+
+        private void FreePinnedArrays()
+        {
+            foreach (GCHandle handle in this._pinnedArrays)
+                handle.Free();
+            this._pinnedArrays.Clear();
         }
 
         private int[] IntptrToArray(IntPtr intptr, int length)

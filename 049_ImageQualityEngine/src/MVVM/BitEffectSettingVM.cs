@@ -47,7 +47,9 @@ namespace ImageQualityEngine.MVVM
                         //执行相关命令
                         var result = ImageEngineCollectInfo?.FineGrayInfo;
                         var data = ImageQualityCommon.Instance.ImageQualityCommand.ReadScanBoardCapabilityParamData(NormalSingleton<SelectedEquipmentManager>.Instance.SelectedEquipmentList[0], 0x200);
-                        if (!data.Item1 || result == null)
+                        // SelectIndex is -1 when the collect rate matches no frequency default,
+                        // which leaves no address block to send to.
+                        if (!data.Item1 || result == null || SelectIndex < 0)
                         {
                             //发送失败，请检查设备连接状态！
                             NovaMessageBox.ShowError(LangStrResource.ModeBase.GetLangStrEx("发送失败，请检查设备连接状态！", "Device_SendFialPleaseLink"));

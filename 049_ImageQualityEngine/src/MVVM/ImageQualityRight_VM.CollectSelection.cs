@@ -65,6 +65,13 @@ namespace ImageQualityEngine.MVVM
 
         public void EditColorCustomOp()
         {
+            // As on the add path, an entry must be selected: it is the one edited. The original
+            // gamut (key 0) holds no points to edit.
+            if (!(SelectColourGamut?.Value is ColorGamut))
+            {
+                Controls.MessageBox.NovaMessageBox.ShowError(ModeBase.GetLangStrEx("请选择目标色域", "img_ChooseColor"));
+                return;
+            }
             AddCustomColourGamut win = new AddCustomColourGamut();
             // The original gamut is handed to the dialog only when all four points were collected.
             // Otherwise the dialog opens without a base gamut to compare against.
@@ -431,8 +438,8 @@ namespace ImageQualityEngine.MVVM
             {
                 isColourGamutSelect = value;
                 // The manual default gamut and its grid are created only when this item is ticked
-                // in manual mode. Both are created lazily, so values set earlier survive a later
-                // tick.
+                // in manual mode. Both are created only when missing, so a tick while they exist
+                // keeps their values.
                 if (value && IsManualSelect)
                 {
                     if (O_DefaultColorGamut == null)
@@ -464,8 +471,8 @@ namespace ImageQualityEngine.MVVM
                             Lum = 2897.01
                         };
                     }
-                    // The grid is built only once. Later ticks reuse it even if
-                    // O_DefaultColorGamut was cleared and recreated in the meantime.
+                    // The grid is built from O_DefaultColorGamut whenever there is none; an
+                    // untick drops it together with O_DefaultColorGamut, so the two agree.
                     if (ColorGamutGridSource_Manual == null)
                     {
                         ColorGamutGridSource_Manual = new List<ColorGamutGrid>
@@ -508,9 +515,10 @@ namespace ImageQualityEngine.MVVM
                 }
                 else
                 {
-                    // Unticking, or ticking outside manual mode, drops the manual default gamut. A
-                    // later manual tick recreates it with the default points.
+                    // Unticking, or ticking outside manual mode, drops the manual default gamut and
+                    // its grid. A later manual tick recreates both with the default points.
                     O_DefaultColorGamut = null;
+                    ColorGamutGridSource_Manual = null;
                 }
                 RaisePropertyChanged("IsColourGamutSelect");
             }

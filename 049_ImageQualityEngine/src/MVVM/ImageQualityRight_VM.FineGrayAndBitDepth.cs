@@ -156,6 +156,12 @@ namespace ImageQualityEngine.MVVM
                         // maximum equals the collect rate. It selects the per-frequency address
                         // block, e.g. sw = 2 gives 0x37020800.
                         var frequencyIndex = chiplist.FrequencyDefaults.IndexOf(chiplist.FrequencyDefaults.FirstOrDefault(x => x.FixedValue == currentKey.CollectHz || x.RangeValueMax == currentKey.CollectHz));
+                        // A rate that matches no frequency default has no address block to send to.
+                        if (frequencyIndex < 0)
+                        {
+                            NovaMessageBox.ShowError(LangStrResource.ModeBase.GetLangStrEx("发送失败，请检查设备连接状态！", "Device_SendFialPleaseLink"));
+                            return;
+                        }
                         sw = frequencyIndex;
                     }
                     else

@@ -503,7 +503,7 @@ namespace ImageQualityEngine.MVVM
                     {
                         ImageEngineCollectInfo imageEngine = chipItem.Value as ImageEngineCollectInfo;
                         //图像有灰度校正参数，且灰度校正计算有返回值，且里面色域校正信息有值，且色域中的红色点有值的情况
-                        if (imageEngine.FineGrayInfo != null && imageEngine.FineGrayInfo.BGrayCoeffs != null && imageEngine.FineGrayInfo.BGrayCoeffs.Count() > 0 && imageEngine.ColorGamutInfo != null && imageEngine.ColorGamutInfo.LEDColorGamnut != null && imageEngine.ColorGamutInfo.LEDColorGamnut.RedPoint != null)
+                        if (imageEngine?.FineGrayInfo != null && imageEngine.FineGrayInfo.BGrayCoeffs != null && imageEngine.FineGrayInfo.BGrayCoeffs.Count() > 0 && imageEngine.ColorGamutInfo != null && imageEngine.ColorGamutInfo.LEDColorGamnut != null && imageEngine.ColorGamutInfo.LEDColorGamnut.RedPoint != null)
                         {
                             //完成标志设置为true
                             temp.IsComplete = true;
@@ -511,8 +511,10 @@ namespace ImageQualityEngine.MVVM
                         else temp.IsComplete = false;
                     }
                     //校正模式选项加选择状态及完成状态赋值(Key是获取的选择集合的key，Value对应的是Key中的第几零属性)
-                    CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality[temp] = chipItem.Value;
+                    // The old key is removed first: when it is temp itself, removing it after the
+                    // write would drop the entry just written.
                     CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality.Remove(chipItem.Key);
+                    CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality[temp] = chipItem.Value;
                 }
                 //获取双参数的属性所在的值
                 var valueImage = CommonConstValue.Instance.ReceiverCardInstance.ChipListImageQuality.FirstOrDefault(x => (CollectModel)x.Key != null && ((CollectModel)x.Key).ModeName == temp.ModeName && ((CollectModel)x.Key).CollectHz == temp.CollectHz).Value;
