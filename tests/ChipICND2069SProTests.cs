@@ -110,6 +110,16 @@ namespace EmbeddedHardwareRobotics.Tests
                 Assert.Equal("12.50", Get<string>("GclkClock"));
                 // The preset keeps its own choices in V: the part key and the duty.
                 Assert.Equal((3u, 200u), (groups[5].VRed, groups[0].VRed));
+
+                // The custom part count (key 5) takes the custom refresh value whole, 10 bits: 300
+                // at register 6 V bits 15..6, 44 in register 5 and 1 at register 12 bits 7..6; it
+                // reads back as 300.
+                PropertyInfo custom = page.GetType().GetProperty("CustomRefreshRate");
+                page.GetType().GetProperty("PartNumPerRef").SetValue(page, new KeyAndValue { Key = 5 });
+                custom.SetValue(page, (ushort)300);
+                Assert.Equal((300u, 44u, 1u), (registers[6].V >> 6, registers[5].R, registers[12].R >> 6));
+                page.UpdateReceiverCardToUIParam();
+                Assert.Equal((ushort)300, custom.GetValue(page));
             }
             finally
             {

@@ -880,7 +880,7 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
             byte tmp = (byte)UIntOperation.GetBitsValue(Registers[5].V, 7, 0);
             PartNumPerRef = PartNumPerRef_ItemSourse.FirstOrDefault(x => x.Key == tmp);
             // Bits 15..6 of register 6 hold the custom refresh value.
-            CustomRefreshRate = (byte)UIntOperation.GetBitsValue(Registers[6].V, 15, 6);
+            CustomRefreshRate = (ushort)UIntOperation.GetBitsValue(Registers[6].V, 15, 6);
         }
 
         void UpdateInterpolationFrameMode()
@@ -972,8 +972,8 @@ namespace Chip_ICND2069S_Pro.SupportFrequency
         void SaveCustomRefreshRate()
         {
             if (_receiverCard == null || Registers == null || Registers.Count <= 0) return;
-            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 6, 0xf, 6, (byte)CustomRefreshRate);
-            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 6, 0xf, 6, (byte)CustomRefreshRate);
+            WriteRegisterHelper.WriteRegister(Registers, RGBType.V, 6, 0xf, 6, (uint)CustomRefreshRate);
+            WriteRegisterHelper.WriteReceiverRegister(_receiverCard, RGBType.V, 6, 0xf, 6, (uint)CustomRefreshRate);
 
             // When custom part count is selected in register 5, the value is mirrored into the
             // 10-bit field that fixed counts use.
