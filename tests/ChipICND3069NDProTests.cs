@@ -92,10 +92,10 @@ namespace EmbeddedHardwareRobotics.Tests
 
         /// <summary>
         /// At DCLK 125/16 MHz the timing page offers ratios up to 12; 11 and 12 go to register 3 as
-        /// P = 11 and 12 (M = 1) and read back as themselves.
+        /// P = 11 and 12 (M = 1) and read back as themselves, and so does a custom refresh above 255.
         /// </summary>
         [Fact]
-        public void TheTimingPageWritesAndReadsBackTheRatiosElevenAndTwelve()
+        public void TheTimingPageWritesAndReadsBackTheRatiosElevenAndTwelveAndTheCustomRefresh()
         {
             Assembly plugin = Plugin();
             ReceiverCard card = Card();
@@ -116,6 +116,15 @@ namespace EmbeddedHardwareRobotics.Tests
                     page.UpdateReceiverCardToUIParam();
                     Assert.Equal(r, Convert.ToSingle(((ChipCommon.Model.KeyAndValue)pmn.GetValue(page)).Value));
                 }
+
+                // The custom split (key 4) keeps a custom refresh of 300 whole at register 5 V bits
+                // 15..6 and reads it back.
+                PropertyInfo custom = page.GetType().GetProperty("CustomRefreshRate");
+                page.GetType().GetProperty("PartNumPerRef").SetValue(page, new ChipCommon.Model.KeyAndValue { Key = 4 });
+                custom.SetValue(page, 300);
+                Assert.Equal((300u, 44u, 1u), (registers[5].V >> 6, registers[5].R, registers[12].R >> 6));
+                page.UpdateReceiverCardToUIParam();
+                Assert.Equal(300, custom.GetValue(page));
             }
             finally
             {
