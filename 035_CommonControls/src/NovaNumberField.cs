@@ -490,10 +490,15 @@ namespace Common.Controls
             Key.D0,Key.D1,Key.D2,Key.D3,Key.D4,Key.D5,Key.D6,Key.D7,Key.D8,Key.D9,Key.Return
         };
 
+        // These keys, like Ctrl shortcuts such as copy and paste, type no character, so they skip
+        // the checks below and reach the TextBox.
+        private static readonly Key[] editKeys = { Key.Tab, Key.Delete, Key.Home, Key.End };
+
 
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            if (e.Key != Key.Return)
+            if (e.Key != Key.Return && !editKeys.Contains(e.Key)
+                && !((Keyboard.Modifiers & ModifierKeys.Control) != 0 && e.Key >= Key.A && e.Key <= Key.Z))
             {
                 // Once Text reaches NumberLength, a non-Back key is swallowed unless a selection
                 // exists for typing to replace. Return skips this whole block.
@@ -503,8 +508,8 @@ namespace Common.Controls
                 }
                 else if (!allowKeys.Contains(e.Key))
                 {
-                    // Only keys listed in allowKeys reach the TextBox. Any other key press is
-                    // consumed here.
+                    // Only keys listed in allowKeys (and editKeys, which skip this block) reach
+                    // the TextBox. Any other key press is consumed here.
                     e.Handled = true;
                 }
                 else if (e.Key == Key.OemPeriod || e.Key == Key.Decimal)
