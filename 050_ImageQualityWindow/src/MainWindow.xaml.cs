@@ -730,14 +730,16 @@ namespace ImageQualityWindow
             // Packs peak brightness as a little-endian ushort into software-space bytes 460–461
             // and max brightness into 462–463, the same layout btnSend_Click writes. The double is
             // truncated by the cast, so 1234.9 becomes 1234 and is stored as 0xD2, 0x04.
-            // LEDBrightInfo is not null-checked here, so an export without brightness data throws
-            // and is caught by the caller's handler.
-            var brightness = BitConverter.GetBytes((ushort)imageEngineCollectInfo.LEDBrightInfo.PeakBrightness);
-            soft.Item2[460] = brightness[0];
-            soft.Item2[461] = brightness[1];
-            var oledBrightness = BitConverter.GetBytes((ushort)imageEngineCollectInfo.LEDBrightInfo.MaxBrightness);
-            soft.Item2[462] = oledBrightness[0];
-            soft.Item2[463] = oledBrightness[1];
+            // Without brightness data those bytes keep the values read from the device.
+            if (imageEngineCollectInfo.LEDBrightInfo != null)
+            {
+                var brightness = BitConverter.GetBytes((ushort)imageEngineCollectInfo.LEDBrightInfo.PeakBrightness);
+                soft.Item2[460] = brightness[0];
+                soft.Item2[461] = brightness[1];
+                var oledBrightness = BitConverter.GetBytes((ushort)imageEngineCollectInfo.LEDBrightInfo.MaxBrightness);
+                soft.Item2[462] = oledBrightness[0];
+                soft.Item2[463] = oledBrightness[1];
+            }
 
             dicFiles.Add("imagequality.bin", ImageQualityCommon.Instance.ImageQualityCommand.GetBinFileBytes(soft.Item2));
 
@@ -843,15 +845,17 @@ namespace ImageQualityWindow
                 return;
             }
 
-            // LEDBrightInfo is not null-checked. Data imported or collected without brightness
-            // reaches this line after the coefficients have already been uploaded, and the
-            // unhandled exception comes after that upload.
-            var brightness = BitConverter.GetBytes((ushort)item.LEDBrightInfo.PeakBrightness);
-            soft.Item2[460] = brightness[0];
-            soft.Item2[461] = brightness[1];
-            var oledBrightness = BitConverter.GetBytes((ushort)item.LEDBrightInfo.MaxBrightness);
-            soft.Item2[462] = oledBrightness[0];
-            soft.Item2[463] = oledBrightness[1];
+            // Data imported or collected without brightness leaves bytes 460–463 as the device
+            // reported them.
+            if (item.LEDBrightInfo != null)
+            {
+                var brightness = BitConverter.GetBytes((ushort)item.LEDBrightInfo.PeakBrightness);
+                soft.Item2[460] = brightness[0];
+                soft.Item2[461] = brightness[1];
+                var oledBrightness = BitConverter.GetBytes((ushort)item.LEDBrightInfo.MaxBrightness);
+                soft.Item2[462] = oledBrightness[0];
+                soft.Item2[463] = oledBrightness[1];
+            }
             if (ImageQualityCommon.Instance.ImageQualityCommand.SendDataToScanSoftWareSpace(soft.Item2, null) != 0)
             {
                 LogHelper.WriteLog(new MsgInfo
