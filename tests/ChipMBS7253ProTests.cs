@@ -91,6 +91,22 @@ namespace EmbeddedHardwareRobotics.Tests
         }
 
         [Fact]
+        public void GainCodeWithTheSameVoltageButAnotherMultiplierRecomputesTheOutputCurrent()
+        {
+            object viewModel = Create("Chip_MBS7253_Pro.ExtendProperties.UC_MBS7253_ExtendViewModel");
+            foreach (string colour in new[] { "R", "G", "B" })
+            {
+                PropertyInfo gain = viewModel.GetType().GetProperty(colour + "CurrentGain");
+                viewModel.GetType().GetProperty("Resistance" + colour).SetValue(viewModel, 1000);
+                gain.SetValue(viewModel, (byte)127);
+                Assert.Equal(string.Format("{0} mA", 11.92), viewModel.GetType().GetProperty("Gain" + colour).GetValue(viewModel));
+                // Codes 127 and 255 both give 1.49 volt, but 255 multiplies by 24 instead of 8.
+                gain.SetValue(viewModel, (byte)255);
+                Assert.Equal(string.Format("{0} mA", 35.76), viewModel.GetType().GetProperty("Gain" + colour).GetValue(viewModel));
+            }
+        }
+
+        [Fact]
         public void SendsTheBadPointRemovalSwitchToTheCards()
         {
             DeviceStore.Instance.Clear();

@@ -2532,8 +2532,8 @@ namespace Chip_MBS7253_Pro.ExtendProperties
             set
             {
                 // Differences under 1e-6 count as no change, and the setter then leaves GainR and
-                // VrextRstr as they are.
-                if (IsEqual(value, VrextR))
+                // VrextRstr as they are, unless the gain code's multiplier changes GainR.
+                if (IsEqual(value, VrextR) && GainR == UpdateIout(RCurrentGain, value, _resistanceR))
                     return;
                 _vrextR = value;
                 GainR = UpdateIout(RCurrentGain, value, _resistanceR);
@@ -2562,7 +2562,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
             get => _vrextG;
             set
             {
-                if (IsEqual(value, VrextG))
+                if (IsEqual(value, VrextG) && GainG == UpdateIout(GCurrentGain, value, _resistanceG))
                     return;
 
                 _vrextG = value;
@@ -2590,7 +2590,7 @@ namespace Chip_MBS7253_Pro.ExtendProperties
             get => _vrextB;
             set
             {
-                if (IsEqual(value, VrextB))
+                if (IsEqual(value, VrextB) && GainB == UpdateIout(BCurrentGain, value, _resistanceB))
                     return;
 
                 _vrextB = value;
