@@ -192,6 +192,13 @@ namespace EmbeddedHardwareRobotics.Tests
                 TreeView tree = Field<TreeView>(page, "TreeView_DistributeFPGAVer");
                 Assert.Equal("位置发送卡3-网口2-分线器1", (string)form.Invoke((Func<string>)(() => tree.Nodes[0].Nodes[0].Text)));
                 Assert.False(Field<bool>(page, "_bRefreshing"));
+
+                // With no device left on the link the read is not sent, and the refresh ends at once.
+                Field<LCTServerMessageProxy>(page, "_serverProxy").EquipmentTable[Link].EquipTypeCount = 0;
+                Click(form, page, "button_Refresh");
+                Assert.NotNull(WaitFor(() => (bool)form.Invoke((Func<bool>)(() => refresh.Enabled)) ? "done" : null, 3));
+                Assert.False((bool)form.Invoke((Func<bool>)(() => Field<ProgressBar>(page, "progressBar_down").Visible)));
+                Assert.False(Field<bool>(page, "_bRefreshing"));
             });
         }
 

@@ -708,8 +708,8 @@ namespace DistributeLoadProgram
         /// </summary>
         private void ReadDistributeModle()
         {
-            // First refresh step for each distributor. With no device on the port it logs and
-            // returns without sending, so the chain stops there.
+            // First refresh step for each distributor. With no device on the port it logs, ends
+            // the refresh and returns without sending, so the chain stops there.
             if (this._bFormColse)
             {
                 return;
@@ -728,6 +728,9 @@ namespace DistributeLoadProgram
                 }
 
                 InfoDisplay_Info.WriteNetInfoToList(readModalIDFail + _comPortName + noDevice, System.Drawing.Color.Red);
+                _bRefreshing = false;
+                VisibleProgressBar(false);
+                button_Refresh.Enabled = true;
                 return;
             }
             PackageRequestReadData req = TGProtocol.TGProtocolParser.Distribute_ReadDistributeModle(_comPortName,
@@ -1790,11 +1793,12 @@ namespace DistributeLoadProgram
                 _distributeAddr = (byte)(numericUpDown_DistributeBo.Value - 1);
             }
 
-            // ReadNextOneDistributeModle enables the button again when the sweep ends.
+            // ReadNextOneDistributeModle enables the button again when the sweep ends, and
+            // ReadDistributeModle when no device is connected.
+            _bRefreshing = true;
             button_Refresh.Enabled = false;
             VisibleProgressBar(true);
             ReadDistributeModle();
-            _bRefreshing = true;
         }
 
         private void crystalButton_SelectProgram_Click(object sender, EventArgs e)
