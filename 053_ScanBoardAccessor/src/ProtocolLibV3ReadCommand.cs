@@ -407,11 +407,9 @@ namespace ScanBoardAccessor
             {
                 _receiverCardReadParam.Address200Offset400Data = binDataDic[0x2000400];
             }
-            if (FunctionConfigHelper.ControlParam.IsTransitionRangeEnable)
+            if (FunctionConfigHelper.ControlParam.IsTransitionRangeEnable && _receiverCardReadParam.Address200Offset400Data != null)
             {
 
-                // These reads assume the 0x2000400 block was present in the bin; if it was
-                // missing, the array is unset and indexing it throws.
                 _receiverCard.ConstData.CabinetConstructionInfo.PropertySet.FourthCorrectParameter.CorrectionThreshold.TransitionR = (ushort)_receiverCardReadParam.Address200Offset400Data[193];
                 _receiverCard.ConstData.CabinetConstructionInfo.PropertySet.FourthCorrectParameter.CorrectionThreshold.TransitionG = (ushort)_receiverCardReadParam.Address200Offset400Data[194];
                 _receiverCard.ConstData.CabinetConstructionInfo.PropertySet.FourthCorrectParameter.CorrectionThreshold.TransitionB = (ushort)_receiverCardReadParam.Address200Offset400Data[195];
@@ -450,9 +448,7 @@ namespace ScanBoardAccessor
             _receiverCardReadParam.ModuleScanSequence = binDataDic[(uint)ThirdGenerationAddressMappingScanBoard.Module_ScanSequenceInfoAddr];
             _receiverCardReadParam.IrCabinetData = binDataDic[(uint)(ThirdGenerationAddressMappingScanBoard.ScannerIrCanbinetCfgAddr)];
 
-            // SoftWareSpaceData is read here whether or not the software-space block was found
-            // above; without that block this line throws.
-            if (_receiverCardReadParam.SoftWareSpaceData[8] == (byte)EServerCabinetType.IrRegularNew)
+            if (_receiverCardReadParam.SoftWareSpaceData?[8] == (byte)EServerCabinetType.IrRegularNew)
             {
                 CabinetConstructionInfo cabinetConstructionInfo = _receiverCard.ConstData.CabinetConstructionInfo;
                 CabinetConvertHelper.IrRegularCabinetToCabinet(_receiverCardReadParam.IrCabinetData, _receiverCardReadParam.Address200Data, ref cabinetConstructionInfo);
@@ -583,7 +579,7 @@ namespace ScanBoardAccessor
             }
             // Auto mode of the new temperature calibration is on only when software-space byte 339
             // equals 1.
-            _receiverCard.TemperatureCalibrationInfoNew.AutoMode = ((_receiverCardReadParam.SoftWareSpaceData[339] == 1));
+            _receiverCard.TemperatureCalibrationInfoNew.AutoMode = ((_receiverCardReadParam.SoftWareSpaceData?[339] == 1));
 
             int chipAutoAdjustParamLength = GetAutoFrequencyDataReadLength(_receiverCardReadParam);
 
