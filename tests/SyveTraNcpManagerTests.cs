@@ -185,6 +185,9 @@ namespace EmbeddedHardwareRobotics.Tests
             {
                 h.GetAdjustPara(new LCTServerMessageProxy(sized), Link, new List<ILEDDisplayInfo>(), adjust, new List<ScanBoardPosition> { Card0 }, new ScanBoardProperty(), out List<NcpArgsAdjustModel> list);
                 Assert.Equal(new uint[] { 0x0200009B, 0x02000017, 0x01000012, 0x02000099 }, list.Select(a => a.registerAddress));
+                // Card 1 is not on that link: its read fails, and the size handed in is kept.
+                h.GetAdjustPara(new LCTServerMessageProxy(sized), Link, new List<ILEDDisplayInfo>(), adjust, new List<ScanBoardPosition> { Card1 }, new ScanBoardProperty { Width = 320, Height = 160 }, out List<NcpArgsAdjustModel> unread);
+                Assert.Equal(new byte[] { 0x40, 0x01, 0xA0, 0x00 }, unread[1].registerData);
                 return h.SendArgsAdjustToScanner(new List<ScanBoardPosition> { Card1 }, list);
             }, true);
 

@@ -1175,8 +1175,8 @@ namespace SyveTra.Ncp.Manager
 
         /// <summary>
         /// Reads 512 bytes of card properties from the resolved card and waits up to 1.5 seconds.
-        /// If the address cannot be resolved or the read times out, the caller's scanBoardProperty
-        /// comes back unchanged.
+        /// If the address cannot be resolved or the read fails or times out, the caller's
+        /// scanBoardProperty comes back unchanged.
         /// </summary>
         private ScanBoardProperty GetScanBoardProperty(LCTServerMessageProxy serverProxy, string portName, List<ILEDDisplayInfo> ledDisplayInfo,
             List<ScanBoardPosition> scanBdPosListForNCP, SyveTra.GigabitSystem.Common.ScanBoardProperty scanBoardProperty)
@@ -1193,10 +1193,9 @@ namespace SyveTra.Ncp.Manager
                 var request = new Nova.Message.Common.PackageRequestReadData(portName, (byte)254, (byte)boardPosition.SenderIndex, 1, (byte)boardPosition.PortIndex
                         , (ushort)boardPosition.ScanBdIndex, (ushort)512, 0, 0, 1000, "", 512, null, RecvCallback);
                 serverProxy.SendRequestReadData(request);
-                // The read result is taken from WaitOne. The res set inside the callback is not
-                // used here. A reply that fails the checks still releases the wait, so data can be
-                // null when FromArray is called.
-                res = locker.WaitOne(1500, false);
+                // The read counts only when the reply came in time and the callback's res says it
+                // passed the checks; otherwise the caller's scanBoardProperty is kept.
+                res = locker.WaitOne(1500, false) && res;
                 if (res)
                 {
                     t_ScanBoardProperty = new ScanBoardProperty();
