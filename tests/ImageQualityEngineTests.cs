@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CA410;
 using Common.ImageQuality.CommonData;
@@ -144,22 +145,23 @@ namespace EmbeddedHardwareRobotics.Tests
             constData.ChipRegisterGroups = new[] { new RegValueGroup { VRed = 31u << 8 }, new RegValueGroup { VRed = 1u << 8 } };
             SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.Hw;
             Func<uint, int, byte[]> card = (address, length) => DeviceStore.Instance.Read(DeviceKind.ReceivingCard, 0, 0, 0, address, length);
-            Func<LowGrayMGInfo> run = () =>
+            Action<ProcessDataModel> progress = p => { };
+            Func<bool, LowGrayMGInfo> run = succeeds =>
             {
                 var dispatch = new DispatchHelper();
                 Assert.True(dispatch.CreateCollect(CollectTypeEnum.LowGrayMG));
-                dispatch.InitCollect(p => { }, 60);
+                dispatch.InitCollect(p => progress(p), 60);
                 object result = null;
                 bool? success = null;
                 dispatch.StartCollect((collector, r, message) => result = r, ok => success = ok);
-                Assert.True(success);
+                Assert.Equal(succeeds, success);
                 return (LowGrayMGInfo)result;
             };
             string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resource", "Config", "MGAlgorithmConfig.xml");
             string xml = File.ReadAllText(config);
             try
             {
-                var info = run();
+                var info = run(true);
                 // The MG block went into the capability data: its switches and the gains of
                 // MGAlgorithmConfig.xml (stored minus 1).
                 Assert.Equal(0xE0, card(ImageQualityCommand.CapabilityAddr + 380, 1)[0]);
@@ -181,18 +183,32 @@ namespace EmbeddedHardwareRobotics.Tests
                 // Blue at 25 %: the card drives blue's PWM at a quarter in whole counts, so the
                 // lowest grays come out short of blue, and the run raises blue's current.
                 Command.SetRGBBrightness(Tuple.Create(4095u, 4095u, 1024u));
-                var blue = run();
+                var blue = run(true);
                 Assert.NotEqual(info.PAMLUT_B, blue.PAMLUT_B);
                 Assert.True(blue.PAMLUT_B[1] > blue.PAMLUT_R[1]);
 
                 // 64 low grays: the PAM tables of 256 still go out, the low-gray table of 64.
                 File.WriteAllText(config, xml.Replace("<LowGrayLength>256<", "<LowGrayLength>64<"));
-                var low64 = run();
+                var low64 = run(true);
                 Assert.Equal(card(0x38003800, 256), low64.PAMLUT_B);
                 Assert.Equal(card(0x38003C00, 128), low64.PAMLUT);
+
+                // A meter that reads nothing fails the run rather than measuring black.
+                var meterStore = typeof(ScreenMeter).GetField("_store", BindingFlags.NonPublic | BindingFlags.Instance);
+                var noCard = new DeviceStore();
+                noCard.Clear();
+                meterStore.SetValue(LightGunCommon.Instance.LightGunCommand, noCard);
+                run(false);
+                // A meter lost once the grays' iteration began fails it too, and no table goes out.
+                LightGunCommon.Instance.CreateLightGun(LightGunEnum.CA410, null);
+                DeviceStore.Instance.Write(DeviceKind.ReceivingCard, 0, 0, 0, 0x38003C00, new byte[128]);
+                progress = p => LightGunCommon.Instance.CloseightGun(LightGunEnum.CA410, null);
+                run(false);
+                Assert.Equal(new byte[128], card(0x38003C00, 128));
             }
             finally
             {
+                LightGunCommon.Instance.CreateLightGun(LightGunEnum.CA410, null);
                 File.WriteAllText(config, xml);
                 SelectedEquipmentManager.Instance.SelectedEquipmentConnectionMode = SI.ControllerMode.EquipmentConnectionMode.DirectConnection;
                 constData.ChipRegisterGroups = groups;

@@ -714,6 +714,8 @@ namespace ImageQualityEngine.Collection
                     this.CollectProgress(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = "迭代计算失败！" });
 
                 LogHelper.WriteLog(new MsgInfo() { Content = "迭代计算失败！异常信息：" + e.Message, FileNamePath = PathEnum.CollectPath, ErrLevel = ErrLevel.Error });
+                this.FreePinnedArrays();
+                throw;
             }
         }
 
@@ -753,8 +755,7 @@ namespace ImageQualityEngine.Collection
             stu_Lxy MeasureData = new stu_Lxy();
             var lightgunValue = new Tuple<double, double, double>(0, 0, 0);
 
-            // If the read fails, the zeroed Lum, Cx and Cy are still returned and used as a
-            // measurement by the caller.
+            // If the read fails, an exception is thrown so that the run is reported as failed.
             if (CA410.LightGunCommon.Instance.LightGunCommand.Read(out lightgunValue))
             {
                 MeasureData.Cx = (float)lightgunValue.Item1;
@@ -767,6 +768,8 @@ namespace ImageQualityEngine.Collection
 
                 if (this.CollectProgress != null)
                     this.CollectProgress(new ProcessDataModel { ProcessValue = _totalCollectTime, ProcessMsg = LangStrResource.ModeBase.GetLangStrEx("读取光枪数据失败!", "img_Failed_obtain_light_gun_data") });
+
+                throw new Exception("读取光枪数据失败!");
             }
 
             return MeasureData;
