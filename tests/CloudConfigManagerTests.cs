@@ -318,11 +318,14 @@ namespace EmbeddedHardwareRobotics.Tests
 
                 Click(load);
                 files = Shown(f => f != form);
-                files.Invoke((Action)(() =>
-                {
-                    files.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = local;
-                    ((Button)files.AcceptButton).PerformClick();
-                }));
+                // The folder first, as a user would: Mono's dialog refuses any name while the folder it
+                // shows (the one it last remembered) is missing. Not awaited: a refusal is a modal box.
+                foreach (string typed in new[] { _cloud.Root, local })
+                    files.BeginInvoke((Action)(() =>
+                    {
+                        files.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = typed;
+                        ((Button)files.AcceptButton).PerformClick();
+                    }));
                 Assert.True(Until(() => !form.Visible));
             });
             Assert.Equal(DialogResult.OK, result);
